@@ -1,0 +1,42 @@
+using LANRIVEX.Api;
+using LANRIVEX.Tables;
+using NyUtility;
+using System;
+
+/// <summary>
+/// Fetches another player's profile for the social screen, reported under screen S0807.
+/// </summary>
+public class CompanyApi
+{
+    /// <summary>
+    /// Userプロフィール情報取得
+    /// </summary>
+    /// <param name="friend"></param>
+    /// <param name="onComplete"></param>
+    public void GetUserProfile(Friend friend, System.Action<UserProfile> onComplete)
+    {
+        UserProfileRequest request = new UserProfileRequest();
+        request.FriendCode = friend.FriendCode;
+
+        ApiUserProfile _api = new ApiUserProfile (request);
+
+        _api.Initialize(
+            (ApiErrorConfig.eSCREENID)ScreenID.S0807,
+            /* OnCompleteCallback */(data) => { OnCompleteApiUserProfile((ApiUserProfile)data, friend, onComplete); },
+            /* OnErrorCallback */(errorapi, reaction) => { });
+
+        WebRequestManager.WebRequest(_api);
+    }
+
+    /// <summary>
+    /// Errors never reach here, so onComplete is skipped when the request fails.
+    /// </summary>
+    private void OnCompleteApiUserProfile(ApiUserProfile api,Friend friend, System.Action<UserProfile> onComplete)
+    {
+        if (onComplete != null)
+        {
+            onComplete(new UserProfile(api));
+        }
+
+    }
+}

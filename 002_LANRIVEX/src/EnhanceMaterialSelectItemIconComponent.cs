@@ -1,0 +1,122 @@
+using LANRIVEX;
+using LANRIVEX.Task;
+using UnityEngine;
+
+/// <summary>
+/// Recyclable list icon that sends select or unselect messages to the ItemEnhance task. It shows a
+/// skill level-up overlay against the base item.
+/// </summary>
+public class EnhanceMaterialSelectItemIconComponent : RecyclableItemIconComponent
+{
+    private ItemInfo baseItem;
+
+    private bool IsSelected
+    {
+        set;
+        get;
+    }
+
+    private GameObject overlayIconObject;
+
+    public static GameObject TwinkleLevelupPrefab
+    {
+        get
+        {
+            return Resources.Load("UI/Common/Component/pre_Grp_IconTwinkleLvMax") as GameObject;
+        }
+    }
+
+    public static EnhanceMaterialSelectItemIconComponent GenerateIcon(GameObject twinklePrefab)
+    {
+        GameObject saveData = new GameObject("EnhanceMatrialSelectItemIcon");
+        ChangeLayer.Change(saveData, ChangeLayer.eLAYER.GUI, false);
+        EnhanceMaterialSelectItemIconComponent icon = saveData.AddComponent<EnhanceMaterialSelectItemIconComponent>();
+        icon.AttachOverlayIcon(twinklePrefab);
+
+        return icon;
+    }
+
+    protected override void OnReplaceItemIcon()
+    {
+        Icon.IsEnabled = true;
+        // Items that cannot be used as material are always covered.
+        Icon.SetCoverSprite(!currentItemInfo.IsSelectableEnhanceMaterial());
+
+        // Handlers are rebound on every replace because recycled icons change items.
+        Icon.OnTapItemButton = OnTapItemButton;
+        Icon.OnLongTapItemButton = OnLongTapItemButton;
+    }
+
+    private void OnTapItemButton(ItemInfo info)
+    {
+        if (!currentItemInfo.IsSelectableEnhanceMaterial())
+        {
+            return;
+        }
+
+        // The tap only sends a request. IsSelected changes later, when the markers are reattached
+        // through SetSeleteced. A covered, unselected icon also sends an unselect.
+        if (IsSelected == false && Icon.IsEnabled)
+        {
+            G.taskScheduler.SendMessage(TaskType.ItemEnhance, CommandCode.ItemEnhance_MaterialSelect, info.Id);
+        }
+        else
+        {
+            G.taskScheduler.SendMessage(TaskType.ItemEnhance, CommandCode.ItemEnhance_MaterialUnSelect, info.Id);
+        }
+    }
+
+    private void OnLongTapItemButton(ItemInfo info)
+    {
+        if (info != null)
+        {
+            // Opens the detail in Selected mode for a chosen material, and in Inventory mode
+            // otherwise.
+            CommonUITask.OpenItemDetail(info, IsSelected == false ? CommonItemDetailComponent.eUIType.Inventory : CommonItemDetailComponent.eUIType.Selected);
+        }
+    }
+
+    public void SetUnSelectableMode(bool isUnSelectable)
+    {
+        // Selected icons are never covered, so they can still be tapped to unselect them when all
+        // slots are full.
+        if (IsSelected == true)
+        {
+            return;
+        }
+
+        Icon.SetCoverSprite(currentItemInfo.IsSelectableEnhanceMaterial() ? isUnSelectable : true);
+    }
+
+    public void AttachOverlayIcon(GameObject prefab)
+    {
+        if (overlayIconObject == null)
+        {
+            overlayIconObject = GameObject.Instantiate(prefab);
+            overlayIconObject.transform.SetParentAndReset(transform);
+        }
+    }
+
+    public void SetSeleteced(bool isSelect)
+    {
+        IsSelected = isSelect;
+    }
+
+    public void UpdateOverlayIcon(ItemInfo baseItem)
+    {
+        if (Icon == null || overlayIconObject == null)
+        {
+            return;
+        }
+
+        if (baseItem == null)
+        {
+            overlayIconObject.SetActive(false);
+            return;
+        }
+
+        // Shown only while the base item's first skill is below max and this item would level it
+        // up.
+        overlayIconObject.SetActive(!baseItem.IsLevelMaxSkill1() && baseItem.IsSkillLevelupItem(Icon.currentItemInfo, baseItem.GetProbabilityList()));
+    }
+}

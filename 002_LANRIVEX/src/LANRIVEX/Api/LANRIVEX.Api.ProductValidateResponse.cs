@@ -1,0 +1,16 @@
+namespace LANRIVEX.Api
+{
+    using Belterio.Serialization;
+    using System;
+    using System.Security;
+
+    /// <summary>
+    /// The payload is read from the "response" key.
+    /// </summary>
+    [Serializable]
+    public class ProductValidateResponse : ApiResponseBase
+    {
+        [SerializeInfo("response", true)]
+        public ProductValidateResponseData Value { get; set; }
+    }
+}

@@ -1,0 +1,37 @@
+namespace LANRIVEX.Controller
+{
+	/// <summary>
+	/// SetCloser is expected before Open. IsDone reports whether every stage of the presentation
+	/// has finished.
+	/// </summary>
+	public interface IArenaResultProgressComponent
+	{
+		/// <summary>
+		/// クローザーリスト入力.
+		/// </summary>
+		void SetCloser(
+			  ushort uiid
+			, UIManager uiManager
+			);
+
+		/// <summary>
+		/// ステージクリア演出開始.
+		/// </summary>
+		void Open(UIArenaBattleResultData resultData);
+
+		/// <summary>
+		/// 画面をタップされた場合の処理.
+		/// </summary>
+		void OnTap();
+
+		/// <summary>
+		/// 画面の全ての演出が完了しているか.
+		/// </summary>
+		bool IsDone { get; }
+
+		/// <summary>
+		/// 閉じる.
+		/// </summary>
+		void Close();
+	}
+}

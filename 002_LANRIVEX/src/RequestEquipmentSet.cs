@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using LANRIVEX;
+using LANRIVEX.Tables;
+using LANRIVEX.Api;
+
+public class RequestEquipmentSet
+{
+    /// <summary>
+    /// The screenId argument is not used; the request is always sent with EQUIP_TOP.
+    /// </summary>
+    public static void Request(ApiErrorConfig.eSCREENID screenId, Action<List<EquipmentSet>> onComplete, Action<ApiBase, ApiErrorConfig.eACTION> onError)
+    {
+        var api = new ApiEquipmentSetList();
+        api.Initialize(ApiErrorConfig.eSCREENID.EQUIP_TOP
+                     , data => { ApiEquipmentSetListComplete(data, onComplete); }
+                     , (data, reaction) => { if (onError != null) onError(data, reaction); }
+                     );
+        WebRequestManager.WebRequest(api);
+    }
+
+    static void ApiEquipmentSetListComplete(ApiBase data, Action<List<EquipmentSet>> onComplete)
+    {
+        var api = data as ApiEquipmentSetList;
+        // The caller gets the list before the global item id list is rebuilt.
+        if (onComplete != null)
+        {
+            onComplete.Invoke(api.ApiResponse.Value.EquipmentSets);
+        }
+
+        UpdateEquipmentSetIds(api.ApiResponse.Value.EquipmentSets);
+    }
+
+    /// <summary>
+    /// Rebuilds the global list of item ids used by any equipment set, each id once, in first-seen
+    /// order.
+    /// </summary>
+    static void UpdateEquipmentSetIds(List<EquipmentSet> list)
+    {
+        G.charactersEquipmentSetItemIds.Clear();
+        foreach (var set in list)
+        {
+            foreach (var equipment in set.Equipment)
+            {
+                if (!G.charactersEquipmentSetItemIds.Exists(id => id == equipment.ItemId))
+                {
+                    G.charactersEquipmentSetItemIds.Add(equipment.ItemId);
+                }
+            }
+        }
+    }
+}
