@@ -1,8 +1,6 @@
 using LANRIVEX.Controller;
 using LANRIVEX;
-using NY.Extension;
 using LANRIVEX.Tables;
-using NY.Window;
 using System;
 using System.Collections;
 using System.Collections.Generic;

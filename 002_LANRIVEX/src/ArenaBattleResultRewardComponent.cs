@@ -1,6 +1,5 @@
 using LANRIVEX;
 using LANRIVEX.Controller;
-using NY.Extension;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using LANRIVEX.Controller;
 using LANRIVEX.Tables;
-using NY.Window;
 using System;
 using System.Collections;
 using System.Collections.Generic;

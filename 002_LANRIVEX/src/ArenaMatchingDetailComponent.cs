@@ -1,7 +1,6 @@
 using LANRIVEX.Api;
 using LANRIVEX.Controller;
 using LANRIVEX.Tables;
-using NY.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

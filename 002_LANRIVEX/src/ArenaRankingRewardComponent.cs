@@ -1,5 +1,4 @@
 using LANRIVEX;
-using NY.Question;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using LANRIVEX;
 using LANRIVEX.Controller;
-using NY.Fieldmap;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
 using System;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LANRIVEX;
 using LANRIVEX.Api;
-using NyUtil;
 using LANRIVEX.Task;
 
 

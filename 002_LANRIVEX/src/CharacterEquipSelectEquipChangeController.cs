@@ -1,8 +1,6 @@
 using UnityEngine;
-using UnityEngine.UI;
 using LANRIVEX;
 using LANRIVEX.Tables;
-using NY.Utils.Equipment;
 
 /// <summary>装備一覧を作負けるコントローラ</summary>
 public class CharacterEquipSelectEquipChangeController

@@ -7,7 +7,6 @@ using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
-using NY.Utils.Equipment;
 
 using UIManager = NY.NYUI.UIManager;
 

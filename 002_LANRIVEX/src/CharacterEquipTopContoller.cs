@@ -8,7 +8,6 @@ using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
-using NY.Utils.Equipment;
 using UniRx;
 
 using UIManager = NY.NYUI.UIManager;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LANRIVEX.Api;
-using NY.Utils;
 using LANRIVEX.Tables;
 using LANRIVEX;
 

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Cutscene;
-using Elements;
-using Master;
 using LANRIVEX;
 using LANRIVEX.Tables;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
-using NyUtility;
 using System;
 
 /// <summary>

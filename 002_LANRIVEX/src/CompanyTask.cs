@@ -2,7 +2,6 @@ using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Api;
 using UniRx;
-using NyUtility;
 
 public class CompanyTask : LANRIVEX.Task.TaskBase
 {

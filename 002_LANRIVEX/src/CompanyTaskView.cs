@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using LANRIVEX;
 using LANRIVEX.Task;
 using UniRx;
-using NyUtil;
 using LANRIVEX.Api;
-using NyUtility;
 using System;
 
 // UI 制御に使用する

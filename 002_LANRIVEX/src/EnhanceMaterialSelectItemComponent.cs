@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Jet30.CommonParts;
-using Jet30.UIParts.Components;
-using Jet30.UIParts.DataComponents;
 using LANRIVEX;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LANRIVEX;
-using NY.Utils;
 using UnityEngine;
 
 public class EquipIconPoolTask : LANRIVEX.Task.TaskBase

@@ -3,7 +3,6 @@ using System.Linq;
 using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Task;
-using NY.TutorialCore;
 using UniRx;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using Ghost.String;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 

@@ -1,5 +1,4 @@
 using System;
-using NyAnimation;
 using LANRIVEX;
 using LANRIVEX.Controller;
 

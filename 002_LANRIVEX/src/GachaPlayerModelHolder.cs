@@ -8,7 +8,6 @@ using LANRIVEX.Units;
 using LANRIVEX.Api;
 using UniRx;
 using UnityEngine;
-using UnityEngine.UI;
 using userData = global::UserInfo;
 /// <summary>
 /// Builds preview player models for each gacha's pickup items, one model per job class, and hands

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using LANRIVEX;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;
-using NY.TutorialCore;
 using UniRx;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>ホーム読み込み画面コンポーネント.</summary>
 public class HomeLoadingComponent : GameObjectListComponentBase

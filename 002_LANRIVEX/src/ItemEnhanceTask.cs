@@ -2,15 +2,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using MainMenu.CommandComponent;
 using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using UniRx;
 using UnityEngine;
-using UnityEngine.Assertions;
-using UnityEngine.UI;
 
 /// <summary>
 /// Drives the enhancement screen: loads inventory and UI step by step in OnLateUpdate, then reacts

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Tables;
-using NY.Word;
 using UnityEngine;
 
 /// <summary>

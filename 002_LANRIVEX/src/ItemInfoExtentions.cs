@@ -1,9 +1,5 @@
 using LANRIVEX;
-using NY.Networking.Response;
-using NY.Services.GetCsvJewel;
-using NY.Services.GetLottery;
 using LANRIVEX.Tables;
-using NY.Utils;
 
 using System;
 using System.Collections;

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System;
 
-using MsgPack;
 
 using LANRIVEX;
-using NY.Views;
 using Camera = LANRIVEX.Units.Camera;
 using RenderTexture = UnityEngine.RenderTexture;
 using Debug = UnityEngine.Debug;
@@ -12,19 +10,11 @@ using Animation = UnityEngine.Animation;
 using Screen = UnityEngine.Screen;
 using AnimationState = UnityEngine.AnimationState;
 
-using NY.Utils;
 using LANRIVEX.Controller;
 using LANRIVEX.Phase;
 using LANRIVEX.Task;
-using NY.Module;
-using NY.Moves;
 using LANRIVEX.Tables;
-using NY.Systems;
-using NY.UI;
-using NY.Models;
 using LANRIVEX.Units;
-using NY.Datas;
-using NY.Framework;
 
 /// <summary>
 /// Loads camera, lane and interval setup prefabs for stage and arena battles.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using page.quest;
 using LANRIVEX.Api;
 using LANRIVEX;
 

@@ -5,7 +5,6 @@ using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using UniLinq;
-using NY.Utils;
 
 
 /// <summary>

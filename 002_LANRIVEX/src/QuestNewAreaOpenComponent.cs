@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LANRIVEX;
-using Cute;
-using DataLoadUnit;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 

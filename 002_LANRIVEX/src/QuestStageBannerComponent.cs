@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SDUtil;
 using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;

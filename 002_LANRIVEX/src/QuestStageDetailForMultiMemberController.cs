@@ -2,7 +2,6 @@ using UnityEngine;
 
 using LANRIVEX;
 using LANRIVEX.Api;
-using Consts;
 using LANRIVEX.Tables;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANRIVEX;
-using Consts;
 
 using LANRIVEX.Api;
 using LANRIVEX.Tables;

@@ -1,4 +1,3 @@
-using Network.JSONEnum;
 using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using DON;
 
 /// <summary>
 /// Options exposed in the debug panel, reached through the single Current instance.

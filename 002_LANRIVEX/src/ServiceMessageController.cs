@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Api;
 using LANRIVEX.Task;
-using NY.Utils;
 using LANRIVEX.Tables;
 using System.Text;
 

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using MsgPack;
-using MsgPack.Serialization;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
-using NY.Utils;
 using UnityEngine;
 
 public class TeamHistoryApi

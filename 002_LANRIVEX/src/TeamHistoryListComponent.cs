@@ -1,4 +1,3 @@
-using MsgPack;
 using System.Collections.Generic;
 using UnityEngine;
 

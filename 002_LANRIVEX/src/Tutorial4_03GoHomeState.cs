@@ -1,4 +1,3 @@
-using LANRIVEX.State;
 
 /// <summary>
 /// ガチャへホームへ戻る状態

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using NY.Logic.Skill;
-using LANRIVEX.Tables.Item;
 
 namespace Damage
 {

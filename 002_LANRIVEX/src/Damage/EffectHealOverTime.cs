@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LANRIVEX.Tables.Item;
 
 namespace Damage
 {

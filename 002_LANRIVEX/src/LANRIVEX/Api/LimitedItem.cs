@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using MsgPack;
-using MsgPack.Serialization;
 using Belterio.Serialization;
 
 namespace LANRIVEX.Api {

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MsgPack;
-using MsgPack.Serialization;
 using Belterio.Serialization;
 
 namespace LANRIVEX.Api {

@@ -1,7 +1,6 @@
 using LANRIVEX.Task;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
-using LANRIVEX.Http;
 using LANRIVEX.Units;
 
 namespace LANRIVEX.Controller

@@ -2,8 +2,6 @@ namespace LANRIVEX.Controller
 {
     using LANRIVEX;
     using LANRIVEX.Api;
-    using NY.Utils;
-    using NY.UI;
     using UnityEngine;
 
     public class GachaData

@@ -3,8 +3,6 @@ namespace LANRIVEX.Controller
     using System.Collections.Generic;
     using LANRIVEX;
     using LANRIVEX.Api;
-    using NY.Utils;
-    using NY.UI;
     using UnityEngine;
 
     public class GachaTypeGroupData : IGachaViewData

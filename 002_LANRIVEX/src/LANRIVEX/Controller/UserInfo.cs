@@ -1,9 +1,7 @@
 using System;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
-using Nightmare;
 using LANRIVEX.Task;
-using MsgPack.Serialization;
 
 namespace LANRIVEX.Controller
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using LANRIVEX.Tables;
 using LANRIVEX.Api;
 using LANRIVEX.Controller;
-using LANRIVEX.Tables.Character;
 
 namespace LANRIVEX.Phase
 {

@@ -4,7 +4,6 @@ using LANRIVEX.Task;
 using UnityEngine;
 using LANRIVEX.Tables;
 using LANRIVEX.Api;
-using LANRIVEX.Tables.Character;
 
 namespace LANRIVEX.Phase
 {

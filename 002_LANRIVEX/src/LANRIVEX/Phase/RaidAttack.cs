@@ -5,7 +5,6 @@ using LANRIVEX.Controller;
 using LANRIVEX.Managers;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
-using LANRIVEX.UI;
 using LANRIVEX.Units;
 using LANRIVEX.Phase;
 using StringTable = LANRIVEX.Tables.String;

@@ -5,11 +5,7 @@ using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using LANRIVEX.Controller;
 using LANRIVEX.Managers;
-using LANRIVEX.Net;
-using LANRIVEX.Network.MessagePack;
 using stypePVXUnitMap2D = System.Collections.Generic.Dictionary<LANRIVEX.Tables.ST.ePVX, System.Collections.Generic.Dictionary<LANRIVEX.Units.eUNIT_2D, LANRIVEX.Units.eTURN_2D>>;
-using LANRIVEX.UI;
-using LANRIVEX.UI.Battle;
 namespace LANRIVEX.Phase
 {
 	/// <summary>

@@ -4,11 +4,8 @@ using LANRIVEX.Units;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using LANRIVEX.Controller;
-using LANRIVEX.Net;
 using LANRIVEX.Managers;
 using stypePVXUnitMap2D = System.Collections.Generic.Dictionary<LANRIVEX.Tables.ST.ePVX, System.Collections.Generic.Dictionary<LANRIVEX.Units.eUNIT_2D, LANRIVEX.Units.eTURN_2D>>;
-using LANRIVEX.UI;
-using LANRIVEX.UI.Battle;
 namespace LANRIVEX.Phase
 {
 	/// <summary>

@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
 using UniLinq;
-using Art;
-using LANRIVEX.Craft;
 using LANRIVEX.Managers;
-using LANRIVEX.Resources;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
-using LANRIVEX.UI;
 using LANRIVEX.Api;
 using LANRIVEX.Controller;
 
 using UnityEngine;
 
-using TriAud;
 
 namespace LANRIVEX.Phase
 {

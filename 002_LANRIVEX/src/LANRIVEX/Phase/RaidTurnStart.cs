@@ -4,10 +4,8 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using TriAud;
 
 using LANRIVEX.Units;
-using LANRIVEX.Manager;
 using LANRIVEX.Task;
 using LANRIVEX.Controller;
 using LANRIVEX.Tables;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using TriAud;
 
 using LANRIVEX.Tables;
 

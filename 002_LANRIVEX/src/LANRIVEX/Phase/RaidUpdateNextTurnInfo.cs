@@ -1,10 +1,7 @@
-using Lorvavik;
 
 using UnityEngine;
 
-using TriAud;
 
-using LANRIVEX.Craft;
 using LANRIVEX.Managers;
 
 namespace LANRIVEX.Phase

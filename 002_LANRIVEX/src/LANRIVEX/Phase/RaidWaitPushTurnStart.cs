@@ -1,7 +1,6 @@
 using LANRIVEX.Controller;
 using LANRIVEX.Task;
 using LANRIVEX.Units;
-using LANRIVEX.Manager;
 using LANRIVEX.Tables;
 
 namespace LANRIVEX.Phase

@@ -3,7 +3,6 @@ using System;
 using LANRIVEX.Controller;
 using LANRIVEX.Task;
 using LANRIVEX.Units;
-using LANRIVEX.Manager;
 using LANRIVEX.Tables;
 using LANRIVEX.Api;
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using LANRIVEX;
-using NY.Models;
 using LANRIVEX.Units;
 using LANRIVEX.Tables;
-using NY.Views;
 using LANRIVEX.Controller;
 using LANRIVEX.Phase;
 

@@ -10,7 +10,6 @@ using LANRIVEX.Units;
 using LANRIVEX.Protocol;
 using LANRIVEX.Phase;
 using LANRIVEX.Controller;
-using LANRIVEX.GameState;
 using LANRIVEX.Fields;
 using LANRIVEX.Api;
 

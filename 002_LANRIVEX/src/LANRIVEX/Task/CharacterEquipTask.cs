@@ -4,10 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX.Api;
-using NY.Server;
 using LANRIVEX;
 using LANRIVEX.Tables;
-using NY.Utils.Equipment;
 
 namespace LANRIVEX.Task
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using TriLibCore.Extension;
 using LANRIVEX;
 using MiniJSON;
 using LANRIVEX.Api;

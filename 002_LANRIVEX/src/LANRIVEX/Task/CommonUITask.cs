@@ -1,9 +1,7 @@
-using Network;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Cute;
 
 namespace LANRIVEX.Task
 {

@@ -1,7 +1,6 @@
 using System;
 using LANRIVEX;
 using System.Collections.Generic;
-using MsgPack;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using UnityEngine;

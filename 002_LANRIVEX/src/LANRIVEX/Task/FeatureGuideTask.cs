@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using NY.Utils;
 
 namespace LANRIVEX.Task
 {

@@ -1,10 +1,7 @@
 using System;
 using LANRIVEX;
-using LANRIVEX.Quest;
 using UnityEngine;
 using LANRIVEX.Tables;
-using LANRIVEX.Tables.Mission;
-using TriLibCore;
 using UniRx;
 
 namespace LANRIVEX.Task

@@ -1,8 +1,6 @@
 namespace LANRIVEX.Task
 {
 	using LANRIVEX.Tables;
-	using LANRIVEX.Tables.ChatMessages;
-	using LANRIVEX.Tables.Battle;
 	using Enum = System.Enum;
 	using Object = UnityEngine.Object;
 

@@ -2,7 +2,6 @@ namespace LANRIVEX.Task
 {
 	using LANRIVEX.Utils;
 	using UnityEngine;
-	using LANRIVEX.Debug;
 
 	/// <summary>
 	/// Owns the options menu panels. Every panel is built once when the task is added, and the

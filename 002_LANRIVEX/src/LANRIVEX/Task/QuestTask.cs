@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Api;
-using LANRIVEX.Models;
 using LANRIVEX.Tables;
 using LANRIVEX.Controller;
 using LANRIVEX.Utils;

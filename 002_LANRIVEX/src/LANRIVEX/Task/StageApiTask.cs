@@ -1,7 +1,6 @@
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX;
-using MsgPack;
 using UnityEngine;
 
 namespace LANRIVEX.Task

@@ -3,12 +3,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UniLinq;
-using TriNet.Core;
 using LANRIVEX.Fields;
 using LANRIVEX.Units;
 using LANRIVEX.Controller;
 using LANRIVEX.Tables;
-using LANRIVEX.Util;
 
 namespace LANRIVEX.Task
 {

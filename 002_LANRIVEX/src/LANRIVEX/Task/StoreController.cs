@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using CruFramework;
-using CruFramework.UI;
 using UnityEngine;
-using UnityEngine.UI;
 using LANRIVEX.Tables;
-using LANRIVEX.Tables.Contents.Row;
 
 namespace LANRIVEX.Task
 {

@@ -1,6 +1,5 @@
 namespace LANRIVEX.Task
 {
-	using NY.Common;
 
 	/// <summary>
 	/// 管理用イベント名称定義クラス

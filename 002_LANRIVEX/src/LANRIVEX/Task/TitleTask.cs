@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UniRx;
 using LANRIVEX;
-using NY.Utils;
-using Cross;
 using Assets.Scripts.Managers.AssetBundleFeature;
 using String = LANRIVEX.Tables.String;
 

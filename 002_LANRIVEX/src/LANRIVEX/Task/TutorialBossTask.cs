@@ -7,8 +7,6 @@ using LANRIVEX.Controller;
 using LANRIVEX.Units;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
-using LANRIVEX.Views.UI;
-using LANRIVEX.Views.Field;
 using LANRIVEX.Api;
 
 namespace LANRIVEX.Task

@@ -1,4 +1,3 @@
-using TriLibCore.Utility;
 
 namespace LANRIVEX.Task
 {

@@ -1,10 +1,7 @@
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
 using LANRIVEX.Task;
-using LANRIVEX.Result;
 using UnityEngine;
-using LANRIVEX.Effects;
-using LANRIVEX.Utilitys;
 using LANRIVEX.Managers;
 
 namespace LANRIVEX.Units

@@ -1,12 +1,9 @@
-using LORD_CompressLz4.Script;
-using LANRIVEX.Damage;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using System.Collections;
 using System.Collections.Generic;
 using LANRIVEX;
 using LANRIVEX.Managers;
-using LANRIVEX.NcInfos;
 using UnityEngine;
 
 namespace LANRIVEX.Units

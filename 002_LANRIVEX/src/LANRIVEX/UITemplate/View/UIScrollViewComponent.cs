@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using LANRIVEX.UITemplate.Interface;
 
 namespace LANRIVEX.UITemplate.View
 {

@@ -1,4 +1,3 @@
-using LANRIVEX.UITemplate.Interface;
 using UnityEngine;
 using System;
 

@@ -1,0 +1,208 @@
+// The start: does the engine's part and no more. It builds the scene's two objects ("UI Root(2D)" and the
+// object carrying GameMainObject), runs frames at 30 a simulated second, and stands in for the touch screen
+// and the renderer with commands read from standard input:
+//   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root)
+//   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
+//   wait N           runs N frames
+//   screen           prints the active objects below "UI Root(2D)" with their label texts
+//   quit             ends the program
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+namespace Host
+{
+    public class Program
+    {
+        public const string UIRootName = "UI Root(2D)";
+
+        readonly TextWriter m_out;
+        readonly int m_frameMillis;
+
+        public static int Main(string[] args)
+        {
+            Console.OutputEncoding = Encoding.UTF8;
+            Program host = new Program(Console.Out, 1000 / EngineLoop.FramesPerSecond);
+            host.Start();
+            return host.Run(Console.In, true);
+        }
+
+        /// <param name="frameMillis">real milliseconds a frame takes at least (0: as fast as it runs)</param>
+        public Program(TextWriter output, int frameMillis)
+        {
+            m_out = output;
+            m_frameMillis = frameMillis;
+        }
+
+        /// <summary>Builds the scene: the UI root and the object that carries GameMainObject.</summary>
+        public void Start()
+        {
+            new GameObject(UIRootName);
+            GameObject main = new GameObject("GameMainObject");
+            Type type = Type.GetType("GameMainObject, LANRIVEX");
+            if (type == null)
+                m_out.WriteLine("GameMainObject is not in the build yet: only the empty scene runs.");
+            else
+                main.AddComponent(type);
+        }
+
+        /// <summary>Runs frames and the commands read from <paramref name="input"/> until quit or its end.
+        /// Frames go on while a person types (<paramref name="background"/>); a script's commands run one
+        /// after another, and only wait lets frames pass.</summary>
+        public int Run(TextReader input, bool background)
+        {
+            BlockingCollection<string> lines = new BlockingCollection<string>();
+            Thread reader = new Thread(() =>
+            {
+                string line;
+                while ((line = input.ReadLine()) != null)
+                    lines.Add(line);
+                lines.CompleteAdding();
+            });
+            reader.IsBackground = true;
+            reader.Start();
+
+            while (true)
+            {
+                string line;
+                if (background)
+                {
+                    if (!lines.TryTake(out line))
+                    {
+                        if (lines.IsCompleted)
+                            return 0;
+                        Frame();
+                        continue;
+                    }
+                }
+                else if (!lines.TryTake(out line, Timeout.Infinite))
+                {
+                    return 0;
+                }
+                if (!Execute(line.Trim()))
+                    return 0;
+                if (Application.isQuitting)
+                    return 0;
+            }
+        }
+
+        void Frame()
+        {
+            DateTime start = DateTime.UtcNow;
+            EngineLoop.Step();
+            int rest = m_frameMillis - (int)(DateTime.UtcNow - start).TotalMilliseconds;
+            if (rest > 0)
+                Thread.Sleep(rest);
+        }
+
+        /// <summary>Runs one command; false when it is quit.</summary>
+        public bool Execute(string line)
+        {
+            if (line.Length == 0 || line.StartsWith("#"))
+                return true;
+            string[] parts = line.Split(new[] { ' ' }, 2);
+            string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (parts[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    int frames;
+                    if (!int.TryParse(arg, out frames))
+                        frames = 1;
+                    for (int i = 0; i < frames && !Application.isQuitting; i++)
+                        Frame();
+                    break;
+                case "tap":
+                    Tap(arg);
+                    break;
+                case "type":
+                    TypeText(arg);
+                    break;
+                case "screen":
+                    PrintScreen();
+                    break;
+                default:
+                    m_out.WriteLine("commands: tap PATH | type PATH TEXT | wait N | screen | quit");
+                    break;
+            }
+            m_out.Flush();
+            return true;
+        }
+
+        static GameObject Find(string path)
+        {
+            GameObject root = GameObject.Find(UIRootName);
+            if (root != null)
+            {
+                Transform t = root.transform.Find(path.Trim('/'));
+                if (t != null)
+                    return t.gameObject;
+            }
+            return GameObject.Find(path);
+        }
+
+        void Tap(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null || !go.activeInHierarchy)
+            {
+                m_out.WriteLine("tap: no active object at " + path);
+                return;
+            }
+            // What the touch screen does through NGUI's UICamera: press, release, click.
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+
+        void TypeText(string arg)
+        {
+            string[] parts = arg.Split(new[] { ' ' }, 2);
+            GameObject go = Find(parts[0]);
+            Component input = go == null ? null : go.GetComponent("UIInput");
+            if (input == null)
+            {
+                m_out.WriteLine("type: no UIInput at " + parts[0]);
+                return;
+            }
+            input.GetType().GetProperty("value").SetValue(input, parts.Length > 1 ? parts[1] : "");
+            input.GetType().GetMethod("Submit", Type.EmptyTypes).Invoke(input, null);
+        }
+
+        void PrintScreen()
+        {
+            GameObject root = GameObject.Find(UIRootName);
+            if (root == null)
+            {
+                m_out.WriteLine("(no " + UIRootName + ")");
+                return;
+            }
+            Print(root.transform, "");
+        }
+
+        void Print(Transform t, string indent)
+        {
+            if (!t.gameObject.activeInHierarchy)
+                return;
+            StringBuilder line = new StringBuilder(indent).Append(t.name);
+            Component label = t.gameObject.GetComponent("UILabel");
+            if (label != null)
+            {
+                object text = label.GetType().GetProperty("text").GetValue(label);
+                if (text != null && text.ToString().Length > 0)
+                    line.Append("  \"").Append(text.ToString().Replace("\n", "\\n")).Append('"');
+            }
+            Component input = t.gameObject.GetComponent("UIInput");
+            if (input != null)
+                line.Append("  [input: \"").Append(input.GetType().GetProperty("value").GetValue(input)).Append("\"]");
+            m_out.WriteLine(line.ToString());
+            foreach (Transform child in t)
+                Print(child, indent + "  ");
+        }
+    }
+}
