@@ -49,4 +49,12 @@ public static class GameObjectExtensions
 		}
 		return null;
 	}
+
+	/// <summary>
+	/// 子供も含めてレイヤーを変更する
+	/// </summary>
+	public static void Change(this GameObject current, int layer)
+	{
+		ChangeLayer.Change(current, layer, true);
+	}
 }

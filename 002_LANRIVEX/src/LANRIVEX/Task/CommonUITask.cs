@@ -172,34 +172,34 @@ namespace LANRIVEX.Task
 			switch (mode)
 			{
 				case eWEBVIEW_MODE.TitleInformation:
-                    url = G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.title_information];
+                    url = G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.TITLE_INFORMATION];
 					break;
 				case eWEBVIEW_MODE.TitleContactform:
                     // The user query parameters are appended to the base URL and path, so the
                     // contact form page receives the user information on the query string.
-                    url = G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.contact_form] + OptionTopComponent.GetUserInfoQueryParams();
+                    url = G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.TITLE_CONTACTFORM] + OptionTopComponent.GetUserInfoQueryParams();
 					break;
 				case eWEBVIEW_MODE.Infomation:
-					url = G.WebUrls[G.eWebPath.help_info];
+					url = G.WebUrls[G.eWebPath.INFORMATION];
 					break;
 				case eWEBVIEW_MODE.Help:
-					url = G.WebUrls[G.eWebPath.pre_tutorial];
+					url = G.WebUrls[G.eWebPath.HELP];
 					break;
 				case eWEBVIEW_MODE.Inquiry:
-					url = G.WebUrls[G.eWebPath.faq] + OptionTopComponent.GetUserInfoQueryParams();
+					url = G.WebUrls[G.eWebPath.CONTACTFORM] + OptionTopComponent.GetUserInfoQueryParams();
 					break;
 				case eWEBVIEW_MODE.ServiceAgreement:
-					url = G.WebUrls[G.eWebPath.transactions_case];
+					url = G.WebUrls[G.eWebPath.AGREEMENT];
 					break;
 				case eWEBVIEW_MODE.Legalissue:
-					url = G.WebUrls[G.eWebPath.respect_legal_right];
+					url = G.WebUrls[G.eWebPath.LEGALISSUE];
 					break;
 				case eWEBVIEW_MODE.Arena:
 				case eWEBVIEW_MODE.EventBanner:
 					url = data.URL;
 					break;
 				case eWEBVIEW_MODE.EventSchedule:
-					url = G.WebUrls[G.eWebPath.schedule];
+					url = G.WebUrls[G.eWebPath.EVENT_SCHEDULE];
 					break;
 			}
 			return url;

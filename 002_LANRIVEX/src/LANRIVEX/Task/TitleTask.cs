@@ -240,41 +240,41 @@ namespace LANRIVEX.Task
         {
             // Each entry is only added when missing, so repeated calls keep whatever was set by a
             // later server response.
-            if (G.WebUrls.ContainsKey(G.eWebPath.INGAMENEW) == false)
+            if (G.WebUrls.ContainsKey(G.eWebPath.INFORMATION) == false)
             {
-                G.WebUrls.Add(G.eWebPath.INGAMENEW, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.INGAMENEW]);
+                G.WebUrls.Add(G.eWebPath.INFORMATION, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.INFORMATION]);
             }
             if (G.WebUrls.ContainsKey(G.eWebPath.HELP) == false)
             {
                 G.WebUrls.Add(G.eWebPath.HELP, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.HELP]);
             }
-            if (G.WebUrls.ContainsKey(G.eWebPath.DEAL) == false)
+            if (G.WebUrls.ContainsKey(G.eWebPath.CONTACTFORM) == false)
             {
-                G.WebUrls.Add(G.eWebPath.DEAL, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.DEAL]);
+                G.WebUrls.Add(G.eWebPath.CONTACTFORM, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.CONTACTFORM]);
             }
-            if (G.WebUrls.ContainsKey(G.eWebPath.COPYRIGHT) == false)
+            if (G.WebUrls.ContainsKey(G.eWebPath.AGREEMENT) == false)
             {
-                G.WebUrls.Add(G.eWebPath.COPYRIGHT, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.COPYRIGHT]);
+                G.WebUrls.Add(G.eWebPath.AGREEMENT, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.AGREEMENT]);
             }
-            if (G.WebUrls.ContainsKey(G.eWebPath.RULE) == false)
+            if (G.WebUrls.ContainsKey(G.eWebPath.LEGALISSUE) == false)
             {
-                G.WebUrls.Add(G.eWebPath.RULE, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.RULE]);
+                G.WebUrls.Add(G.eWebPath.LEGALISSUE, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.LEGALISSUE]);
             }
-            if (G.WebUrls.ContainsKey(G.eWebPath.EVENT) == false)
+            if (G.WebUrls.ContainsKey(G.eWebPath.EVENT_SCHEDULE) == false)
             {
-                G.WebUrls.Add(G.eWebPath.EVENT, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.EVENT]);
+                G.WebUrls.Add(G.eWebPath.EVENT_SCHEDULE, G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.EVENT_SCHEDULE]);
             }
             if (api != null)
             {
                 // Server values overwrite the defaults added above; each URL is the host from the
                 // response plus "/" and the shared query string, so the response must supply hosts
                 // without a scheme.
-                G.WebUrls[G.eWebPath.INGAMENEW] = "https://" + api.ApiResponse.Value.NewsUrl + "/" + G.URL_INGAME_QUERY_STRING;
+                G.WebUrls[G.eWebPath.INFORMATION] = "https://" + api.ApiResponse.Value.NewsUrl + "/" + G.URL_INGAME_QUERY_STRING;
                 G.WebUrls[G.eWebPath.HELP] = "https://" + api.ApiResponse.Value.HelpUrl + "/" + G.URL_INGAME_QUERY_STRING;
-                G.WebUrls[G.eWebPath.DEAL] = "https://" + api.ApiResponse.Value.ContactformUrl + "/" + G.URL_INGAME_QUERY_STRING;
-                G.WebUrls[G.eWebPath.COPYRIGHT] = "https://" + api.ApiResponse.Value.AgreementUrl + "/" + G.URL_INGAME_QUERY_STRING;
-                G.WebUrls[G.eWebPath.RULE] = "https://" + api.ApiResponse.Value.LegalissueUrl + "/" + G.URL_INGAME_QUERY_STRING;
-                G.WebUrls[G.eWebPath.EVENT] = "https://" + api.ApiResponse.Value.EventUrl + "/" + G.URL_INGAME_QUERY_STRING;
+                G.WebUrls[G.eWebPath.CONTACTFORM] = "https://" + api.ApiResponse.Value.ContactformUrl + "/" + G.URL_INGAME_QUERY_STRING;
+                G.WebUrls[G.eWebPath.AGREEMENT] = "https://" + api.ApiResponse.Value.AgreementUrl + "/" + G.URL_INGAME_QUERY_STRING;
+                G.WebUrls[G.eWebPath.LEGALISSUE] = "https://" + api.ApiResponse.Value.LegalissueUrl + "/" + G.URL_INGAME_QUERY_STRING;
+                G.WebUrls[G.eWebPath.EVENT_SCHEDULE] = "https://" + api.ApiResponse.Value.EventUrl + "/" + G.URL_INGAME_QUERY_STRING;
                 // Zero means the server gave no timeout, so the existing wait time is kept.
                 if (api.ApiResponse.Value.AssetBundleDownloadTimeout != 0)
                 {
@@ -574,11 +574,11 @@ namespace LANRIVEX.Task
             // loadLoginCode also sets the login header as a side effect when user data exists.
             if (loadLoginCode() == true)
             {
-                Application.OpenURL(G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.CONTACT] + OptionTopComponent.GetUserInfoQueryParams());
+                Application.OpenURL(G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.TITLE_CONTACTFORM] + OptionTopComponent.GetUserInfoQueryParams());
             }
             else
             {
-                Application.OpenURL(G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.CONTACT] + OptionTopComponent.GetNewUserInfoQueryParams());
+                Application.OpenURL(G.webViewUrl[G.currentWebViewDomain] + G.WebViewPath[G.eWebPath.TITLE_CONTACTFORM] + OptionTopComponent.GetNewUserInfoQueryParams());
             }
         }
 
