@@ -134,7 +134,7 @@ public class ActionFeedMessageComponent : ChatMessageComponent
 			G.audioManager.PlaySE((ushort)1002, eSOUNDPRIORITY.SYSTEM_SE);
 			var gachaParam = (LANRIVEX.Task.GachaFeedParameters)messageData.param;
 			// Gacha feeds open the gacha screen focused on the pulled item.
-			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.MenuUITask, (ushort)LANRIVEX.Task.MenuUITask.MessageID.GO_TO_GACHA, new ItemInfo(gachaParam.ItemId));
+			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_GoToGachaTop, new ItemInfo(gachaParam.ItemId));
 		}
 		else if (messageData.param.FeedType == LANRIVEX.Task.eFEED_TYPE.EVOLVE)
 		{
@@ -146,7 +146,7 @@ public class ActionFeedMessageComponent : ChatMessageComponent
 			// the screen shows the fully evolved form.
 			item.Evolution = (byte)(item.GetMaxEvolveCount() - 1);
 			item.Level = item.GetMinLevelCurrentEvolve();
-			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.MenuUITask, (ushort)LANRIVEX.Task.MenuUITask.MessageID.GO_TO_GACHA, item);
+			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_GoToGachaTop, item);
 		}
 		else if (messageData.param.FeedType == LANRIVEX.Task.eFEED_TYPE.JEWEL)
 		{

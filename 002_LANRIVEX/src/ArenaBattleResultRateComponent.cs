@@ -266,7 +266,7 @@ public class ArenaBattleResultRateComponent : ArenaBattleResultProgressComponent
         if(feedList.ContainsKey((byte)resultData.ResultData.Result.ArenaRankAfter) && G.ArenaFeedFlagControl.IsVisited(feedList[(byte)resultData.ResultData.Result.ArenaRankAfter]) == false)
         {
             // Feed発行.
-            G.taskScheduler.SendMessage(TaskType.HOME, (ushort)TaskMessage.EVENT_ARENA_FEED, 
+            G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SendFeed, 
                 new FeedArgument(G.UserInfo.username, new ArenaFeedParameters((byte)resultData.ResultData.Result.ArenaRankAfter)));
             G.ArenaFeedFlagControl.SetVisited(feedList[(byte)resultData.ResultData.Result.ArenaRankAfter]);
         }

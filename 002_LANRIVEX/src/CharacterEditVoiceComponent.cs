@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX;
 using LANRIVEX.Tables;
+using Tables = LANRIVEX.Tables;
 
 /// <summary>
 /// Voice picker popup. The player can preview the chosen voice, and OK reports its id through OnOk.

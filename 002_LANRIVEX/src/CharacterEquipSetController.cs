@@ -8,7 +8,6 @@ using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 
-using UIManager = NY.NYUI.UIManager;
 
 /// <summary>
 /// Controller for the equipment-set panels: it holds one list of sets per class, opens the edit and

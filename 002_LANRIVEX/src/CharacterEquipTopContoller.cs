@@ -10,7 +10,6 @@ using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using UniRx;
 
-using UIManager = NY.NYUI.UIManager;
 
 /// <summary>
 /// 装備画面 トップ画面COntroller
@@ -185,7 +184,7 @@ public class CharacterEquipTopContoller
         }
 
         // Tells other tasks which class is now active.
-        G.taskScheduler.SendMessage(TaskType.EQUIPMENT_SETITEM_ACTIVE_CLASS, 10022, currentClass);
+        G.taskScheduler.SendMessage(TaskType.CharacterEquipTask, 10022, currentClass);
     }
 
     public void OnUpdateEquipmentSetList(List<EquipmentSet> equipmentSetList)

@@ -67,15 +67,15 @@ public class CharacterMenuController : GameObjectListComponentBase {
 	}
 	
 	private void OnEnhanceSceneButton() {
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CHARACTERPANEL, (ushort)CharacterPanelTaskState.TaskMessage.GotoEnchantScene);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_GotoEnhance);
 	}
 	
 	private void OnEvolveSceneButton() {
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CHARACTERPANEL, (ushort)CharacterPanelTaskState.TaskMessage.GotoEvolveScene);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_GotoEvolve);
 	}
 	
 	private void OnSellSceneButton() {
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CHARACTERPANEL, (ushort)CharacterPanelTaskState.TaskMessage.GotoSaleScene);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_GotoSell);
 	}
 
 	/// <summary>

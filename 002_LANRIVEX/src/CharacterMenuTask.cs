@@ -49,7 +49,7 @@ public class CharacterMenuTask : LANRIVEX.Task.TaskBase
 
 	public override void LoadBackground()
 	{
-		G.taskScheduler.SendMessage((LANRIVEX.Task.TaskType)G.TaskType.BATTLE, (ushort)LANRIVEX.Task.BattleTask.MessageID_LoadMypageBackground, 2);
+		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.BATTLE, (ushort)LANRIVEX.Task.BattleTask.MessageID_LoadMypageBackground, 2);
 	}
 
 	public override void OnAddTask()
@@ -75,8 +75,8 @@ public class CharacterMenuTask : LANRIVEX.Task.TaskBase
 		taskComponent.Initialize(currentClassCode);
 		taskComponent.SetBasicFeatureButtonsEnable(G.RestrictionFeature.IsUnlockCharacterBasicFeature);
 
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HEADER_FOOTER, LANRIVEX.Task.HeaderFooterTask.MessageID_SetFooterTab, LANRIVEX.Task.HeaderFooterTask.FooterButtonType.CharacterTop);
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HEADER_FOOTER, LANRIVEX.Task.HeaderFooterTask.MessageID_RestorePotionVisible, false);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_LockFooterButton, LANRIVEX.Task.HeaderFooterTask.FooterButtonType.CharacterTop);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_RestorePotionVisible, false);
 
 		taskComponent.PlayAnimation(CharacterMenuTaskComponent.eAnimationType.Open);
 

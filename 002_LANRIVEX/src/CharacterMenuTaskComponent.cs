@@ -131,11 +131,11 @@ public class CharacterMenuTaskComponent : GameObjectListComponentBase {
 	}
 
 	private void OnEquipSceneButton() {
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CHARACTERPANEL, (ushort)CharacterPanelTaskState.TaskMessage.GotoEquipChangeScene);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_GotoEquip);
 	}
 	
 	private void OnJewelSceneButton() {
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CHARACTERPANEL, (ushort)CharacterPanelTaskState.TaskMessage.GotoJewelScene);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_GotoJewelInventory);
 	}
 
 	public void PlayAnimation(eAnimationType type)
@@ -158,8 +158,8 @@ public class CharacterMenuTaskComponent : GameObjectListComponentBase {
 		currentClasscode = type;
 
 		jobInfomationView.SetData (type, G.UserInfo.leaderJobCode == type);
-		G.taskScheduler.PostMessage( LANRIVEX.Task.TaskType.CHARACTERPANEL,
-									(ushort)CharacterPanelTaskState.TaskMessage.OnChangeCharacter,
+		G.taskScheduler.PostMessage( LANRIVEX.Task.TaskType.CharacterMenuTask,
+									(ushort)CharacterMenuTask.MessageID_ChangeCurrentClass,
 									type);
 	}
 
@@ -170,7 +170,7 @@ public class CharacterMenuTaskComponent : GameObjectListComponentBase {
 		dialogData.text = G.stringsParamHolder.Param<string>(393336, 1);
 		// The recommend message is posted only on OK; both paths close the dialog.
 		dialogData.onOk = () => {
-			G.taskScheduler.PostMessage( LANRIVEX.Task.TaskType.CHARACTERPANEL, (ushort)CharacterPanelTaskState.TaskMessage.RecommendEquip);
+			G.taskScheduler.PostMessage( LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_RecommendEquip);
 			CommonUITask.CloseModalDialog();
 		};
 		dialogData.onBack = () => {

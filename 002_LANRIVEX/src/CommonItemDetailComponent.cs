@@ -282,7 +282,7 @@ public class CommonItemDetailComponent : GameObjectListComponentBase
 
 	private void GoToJewelTask()
 	{
-		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ItemSocketDetail, (ushort)LANRIVEX.Task.ItemSocketDetail.MessageData.SocketDetail, CurrentItemInfo);
+		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_GoToJewelTop, CurrentItemInfo);
 		Close (null);
 	}
 
@@ -293,9 +293,9 @@ public class CommonItemDetailComponent : GameObjectListComponentBase
 	private void GoToEnhanceTask()
 	{
 		if(G.taskScheduler.IsTask(LANRIVEX.Task.TaskType.ItemEnhance))
-			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ItemEnhance, (ushort)LANRIVEX.Task.ItemEnhance.MessageData.Reenter, CurrentItemInfo.Id);
+			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, CurrentItemInfo.Id);
 		else
-			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ItemSocketDetail, (ushort)LANRIVEX.Task.ItemEnhance.MessageData.ItemInfo, CurrentItemInfo);
+			G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_GoToItemEnhance, CurrentItemInfo);
 		Close (null);
 	}
 

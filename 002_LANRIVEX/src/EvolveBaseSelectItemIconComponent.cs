@@ -38,7 +38,7 @@ public class EvolveBaseSelectItemIconComponent : RecyclableItemIconComponent
 	private void OnTapItemButton(ItemInfo info)
 	{
 		G.audioManager.PlaySE( ( ushort )SE_ID.SE_SYSTEM_SELECT , eSOUNDPRIORITY.SYSTEM_SE);
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ITEM_ENHANCE, LANRIVEX.Task.TaskEventId.SELECT_ITEM, info.Id);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEvolve, LANRIVEX.Task.TaskEventId.SELECT_ITEM, info.Id);
 	}
 
 	public void AttachOverlayIcon(GameObject prefab)

@@ -1,5 +1,6 @@
 using LANRIVEX;
 using LANRIVEX.Task;
+using Task = LANRIVEX.Task;
 using LANRIVEX.Tables;
 using System;
 using System.Collections.Generic;
@@ -197,7 +198,7 @@ public class EvolveMixDetailComponent : GameObjectListComponentBase
 
     private void OnPushEvolve()
     {
-        G.taskScheduler.PostMessage(Task.TaskType.Evolve, 10001, this.selectEvolveItemId);
+        G.taskScheduler.PostMessage(Task.TaskType.ItemEvolve, 10001, this.selectEvolveItemId);
     }
 
     private void SetActiveButton(bool flag)

@@ -48,35 +48,35 @@ public class FooterViewComponent : GameObjectListComponentBase
         {
             case "lobby_button":
                 // クエストボタン
-                footerButtons.Add(HeaderFooterTask.FooterButtonType.Quest, obj.obj.GetComponent<UIButton>());
+                footerButtons.Add(HeaderFooterTask.FooterButtonType.LobbyTop, obj.obj.GetComponent<UIButton>());
                 var questButton = obj.obj.GetComponent<UIButton>();
                 questButton.onClick.Add(new EventDelegate(this.ChangeQuest));
                 break;
 
             case "arena_button":
                 // 闘技場
-                footerButtons.Add(HeaderFooterTask.FooterButtonType.Arena, obj.obj.GetComponent<UIButton>());
+                footerButtons.Add(HeaderFooterTask.FooterButtonType.ArenaTop, obj.obj.GetComponent<UIButton>());
                 var arenaButton = obj.obj.GetComponent<UIButton>();
                 arenaButton.onClick.Add(new EventDelegate(this.ChangeArena));
                 break;
 
             case "gacha_button":
                 // ガチャ
-                footerButtons.Add(HeaderFooterTask.FooterButtonType.Gacha, obj.obj.GetComponent<UIButton>());
+                footerButtons.Add(HeaderFooterTask.FooterButtonType.GachaTop, obj.obj.GetComponent<UIButton>());
                 var gachaButton = obj.obj.GetComponent<UIButton>();
                 gachaButton.onClick.Add(new EventDelegate(this.ChangeGacha));
                 break;
 
             case "character_button":
                 // キャラクター強化
-                footerButtons.Add(HeaderFooterTask.FooterButtonType.CharacterEnhance, obj.obj.GetComponent<UIButton>());
+                footerButtons.Add(HeaderFooterTask.FooterButtonType.CharacterTop, obj.obj.GetComponent<UIButton>());
                 var characterButton = obj.obj.GetComponent<UIButton>();
                 characterButton.onClick.Add(new EventDelegate(this.ChangeCharacter));
                 break;
 
             case "fellow_button":
                 // 勇士陣
-                footerButtons.Add(HeaderFooterTask.FooterButtonType.Fellow, obj.obj.GetComponent<UIButton>());
+                footerButtons.Add(HeaderFooterTask.FooterButtonType.FellowTop, obj.obj.GetComponent<UIButton>());
                 var fellowButton = obj.obj.GetComponent<UIButton>();
                 fellowButton.onClick.Add(new EventDelegate(this.ChangeFellow));
                 break;
@@ -178,16 +178,16 @@ public class FooterViewComponent : GameObjectListComponentBase
         // アンロック制御
         this.fellowLockObject.SetActive(3276852u, !G.RestrictionFeature.IsUnlockFellowshipFeature);
         // ロックしていたら解除しない
-        if (footerButtons[HeaderFooterTask.FooterButtonType.Fellow].isEnabled)
+        if (footerButtons[HeaderFooterTask.FooterButtonType.FellowTop].isEnabled)
         {
-            footerButtons[HeaderFooterTask.FooterButtonType.Fellow].isEnabled = G.RestrictionFeature.IsUnlockFellowshipFeature;
+            footerButtons[HeaderFooterTask.FooterButtonType.FellowTop].isEnabled = G.RestrictionFeature.IsUnlockFellowshipFeature;
         }
 
         this.arenaLockObject.SetActive(3276856u, !G.RestrictionFeature.IsUnlockArenaFeature);
         // ロックしていたら解除しない
-        if (footerButtons[HeaderFooterTask.FooterButtonType.Arena].isEnabled)
+        if (footerButtons[HeaderFooterTask.FooterButtonType.ArenaTop].isEnabled)
         {
-            footerButtons[HeaderFooterTask.FooterButtonType.Arena].isEnabled = G.RestrictionFeature.IsUnlockArenaFeature;
+            footerButtons[HeaderFooterTask.FooterButtonType.ArenaTop].isEnabled = G.RestrictionFeature.IsUnlockArenaFeature;
         }
     }
 
@@ -214,7 +214,7 @@ public class FooterViewComponent : GameObjectListComponentBase
     /// </summary>
     public void ChangeGacha()
     {
-        G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER, HeaderFooterTask.MessageType.CHANGE_GACHA);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToGachaTop);
     }
 
     /// <summary>
@@ -222,7 +222,7 @@ public class FooterViewComponent : GameObjectListComponentBase
     /// </summary>
     public void ChangeCharacter()
     {
-        G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER, HeaderFooterTask.MessageType.CHANGE_CHARACTER_ENHANCE);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToAreaCharacter);
     }
 
     /// <summary>
@@ -230,7 +230,7 @@ public class FooterViewComponent : GameObjectListComponentBase
     /// </summary>
     public void ChangeQuest()
     {
-        G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER, HeaderFooterTask.MessageType.CHANGE_QUEST);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToQuest);
     }
 
     /// <summary>
@@ -238,7 +238,7 @@ public class FooterViewComponent : GameObjectListComponentBase
     /// </summary>
     public void ChangeArena()
     {
-        G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER, HeaderFooterTask.MessageType.CHANGE_ARENA);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToArenaTop);
     }
 
     /// <summary>
@@ -246,6 +246,6 @@ public class FooterViewComponent : GameObjectListComponentBase
     /// </summary>
     public void ChangeFellow()
     {
-        G.taskScheduler.SendMessage(TaskType.HEADER_FOOTER, HeaderFooterTask.MessageType.CHANGE_FELLOW_LIST);
+        G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToCompanyTop);
     }
 }

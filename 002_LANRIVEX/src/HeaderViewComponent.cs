@@ -206,7 +206,7 @@ public class HeaderViewComponent : GameObjectListComponentBase
         else
         {
             // メニューを展開
-            G.taskScheduler.SendMessage(TaskType.FooterMenuCtrlTask, 20003, true);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, 20003, true);
             G.audioManager.PlaySE(1000);
             // The same optionTask instance is reused, which is why ResetOptionMenuSettings can
             // release it by reference.
@@ -226,7 +226,7 @@ public class HeaderViewComponent : GameObjectListComponentBase
             G.taskScheduler.ReleaseTask(optionTask);
         }
 
-        G.taskScheduler.SendMessage(TaskType.FooterMenuCtrlTask, 20003, false);
+        G.taskScheduler.SendMessage(TaskType.ChatTask, 20003, false);
     }
 
     /// <summary>

@@ -108,7 +108,7 @@ public class InviteFeedMessageComponent : ChatMessageComponent
         }
 
         var data = (FeedMessageData)MessageData;
-        G.taskScheduler.SendMessage(TaskType.LOCALIZE_SKIP, (ushort)10104, (object)data);
+        G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)10104, (object)data);
     }
 
     void UpdateMessage()

@@ -254,7 +254,7 @@ public class ItemEnhanceTask : TaskBase
                 }
                 else
                 {
-                    G.taskScheduler.PostMessage(TaskType.Scene, MessageID_ExecEnhance, null);
+                    G.taskScheduler.PostMessage(TaskType.ItemEnhance, MessageID_ExecEnhance, null);
                 }
                 break;
             // エンチャントを実行
@@ -327,7 +327,7 @@ public class ItemEnhanceTask : TaskBase
         // Enhancement runs only on OK; back does nothing.
         CommonUITask.ShowBackOkDialog(label, null, () =>
         {
-            G.taskScheduler.PostMessage(TaskType.Scene, MessageID_ExecEnhance, null);
+            G.taskScheduler.PostMessage(TaskType.ItemEnhance, MessageID_ExecEnhance, null);
         });
     }
 
@@ -337,7 +337,7 @@ public class ItemEnhanceTask : TaskBase
         switch (CurrentUIState.Value)
         {
             case (int)UIStateType.BaseSelect:
-                G.taskScheduler.PostMessage(TaskType.Scene, SceneTask.MessageID_TaskFinish, null);
+                G.taskScheduler.PostMessage(TaskType.ItemEnhance, SceneTask.MessageID_TaskFinish, null);
                 break;
             case (int)UIStateType.EnhanceDetail:
                 CurrentUIState.Value = (int)UIStateType.BaseSelect;
@@ -369,7 +369,7 @@ public class ItemEnhanceTask : TaskBase
     private void EnhancedUpdate()
     {
         G.ItemInventory.EnhanceComplete(baseItemId.Value, materialIds);
-        G.taskScheduler.SendMessage(TaskType.Scene, MessageID_ClearMaterials, null);
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_ClearMaterials, null);
         taskView.mixBaseItemSelectPanel.UpdateItemList(GetItemListCanEnhancement());
     }
 
@@ -381,7 +381,7 @@ public class ItemEnhanceTask : TaskBase
 
         // Runs on success: charges gold, removes consumed materials and their gems, swaps in the
         // upgraded base, then starts the animation.
-        G.taskScheduler.PostMessage(TaskType.Scene, ItemListCountGaugeTask.MessageID_EnableItemListCountGauge, true);
+        G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemListCountGaugeTask.MessageID_EnableItemListCountGauge, true);
         G.taskScheduler.PostMessage(TaskType.CurrencyInfo, CurrencyInfoTask.MessageID_Visible, false);
         // Price comes from the base item as it was before replacement, so it must be computed
         // before Replace.
@@ -478,14 +478,14 @@ public class ItemEnhanceTask : TaskBase
     // UIをセットアップ
     private void settingUI()
     {
-        G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
+        G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
 
         HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, () =>
         {
             SceneBack();
         }));
 
-        G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
+        G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
 
         // Set before CreateUI so a callback that fires at once is not overwritten back to
         // WAITING_ITEMLIST.
@@ -503,7 +503,7 @@ public class ItemEnhanceTask : TaskBase
         taskView.InitializeInventoryUI(GetItemListCanEnhancement());
         // A preset base opens the detail panel; otherwise base selection is shown, and forced so
         // the view opens even if the state is already BaseSelect.
-        if (baseItemId.Value != 0) G.taskScheduler.SendMessage(TaskType.Scene, MessageID_SetEnhanceBase, this.baseItemId.Value);
+        if (baseItemId.Value != 0) G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_SetEnhanceBase, this.baseItemId.Value);
         else CurrentUIState.SetValueAndForceNotify((int) ItemEnhanceTask.UIStateType.BaseSelect);
 
         loadState = eLOADSTATE.LOAD_COMPLETE;

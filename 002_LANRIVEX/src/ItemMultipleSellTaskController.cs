@@ -76,7 +76,7 @@ public class ItemMultipleSellTaskController
 		CheckAndOpenMoneyWarning ((uint)totalSellingPrice, onBack, () => {
 			var confirmMessage = LANRIVEX.Tables.String.Format(395218, sellItems.Count, string.Format(ValueTextFormat.LargeValueTextFormat, totalSellingPrice));
 			CommonUITask.ShowBackOkDialog(confirmMessage, onBack, () => {
-				G.taskScheduler.PostMessage(TaskType.SELL, (ushort)SellMessages.PostMessage.ON_SELL_CONFIRMED, null);
+				G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)SellMessages.PostMessage.ON_SELL_CONFIRMED, null);
 			});
 		});
 	}

@@ -101,7 +101,7 @@ public class JewelEnhanceController {
 		if(info.Master.rarity >= Constants.JEWEL_RARITY_LL && info.IsMaxLevel())
 		{
 			var feedArg = new FeedArgument(G.UserInfo.username, new JewelFeedParameters((uint)info.Master.gemId));
-			G.taskScheduler.SendMessage(TaskType.FEED, (ushort)FeedMessages.PostMessage.ON_FEED_CREATED, feedArg);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SendFeed, feedArg);
 		}
 		
 		if(onComplete != null)

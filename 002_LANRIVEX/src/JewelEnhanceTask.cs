@@ -89,7 +89,7 @@ public class JewelEnhanceTask : TaskBase
 	public override void LoadBackground()
 	{
 		//どこのフォルダに飛ぶか直接指定あるのみ
-		G.taskScheduler.SendMessage(TaskType.BackgroundTask, (ushort)BackgroundTask.eMessage.GuiTypeChange, (int)BackgroundTask.eGuiType.Adv);
+		G.taskScheduler.SendMessage(TaskType.Background, (ushort)BackgroundTask.eMessage.GuiTypeChange, (int)BackgroundTask.eGuiType.Adv);
 	}
 
 	//戻る

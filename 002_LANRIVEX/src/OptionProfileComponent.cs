@@ -254,8 +254,8 @@ public class OptionProfileComponent : GameObjectListComponentBase {
 	{
 		G.UserInfo.username = newName;
 		// Profile gets the new name queued while Option is notified at once.
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.PROFILE, (ushort)20002, newName);
-		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.OPTION, (ushort)20002, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, (ushort)20002, newName);
+		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (ushort)20002, null);
 	}
 
 	private void OnApiUserNameError(LANRIVEX.Api.ApiBase api, LANRIVEX.Tables.ApiErrorConfig.eACTION reaction)
@@ -327,7 +327,7 @@ public class OptionProfileComponent : GameObjectListComponentBase {
 		// Reads the input rather than the sent value, so an edit made while waiting would be
 		// stored instead.
 		G.UserInfo.usercomment = this.commentInput.value;
-		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.OPTION, (ushort)20003, null);
+		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (ushort)20003, null);
 	}
 
 	private void OnApiUserCommentError(LANRIVEX.Api.ApiBase api, LANRIVEX.Tables.ApiErrorConfig.eACTION reaction)

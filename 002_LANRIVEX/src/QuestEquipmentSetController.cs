@@ -390,7 +390,7 @@ public class QuestEquipmentSetController : QuestListController.IStageSelectContr
 
             if (isLeaderModelChanged)
             {
-                G.taskScheduler.SendMessage(TaskType.PARTY, (ushort)PARTYTASK.UPDATE_EXTERIOR, this.GenerateExterior(G.UserInfo.leaderJobCode));
+                G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_UpdateMyPlayerModels, this.GenerateExterior(G.UserInfo.leaderJobCode));
             }
 
             this.onFinish(this);

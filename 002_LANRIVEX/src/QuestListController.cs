@@ -110,7 +110,7 @@ public class QuestListController
     }
     private void SetLobbyItemLock(bool isLock)
     {
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.BATTLE, LANRIVEX.Task.TaskMessage.ANNOUNCE_TUTORIAL_CONTROLLABLE, isLock);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, LANRIVEX.Task.QuestTask.MessageID_SetLobbyItemLock, isLock);
         IsLock = isLock;
     }
 
@@ -544,7 +544,7 @@ public class QuestListController
             // this path run.
             if (IsOpen)
             {
-                G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CHAT, LANRIVEX.Task.TaskMessage.CLOSE_CHAT, null);
+                G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.TaskMessage.CLOSE_CHAT, null);
                 SetLobbyItemLock(false);
                 IsOpen = false; //クローズ完了
             }
@@ -958,8 +958,8 @@ public class QuestListController
     {
         // Chat is switched to battle mode before the room detail opens, since from here on the
         // player is inside a multiplayer room.
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CHAT, LANRIVEX.Task.TaskMessage.HIDE_CONTROLLER, null);
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CHAT, LANRIVEX.Task.TaskMessage.SWITCH_CHAT_TYPE, LANRIVEX.Task.eCHAT_MESSAGE_TYPE.BATTLE);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.TaskMessage.HIDE_CONTROLLER, null);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.ChatTask.MessageID_ChangeChatTab, LANRIVEX.Task.eCHAT_MESSAGE_TYPE.BATTLE);
 
         var controller = new QuestStageDetailForMultiOwnerController();
         SwitchActiveControl(controller, ()=>
@@ -990,8 +990,8 @@ public class QuestListController
     /// <param name="joinRoom">加入中ルーム情報</param>
     private void OpenStageDetailForMember(LANRIVEX.Api.Room joinRoom)
     {
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CHAT, LANRIVEX.Task.TaskMessage.HIDE_CONTROLLER, null);
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CHAT, LANRIVEX.Task.TaskMessage.SWITCH_CHAT_TYPE, LANRIVEX.Task.eCHAT_MESSAGE_TYPE.BATTLE);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.TaskMessage.HIDE_CONTROLLER, null);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.ChatTask.MessageID_ChangeChatTab, LANRIVEX.Task.eCHAT_MESSAGE_TYPE.BATTLE);
 
         var controller = new QuestStageDetailForMultiMemberController();
         SwitchActiveControl(controller, ()=>
@@ -1022,7 +1022,7 @@ public class QuestListController
     /// </summary>
     public void CloseToLobbyTop()
     {
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CHAT, LANRIVEX.Task.TaskMessage.CLOSE_TUTORIAL, null);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.TaskMessage.CLOSE_TUTORIAL, null);
         BackToQuestTop();
     }
 
@@ -1031,7 +1031,7 @@ public class QuestListController
     /// </summary>
     public void CloseToOtherUI()
     {
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CHAT, LANRIVEX.Task.TaskMessage.CLOSE_TUTORIAL, null);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.TaskMessage.CLOSE_TUTORIAL, null);
         Exit();
     }
     #endregion
@@ -1060,8 +1060,8 @@ public class QuestListController
     {
         // The battle task is told whether the opening scene already played so it can skip its own
         // transition.
-        var id = isScenarioPlaying?TaskMessage.START_BATTLE_AFTER_PLAYED_STAGE_START_SCENARIO : TaskMessage.START_BATTLE_WITHOUT_STAGE_START_SCENARIO;
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.BATTLE, id, stage.boss_stage_id);
+        var id = isScenarioPlaying?QuestTask.MessageID_StageStartForScenarioToFreeMatching : QuestTask.MessageID_StageStartForFreeMatching;
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, id, stage.boss_stage_id);
 
         // Closes without a callback and flags removal; the menu is not released here.
         activeController.Close(null);
@@ -1073,7 +1073,7 @@ public class QuestListController
     /// </summary>
     private void BattleStartForPortalMatchingFromOwner(BattleStartInfo battleStartInfo)
     {
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.BATTLE, TaskMessage.START_BATTLE_DAMMY_AFTER_PLAYED_PORTAL_START_SCENARIO, battleStartInfo);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, QuestTask.MessageID_StageStartForPortalMatchingFromOwner, battleStartInfo);
     }
 
     /// <summary>
@@ -1081,7 +1081,7 @@ public class QuestListController
     /// </summary>
     private void BattleStartForPortalMatchingFromMember(LANRIVEX.Api.Room joinedRoom)
     {
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.BATTLE, TaskMessage.START_BATTLE_DAMMY_WITHOUT_STAGE_START_SCENARIO, joinedRoom);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, QuestTask.MessageID_StageStartForPortalMatchingFromMember, joinedRoom);
     }
 
     /// <summary>
@@ -1089,8 +1089,8 @@ public class QuestListController
     /// </summary>
     private void ActivateChat(bool isActive)
     {
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CHAT, LANRIVEX.Task.TaskMessage.SET_IS_ACTIVE_CHAT_SEND, isActive);
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CHAT, LANRIVEX.Task.TaskMessage.SET_IS_ACTIVE_FEED_APPEAR, isActive);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.ChatTask.MessageID_SetActiveChat, isActive);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.ChatTask.MessageID_SetActiveChatLog, isActive);
     }
 
     public void PlayStartScenario(StageData stage, Action<StageData,bool> onComplete)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using LANRIVEX;
+using Tables = LANRIVEX.Tables;
 using System.Collections.Generic;
 using System;
 

@@ -149,7 +149,7 @@ public abstract class QuestStageDetailForMultiPlayControllerBase : QuestStageDet
 		var membersFriendCode = new List<string> ();
 		Members.ForEach(member => membersFriendCode.Add(member.FriendCode));
 		// Push pre-battle members
-		G.taskScheduler.SendMessage (LANRIVEX.Task.TaskType.CommonUITask, LANRIVEX.Task.CommonUITask.MessageId.UPDATE_PRE_BATTLE_MEMBERS, membersFriendCode);
+		G.taskScheduler.SendMessage (LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.ChatTask.MessageID_UpdatePreBattleMembers, membersFriendCode);
 	}
 
 	private void ApiBattleMatchingStateError(LANRIVEX.Api.ApiBase data, LANRIVEX.Tables.ApiErrorConfig.eACTION selecedAction)

@@ -375,7 +375,7 @@ namespace LANRIVEX
 					// OnComplete runs, so both already see the player as guildless.
 					G.UserInfo.GuildID = 0;
 					CleanUp();
-					G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.CALLBACK, (ushort)20005, null);
+					G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, (ushort)20005, null);
 
 					if (OnComplete != null) {
 						OnComplete ();

@@ -296,7 +296,7 @@ namespace LANRIVEX.Controller
 
         private void SetLobbyItemLock(bool isLock)
         {
-            G.taskScheduler.SendMessage(TaskType.HomeTask, (ushort)HomeTask.MessageId.SET_POPUP_ITEM_LOCK, isLock);
+            G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_SetLobbyItemLock, isLock);
         }
 
         private void SetActiveArenaLobbyBattleChat(bool isActive)
@@ -410,7 +410,7 @@ namespace LANRIVEX.Controller
 
             OnPushBack = null;
             G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageId.WINDOW_BASE_SYNC_BUTTON, false);
-            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageId.FOOTER_BUTTON_CHANGE, HeaderFooterTask.FooterButtonType.ArenaTop);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButton, HeaderFooterTask.FooterButtonType.ArenaTop);
             arenaTopComponent.ShowPlayerModel(false);
             arenaTopComponent.PlayTween(ArenaTopComponent.eAnimationType.OPEN, () =>
                                         {
@@ -738,7 +738,7 @@ namespace LANRIVEX.Controller
                                         (ushort)HeaderFooterTask.MessageId.FOOTER_BUTTON,
                                         null);
             G.taskScheduler.SendMessage(TaskType.HeaderFooterTask,
-                                        (ushort)HeaderFooterTask.MessageId.FOOTER_BUTTON_CHANGE,
+                                        HeaderFooterTask.MessageID_LockFooterButton,
                                         HeaderFooterTask.FooterButtonType.ArenaTop);
             CreateArenaEntry();
         }
@@ -788,7 +788,7 @@ namespace LANRIVEX.Controller
 
         void OpenFreeMatching()
         {
-            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageId.FOOTER_DEACTIVE, null);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
 
             RequestApiArenaQueue(LANRIVEX.Api.Arena.MatchingType.Free,
                                  arenaStageID,
@@ -837,7 +837,7 @@ namespace LANRIVEX.Controller
 
         void ApiArenaQueueError(ApiBase data, ApiErrorConfig.eACTION selecedAction)
         {
-            G.taskScheduler.SendMessage(TaskType.HomeTask, (ushort)40101, null);
+            G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)40101, null);
         }
 
         void RequestApiArenaDequeue()
@@ -1289,7 +1289,7 @@ namespace LANRIVEX.Controller
             roomCreateComponent.PushMember = OnOpenOtherProfile;
             OnPushBack = RoomExit;
 
-            G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageId.FOOTER_DEACTIVE, null);
+            G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll, null);
             G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageId.WINDOW_BASE_SYNC_BUTTON, false);
 
             SetActiveArenaLobbyBattleChat(true);
@@ -1471,7 +1471,7 @@ namespace LANRIVEX.Controller
             if (uiManager == null)
                 return;
 
-            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, (ushort)HeaderFooterTask.MessageId.FOOTER_DEACTIVE);
+            G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButtonAll);
 
             roomCreate = uiManager.addPanel("UI/Common/Component/pre_Pnl_Arena_MatchingDetail");
             if (roomCreate == 0)
@@ -1771,8 +1771,8 @@ namespace LANRIVEX.Controller
         /// </summary>
         void GotoArenaTask()
         {
-            G.taskScheduler.PostMessage(TaskType.ArenaTask, (ushort)ArenaTask.MessageId.REQUEST_MY_ROOMINFO, null);
-            G.taskScheduler.SendMessage(TaskType.HomeTask, (ushort)HomeTask.MessageId.PHASE_CHANGE, activeQueueInfo);
+            G.taskScheduler.PostMessage(TaskType.StageTask, (ushort)ArenaTask.MessageId.REQUEST_MY_ROOMINFO, null);
+            G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ArenaStart, activeQueueInfo);
         }
 
         /// <summary>
@@ -1943,7 +1943,7 @@ namespace LANRIVEX.Controller
                     yield return null;
                 }
 
-                while (IsPausePolling || LANRIVEX.G.gameDateTime.IsPause)
+                while (IsPausePolling || G.gameDateTime.IsPause)
                     yield return null;
 
                 if (IsSendAreaMatch())
@@ -1974,7 +1974,7 @@ namespace LANRIVEX.Controller
                     return false;
 
                 // 自動締め切り時刻を過ぎている
-                if (activeQueueInfo.AutoLockInAt.UnixTimeToDateTime() < LANRIVEX.G.gameDateTime.Now)
+                if (activeQueueInfo.AutoLockInAt.UnixTimeToDateTime() < G.gameDateTime.Now)
                     return true;
 
                 // 未割り当て

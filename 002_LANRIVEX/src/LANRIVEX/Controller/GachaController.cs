@@ -256,7 +256,7 @@ namespace LANRIVEX.Controller
 					if (item.Master.DisplayRarity == Constants.ITEM_RARITY_L)
 					{
 						var feed = new LANRIVEX.Task.FeedArgument(G.UserInfo.username, new LANRIVEX.Task.GachaFeedParameters(item.Master.item_id));
-						G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.FeedTask, (ushort)LANRIVEX.Task.FeedTask.eMESSAGE_ID.FEED_REQUEST, feed);
+						G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.ChatTask.MessageID_SendFeed, feed);
 
 						break;
 					}
@@ -282,7 +282,7 @@ namespace LANRIVEX.Controller
 			{
 				G.taskScheduler.PostMessage(
 						LANRIVEX.Task.TaskType.HeaderFooterTask,
-						(ushort)LANRIVEX.Task.HeaderFooterTask.eMESSAGE_ID.GOTO_HOME,
+						LANRIVEX.Task.HeaderFooterTask.MessageID_GoToQuest,
 						false
 					);
 				yield break;

@@ -22,6 +22,14 @@ namespace LANRIVEX.Task
 	/// </summary>
 	public class ArenaTask : StageTaskBase
 	{
+		/// <summary>
+		/// The arena menu posts this before the task exists; it has no handler.
+		/// </summary>
+		public enum MessageId : ushort
+		{
+			REQUEST_MY_ROOMINFO = 30000,
+		}
+
 		protected BattleCutinComponent component;
 		private Art_GameObjectList WipeObjectList;
 		private ushort PnlWipe;
@@ -1234,12 +1242,12 @@ namespace LANRIVEX.Task
 			m_raidBattleChat.Initialize();
 
             
-            if(m_args.m_isTryChatConnect)G.taskScheduler.SendMessage(TaskType.CHAT, 10000);
+            if(m_args.m_isTryChatConnect)G.taskScheduler.SendMessage(TaskType.ChatTask, 10000);
 
-			G.taskScheduler.SendMessage(TaskType.CHAT, 10005);
-			G.taskScheduler.PostMessage(TaskType.CHAT, 10006, eCHAT_MESSAGE_TYPE.BATTLE);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, 10005);
+			G.taskScheduler.PostMessage(TaskType.ChatTask, 10006, eCHAT_MESSAGE_TYPE.BATTLE);
 
-			G.taskScheduler.SendMessage(TaskType.CHAT, 20100, ePRESETTYPE.PVP);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, 20100, ePRESETTYPE.PVP);
 			m_loadState = eSTAGELOADSTATE.LOAD_COMPLETE;
 		}
 
@@ -1674,7 +1682,7 @@ namespace LANRIVEX.Task
 				teams.Add(eTEAM.A,gprotocol.teamA);
 				teams.Add(eTEAM.B,gprotocol.teamB);
 
-                G.taskScheduler.SendMessage(TaskType.ARENAFOLLOW, 10002, response.Notifications);
+                G.taskScheduler.SendMessage(TaskType.MissionClearTask, 10002, response.Notifications);
 
 				arenaResult = new ArenaResultData(response.Value,teams[myTeam],teams[enemyTeam]);
 
@@ -1724,7 +1732,7 @@ namespace LANRIVEX.Task
 
  				ProtocolArenaPushChat chat = new ProtocolArenaPushChat(data);
 
-                G.taskScheduler.PostMessage(TaskType.STAGE, 10003, new ReceiveChatMessageArgument(chat.lane, chat.message, chat.time));
+                G.taskScheduler.PostMessage(TaskType.StageTask, 10003, new ReceiveChatMessageArgument(chat.lane, chat.message, chat.time));
 
 				break;
 			
@@ -3241,7 +3249,7 @@ namespace LANRIVEX.Task
 				break;
 			case eSTAGESTATE.WAITING_FOR_RELEASE_ARENA:
 
-				G.taskScheduler.SendMessage(TaskType.CHAT, 10004);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, 10004);
 
 				LoadTaskManager.Load(
 					new LoadTask.LoadSetting(
@@ -3352,7 +3360,7 @@ namespace LANRIVEX.Task
                     chatMessageArgument.message = argument.message;
                     chatMessageArgument.time = argument.time;
 
-                    G.taskScheduler.PostMessage(TaskType.CHAT, 
+                    G.taskScheduler.PostMessage(TaskType.ChatTask, 
 					                            10012,
                                                 chatMessageArgument);
 
@@ -3385,10 +3393,10 @@ namespace LANRIVEX.Task
 
         private void GotoUnreadRewardAndLobby(UnreadArenaResult unreadResult)
         {
-			G.taskScheduler.SendMessage(TaskType.CHAT, 10004);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, 10004);
 
-			G.taskScheduler.SendMessage(TaskType.CHAT, 20000, false);
-			G.taskScheduler.SendMessage(TaskType.CHAT, 20001, false);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, 20000, false);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, 20001, false);
 
 			ArenaResultInfo info = new ArenaResultInfo();
 			info.Set(unreadResult.Win);
@@ -4155,7 +4163,7 @@ namespace LANRIVEX.Task
 
 		protected override void StartPlaying()
 		{
-            G.taskScheduler.SendMessage(TaskType.CHAT, 20000, true);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, 20000, true);
 
 			if(m_CurrentTurnInfo.m_IsFirstTurn && !m_CurrentTurnInfo.m_IsSendFirstReady)
 			{

@@ -102,14 +102,14 @@ namespace LANRIVEX.Task
 			startupBundleTask = new StartupBundleTask(setting);
 			// The bundle download runs as its own task with a priority of 50. OnRelease releases
 			// it.
-			LANRIVEX.G.taskScheduler.AddTask(startupBundleTask, 50);
+			G.taskScheduler.AddTask(startupBundleTask, 50);
 		}
 
 		void OnStartupBundleInitialized()
 		{
-			LANRIVEX.G.taskScheduler.PostMessage(TaskType.BATTLE, (ushort)10011, null);
+			G.taskScheduler.PostMessage(TaskType.BATTLE, (ushort)10011, null);
 			// バトルのバックグラウンド出す
-			LANRIVEX.G.taskScheduler.PostMessage(TaskType.BATTLE, BattleTask.MessageID_LoadBackground, null);
+			G.taskScheduler.PostMessage(TaskType.BATTLE, BattleTask.MessageID_LoadBackground, null);
 			// フェードイン
 			LoadTaskManager.FadeIn();
 		}
@@ -202,7 +202,7 @@ namespace LANRIVEX.Task
 		{
 			// The download task is released here too, in case this task ends before the download
 			// has finished.
-			LANRIVEX.G.taskScheduler.ReleaseTask(startupBundleTask);
+			G.taskScheduler.ReleaseTask(startupBundleTask);
 			m_UIManager.cleanUp();
 			base.OnRelease();
 		}

@@ -57,7 +57,7 @@ namespace LANRIVEX.Task
 			yield return G.dataloadManager.StartCoroutine(base.LoadTaskData());
 
 			// ここから独自データの読込を記述.
-			G.taskScheduler.SendMessage (TaskType.CommonUITask, CommonUITask.MessageID_ChangeCharacter, CommonUITask.eCHARACTER_LAYER.EDIT);
+			G.taskScheduler.SendMessage (TaskType.CommonUI, CommonUITask.MessageID_ChangeCharacter, CommonUITask.eCHARACTER_LAYER.EDIT);
 
 			// The controller is built here during loading, so OnInitialize, OnRelease and
 			// OnClickBackButton assume LoadTaskData has already run; only OnLateUpdate checks for

@@ -111,7 +111,7 @@ namespace LANRIVEX.Task
 		/// <summary>次のシーンへ遷移するときに読みこむデータ</summary>
 		public override void LoadBackground(){
             // とりあえず着せ替えキャラクターのデータをと読んでおく
-            G.taskScheduler.SendMessage(TaskType.CommonUITask, CommonUITask.MessageID_ChangeCharacter, CommonUITask.eCHARACTER_LAYER.CHANGE_EQUIP);
+            G.taskScheduler.SendMessage(TaskType.CommonUI, CommonUITask.MessageID_ChangeCharacter, CommonUITask.eCHARACTER_LAYER.CHANGE_EQUIP);
 
 		}
 
@@ -134,10 +134,10 @@ namespace LANRIVEX.Task
             topControl.OnInitialize();
 
 			//装備リストのキャッシュクリア
-			G.taskScheduler.PostMessage(TaskType.CommonUITask, CommonUITask.MessageID_ClearCache_EquipmentList);
+			G.taskScheduler.PostMessage(TaskType.CommonUI, CommonUITask.MessageID_ClearCache_EquipmentList);
 
 			//キャラクター非表示
-			G.taskScheduler.PostMessage (TaskType.CommonUITask, CommonUITask.MessageID_ShowCharacter, false);
+			G.taskScheduler.PostMessage (TaskType.CommonUI, CommonUITask.MessageID_ShowCharacter, false);
 		}
 
 		CharacterEquipTopComponent.eTAB GetCurrentTab(){
@@ -298,7 +298,7 @@ namespace LANRIVEX.Task
 			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, OnClickBackButton));
 
 			//キャラクター表示.
-			G.taskScheduler.PostMessage (TaskType.CommonUITask, CommonUITask.MessageID_ShowCharacter, true);
+			G.taskScheduler.PostMessage (TaskType.CommonUI, CommonUITask.MessageID_ShowCharacter, true);
 
 			LoadingUITask.Hide (loadingFlag);
 			
@@ -413,7 +413,7 @@ namespace LANRIVEX.Task
 					break;
 
 				case  MessageID_OpenCharacterEdit:
-					G.taskScheduler.SendMessage (TaskType.CommonUITask, CommonUITask.MessageID_OpenEditPanel, message.param);
+					G.taskScheduler.SendMessage (TaskType.CommonUI, CommonUITask.MessageID_OpenEditPanel, message.param);
 					break;
 
                 default:

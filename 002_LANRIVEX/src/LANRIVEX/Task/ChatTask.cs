@@ -90,6 +90,20 @@ namespace LANRIVEX.Task
 
 		public const UInt16 MessageID_ChangePresetChatMode = 20100;
 
+		// Ids the lobby and arena screens send that this task has no handler for.
+		public const UInt16 MessageID_SelectChatChannel = 30000;
+		public const UInt16 MessageID_OnCloseQuestTask = 30001;
+		public const UInt16 MessageID_CloseChatControl = 30002;
+		public const UInt16 MessageID_UpdatePlayerPosition = 30003;
+
+		public enum MessageID : ushort
+		{
+			MINI_CHAT_BUSINESS_ARENA = 30010,
+			MINI_CHAT_DEFAULT,
+			MINI_CHAT_STATUS,
+			MINI_CHAT_BUTTON,
+		}
+
 		public override void OnInitialize()
         {
             this.m_View = new ChatTaskView();
@@ -127,7 +141,7 @@ namespace LANRIVEX.Task
                     this.m_exteriors.Add(pair.Key, pair.Value);
                 }
             }
-            G.taskScheduler.PostMessage(TaskType.SendMainMenuMessageTask, (ushort)0x4e20, exteriors);
+            G.taskScheduler.PostMessage(TaskType.QuestTask, (ushort)0x4e20, exteriors);
         }
 
         private void UpdateMyExterior(SetExteriorRequestParam param)
@@ -138,7 +152,7 @@ namespace LANRIVEX.Task
             this.m_exterior.bodyMasterItemId = param.BodyMasterItemId;
             this.m_exterior.headMasterItemId = param.HeadMasterItemId;
             this.m_exterior.userName = param.UserName;
-            G.taskScheduler.PostMessage(TaskType.SendMainMenuMessageTask, (ushort)0x4E21, this.m_exterior);
+            G.taskScheduler.PostMessage(TaskType.QuestTask, (ushort)0x4E21, this.m_exterior);
         }
 
         
@@ -184,7 +198,7 @@ namespace LANRIVEX.Task
             }
             else
             {
-                G.taskScheduler.PostMessage(TaskType.SendMainMenuMessageTask, (ushort)20100, new QuestTask.CodeAndExterior(message.FriendCode, this.m_exteriors[message.FriendCode]));
+                G.taskScheduler.PostMessage(TaskType.QuestTask, (ushort)20100, new QuestTask.CodeAndExterior(message.FriendCode, this.m_exteriors[message.FriendCode]));
             }
         }
 
@@ -255,7 +269,7 @@ namespace LANRIVEX.Task
         {
             if (data.m_errorCode == 1000)
             {
-                G.taskScheduler.PostMessage(TaskType.SendMainMenuMessageTask, (ushort)0x4E26, (Action)null);
+                G.taskScheduler.PostMessage(TaskType.QuestTask, (ushort)0x4E26, (Action)null);
             }
         }
       
@@ -268,7 +282,7 @@ namespace LANRIVEX.Task
             this.lobbyWebSocketClient.Connect(url, connectionArgument.channelId);
             TriLogger.Log("chat connect " + url);
             this.m_View.SetChannelID(connectionArgument.channelId);
-            G.taskScheduler.SendMessage(TaskType.SendMainMenuMessageTask, (ushort)0x4E24, null);
+            G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)0x4E24, null);
         }
 
         void ApiChatJoinChannelComplete(LANRIVEX.Api.ApiBase data)
@@ -287,7 +301,7 @@ namespace LANRIVEX.Task
             this.lobbyWebSocketClient.Connect(url, connectionArgument.channelId);
             TriLogger.Log("chat connect " + url + "," + connectionArgument.channelId);
             this.m_View.SetChannelID(connectionArgument.channelId);
-            G.taskScheduler.SendMessage(TaskType.SendMainMenuMessageTask, (ushort)0x4E25, null);
+            G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)0x4E25, null);
         }
 
         void ApiChatGuildChannelComplete(LANRIVEX.Api.ApiBase data)
@@ -364,8 +378,8 @@ namespace LANRIVEX.Task
 					var profile = (UserProfile)(message.param);
 					this.whisperTargetFriendCode = profile.FriendCode;
 					this.m_View.SetWhisperTarget(profile.Name);
-					G.taskScheduler.SendMessage(TaskType.MAIN_MENU_1ST, (ushort)10006, eCHAT_MESSAGE_TYPE.WHISPER);
-					G.taskScheduler.SendMessage(TaskType.SendMainMenuMessageTask, (ushort)0x753B, null);
+					G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)10006, eCHAT_MESSAGE_TYPE.WHISPER);
+					G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)0x753B, null);
 				    break;
 				}
 				case MessageID_SetLobbyChatMode:
@@ -693,7 +707,7 @@ namespace LANRIVEX.Task
             // websocket.
             if (type == eCHAT_MESSAGE_TYPE.BATTLE && G.g_stageTask != null && G.g_stageTask.IsBoss)
             {
-                G.taskScheduler.SendMessage(TaskType.SendBattleTask, (ushort)0x2712, (object)message);
+                G.taskScheduler.SendMessage(TaskType.StageTask, (ushort)0x2712, (object)message);
                 return;
             }
             // A zero hair or face code means not supplied and falls back to the cached own

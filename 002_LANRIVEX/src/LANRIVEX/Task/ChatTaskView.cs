@@ -116,7 +116,7 @@ namespace LANRIVEX.Task
 		private void OnSubmitFreeWord()
 		{
 			// SE
-			G.audioManager.PlaySE(eSEID.SE_UI_DECIDE_01, LANRIVEX.eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(eSEID.SE_UI_DECIDE_01, eSOUNDPRIORITY.SYSTEM_SE);
 
 			// The filter runs before truncation. A replacement that lengthens the text can
 			// therefore push the original words past the 20-character cut.
@@ -142,7 +142,7 @@ namespace LANRIVEX.Task
 		private void OnPushTab(eCHAT_MESSAGE_TYPE type)
 		{
 			// SE
-			G.audioManager.PlaySE(eSEID.SE_UI_PAGE_TAB_01, LANRIVEX.eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(eSEID.SE_UI_PAGE_TAB_01, eSOUNDPRIORITY.SYSTEM_SE);
 
 			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)eChatMessage.PUSH_TAB, type);
 		}
@@ -173,7 +173,7 @@ namespace LANRIVEX.Task
 		private void OnSubmitChannelChange(uint number)
 		{
 			// 決定音再生
-			G.audioManager.PlaySE(eSEID.SE_UI_DECIDE_01, LANRIVEX.eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(eSEID.SE_UI_DECIDE_01, eSOUNDPRIORITY.SYSTEM_SE);
 
 			// 入力された値を変更
 			if (GlobalDefine.ZERO < number && number <= Constants.CHAT_CHANNEL_ID_MAX)
@@ -196,7 +196,7 @@ namespace LANRIVEX.Task
 		{
 			// チャット欄を開く
 			// SE
-			G.audioManager.PlaySE(eSEID.SE_UI_PAGE_TAB_01, LANRIVEX.eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(eSEID.SE_UI_PAGE_TAB_01, eSOUNDPRIORITY.SYSTEM_SE);
 			m_PnlChatComponent.OpenFullChat(ActiveChatType);
 			// Opening the full log counts as reading the active tab, so both alert sets are
 			// cleared.
@@ -210,7 +210,7 @@ namespace LANRIVEX.Task
 		private void OnCloseFullChat()
 		{
 			// SE
-			G.audioManager.PlaySE(eSEID.SE_UI_PAGE_TAB_01, LANRIVEX.eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(eSEID.SE_UI_PAGE_TAB_01, eSOUNDPRIORITY.SYSTEM_SE);
 			// チャット欄を閉じる
 			m_PnlChatComponent.CloseFullChat(ActiveChatType);
 		}
@@ -387,7 +387,7 @@ namespace LANRIVEX.Task
 		private void OpenWhisperTarget()
 		{
 			// SE
-			G.audioManager.PlaySE(eSEID.SE_UI_DECIDE_01, LANRIVEX.eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(eSEID.SE_UI_DECIDE_01, eSOUNDPRIORITY.SYSTEM_SE);
 			
 			// UIを開く
 			m_WhisperChatComponent.Open(() =>
@@ -403,7 +403,7 @@ namespace LANRIVEX.Task
 		private void CloseWhisperTarget()
 		{
 			// SE
-			G.audioManager.PlaySE(eSEID.SE_UI_CANCEL_02, LANRIVEX.eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(eSEID.SE_UI_CANCEL_02, eSOUNDPRIORITY.SYSTEM_SE);
 			
 			// UIを閉じる
 			m_WhisperChatComponent.Close();
@@ -415,7 +415,7 @@ namespace LANRIVEX.Task
 		private void PushUpdateWhisperTarget()
 		{
 			// SE
-			G.audioManager.PlaySE(eSEID.SE_UI_DECIDE_01, LANRIVEX.eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(eSEID.SE_UI_DECIDE_01, eSOUNDPRIORITY.SYSTEM_SE);
 
 			UpdateWhisperTarget();
 		}
@@ -426,7 +426,7 @@ namespace LANRIVEX.Task
 		private void ChoiceWhisperTarget(string targetFriendCode, string playerName)
 		{
 			// SE
-			G.audioManager.PlaySE(eSEID.SE_UI_DECIDE_01, LANRIVEX.eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(eSEID.SE_UI_DECIDE_01, eSOUNDPRIORITY.SYSTEM_SE);
 			
 			// ﾀｰｹﾞｯﾄを登録
 			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)eChatMessage.CHAT_SET_WHISPER_TARGET, targetFriendCode);
@@ -651,7 +651,7 @@ namespace LANRIVEX.Task
 		private void _OnPushPresetOpen()
 		{
 			// SE
-			G.audioManager.PlaySE(eSEID.SE_UI_PAGE_TAB_01, LANRIVEX.eSOUNDPRIORITY.SYSTEM_SE);
+			G.audioManager.PlaySE(eSEID.SE_UI_PAGE_TAB_01, eSOUNDPRIORITY.SYSTEM_SE);
 
 			// プリセットの表示切り替え
 			if(m_PnlChatPresetComponent.IsOpend)

@@ -34,12 +34,25 @@ namespace LANRIVEX.Task
 		public const ushort MessageID_CloseMaintenanceDialog = 10037;
 		public const ushort MessageID_OpenNonEquipedItemDetail = 10038;
 
+		// Ids the equipment screens send for the character display, which this task has no
+		// handler for.
+		public const ushort MessageID_ChangeCharacter = 10040;
+		public const ushort MessageID_ShowCharacter = 10041;
+		public const ushort MessageID_ClearCache_EquipmentList = 10042;
+		public const ushort MessageID_OpenEditPanel = 10043;
+
+		public enum eCHARACTER_LAYER : byte
+		{
+			CHANGE_EQUIP,
+			EDIT,
+		}
+
 		
 		private UIManager uiManager;
 		private ushort commonUiId;
 		private CommonUIComponent commonUIView;
 
-		public CommonUITask() : base(global::TaskType.CommonUI) { }
+		public CommonUITask() : base(TaskType.CommonUI) { }
 
 		string ItemDetailPrefabPath { get { return "UI/Common/Component/pre_Pnl_CommonUI"; } }
 
@@ -317,7 +330,7 @@ namespace LANRIVEX.Task
 		/// </summary>
 		public static void PopupSpecialStoreDialog(eSTORE_TYPE type, System.Action onClose)
 		{
-			G.taskScheduler.SendMessage(TaskType.Store, StoreTask.MessageID_OpenSpecialStore, new CommonSpecialStoreData(type, onClose));
+			G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_OpenSpecialStore, new CommonSpecialStoreData(type, onClose));
 		}
 
 		public static void ShowBackOkDialog(string text, System.Action onBack, System.Action onDecide)
@@ -368,7 +381,7 @@ namespace LANRIVEX.Task
 			// store, so it fires when the store closes rather than now.
 			CommonModalWindowData.ButtonSetting button2 = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.shop, () =>
 				CloseModalDialog(() =>
-					G.taskScheduler.SendMessage(TaskType.Store, StoreTask.MessageID_OpenSpecialStore, new CommonSpecialStoreData(eSTORE_TYPE.STONE, OnClose))
+					G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_OpenSpecialStore, new CommonSpecialStoreData(eSTORE_TYPE.STONE, OnClose))
 				)
 			);
 			stoneShortData.SetButton(button, button2);
@@ -413,7 +426,7 @@ namespace LANRIVEX.Task
 
 			CommonModalWindowData.ButtonSetting back = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));
 			CommonModalWindowData.ButtonSetting enhance = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.enhance, () =>
-				CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.UserInventory, StrengthenItemListTask.MessageID_Open, null))
+				CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToItemEnhance, null))
 			);
 
 			CommonModalWindowData.ButtonSetting correct;
@@ -424,7 +437,7 @@ namespace LANRIVEX.Task
 			{
 				windowData.text = String.ConvertString(393718);
 				correct = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.sale, () =>
-					CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.UserInventory, UserInventoryTask.MessageID_OpenSell, null))
+					CloseModalDialog(() => G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToCharacterInventoryFromMission, null))
 				);
 			}
 			else
@@ -511,7 +524,7 @@ namespace LANRIVEX.Task
 			CommonModalWindowData.ButtonSetting back = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));
 			CommonModalWindowData.ButtonSetting jewel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.jewel, () =>
 				CloseModalDialog(() =>
-					G.taskScheduler.SendMessage(TaskType.UserInventory, JewelListTask.MessageID_OpenSelText, G.UserInfo.leaderJobCode)
+					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToCharacterJewelFromMission, G.UserInfo.leaderJobCode)
 				)
 			);
 			jewelErrorData.SetButton(back, jewel);
@@ -560,7 +573,7 @@ namespace LANRIVEX.Task
 
 			CommonModalWindowData.ButtonSetting back = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.equip, () =>
 				CloseModalDialog(() =>
-					G.taskScheduler.SendMessage(TaskType.UserInventory, CharacterEquipTask.MessageID_Open, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, showingClassCode))
+					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToCharacterEquipFromMission, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, showingClassCode))
 				)
 			);
 			CommonModalWindowData.ButtonSetting jewel = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.ok, () => CloseModalDialog(OnDecide));
@@ -576,7 +589,7 @@ namespace LANRIVEX.Task
 
 			CommonModalWindowData.ButtonSetting equip = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.equip, () =>
 				CloseModalDialog(() =>
-					G.taskScheduler.SendMessage(TaskType.UserInventory, CharacterEquipTask.MessageID_Open, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, showingClassCode))
+					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToCharacterEquipFromMission, new CharacterEquipTask.EntryArgs(CharacterEquipTopComponent.eTAB.MAIN, showingClassCode))
 				)
 			);
 			CommonModalWindowData.ButtonSetting ok = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.ok, () => CloseModalDialog(OnDecide));

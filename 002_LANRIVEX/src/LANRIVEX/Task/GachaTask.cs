@@ -236,7 +236,7 @@ namespace LANRIVEX.Task
 
 			G.taskScheduler.PostMessage(
 					TaskType.HeaderFooterTask,
-					(ushort)LANRIVEX.Task.HeaderFooterTask.eMESSAGE_ID.CHANGE_FOOTER_BUTTONS,
+					LANRIVEX.Task.HeaderFooterTask.MessageID_LockFooterButton,
 					HeaderFooterTask.FooterButtonType.GachaTop
 				);
 
@@ -261,7 +261,7 @@ namespace LANRIVEX.Task
 			{
 				G.taskScheduler.PostMessage(
 						LANRIVEX.Task.TaskType.HeaderFooterTask,
-						(ushort)LANRIVEX.Task.HeaderFooterTask.eMESSAGE_ID.GOTO_HOME,
+						LANRIVEX.Task.HeaderFooterTask.MessageID_GoToQuest,
 						false
 					);
 			}

@@ -106,6 +106,23 @@ namespace LANRIVEX.Task
 
 		public const ushort MessageID_SetNoticeIcon = 20017;
 
+		// Ids other screens send that this task has no handler for.
+		public const ushort MessageID_RestorePotionVisible = 30000;
+		public const ushort MessageID_HideFooter = 30001;
+
+		public enum eMESSAGE_ID : ushort
+		{
+			OPEN_HEADER = 30010,
+			CLOSE_HEADER,
+			SET_ENABLE,
+		}
+
+		public enum MessageId : ushort
+		{
+			WINDOW_BASE_SYNC_BUTTON = 30020,
+			FOOTER_BUTTON,
+		}
+
 		private UIManager uiManager;
 		private ushort pnl_headerfooter;
 		private UIButton returnButton;
@@ -534,7 +551,7 @@ namespace LANRIVEX.Task
 			if (G.taskScheduler.IsTask(TaskType.QuestTask))
 			{
 				CloseMenu();
-				G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_GotoHome, null);
+				G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ShowLobbyTop, null);
 			}
 			else
 			{
@@ -551,7 +568,7 @@ namespace LANRIVEX.Task
 			if(G.taskScheduler.IsTask(TaskType.QuestTask))
 			{
 				CloseMenu();
-				G.taskScheduler.PostMessage(TaskType.QuestTask, MissionMapUI.MessageID_OnClickArenaBuild, (Action)null);
+				G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_OpenArenaMenu, (Action)null);
 			}
 			else
 			{
@@ -567,7 +584,7 @@ namespace LANRIVEX.Task
 		{
 			if (G.taskScheduler.IsTask(TaskType.OptionTask))
 			{
-				G.taskScheduler.PostMessage(TaskType.OptionTask, OptionTask.MessageID_CloseMenu, (Action)null);
+				G.taskScheduler.PostMessage(TaskType.OptionTask, OptionTask.MessageID_CloseTopMenu, (Action)null);
 			}
 		}
 

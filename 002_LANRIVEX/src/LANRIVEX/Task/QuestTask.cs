@@ -154,6 +154,15 @@ namespace LANRIVEX.Task
 		public const ushort MessageID_StageStartForPortalMatchingFromOwner = 50010;
 		public const ushort MessageID_StageStartForPortalMatchingFromMember = 50011;
 
+		/// <summary>
+		/// Roulette matching start and end; this task has no handler for them.
+		/// </summary>
+		public static class MessageId
+		{
+			public const ushort ROULETTE_MATCH_START = 60000;
+			public const ushort ROULETTE_MATCH_END = 60001;
+		}
+
 		// messages for the lobby chat task
 		const ushort ChatMessageID_LobbyUIReady = 10004;
 		const ushort ChatMessageID_SetMessageType = 10006;
@@ -278,9 +287,9 @@ namespace LANRIVEX.Task
 		/// </summary>
 		void StartMissionClearDisplay()
 		{
-			var clearedMissionIds = (List<ushort>)G.taskScheduler.SendMessage(TaskType.MissionClearOpenTask, MissionClearMessageID_GetClearedMissionIds, null);
+			var clearedMissionIds = (List<ushort>)G.taskScheduler.SendMessage(TaskType.MissionClearTask, MissionClearMessageID_GetClearedMissionIds, null);
 			missionClearController.StartMissionDisplays(clearedMissionIds);
-			G.taskScheduler.SendMessage(TaskType.MissionClearOpenTask, MissionClearMessageID_ClearedMissionsShown, null);
+			G.taskScheduler.SendMessage(TaskType.MissionClearTask, MissionClearMessageID_ClearedMissionsShown, null);
 		}
 
 		bool IsMissionClearShowing()
@@ -360,9 +369,9 @@ namespace LANRIVEX.Task
 		IEnumerator UIOpenProgress()
 		{
 			missionTopController.SetLoadingActive(true);
-			G.taskScheduler.SendMessage(TaskType.GlobalFooterTask, FooterMessageID_SetBackButtonActive, true);
-			G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetMyPlayerModelActive, false);
-			G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetLobbyPlayerModelsActive, false);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, FooterMessageID_SetBackButtonActive, true);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetMyPlayerModelActive, false);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetLobbyPlayerModelsActive, false);
 			m_LobbyScreenComponent.Close(null);
 
 			RequestUpdateActiveMasterMission();
@@ -535,7 +544,7 @@ namespace LANRIVEX.Task
 				Wipe(FooterMessageID_WipeToCharacterJewel, G.UserInfo.leaderJobCode);
 				break;
 			case Mission.eLINK.GACHA_TOP:
-				G.taskScheduler.SendMessage(TaskType.GlobalFooterTask, FooterMessageID_OpenGacha, null);
+				G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, FooterMessageID_OpenGacha, null);
 				break;
 			case Mission.eLINK.ACCOUNT_LINKAGE:
 				AccountLinkage();
@@ -562,7 +571,7 @@ namespace LANRIVEX.Task
 
 		void Wipe(ushort messageId, object param)
 		{
-			G.taskScheduler.SendMessage(TaskType.GlobalFooterTask, messageId, param);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, messageId, param);
 		}
 
 		/// <summary>
@@ -609,11 +618,11 @@ namespace LANRIVEX.Task
 		void Initialize()
 		{
 			m_LoadState = eLOADSTATE.WAITING_REQUEST_AREAINFO;
-			G.taskScheduler.PostMessage(TaskType.LobbyChatTask, ChatMessageID_SetMessageType, eCHAT_MESSAGE_TYPE.CHANNEL);
-			G.taskScheduler.PostMessage(TaskType.LobbyChatTask, ChatMessageID_PrepareLobby, null);
-			G.taskScheduler.PostMessage(TaskType.GlobalFooterTask, FooterMessageID_SelectFooterButton, HeaderFooterTask.FooterButtonType.LobbyTop);
-			G.taskScheduler.PostMessage(TaskType.GlobalFooterTask, FooterMessageID_SetBackButtonActive, false);
-			G.taskScheduler.PostMessage(TaskType.LobbyChatTask, ChatMessageID_SetLobbyItemLock, true);
+			G.taskScheduler.PostMessage(TaskType.ChatTask, ChatMessageID_SetMessageType, eCHAT_MESSAGE_TYPE.CHANNEL);
+			G.taskScheduler.PostMessage(TaskType.ChatTask, ChatMessageID_PrepareLobby, null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, FooterMessageID_SelectFooterButton, HeaderFooterTask.FooterButtonType.LobbyTop);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, FooterMessageID_SetBackButtonActive, false);
+			G.taskScheduler.PostMessage(TaskType.ChatTask, ChatMessageID_SetLobbyItemLock, true);
 		}
 
 		void SetExterior()
@@ -638,12 +647,12 @@ namespace LANRIVEX.Task
 			var bodyMasterId = character.GetVisibleBodyItemMasterId(items);
 			var headMasterId = character.GetVisibleHeadItemMasterId(items);
 			var param = new SetExteriorRequestParam(character.HairCode, character.FaceCode, weaponMasterId, bodyMasterId, headMasterId, G.UserInfo.username);
-			G.taskScheduler.PostMessage(TaskType.LobbyChatTask, ChatMessageID_SetExterior, param);
+			G.taskScheduler.PostMessage(TaskType.ChatTask, ChatMessageID_SetExterior, param);
 		}
 
 		void UpdateLobbyExteriors()
 		{
-			G.taskScheduler.PostMessage(TaskType.LobbyChatTask, ChatMessageID_RequestLobbyExteriors, null);
+			G.taskScheduler.PostMessage(TaskType.ChatTask, ChatMessageID_RequestLobbyExteriors, null);
 		}
 
 		/// <summary>
@@ -748,7 +757,7 @@ namespace LANRIVEX.Task
 
 		void ApiAreaInfoComplete()
 		{
-			G.taskScheduler.PostMessage(TaskType.GlobalFooterTask, FooterMessageID_UpdateHeader, null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, FooterMessageID_UpdateHeader, null);
 			m_LoadState = eLOADSTATE.WAITING_REQUEST_STAGELIST;
 		}
 
@@ -1020,16 +1029,16 @@ namespace LANRIVEX.Task
 			// Entering straight into the arena keeps the town models hidden behind the arena menu.
 			if (m_args != null && m_args.OpenContentType == Mission.eLINK.ARENA_TOP)
 			{
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetMyPlayerModelActive, false);
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetLobbyPlayerModelsActive, false);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetMyPlayerModelActive, false);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetLobbyPlayerModelsActive, false);
 			}
 			else
 			{
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetMyPlayerModelActive, true);
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetLobbyPlayerModelsActive, true);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetMyPlayerModelActive, true);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetLobbyPlayerModelsActive, true);
 			}
-			G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_LobbyUIReady, null);
-			G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetPresetType, ePRESETTYPE.LOBBY);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_LobbyUIReady, null);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetPresetType, ePRESETTYPE.LOBBY);
 
 			m_LoadState = eLOADSTATE.LOAD_COMPLETE;
 
@@ -1313,21 +1322,21 @@ namespace LANRIVEX.Task
 			if (m_args != null && m_args.IsFirstWin && m_args.FromStageId == Constants.ADVANCED_LAHARL_MASTER_STAGE_ID)
 			{
 				var feed = new FeedArgument(G.UserInfo.username, new StoryClearFeedParameters());
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatTask.MessageID_SendFeed, feed);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SendFeed, feed);
 			}
 
 			G.audioManager.PlayBGM(1);
 
 			if (UseChannelConnect) 
 			{
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatTask.MessageID_CommandConnect, null);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect, null);
 			}
 			else
 			{
 				G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ChannelConnected, null);
 			}
 
-			G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatTask.MessageID_SelectChatChannel, null);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SelectChatChannel, null);
 			
 			LoadTaskManager.FadeIn();
 			SendBattleReadRequest();
@@ -1431,7 +1440,7 @@ namespace LANRIVEX.Task
 			{
 				m_State = eSTATE.START_TW_WAIT;
 				m_LobbyScreenComponent.Open(OnFinishedPlayTween);
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetLobbyItemLock, false);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetLobbyItemLock, false);
 			}
 
 			if (selectedLink != Mission.eLINK.NONE)
@@ -1733,9 +1742,9 @@ namespace LANRIVEX.Task
 				initializeProgressRoutine = null;
 			}
 			G.taskScheduler.SendMessage(TaskType.StoreControlTask, StoreMessageID_Release, null);
-			G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetMyPlayerModelActive, false);
-			G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetLobbyPlayerModelsActive, false);
-			G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatTask.MessageID_OnCloseQuestTask, null);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetMyPlayerModelActive, false);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetLobbyPlayerModelsActive, false);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_OnCloseQuestTask, null);
 
 			m_ServiceMessageControl.OnRelease();
 			m_ArenaSelectController.OnRelease();
@@ -1854,15 +1863,15 @@ namespace LANRIVEX.Task
 				{
 					if (!(bool)message.param)
 					{
-						G.taskScheduler.PostMessage(TaskType.GlobalFooterTask, FooterMessageID_SelectFooterButton, HeaderFooterTask.FooterButtonType.LobbyTop);
-						G.taskScheduler.PostMessage(TaskType.GlobalFooterTask, FooterMessageID_SetBackButtonActive, false);
+						G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, FooterMessageID_SelectFooterButton, HeaderFooterTask.FooterButtonType.LobbyTop);
+						G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, FooterMessageID_SetBackButtonActive, false);
 						m_LobbyScreenComponent.gameObject.SetActive(true);
 					}
 					else
 					{
-						G.taskScheduler.PostMessage(TaskType.GlobalFooterTask, HeaderFooterTask.MessageID_HideFooter, null);
-						G.taskScheduler.PostMessage(TaskType.GlobalFooterTask, FooterMessageID_SetBackButtonActive, false);
-						G.taskScheduler.PostMessage(TaskType.LobbyChatTask, ChatTask.MessageID_CloseChatControl, null);
+						G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_HideFooter, null);
+						G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, FooterMessageID_SetBackButtonActive, false);
+						G.taskScheduler.PostMessage(TaskType.ChatTask, ChatTask.MessageID_CloseChatControl, null);
 						m_LobbyScreenComponent.gameObject.SetActive(false);
 					}
 					break;
@@ -2051,7 +2060,7 @@ namespace LANRIVEX.Task
 
 		void SetLobbyItemLock(bool isLock)
 		{
-			G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetLobbyItemLock, isLock);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetLobbyItemLock, isLock);
 			G.taskScheduler.SendMessage(TaskType.QuestTask, MessageID_SetEnableCharacterClick, !isLock);
 		}
 		
@@ -2084,9 +2093,9 @@ namespace LANRIVEX.Task
 				m_State = eSTATE.AR_OPEN_TW_WAIT;
 				m_ArenaSelectController.ArenaListUpdateAndOpenArenaTop(OnFinishedPlayTween);
 				G.taskScheduler.SendMessage(TaskType.QuestTask, MessageID_SetEnableCharacterClick, false);
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetMyPlayerModelActive, false);
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetLobbyPlayerModelsActive, false);
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetLobbyItemLock, true);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetMyPlayerModelActive, false);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetLobbyPlayerModelsActive, false);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetLobbyItemLock, true);
 				StageSelectCloseToOtherUI();
 				CloseMissionList();
 
@@ -2556,7 +2565,7 @@ namespace LANRIVEX.Task
 		void OpenStageDetail(ushort directOpenStageId)
 		{
 			StageSelectForShortcut(StageData.Get(directOpenStageId));
-			G.taskScheduler.PostMessage(TaskType.GlobalFooterTask, FooterMessageID_SetBackButtonActive, true);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, FooterMessageID_SetBackButtonActive, true);
 			m_State = eSTATE.MS_OPEN_TW_WAIT;
 			m_LobbyScreenComponent.Close(OnFinishedPlayTween);
 		}
@@ -2580,7 +2589,7 @@ namespace LANRIVEX.Task
 		{
 			PortalMatchingRoomMakeForShortcut();
 			
-			G.taskScheduler.PostMessage(TaskType.GlobalFooterTask, FooterMessageID_SetBackButtonActive, true);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, FooterMessageID_SetBackButtonActive, true);
 			m_State = eSTATE.MS_OPEN_TW_WAIT;
 			m_LobbyScreenComponent.Close(OnFinishedPlayTween);
 		}
@@ -2594,7 +2603,7 @@ namespace LANRIVEX.Task
 		{
 			PortalMatchingRoomFindForShortcut();
 			
-			G.taskScheduler.PostMessage(TaskType.GlobalFooterTask, FooterMessageID_SetBackButtonActive, true);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, FooterMessageID_SetBackButtonActive, true);
 			m_State = eSTATE.MS_OPEN_TW_WAIT;
 			m_LobbyScreenComponent.Close(OnFinishedPlayTween);
 		}
@@ -2700,15 +2709,15 @@ namespace LANRIVEX.Task
 				case eSTATE.START_TW_WAIT:
 				{
 					m_State = eSTATE.START;
-					G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetMyPlayerModelActive, true);
-					G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatMessageID_SetLobbyPlayerModelsActive, true);
-					G.taskScheduler.SendMessage(TaskType.GlobalFooterTask, FooterMessageID_SetBackButtonActive, false);
+					G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetMyPlayerModelActive, true);
+					G.taskScheduler.SendMessage(TaskType.ChatTask, ChatMessageID_SetLobbyPlayerModelsActive, true);
+					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, FooterMessageID_SetBackButtonActive, false);
 					break;
 				}
 				case eSTATE.Q_CLOSE_TW_WAIT:
 				{
 					OpenStageSelect(OnFinishedPlayTween);
-					G.taskScheduler.SendMessage(TaskType.GlobalFooterTask, FooterMessageID_SetBackButtonActive, true);
+					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, FooterMessageID_SetBackButtonActive, true);
 					m_State = eSTATE.MS_OPEN_TW_WAIT;
 					break;
 				}
@@ -2745,7 +2754,7 @@ namespace LANRIVEX.Task
 				case eSTATE.NS_BACK_TW_WAIT:
 				{
 					m_LobbyScreenComponent.Open(OnFinishedPlayTween);
-					G.taskScheduler.SendMessage(TaskType.GlobalFooterTask, FooterMessageID_SetBackButtonActive, false);
+					G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, FooterMessageID_SetBackButtonActive, false);
 					m_State = eSTATE.START_TW_WAIT;
 					break;
 				}
@@ -2775,7 +2784,7 @@ namespace LANRIVEX.Task
 
 		IEnumerator ResultClearMissionJumpTransition(Action onLinkOpen, Action onLinkClose, Action<Mission.eLINK> onSelectLink)
 		{
-			var clearedMissions = (List<Mission>)G.taskScheduler.SendMessage(TaskType.MissionClearOpenTask, MissionClearOpenTask.MessageID_GetWinResultMissionData, null);
+			var clearedMissions = (List<Mission>)G.taskScheduler.SendMessage(TaskType.MissionClearTask, MissionClearTask.MessageID_GetClearedLinkMissions, null);
 			if (clearedMissions.Count == 0)
 			{
 				TriLogger.LogDebug("ResultClearMissionJumpTransition : CleardMissionId is zero");
@@ -2807,7 +2816,7 @@ namespace LANRIVEX.Task
 
 			}
 
-			G.taskScheduler.SendMessage(TaskType.MissionClearOpenTask, MissionClearOpenTask.MessageID_CloseResultClearMissionTransition, null);
+			G.taskScheduler.SendMessage(TaskType.MissionClearTask, MissionClearTask.MessageID_ResetClearedLinkMissions, null);
 		}
 
 		IEnumerator OpenMissionTransitionDialog(Mission mission, Action<Mission.eLINK> onJump)
@@ -3096,12 +3105,12 @@ namespace LANRIVEX.Task
 				Spawn( m_LobbyMemberList[friendCode], GetTownPositionState(),
 					(playerFriendCode) =>
 					{
-						G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatTask.MessageID_UpdatePlayerPosition, m_LobbyMemberList[playerFriendCode]);
+						G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdatePlayerPosition, m_LobbyMemberList[playerFriendCode]);
 					} );
 			}
 			else
 			{
-				G.taskScheduler.SendMessage(TaskType.LobbyChatTask, ChatTask.MessageID_UpdatePlayerPosition, m_LobbyMemberList[friendCode]);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdatePlayerPosition, m_LobbyMemberList[friendCode]);
 			}
 		}
 

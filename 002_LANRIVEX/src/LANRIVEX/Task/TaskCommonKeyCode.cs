@@ -104,6 +104,27 @@ namespace LANRIVEX.Task
 		/// </summary>
 		EquipIconPoolTask,
 		JewelIconPoolTask,
+
+		// ストア操作
+		StoreControlTask,
+
+		// メッセージの宛先としてだけ使われ、受け取るタスクがないもの
+		BATTLE,
+		UI,
+		Town,
+		HEADERFOOTER_TASK,
+		BaseMenuTask,
+		MyProfileHeaderTask,
+		BEHIND,
+		COMMON,
+		Title,
+		TRANSITION,
+		TASK,
+		BASE_2D,
+		Io,
+		CurrencyInfo,
+		GAME_SKIP,
+		QUEST,
 	}
 
 	/// <summary>

@@ -26,6 +26,14 @@ namespace LANRIVEX.Task
         /// </summary>
         public const ushort MessageID_DebugDeleteKey = 30000;
 
+        /// <summary>
+        /// ストアからタイトルへ戻る要求 (受け取るタスクはない)
+        /// </summary>
+        public enum eTASK_MESSAGE : ushort
+        {
+            TITLE_FINISH = 40000,
+        }
+
         private enum eDestinationResult : byte
         {
             SUCCESS,

@@ -438,7 +438,7 @@ namespace LANRIVEX.Task
 
 		#endregion
 		protected override void StartPlaying(){
-			m_battle = new PhaseController(LANRIVEX.ePHASETYPE.TUTORIAL_BOSS);
+			m_battle = new PhaseController(ePHASETYPE.TUTORIAL_BOSS);
 		    m_battle.Start ();
 			m_stageState = eSTAGESTATE.PLAYING;
 		}

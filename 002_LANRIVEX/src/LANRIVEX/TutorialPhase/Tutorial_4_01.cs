@@ -78,7 +78,7 @@ namespace LANRIVEX.TutorialPhase
                     {
                         // Notice, flag and cleanup happen only after the fade-out ends; cleanup
                         // removes the panels the handlers rely on.
-                        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.TUTORIAL, 10005, null);
+                        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, 10005, null);
                         G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER);
                         uiManager.cleanUp();
                         m_state = eSTATE.END;
