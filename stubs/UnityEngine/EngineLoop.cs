@@ -56,6 +56,7 @@ namespace UnityEngine
             CallAll("LateUpdate");
             ResumeCoroutines(Phase.EndOfFrame);
             RunDestroys(false);
+            Input.EndFrame();
             Time.Advance();
         }
 
@@ -108,6 +109,7 @@ namespace UnityEngine
             s_destroys.Clear();
             lock (s_mainThread)
                 s_mainThread.Clear();
+            Input.Clear();
             Time.Restart();
         }
 

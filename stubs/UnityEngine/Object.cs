@@ -124,6 +124,12 @@ namespace UnityEngine
             m_destroyed = true;
         }
 
+        /// <summary>Called on a copy of an asset that Instantiate made member by member: a class that holds
+        /// a mutable collection gives the copy its own.</summary>
+        internal virtual void OnCloned()
+        {
+        }
+
         // ---- Find ----
 
         public static T FindObjectOfType<T>() where T : Object
@@ -233,6 +239,7 @@ namespace UnityEngine
                 Object copy = (Object)original.MemberwiseClone();
                 copy.m_id = s_nextId++;
                 copy.name = original.name + "(Clone)";
+                copy.OnCloned();
                 return copy;
             }
 

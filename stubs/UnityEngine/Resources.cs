@@ -60,6 +60,14 @@ namespace UnityEngine
             new KeyValuePair<string, Func<string, Object>>(".json", TextFile),
             new KeyValuePair<string, Func<string, Object>>(".xml", TextFile),
             new KeyValuePair<string, Func<string, Object>>(".tsv", TextFile),
+            new KeyValuePair<string, Func<string, Object>>(".png", ArtAsset.FromFile),
+            new KeyValuePair<string, Func<string, Object>>(".jpg", ArtAsset.FromFile),
+            new KeyValuePair<string, Func<string, Object>>(".mp3", ArtAsset.FromFile),
+            new KeyValuePair<string, Func<string, Object>>(".wav", ArtAsset.FromFile),
+            new KeyValuePair<string, Func<string, Object>>(".ogg", ArtAsset.FromFile),
+            new KeyValuePair<string, Func<string, Object>>(".mat", ArtAsset.FromFile),
+            new KeyValuePair<string, Func<string, Object>>(".anim", ArtAsset.FromFile),
+            new KeyValuePair<string, Func<string, Object>>(".mixer", ArtAsset.FromFile),
         };
 
         static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
@@ -86,12 +94,7 @@ namespace UnityEngine
             Object asset = LoadAsset(path);
             if (!Object.IsAlive(asset))
                 return null;
-            if (systemTypeInstance == null || systemTypeInstance.IsInstanceOfType(asset))
-                return asset;
-            GameObject go = asset as GameObject;
-            if (go != null && typeof(Component).IsAssignableFrom(systemTypeInstance))
-                return go.GetComponent(systemTypeInstance);
-            return null;
+            return ArtAsset.Convert(asset, systemTypeInstance);
         }
 
         public static T[] LoadAll<T>(string path) where T : Object
