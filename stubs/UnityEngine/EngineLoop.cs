@@ -340,7 +340,7 @@ namespace UnityEngine
                 return false;
             WaitForSeconds ws = w as WaitForSeconds;
             if (ws != null)
-                return Time.time >= c.ResumeAt;
+                return c.YieldedFrame < Time.frameCount && Time.time >= c.ResumeAt;
             Coroutine other = w as Coroutine;
             if (other != null)
                 return other.Done;
