@@ -285,7 +285,6 @@ namespace LANRIVEX.Task
             m_loadingTask = null;
 
             G.taskScheduler.AddTask(nextTask);
-            m_loadRoutine = null;
 
             if (setting.stageId == 0)
             {
@@ -293,6 +292,7 @@ namespace LANRIVEX.Task
                 yield return null;
                 FadeIn(null);
             }
+            m_loadRoutine = null;
         }
 
         private IEnumerator GotoTitleProcess()
