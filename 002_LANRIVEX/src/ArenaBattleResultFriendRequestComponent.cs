@@ -128,7 +128,7 @@ public class ArenaBattleResultFriendRequestComponent : ArenaBattleResultProgress
                     this.requestedDummyButton.SetActive(true);
                     this.requestButton.gameObject.SetActive(false);
                     CommonModalWindowData data = new CommonModalWindowData();
-                    var btn = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.OK,
+                    var btn = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.ok,
                         () =>
                         {
                             CommonUITask.CloseModalDialog();

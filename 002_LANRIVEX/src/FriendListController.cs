@@ -417,7 +417,7 @@ public class FriendListController : ICompanyUIController
                     });
             });
         var buttonSettingCancel = new CommonModalWindowData.ButtonSetting(
-            CommonModalWindowData.eBUTTONCAPTION.cancel,
+            CommonModalWindowData.eBUTTONCAPTION.back,
             () =>
             {
                 CommonUITask.CloseModalDialog();

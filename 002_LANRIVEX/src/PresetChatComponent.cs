@@ -14,7 +14,7 @@ public class PresetChatComponent : GameObjectListComponentBase
     private static readonly Dictionary<ePRESETTYPE, string> presetTableNames =
     new Dictionary<ePRESETTYPE, string>
     {
-        { ePRESETTYPE.HOME, "presetchat_home_jp" },
+        { ePRESETTYPE.LOBBY, "presetchat_home_jp" },
         { ePRESETTYPE.BATTLE, "presetchat_pve_jp" },
         { ePRESETTYPE.PVP, "presetchat_pvp_jp" },
     };

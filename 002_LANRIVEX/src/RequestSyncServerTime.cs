@@ -73,7 +73,7 @@ public class RequestSyncServerTime
             }
         );
         CommonModalWindowData.ButtonSetting ToTitle = new CommonModalWindowData.ButtonSetting(
-            CommonModalWindowData.eBUTTONCAPTION.BackTitle,
+            CommonModalWindowData.eBUTTONCAPTION.title,
             () =>
             {
                 CommonUITask.CloseSystemDialog( () =>

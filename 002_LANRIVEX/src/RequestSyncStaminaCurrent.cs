@@ -67,7 +67,7 @@ public class RequestSyncStaminaCurrent : MonoBehaviour {
             }
         );
         CommonModalWindowData.ButtonSetting ToTitle = new CommonModalWindowData.ButtonSetting(
-            CommonModalWindowData.eBUTTONCAPTION.BackTitle,
+            CommonModalWindowData.eBUTTONCAPTION.title,
             () =>
             {
                 CommonUITask.CloseSystemDialog( () =>

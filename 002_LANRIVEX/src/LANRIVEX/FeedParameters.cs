@@ -153,7 +153,7 @@ namespace LANRIVEX
             /// 初期化する
             /// </summary>
             /// <param name="itemid">アイテムID</param>
-            public GachaFeedParameters(uint itemid) : base(itemid, eFEED_TYPE.RECIEVE_ITEM)
+            public GachaFeedParameters(uint itemid) : base(itemid, eFEED_TYPE.GACHA)
             {
             }
 
@@ -161,7 +161,7 @@ namespace LANRIVEX
             /// デシリアライズした辞書で初期化する
             /// </summary>
             /// <param name="parameters">デシリアライズした辞書</param>
-            public GachaFeedParameters(IDictionary parameters) : base(parameters, eFEED_TYPE.RECIEVE_ITEM)
+            public GachaFeedParameters(IDictionary parameters) : base(parameters, eFEED_TYPE.GACHA)
             {
             }
         }
@@ -175,7 +175,7 @@ namespace LANRIVEX
             /// 初期化する
             /// </summary>
             /// <param name="itemid">アイテムID</param>
-            public EvolveFeedParameters(uint itemid) : base(itemid, eFEED_TYPE.EVOLVE_ITEM)
+            public EvolveFeedParameters(uint itemid) : base(itemid, eFEED_TYPE.EVOLVE)
             {
             }
             
@@ -183,7 +183,7 @@ namespace LANRIVEX
             /// デシリアライズした辞書で初期化する
             /// </summary>
             /// <param name="parameters">デシリアライズした辞書</param>
-            public EvolveFeedParameters(IDictionary parameters) : base(parameters, eFEED_TYPE.EVOLVE_ITEM)
+            public EvolveFeedParameters(IDictionary parameters) : base(parameters, eFEED_TYPE.EVOLVE)
             {
             }
         }
@@ -197,7 +197,7 @@ namespace LANRIVEX
             /// 初期化する
             /// </summary>
             /// <param name="itemid">アイテムID</param>
-            public JewelFeedParameters(uint itemid) : base(itemid, eFEED_TYPE.UP_JEWEL)
+            public JewelFeedParameters(uint itemid) : base(itemid, eFEED_TYPE.JEWEL)
             {
             }
             
@@ -205,7 +205,7 @@ namespace LANRIVEX
             /// デシリアライズした辞書で初期化する
             /// </summary>
             /// <param name="parameters">デシリアライズした辞書</param>
-            public JewelFeedParameters(IDictionary parameters) : base(parameters, eFEED_TYPE.UP_JEWEL)
+            public JewelFeedParameters(IDictionary parameters) : base(parameters, eFEED_TYPE.JEWEL)
             {
             }
         }

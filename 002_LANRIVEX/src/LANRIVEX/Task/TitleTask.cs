@@ -559,7 +559,7 @@ namespace LANRIVEX.Task
 
                 CommonUITask.ShowOkDialog(String.ConvertString(19));
             });
-            CommonModalWindowData.ButtonSetting noButton = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, delegate ()
+            CommonModalWindowData.ButtonSetting noButton = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, delegate ()
             {
                 CommonUITask.CloseModalDialog();
             });
@@ -624,7 +624,7 @@ namespace LANRIVEX.Task
                     CommonUITask.CloseModalDialog(null);
                 }
             );
-            CommonModalWindowData.ButtonSetting ok = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.store,
+            CommonModalWindowData.ButtonSetting ok = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.appStore,
                 delegate ()
                 {
                     CommonUITask.CloseModalDialog(delegate ()
