@@ -172,12 +172,12 @@ public static class ItemExtensions
 		return GetItemTexture( current.item_id );
 	}
 
-	public static Texture GetItemTexture( uint id )
+	public static Texture GetItemTexture( this uint id )
 	{
 		return G.dataloadManager.LoadAsTexture( GetItemTexturePath( id ) );
 	}
 
-	public static string GetItemTexturePath( uint item_id )
+	public static string GetItemTexturePath( this uint item_id )
 	{
 		byte[] npcID = NyIDParser.PcNpcBytesFromID( item_id );
 		return string.Format( TexturePathFormat , npcID[0] , npcID[0] , npcID[1] , npcID[2] );	
@@ -191,7 +191,7 @@ public static class ItemExtensions
 	/// <summary>
 	/// Stacked means the first id byte is the evolution-material or consumable type.
 	/// </summary>
-	public static bool IsStackedItem( uint item_id )
+	public static bool IsStackedItem( this uint item_id )
 	{
 		byte[] id = NyIDParser.PcNpcBytesFromID( item_id );
 		if ( id[0] == Constants.ITEM_TYPE_EVOLUTION_MATERIAL ||	//スキル強化素材
