@@ -2,6 +2,7 @@ using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Api;
 using UniRx;
+using Message = LANRIVEX.Task.Message;
 
 public class CompanyTask : LANRIVEX.Task.TaskBase
 {

@@ -8,6 +8,7 @@ using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using UniRx;
 using UnityEngine;
+using Message = LANRIVEX.Task.Message;
 
 /// <summary>
 /// Drives the enhancement screen: loads inventory and UI step by step in OnLateUpdate, then reacts

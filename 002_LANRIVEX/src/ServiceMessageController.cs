@@ -5,6 +5,8 @@ using LANRIVEX.Api;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using System.Text;
+using LANRIVEX.Utils;
+using Message = LANRIVEX.Api.Message;
 
 /// <summary>
 /// Drives the gift inbox: fetches messages, reports whether the medal box and the unread alert

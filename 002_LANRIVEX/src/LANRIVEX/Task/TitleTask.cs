@@ -5,6 +5,7 @@ using UnityEngine;
 using UniRx;
 using LANRIVEX;
 using Assets.Scripts.Managers.AssetBundleFeature;
+using LANRIVEX.Utils;
 using String = LANRIVEX.Tables.String;
 
 namespace LANRIVEX.Task
