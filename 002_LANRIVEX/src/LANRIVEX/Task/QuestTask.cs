@@ -8,7 +8,7 @@ using LANRIVEX.Tables;
 using LANRIVEX.Controller;
 using LANRIVEX.Utils;
 
-using LinkErrorHandle = LANRIVEX.Utils.LinkErrorHandle;
+using LinkErrorHandle = global::LinkErrorHandle;
 using Exterior = LANRIVEX.Api.Exterior;
 
 namespace LANRIVEX.Task
@@ -1580,7 +1580,7 @@ namespace LANRIVEX.Task
 				{
 					isWaiting = false;
 
-					if(resultCode != LinkErrorHandle.ResultCode.SUCCESSFUL || isConnected == false)
+					if(resultCode != LinkErrorHandle.ResultCode.SUCCESS || isConnected == false)
 					{
 						isFinish = true;
 					}
