@@ -188,7 +188,7 @@ namespace LANRIVEX.Task
 
         void Request_ApiEquipmentSetList()
         {
-            ScreenApi.RequestEquipmentSet.Request(
+            RequestEquipmentSet.Request(
                 ApiErrorConfig.eSCREENID.EQUIP_TOP,
                 OnComplete_ApiEquipmentSetList, OnError_ApiEquipmentSetList);
             // The state moves to waiting before the callback arrives, so the request is sent only

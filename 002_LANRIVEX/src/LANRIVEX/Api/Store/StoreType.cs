@@ -1,0 +1,11 @@
+namespace LANRIVEX.Api.Store
+{
+    /// <summary>
+    /// 課金ストアの種類
+    /// </summary>
+    public enum StoreType
+    {
+        AppStore,
+        GooglePlay,
+    }
+}

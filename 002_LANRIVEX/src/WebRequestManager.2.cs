@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using LANRIVEX.Api;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
+
+/// <summary>
+/// WebRequestManager のゲーム側：URL のルート、エラー表、エラーダイアログ、タイトルへの遷移、
+/// ミッション達成の通知。
+/// </summary>
+public static partial class WebRequestManager
+{
+	static partial void GetWebApiUrl(ref string url)
+	{
+		url = G.WebApiUrl;
+	}
+
+	static partial void GetErrorConfig(ref Dictionary<ApiErrorConfig.eSCREENID, List<ApiErrorConfig>> holder)
+	{
+		holder = G.apiErrorConfigHolder;
+	}
+
+	static partial void ShowErrorDialog(uint messageId, Action onClose, ref bool shown)
+	{
+		G.ShowSystemMessage(LANRIVEX.Tables.String.ConvertString(messageId), onClose);
+		shown = true;
+	}
+
+	static partial void GotoTitle()
+	{
+		if (!LoadTaskManager.IsLoading())
+		{
+			LoadTaskManager.GotoTitle();
+		}
+	}
+
+	static partial void OnNotifications(Notifications notifications)
+	{
+		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.MissionClearTask, LANRIVEX.Task.MissionClearTask.MessageID_AddClearedMissionIdsForNotification, notifications);
+	}
+}
