@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using eSubCategory = LANRIVEX.Tables.Item.eSubCategory;
 
 namespace Damage
 {
