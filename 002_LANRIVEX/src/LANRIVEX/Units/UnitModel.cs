@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using LANRIVEX;
 using LANRIVEX.Managers;
 using UnityEngine;
+using eDAMAGESCALE = Damage.eDAMAGESCALE;
+using BuffAndDebuffParameter = Damage.BuffAndDebuffParameter;
 
 namespace LANRIVEX.Units
 {
