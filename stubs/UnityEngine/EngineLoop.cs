@@ -56,6 +56,7 @@ namespace UnityEngine
             CallAll("LateUpdate");
             ResumeCoroutines(Phase.EndOfFrame);
             RunDestroys(false);
+            Input.EndFrame();
             Time.Advance();
         }
 
@@ -108,6 +109,7 @@ namespace UnityEngine
             s_destroys.Clear();
             lock (s_mainThread)
                 s_mainThread.Clear();
+            Input.Clear();
             Time.Restart();
         }
 
@@ -338,7 +340,7 @@ namespace UnityEngine
                 return false;
             WaitForSeconds ws = w as WaitForSeconds;
             if (ws != null)
-                return Time.time >= c.ResumeAt;
+                return c.YieldedFrame < Time.frameCount && Time.time >= c.ResumeAt;
             Coroutine other = w as Coroutine;
             if (other != null)
                 return other.Done;

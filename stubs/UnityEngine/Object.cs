@@ -49,7 +49,7 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             Object o = other as Object;
-            if (o == null && other != null)
+            if (ReferenceEquals(o, null) && other != null)
                 return false;
             return this == o;
         }
@@ -122,6 +122,12 @@ namespace UnityEngine
         internal virtual void DestroyNow()
         {
             m_destroyed = true;
+        }
+
+        /// <summary>Called on a copy of an asset that Instantiate made member by member: a class that holds
+        /// a mutable collection gives the copy its own.</summary>
+        internal virtual void OnCloned()
+        {
         }
 
         // ---- Find ----
@@ -233,6 +239,7 @@ namespace UnityEngine
                 Object copy = (Object)original.MemberwiseClone();
                 copy.m_id = s_nextId++;
                 copy.name = original.name + "(Clone)";
+                copy.OnCloned();
                 return copy;
             }
 
