@@ -319,7 +319,7 @@ namespace LANRIVEX.Task
         /// <summary>
         /// Sends a fixed winning result (4 turns, no losses) in place of a real outcome.
         /// </summary>
-        void RequestBattleResult()
+        public void RequestBattleResult()
         {
             var req = new ApiBattleResult(new BattleResultRequest()
             {
@@ -438,7 +438,7 @@ namespace LANRIVEX.Task
 
 		#endregion
 		protected override void StartPlaying(){
-			m_battle = new PhaseController(LANRIVEX.ePHASETYPE.TUTORIAL_BOSS);
+			m_battle = new PhaseController(ePHASETYPE.TUTORIAL_BOSS);
 		    m_battle.Start ();
 			m_stageState = eSTAGESTATE.PLAYING;
 		}

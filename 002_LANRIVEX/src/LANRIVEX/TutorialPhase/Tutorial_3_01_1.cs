@@ -1,0 +1,10 @@
+namespace LANRIVEX.TutorialPhase
+{
+	/// <summary>
+	/// チュートリアル(3_01_1)のイベントシナリオ
+	/// </summary>
+	public class Tutorial_3_01_1 : TutorialBattleScenario
+	{
+		public Tutorial_3_01_1(ushort scenarioId) : base(scenarioId) { }
+	}
+}
