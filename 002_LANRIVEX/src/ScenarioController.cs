@@ -100,9 +100,8 @@ public class ScenarioController
     {
         while ( !player.IsDone )
         {
+            // The row's coroutine clears IsDone before its first yield, so the wait below is for this row.
             component.PlayScenario( player, player.Pop() );
-            // The row's coroutine clears IsDone when it starts, so wait one frame before checking.
-            yield return null;
             while ( !component.IsDone )
             {
                 yield return null;

@@ -17,7 +17,7 @@ namespace LANRIVEX.Phase
 			G.g_stageTask.CommandInput.SetCommandButtonAllEnable(false);
 			G.g_stageTask.CommandInput.PlaySkillCommandsTween(CommandInputController.eSKILLCOMMAND_TWEEN.DOWN);
 
-			G.g_stageTask.BattleHeader.UpdateNowTurn((byte)G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn);
+			G.g_stageTask.BattleHeader.UpdateNowTurn(G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn);
 			G.g_stageTask.BattleFooter.UpdateCost(G.g_stageTask.m_players[G.g_stageTask.m_myLane].NowCost);
 		}
 

@@ -49,7 +49,7 @@ namespace LANRIVEX.Phase
 			{
 				player.clearCommands();
 			}
-			G.g_stageTask.BattleHeader.UpdateNowTurn((byte)G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn);
+			G.g_stageTask.BattleHeader.UpdateNowTurn(G.g_stageTask.m_CurrentTurnInfo.m_CurrentTurn);
 			EndDirection = true;
 		}
 	}

@@ -649,6 +649,7 @@ namespace LANRIVEX.Task
 			serviceMessage,
 			inventoryReleased,
 			appStore,
+			cancel,
 		}
 
 		public class ButtonSetting

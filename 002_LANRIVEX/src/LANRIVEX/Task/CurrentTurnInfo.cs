@@ -13,7 +13,7 @@ namespace LANRIVEX.Task
 	{
 		public ePHASE							m_NowPhase;
 		public ePHASE_TRANSITION				PhaseTransition				= ePHASE_TRANSITION.NONE;
-		public ushort							m_CurrentTurn;
+		public byte								m_CurrentTurn;
 		public byte								m_CurrentTierID;
 		public Tier								m_CurrentTierTable;
 		public bool								m_IsFirstTurn				= true;

@@ -28,7 +28,7 @@ namespace LANRIVEX.Task
 			public Dictionary<eLANETYPE, List<CharacterInfo>> m_party = new Dictionary<eLANETYPE, List<CharacterInfo>>();
 		}
 
-		public ushort m_NextTurn;
+		public byte m_NextTurn;
 		public byte m_NextTierID;
 		public int m_ChargeTurn;
 		public byte m_NextSkillCost;

@@ -42,7 +42,7 @@ namespace LANRIVEX.Task
                 case MessageID_GotoHome:
                     // The tutorial is marked visited before leaving, so it is not shown again on
                     // the next visit.
-                    G.TutorialFlagControl.SetVisited(LANRIVEX.G.eTUTORIALFLAG.AUTO_EQUIP);
+                    G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.AUTO_EQUIP);
                     G.taskScheduler.GotoQuestTask(this, null);
                     break;
 

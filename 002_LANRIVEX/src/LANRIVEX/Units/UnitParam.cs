@@ -55,7 +55,7 @@ namespace LANRIVEX.Units
 		public byte				Species;
 		public ushort			DamageSyncRatio;
 		public eWEAKNESSSTAT	NowWeakStat		= eWEAKNESSSTAT.NORMAL;
-		public int				DropNum;
+		public byte				DropNum;
 		public int				NowTiredness;
 		public int				NowFaintTurn;
 		public List<Buff>		Buffs			= new List<Buff>();
