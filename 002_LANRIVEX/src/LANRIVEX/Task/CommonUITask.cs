@@ -662,6 +662,7 @@ namespace LANRIVEX.Task
 			serviceMessage,
 			inventoryReleased,
 			appStore,
+			cancel,
 		}
 
 		public class ButtonSetting

@@ -319,7 +319,7 @@ namespace LANRIVEX.Task
         /// <summary>
         /// Sends a fixed winning result (4 turns, no losses) in place of a real outcome.
         /// </summary>
-        void RequestBattleResult()
+        public void RequestBattleResult()
         {
             var req = new ApiBattleResult(new BattleResultRequest()
             {
