@@ -306,7 +306,7 @@ public class CharacterMenuTask : LANRIVEX.Task.TaskBase
 
 	private void requestInventoryItems()
 	{
-		G.ItemInventory.UpdateInventory((List<ItemInfo> items, LANRIVEX.InventoryBase<ItemInfo>.eResponseType responseType) =>
+		G.ItemInventory.UpdateInventory((List<ItemInfo> items, InventoryBase<ItemInfo>.eResponseType responseType) =>
 		{
 			requestStackedItemInventory();
 		});
@@ -314,7 +314,7 @@ public class CharacterMenuTask : LANRIVEX.Task.TaskBase
 
 	private void requestStackedItemInventory()
 	{
-		G.StackedItemInventory.UpdateInventory((List<StackedItemInfo> items, LANRIVEX.InventoryBase<StackedItemInfo>.eResponseType responseType) =>
+		G.StackedItemInventory.UpdateInventory((List<StackedItemInfo> items, InventoryBase<StackedItemInfo>.eResponseType responseType) =>
 		{
 			requestCharacterList();
 		});

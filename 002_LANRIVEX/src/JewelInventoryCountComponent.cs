@@ -1,13 +1,13 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UniLinq;
-using G_JewelInventory = G.JewelInventory;
 
 /// <summary>
 /// ジェム所持数管理コンポーネント
 /// </summary>
 public class JewelInventoryCountComponent : MonoBehaviour
 {
+	static JewelInventory G_JewelInventory { get { return G.JewelInventory; } }
 	UILabel currentJewelCount;
 	UILabel jewelLimit;
 

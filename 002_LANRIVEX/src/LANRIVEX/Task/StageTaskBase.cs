@@ -3188,7 +3188,7 @@ namespace LANRIVEX.Task
                     BattleResultController.UpdateStageConsumeItems(m_stage.boss_stage_id);
 
                     Debug.Log("[アイテム] Item:" + string.Join(",", G.ItemInventory.GetItems().Select(x => x.ToString()).ToArray()));
-                    Debug.Log("[アイテム] StackedItem:" + string.Join(",", G.StackedItemInventory.GetItems().Select(pair => pair.Key + ":" + pair.Value).ToArray()));
+                    Debug.Log("[アイテム] StackedItem:" + string.Join(",", G.StackedItemInventory.GetItems().Select(pair => pair.ToString()).ToArray()));
 
                     string logforUser = "Task:逆順 : アイテム:GemInventory:AddInventory m_result.m_gems:" + " m_result.m_gems.Count:" + m_result.m_gems.Count;
                     TriLogger.Log(logforUser);
