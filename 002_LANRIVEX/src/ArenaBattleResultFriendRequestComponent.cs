@@ -36,7 +36,7 @@ public class ArenaBattleResultFriendRequestComponent : ArenaBattleResultProgress
         private UIButton requestButton;
         private UIButton detailButton;
         
-        private UserInfo userinfo;
+        private LANRIVEX.Controller.UserInfo userinfo;
 
 
         public PlayerInformation(GameObject modelRoot, Art_GameObjectList info)
@@ -63,7 +63,7 @@ public class ArenaBattleResultFriendRequestComponent : ArenaBattleResultProgress
         /// <summary>
         /// The clone takes modelRoot's layer and is reset under it so the lane camera renders it.
         /// </summary>
-        public void Setup(GameObject leaderModel, LANRIVEX.Units.PlayerModel leader, UserInfo info)
+        public void Setup(GameObject leaderModel, LANRIVEX.Units.PlayerModel leader, LANRIVEX.Controller.UserInfo info)
         {
             ChangeLayer.Change(leaderModel, (ChangeLayer.eLAYER)this.modelRoot.layer, true);
             leaderModel.transform.SetParentAndReset(this.modelRoot.transform);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX;
+using Equipment = LANRIVEX.Utils.Equipment;
 
 /// <summary>
 /// Snapshot of one character for the equipment screens: real gear in Equipment, cosmetic overrides

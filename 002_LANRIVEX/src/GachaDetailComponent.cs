@@ -319,7 +319,7 @@ public class GachaDetailComponent : GameObjectListComponentBase
 			string itemName = null;
 			if( GachaItems[i].MasterItemId != 0 )
 			{
-				Item item = new Item( (uint)GachaItems[i].MasterItemId );
+				LANRIVEX.Tables.Item item = new LANRIVEX.Tables.Item( (uint)GachaItems[i].MasterItemId );
 				if( item != null )
 				{
 					rarity = item.DisplayRarity;

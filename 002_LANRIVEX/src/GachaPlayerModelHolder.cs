@@ -6,6 +6,7 @@ using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using LANRIVEX.Units;
 using LANRIVEX.Api;
+using Item = LANRIVEX.Tables.Item;
 using UniRx;
 using UnityEngine;
 using userData = global::UserInfo;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using LANRIVEX;
 using LANRIVEX.Api;
+using Equipment = LANRIVEX.Utils.Equipment;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using UniLinq;

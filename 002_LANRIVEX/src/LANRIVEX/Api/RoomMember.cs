@@ -15,6 +15,9 @@ namespace LANRIVEX.Api
         [SerializeInfo("name", false)]
         public string Name { get; set; }
 
+        [SerializeInfo("level", false)]
+        public int Level { get; set; }
+
         [SerializeInfo("total_power", false)]
         public int TotalPower { get; set; }
 

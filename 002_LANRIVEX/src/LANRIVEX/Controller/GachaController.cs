@@ -537,7 +537,7 @@ namespace LANRIVEX.Controller
 			{
 				if (abItem.Items != null)
 				{
-					foreach (Item item in abItem.Items)
+					foreach (LANRIVEX.Api.Item item in abItem.Items)
 					{
 						itemList.Add(new ItemInfo(item));
 					}

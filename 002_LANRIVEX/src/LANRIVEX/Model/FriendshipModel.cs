@@ -225,7 +225,7 @@ namespace LANRIVEX.Model
 			SendFriendRequest (friend, onComplete);
 		}
 
-		public void SendFriendRequest(UserInfo userinfo, Action onComplete)
+		public void SendFriendRequest(LANRIVEX.Controller.UserInfo userinfo, Action onComplete)
 		{
 			var friend = new Friend ();
 			friend.Name = userinfo.username;
