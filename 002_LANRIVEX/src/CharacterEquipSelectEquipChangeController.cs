@@ -1,5 +1,6 @@
 using UnityEngine;
 using LANRIVEX;
+using RegionSlot = LANRIVEX.Utils.Equipment.RegionSlot;
 using LANRIVEX.Tables;
 
 /// <summary>装備一覧を作負けるコントローラ</summary>

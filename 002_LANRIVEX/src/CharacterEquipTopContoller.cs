@@ -5,6 +5,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LANRIVEX;
+using RegionSlot = LANRIVEX.Utils.Equipment.RegionSlot;
 using LANRIVEX.Api;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;

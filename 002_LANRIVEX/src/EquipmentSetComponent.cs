@@ -43,7 +43,7 @@ public class EquipmentSetComponent : GameObjectListComponentBase
 	/// A null set hides the data group; the empty group is always hidden and the name always shows
 	/// the unregistered message.
 	/// </summary>
-	public void SetData(EquipmentSetData setdata)
+	public void SetData(EquipmentSet setdata)
 	{
 		var isEmpty = setdata == null;
 		

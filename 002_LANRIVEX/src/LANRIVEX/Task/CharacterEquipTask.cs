@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX.Api;
 using LANRIVEX;
+using RegionSlot = LANRIVEX.Utils.Equipment.RegionSlot;
 using LANRIVEX.Tables;
 
 namespace LANRIVEX.Task

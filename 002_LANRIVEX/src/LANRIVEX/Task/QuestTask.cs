@@ -9,7 +9,6 @@ using LANRIVEX.Controller;
 using LANRIVEX.Utils;
 
 using LinkErrorHandle = LANRIVEX.Utils.LinkErrorHandle;
-using Exterior = LANRIVEX.Api.Exterior;
 
 namespace LANRIVEX.Task
 {
