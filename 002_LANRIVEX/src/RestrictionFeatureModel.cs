@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using LANRIVEX.Api;
-using LANRIVEX.Utils;
+using Equipment = LANRIVEX.Utils.Equipment;
 
 /// <summary>
 /// 機能制限の情報(G.RestrictionFeature)。サーバーが開放済みとして返した機能IDで、画面の機能を開くか決める。
