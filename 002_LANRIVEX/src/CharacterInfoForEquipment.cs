@@ -20,6 +20,16 @@ public class CharacterInfoForEquipment
         BODY = 4,
         ACCESSORY = 5,
         SUB1 = 6,
+
+        WEAPON = WEAPON1,
+        WEBPON_1 = WEAPON1,
+        Main_0 = WEAPON1,
+        Main_1 = WEAPON2,
+        Main_2 = WEAPON3,
+        Helmet = HEAD,
+        Armor1 = BODY,
+        Accessory = ACCESSORY,
+        ARTS = SUB1,
     }
 
     public CharacterInfoForEquipment()
@@ -162,9 +172,7 @@ public class CharacterInfoForEquipment
         // defined, so unknown ids fall through to SUB1, as do indexes past 6.
         if (Enum.IsDefined(typeof(eEQUIPMENT), (byte)index))
         {
-            // Looks the member up by its position among the values, which matches the cast only
-            // because the members run 0 to 6 without gaps.
-            return (eEQUIPMENT)(byte)Enum.GetValues(typeof(eEQUIPMENT)).GetValue(index);
+            return (eEQUIPMENT)(byte)index;
         }
 
         return eEQUIPMENT.SUB1;
