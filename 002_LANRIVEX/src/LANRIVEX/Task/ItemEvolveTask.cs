@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using LANRIVEX.Api;
+using LANRIVEX.ItemUI;
+using LANRIVEX.Tables;
+
+namespace LANRIVEX.Task
+{
+	/// <summary>
+	/// アイテム進化画面のタスク。進化させるアイテムを一覧から選ぶと詳細(必要なレベル・ゴールド・素材)を出し、
+	/// 進化ボタンで item/evolve を送る。進化の後は所持金をサーバーの値にし、アイテムと素材を取り直す。
+	/// </summary>
+	public class ItemEvolveTask : TaskBase
+	{
+		/// <summary>進化の実行(param: アイテムID)。EvolveMixDetailComponent が送る。</summary>
+		public const ushort MessageID_ExecEvolve = 10001;
+
+		const string pnlEvolveMixPath = "UI/Common/Component/pre_Pnl_EvolveMix";
+
+		UIManager uiManager;
+		EquipItemSelectListComponent baseSelectPanel;
+		EvolveMixDetailComponent detailComponent;
+		EvolveItemInventoryComponent materialInventory;
+		ulong firstItemId;
+		bool isRequesting;
+
+		public ItemEvolveTask()
+			: this(0)
+		{
+		}
+
+		/// <summary>
+		/// itemId が0でなければ、そのアイテムの詳細を開いた状態で始める。
+		/// </summary>
+		public ItemEvolveTask(ulong itemId)
+			: base(TaskType.ItemEvolve)
+		{
+			firstItemId = itemId;
+		}
+
+		public override void OnAddTask()
+		{
+			base.OnAddTask();
+			EquipIconPoolTask.ActivateIconPool(true);
+			var loadingFlag = LoadingUITask.Show();
+			G.ItemInventory.UpdateInventory((items, itemResponse) =>
+			{
+				G.StackedItemInventory.UpdateInventory((stackedItems, stackedResponse) =>
+				{
+					MakeUI(() =>
+					{
+						LoadingUITask.Hide(loadingFlag);
+						if (firstItemId != 0)
+						{
+							detailComponent.Open(firstItemId);
+						}
+					});
+				});
+			});
+		}
+
+		public override void OnRelease()
+		{
+			base.OnRelease();
+			EquipIconPoolTask.ActivateIconPool(false);
+			if (uiManager != null)
+			{
+				baseSelectPanel.OnRelease();
+				uiManager.cleanUp();
+			}
+		}
+
+		void MakeUI(Action onComplete)
+		{
+			uiManager = new UIManager();
+			var selectPanel = uiManager.addPanel(EquipItemSelectListComponent.GetPrefabPath);
+			baseSelectPanel = uiManager.getTransform(selectPanel).gameObject.AddComponent<EquipItemSelectListComponent>();
+			var detailPanel = uiManager.addPanel(pnlEvolveMixPath);
+			detailComponent = uiManager.getTransform(detailPanel).gameObject.AddComponent<EvolveMixDetailComponent>();
+			materialInventory = EvolveItemInventoryComponent.AddPanel(uiManager);
+			baseSelectPanel.PushEvolveMaterial = () => materialInventory.Open();
+			baseSelectPanel.Setup(EquipItemSelectListComponent.eUIMODE.EVOLVE_BASESELECT, eCLASS.ALL, LANRIVEX.Tables.String.ConvertString(85587), () =>
+			{
+				baseSelectPanel.UpdateItemList(GetBaseItems());
+				baseSelectPanel.Open(null);
+				onComplete();
+			});
+		}
+
+		/// <summary>
+		/// 素材を除いた所持アイテム
+		/// </summary>
+		List<ItemInfo> GetBaseItems()
+		{
+			return G.ItemInventory.Inventory.FindAll(info => !info.Master.IsMaterial);
+		}
+
+		public override object HandleMessage(Message message)
+		{
+			base.HandleMessage(message);
+			if (detailComponent == null)
+			{
+				return null;
+			}
+			switch (message.ID)
+			{
+				case (ushort)TaskEventId.SELECT_ITEM:
+					detailComponent.Open((ulong)message.param);
+					break;
+				case MessageID_ExecEvolve:
+					RequestEvolve((ulong)message.param);
+					break;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// 一度に一つだけ送る。
+		/// </summary>
+		void RequestEvolve(ulong itemId)
+		{
+			if (isRequesting)
+			{
+				return;
+			}
+			isRequesting = true;
+			ItemEvolveRequest request = new ItemEvolveRequest();
+			request.ItemId = itemId;
+			ApiItemEvolve api = new ApiItemEvolve(request);
+			api.Initialize(ApiErrorConfig.eSCREENID.INVENTORY_TOP, data =>
+			{
+				G.UserInfo.gold = (uint)((ApiItemEvolve)data).ApiResponse.Value.Gold;
+				G.ItemInventory.IsUpdate = true;
+				G.StackedItemInventory.IsUpdate = true;
+				G.ItemInventory.UpdateInventory((items, itemResponse) =>
+				{
+					G.StackedItemInventory.UpdateInventory((stackedItems, stackedResponse) =>
+					{
+						isRequesting = false;
+						baseSelectPanel.UpdateItemList(GetBaseItems());
+						detailComponent.Open(itemId);
+					});
+				});
+			}, (data, action) =>
+			{
+				isRequesting = false;
+			});
+			WebRequestManager.WebRequest(api);
+		}
+	}
+}
