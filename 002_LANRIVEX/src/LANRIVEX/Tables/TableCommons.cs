@@ -71,13 +71,6 @@ namespace LANRIVEX.Tables
 		HEALER,
 		HUNTER,
 		ALL,
-
-		WARRIOR = KNIGHT,
-		PRIEST = HEALER,
-		MAGE = HUNTER,
-		PLAYER_SOLDIER = KNIGHT,
-		PLAYER_PRIEST = HEALER,
-		PLAYER_MAGE = HUNTER,
 	}
 
 	/// <summary>
