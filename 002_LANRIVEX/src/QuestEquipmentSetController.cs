@@ -94,7 +94,7 @@ public class QuestEquipmentSetController : QuestListController.IStageSelectContr
     /// <summary>
     /// 受け取った編成セットが空ならメッセージを表示し、そうでなければドロワーを表示.
     /// </summary>
-    private void ReceiveSetItems(List<EquipmentSet> apiSetItems)
+    private void ReceiveSetItems(List<LANRIVEX.Api.EquipmentSet> apiSetItems)
     {
         // An empty response shows a message and never opens the drawer, so activeClassCode and the
         // displayed list keep their previous values.
@@ -109,7 +109,7 @@ public class QuestEquipmentSetController : QuestListController.IStageSelectContr
     /// <summary>
     /// ドロワー表示.
     /// </summary>
-    private void OnOpen(List<EquipmentSet> apiSetItems)
+    private void OnOpen(List<LANRIVEX.Api.EquipmentSet> apiSetItems)
     {
         // The drawer always opens on the leader's class tab, whichever tab was last selected.
         this.activeClassCode = G.UserInfo.leaderJobCode;
@@ -123,7 +123,7 @@ public class QuestEquipmentSetController : QuestListController.IStageSelectContr
     /// <summary>
     /// 編成セットのリストを最新の状態に更新.
     /// </summary>
-    private void UpdateEquipmentSetList(List<EquipmentSet> apiSetItems)
+    private void UpdateEquipmentSetList(List<LANRIVEX.Api.EquipmentSet> apiSetItems)
     {
         // Starts from a default list of blank slots for every class, so each tab has an entry even
         // when the server returns no sets for that class. Indexing by activeClassCode elsewhere
@@ -284,7 +284,7 @@ public class QuestEquipmentSetController : QuestListController.IStageSelectContr
     /// <summary>
     /// API通信完了時に利用するコールバック関数.
     /// </summary>
-    private void OnCompleteApiEquipmentSetList(List<EquipmentSet> equipmentSets)
+    private void OnCompleteApiEquipmentSetList(List<LANRIVEX.Api.EquipmentSet> equipmentSets)
     {
         this.ReceiveSetItems(equipmentSets);
     }

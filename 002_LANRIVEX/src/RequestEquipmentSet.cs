@@ -9,7 +9,7 @@ public class RequestEquipmentSet
     /// <summary>
     /// The screenId argument is not used; the request is always sent with EQUIP_TOP.
     /// </summary>
-    public static void Request(ApiErrorConfig.eSCREENID screenId, Action<List<EquipmentSet>> onComplete, Action<ApiBase, ApiErrorConfig.eACTION> onError)
+    public static void Request(ApiErrorConfig.eSCREENID screenId, Action<List<LANRIVEX.Api.EquipmentSet>> onComplete, Action<ApiBase, ApiErrorConfig.eACTION> onError)
     {
         var api = new ApiEquipmentSetList();
         api.Initialize(ApiErrorConfig.eSCREENID.EQUIP_TOP
@@ -19,7 +19,7 @@ public class RequestEquipmentSet
         WebRequestManager.WebRequest(api);
     }
 
-    static void ApiEquipmentSetListComplete(ApiBase data, Action<List<EquipmentSet>> onComplete)
+    static void ApiEquipmentSetListComplete(ApiBase data, Action<List<LANRIVEX.Api.EquipmentSet>> onComplete)
     {
         var api = data as ApiEquipmentSetList;
         // The caller gets the list before the global item id list is rebuilt.
@@ -35,7 +35,7 @@ public class RequestEquipmentSet
     /// Rebuilds the global list of item ids used by any equipment set, each id once, in first-seen
     /// order.
     /// </summary>
-    static void UpdateEquipmentSetIds(List<EquipmentSet> list)
+    static void UpdateEquipmentSetIds(List<LANRIVEX.Api.EquipmentSet> list)
     {
         G.charactersEquipmentSetItemIds.Clear();
         foreach (var set in list)

@@ -30,6 +30,12 @@ namespace LANRIVEX.Api
         [SerializeInfo("latest_logged_in_at", false)]
         public int LatestLoggedInAt { get; set; }
 
+        /// <summary>
+        /// フレンド申請を受けた日時(unix time)。受けた申請の一覧でだけ入る。
+        /// </summary>
+        [SerializeInfo("received_at", false)]
+        public int ReceivedAt { get; set; }
+
         [SerializeInfo("leader", false)]
         public CharacterFace Leader { get; set; }
     }

@@ -278,14 +278,6 @@ namespace LANRIVEX.Utils
             return list;
         }
 
-        /// <summary>
-        /// 装備している枠を一つずつ(サーバーと同じ形で)列挙する。
-        /// </summary>
-        public IEnumerator<LANRIVEX.Api.Equipment> GetEnumerator()
-        {
-            return ToList().GetEnumerator();
-        }
-
         public List<LANRIVEX.Api.CostumeEquipment> ConvertCostumeEquipment()
         {
             List<LANRIVEX.Api.CostumeEquipment> list = new List<LANRIVEX.Api.CostumeEquipment>();
