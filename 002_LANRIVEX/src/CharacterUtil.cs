@@ -4,6 +4,7 @@ using System.Linq;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using Equipment = LANRIVEX.Utils.Equipment;
+using Item = LANRIVEX.Tables.Item;
 using RegionSlot = LANRIVEX.Utils.Equipment.RegionSlot;
 
 /// <summary>

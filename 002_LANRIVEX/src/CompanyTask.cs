@@ -1,5 +1,6 @@
 using UnityEngine;
 using LANRIVEX.Task;
+using Message = LANRIVEX.Task.Message;
 using LANRIVEX.Api;
 using UniRx;
 

@@ -5,6 +5,7 @@ using System.Linq;
 using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Task;
+using Message = LANRIVEX.Task.Message;
 using LANRIVEX.Tables;
 using UniRx;
 using UnityEngine;

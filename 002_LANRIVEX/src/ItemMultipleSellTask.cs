@@ -3,6 +3,7 @@ using System.Linq;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
+using Message = LANRIVEX.Task.Message;
 
 /// <summary>
 /// アイテムのまとめ売り画面のタスク。所持アイテムを一覧し、タップで売る物を選び(Constants.ITEM_SELL_MAXIMUM まで)、

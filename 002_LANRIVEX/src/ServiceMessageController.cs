@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Api;
+using Message = LANRIVEX.Api.Message;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using System.Text;

@@ -233,7 +233,7 @@ namespace LANRIVEX.Utils
                 Dictionary<byte, ulong> slots;
                 if ( Items.TryGetValue( eEQUIPMENT_REGION.NORMAL, out slots ) && slots.Count > 0 )
                 {
-                    count = Math.Max( count, slots.Keys.Max() );
+                    count = System.Math.Max( count, slots.Keys.Max() );
                 }
                 List<ulong> ids = new List<ulong>();
                 for ( int slot = 1; slot <= count; slot++ )
