@@ -25,6 +25,25 @@ namespace LANRIVEX.Api
         public bool IsJewelItem { get { return Type == Constants.ABSTRACT_ITEM_TYPE_JEWEL; } }
 
         /// <summary>
+        /// マスターデータの名前
+        /// </summary>
+        public string ItemName
+        {
+            get
+            {
+                if ( IsItem )
+                {
+                    return new LANRIVEX.Tables.Item( (uint)Id ).name_str_id;
+                }
+                if ( IsJewelItem )
+                {
+                    return new LANRIVEX.Tables.Jewel( (ushort)Id ).name;
+                }
+                return EtcItemData.Get( (uint)Id ).name_str_id;
+            }
+        }
+
+        /// <summary>
         /// The argument must not be null.
         /// </summary>
         public bool EqualsValue( MasterAbstractItem masterAbstractItem )
