@@ -1,4 +1,4 @@
-using NY.Utils;using UnityEngine;
+using LANRIVEX.Utils;using UnityEngine;
 using System;
 using Object = UnityEngine.Object;
 

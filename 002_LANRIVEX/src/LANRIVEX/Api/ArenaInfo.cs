@@ -19,6 +19,18 @@ namespace LANRIVEX.Api
         [SerializeInfo("order_number", false)]
         public int OrderNumber { get; set; }
 
+        /// <summary>
+        /// 開催期間(unix time)
+        /// </summary>
+        [SerializeInfo("start_at", false)]
+        public int StartAt { get; set; }
+
+        [SerializeInfo("end_at", false)]
+        public int EndAt { get; set; }
+
+        /// <summary>
+        /// 開催期間のうち扉が開いている時間帯
+        /// </summary>
         [SerializeInfo("time_zones", false)]
         public List<ArenaTimeZone> TimeZones { get; set; }
 

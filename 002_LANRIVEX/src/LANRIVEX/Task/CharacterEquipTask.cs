@@ -202,7 +202,7 @@ namespace LANRIVEX.Task
         	// The API sets are turned into server-side EquipmentSet objects before they reach the
         	// top controller.
         	OnUpdateEquipmentSetList(equipmentSets
-				.Select(equipmentSet => new Server.EquipmentSet(equipmentSet))
+				.Select(equipmentSet => new EquipmentSet(equipmentSet))
 				.ToList());
             loadState = eLOADSTATE.WAITING_REQUEST_INVENTORY_JEWELS;
         }
@@ -439,7 +439,7 @@ namespace LANRIVEX.Task
         }
 
         /// <summary>所持キャラクター一覧を受け取ったとき.</summary>
-        void OnUpdateEquipmentSetList(List<Server.EquipmentSet> equipmentSetList)
+        void OnUpdateEquipmentSetList(List<EquipmentSet> equipmentSetList)
         {
             if (topControl != null)
                 topControl.OnUpdateEquipmentSetList(equipmentSetList);
