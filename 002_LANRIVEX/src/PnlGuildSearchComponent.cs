@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX;
+using Api = LANRIVEX.Api;
 
 /// <summary>
 /// Pnl guild search component.
