@@ -26,9 +26,9 @@ public class UserProfile
         TotalPower = (uint)value.TotalPower;
         LeaderClassCode = (eCLASS)value.LeaderClassCode;
         CharacterAttributeInfos = value.CharacterAttributeInfos ?? new List<CharacterAttributeInfo>();
-        if ( value.LastMasterStageId != 0 )
+        if ( value.LastMasterStageIdNullable.HasValue )
         {
-            LastStage = StageData.Get( (ushort)value.LastMasterStageId );
+            LastStage = StageData.Get( (ushort)value.LastMasterStageIdNullable.Value );
         }
     }
 
