@@ -12,8 +12,13 @@ namespace LANRIVEX.Api
         [SerializeInfo("friend_code", false)]
         public string FriendCode { get; set; }
 
-        [SerializeInfo("guild_id", false)]
-        public int? GuildIdNullable { get; set; }
+        /// <summary>
+        /// 所属ギルドのID。無所属はnull。
+        /// </summary>
+        [SerializeInfo("id", false)]
+        public int? IdNullable { get; set; }
+
+        public int Id { get { return this.IdNullable ?? 0; } }
 
         [SerializeInfo("name", false)]
         public string NameNullable { get; set; }
