@@ -37,7 +37,7 @@ public class UserInfo
             {
                 foreach ( ChargedStone charged in stones.Charged )
                 {
-                    if ( charged.StoreType == Store.StoreType.GooglePlay )
+                    if ( charged.StoreType == LANRIVEX.Api.Store.StoreType.GooglePlay )
                     {
                         google_play_stone += charged.Amount;
                     }
