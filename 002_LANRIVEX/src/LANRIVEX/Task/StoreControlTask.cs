@@ -7,7 +7,7 @@ using LANRIVEX.Tables;
 namespace LANRIVEX.Task
 {
 	/// <summary>
-	/// ストア(通常・リベンジ・期間限定)の常駐タスク。ラインナップ(有償の商品と交換所の品)をタブ別に持ち、
+	/// ストア(通常・リベンジ・期間限定)の常駐タスク(StoreTask が置く)。ラインナップ(有償の商品と交換所の品)をタブ別に持ち、
 	/// ロビーのボタンから StoreController の画面を開く。購入・交換の後はラインナップを取り直す。
 	/// </summary>
 	public class StoreControlTask : TaskBase
@@ -28,7 +28,12 @@ namespace LANRIVEX.Task
 		Dictionary<eSTORE_TYPE, List<StoreItemData>> lineups = new Dictionary<eSTORE_TYPE, List<StoreItemData>>();
 		eSTORE_TYPE activeType = eSTORE_TYPE.NONE;
 
-		public StoreControlTask(TaskType type)
+		public StoreControlTask()
+			: this(TaskType.StoreControlTask)
+		{
+		}
+
+		protected StoreControlTask(TaskType type)
 			: base(type)
 		{
 		}

@@ -1,8 +1,8 @@
 namespace LANRIVEX.Task
 {
 	/// <summary>
-	/// 起動時に置かれるストアの常駐タスク。ロビーのストア操作(StoreControlTask)に加えて、
-	/// 魔石不足などのダイアログから単独のストア(タブ無し)を開く。
+	/// 起動時に置かれるストアの常駐タスク。魔石不足などのダイアログから単独のストア(タブ無し)を開く。
+	/// ロビーのストア操作を受ける StoreControlTask も一緒に置く。
 	/// </summary>
 	public class StoreTask : StoreControlTask
 	{
@@ -11,6 +11,25 @@ namespace LANRIVEX.Task
 		public StoreTask()
 			: base(TaskType.StoreTask)
 		{
+		}
+
+		public override void OnAddTask()
+		{
+			base.OnAddTask();
+			if (!G.taskScheduler.IsTask(TaskType.StoreControlTask))
+			{
+				G.taskScheduler.AddTask(new StoreControlTask(), 99);
+			}
+		}
+
+		public override void OnRelease()
+		{
+			TaskBase controlTask = G.taskScheduler.GetTask(TaskType.StoreControlTask);
+			if (controlTask != null)
+			{
+				G.taskScheduler.ReleaseTask(controlTask);
+			}
+			base.OnRelease();
 		}
 
 		/// <summary>
