@@ -3188,7 +3188,7 @@ namespace LANRIVEX.Task
                     BattleResultController.UpdateStageConsumeItems(m_stage.boss_stage_id);
 
                     Debug.Log("[アイテム] Item:" + string.Join(",", G.ItemInventory.GetItems().Select(x => x.ToString()).ToArray()));
-                    Debug.Log("[アイテム] StackedItem:" + string.Join(",", G.StackedItemInventory.GetItems().Select(pair => pair.Key + ":" + pair.Value).ToArray()));
+                    Debug.Log("[アイテム] StackedItem:" + string.Join(",", G.StackedItemInventory.GetItems().Select(pair => pair.ToString()).ToArray()));
 
                     string logforUser = "Task:逆順 : アイテム:GemInventory:AddInventory m_result.m_gems:" + " m_result.m_gems.Count:" + m_result.m_gems.Count;
                     TriLogger.Log(logforUser);
@@ -3936,7 +3936,7 @@ namespace LANRIVEX.Task
         /// </summary>
         /// <param name="userinfo">ユーザー情報</param>
         /// <param name="trans">演出表示基準オブジェクト</param>
-        public void DispTotalPower(UserInfo userinfo, GameObject trans)
+        public void DispTotalPower(LANRIVEX.Controller.UserInfo userinfo, GameObject trans)
         {
             DispTotalPower(userinfo, trans, null);
         }
@@ -3947,7 +3947,7 @@ namespace LANRIVEX.Task
         /// <param name="userinfo">ユーザー情報</param>
         /// <param name="trans">演出表示基準オブジェクト</param>
         /// <param name="onTweenEnd">表示終了後の処理</param>
-        public void DispTotalPower(UserInfo userinfo, GameObject trans, System.Action<eLANETYPE> onTweenEnd)
+        public void DispTotalPower(LANRIVEX.Controller.UserInfo userinfo, GameObject trans, System.Action<eLANETYPE> onTweenEnd)
         {
             ushort id = 0;
             if (userinfo.totalPowerSync)
