@@ -66,6 +66,7 @@ public enum eSTAGE_USERSTATUS
 	NEW = 0,
 	NOT_CLEARD,
 	CLEARED,
+	PROLOGUE,
 }
 
 /// <summary>

@@ -3,6 +3,7 @@ using LANRIVEX;
 using UnityEngine;
 using LANRIVEX.Tables;
 using UniRx;
+using eLINK = LANRIVEX.Tables.Mission.eLINK;
 
 namespace LANRIVEX.Task
 {

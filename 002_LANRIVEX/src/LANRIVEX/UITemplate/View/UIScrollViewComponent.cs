@@ -1,4 +1,5 @@
 using System;
+using LANRIVEX.UITemplate.Interface;
 using UnityEngine;
 
 namespace LANRIVEX.UITemplate.View

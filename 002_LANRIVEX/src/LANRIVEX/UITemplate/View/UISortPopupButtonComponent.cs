@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using LANRIVEX.UITemplate.Interface;
 
 namespace LANRIVEX.UITemplate.View
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using LANRIVEX.UITemplate.Interface;
 using System.Collections.Generic;
 
 namespace LANRIVEX.UITemplate.View

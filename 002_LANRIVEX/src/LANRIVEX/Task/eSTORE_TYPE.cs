@@ -1,0 +1,23 @@
+namespace LANRIVEX.Task
+{
+	/// <summary>
+	/// ストアの種別(タブ)
+	/// </summary>
+	public enum eSTORE_TYPE
+	{
+		NONE,
+		BARGAIN,
+		STONE,
+		ACCESSORY_AND_MATERIAL,
+		SPECIAL,
+		LIMITED,
+		ARENA,
+		GUILD,
+		REVENGE_ELEMENT_NONE,
+		REVENGE_ELEMENT_FIRE,
+		REVENGE_ELEMENT_WATER,
+		REVENGE_ELEMENT_TREE,
+		REVENGE_ELEMENT_LIGHT,
+		REVENGE_ELEMENT_DARK,
+	}
+}
