@@ -1,0 +1,81 @@
+using System;
+using UniLinq;
+using UnityEngine;
+
+/// <summary>
+/// A guild banner: name, recruitment and initiation, and for a full guild its member count. Its
+/// detail button reports the tap.
+/// </summary>
+public class GrpGuildBannerComponent : GameObjectListComponentBase
+{
+    public const string PrefabPath = "UI/Common/Component/pre_Grp_guild_banner";
+
+    UILabel nameLabel;
+    UILabel memberCountLabel;
+    UISprite recruitmentIcon;
+    UISprite initiationIcon;
+    UIButton detailButton;
+
+    public Action OnPushDetail;
+
+    protected override void SetupByGameObjectData(GameObjectData obj)
+    {
+        base.SetupByGameObjectData(obj);
+        switch (obj.name)
+        {
+            case "text0":
+                nameLabel = obj.obj.GetComponent<UILabel>();
+                break;
+            case "text1":
+                memberCountLabel = obj.obj.GetComponent<UILabel>();
+                break;
+            case "icon0":
+                recruitmentIcon = obj.obj.GetComponent<UISprite>();
+                break;
+            case "icon1":
+                initiationIcon = obj.obj.GetComponent<UISprite>();
+                break;
+            case "button0":
+                detailButton = obj.obj.GetComponent<UIButton>();
+                EventDelegate.Add(detailButton.onClick, PushDetail);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The banner only shows the guild; its detail button is hidden.
+    /// </summary>
+    public void SetDisableDetail()
+    {
+        detailButton.gameObject.SetActive(false);
+    }
+
+    public void SetGuildInfo(LANRIVEX.Api.Guild guild)
+    {
+        SetCommon(guild.Name, guild.Recruitment, guild.Initiation);
+        // Members out of the limit, e.g. "12/30".
+        memberCountLabel.gameObject.SetActive(true);
+        memberCountLabel.text = guild.Members.Count() + "/" + Constants.GUILD_MEMBER_MAXIMUM;
+    }
+
+    public void SetGuildSummary(LANRIVEX.Api.GuildSummary summary)
+    {
+        SetCommon(summary.Name, summary.Recruitment, summary.Initiation);
+        memberCountLabel.gameObject.SetActive(false);
+    }
+
+    void SetCommon(string name, int recruitment, int initiation)
+    {
+        nameLabel.text = name;
+        recruitmentIcon.spriteName = PnlGuildInfoComponent.recruitmentIcons.ContainsKey(recruitment) ? PnlGuildInfoComponent.recruitmentIcons[recruitment] : "txt_sort_17";
+        initiationIcon.spriteName = PnlGuildInfoComponent.initiationIcons.ContainsKey(initiation) ? PnlGuildInfoComponent.initiationIcons[initiation] : "txt_sort_17";
+    }
+
+    void PushDetail()
+    {
+        if (OnPushDetail != null)
+        {
+            OnPushDetail();
+        }
+    }
+}
