@@ -11,6 +11,7 @@ public class OperationFriendBannerListUIComponent : GameObjectListComponentBase
     public enum ButtonType
     {
         DenialButton,
+        RejectButton = DenialButton,
         ApprovalButton,
 
         WithdrawButton,
