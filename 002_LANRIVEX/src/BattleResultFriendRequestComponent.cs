@@ -4,6 +4,7 @@ using UnityEngine;
 using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Controller;
+using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
 
