@@ -1,6 +1,5 @@
 using UnityEngine;
 using Jewel = LANRIVEX.Tables.Jewel;
-using G_Jewels = G.JewelInventory;
 
 /// <summary>
 /// スロットの上に表示している、「装備中」の表示部分の制御.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UniLinq;
-using G_Jewels = G.JewelInventory;
 using Jewel = LANRIVEX.Tables.Jewel;
 
 /// <summary>
@@ -168,7 +167,7 @@ public class JewelEquipmentTopPanelComponent : GameObjectListComponentBase
 		{
 			// この個数は装備中の宝石は含まないことに注意
 			int hasCount = 0;
-			G_Jewels.Inventory.ForEach( ( jewel ) =>
+			G.JewelInventory.Inventory.ForEach( ( jewel ) =>
 			{
 				if ( !jewel.IsEquip && jewel.Master.series == (byte)pairData.Key )
 				{

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UniLinq;
-using G_JewelInventory = G.JewelInventory;
 
 /// <summary>
 /// ジェム所持数管理コンポーネント
@@ -17,12 +16,12 @@ public class JewelInventoryCountComponent : MonoBehaviour
 		jewelLimit = limit;
 		// The initial count uses DisplayInventoryCount, while later updates count only unequipped
 		// jewels.
-		currentJewelCount.text = G_JewelInventory.DisplayInventoryCount().ToString();
-		jewelLimit.text = G_JewelInventory.InventoryMaxCount().ToString();
+		currentJewelCount.text = G.JewelInventory.DisplayInventoryCount().ToString();
+		jewelLimit.text = G.JewelInventory.InventoryMaxCount().ToString();
 
-		G_JewelInventory.OnAdd += AddJewels;
-		G_JewelInventory.OnRemove += RemoveJewel;
-		G_JewelInventory.OnReplace += ReplaceJewel;
+		G.JewelInventory.OnAdd += AddJewels;
+		G.JewelInventory.OnRemove += RemoveJewel;
+		G.JewelInventory.OnReplace += ReplaceJewel;
 
 		G.ItemInventory.OnUpdateEquipedJewelIds += UpdateEquipedJewelIds;
 	}
@@ -49,7 +48,7 @@ public class JewelInventoryCountComponent : MonoBehaviour
 
 	void UpdateCount()
 	{
-		currentJewelCount.text = G_JewelInventory.Inventory
+		currentJewelCount.text = G.JewelInventory.Inventory
 			.Where( jewel => ! jewel.IsEquip ).Count().ToString();
 	}
 
@@ -59,9 +58,9 @@ public class JewelInventoryCountComponent : MonoBehaviour
 	/// </summary>
 	void OnDestroy()
 	{
-		G_JewelInventory.OnAdd -= AddJewels;
-		G_JewelInventory.OnRemove -= RemoveJewel;
-		G_JewelInventory.OnReplace -= ReplaceJewel;
+		G.JewelInventory.OnAdd -= AddJewels;
+		G.JewelInventory.OnRemove -= RemoveJewel;
+		G.JewelInventory.OnReplace -= ReplaceJewel;
 
 		G.ItemInventory.OnUpdateEquipedJewelIds -= UpdateEquipedJewelIds;
 	}
