@@ -3,8 +3,8 @@ using UniLinq;
 using UnityEngine;
 
 /// <summary>
-/// A guild banner: name, recruitment and initiation, and for a full guild its member count. Its
-/// detail button reports the tap.
+/// A guild banner: name, recruitment, initiation and member count. Its detail button reports the
+/// tap.
 /// </summary>
 public class GrpGuildBannerComponent : GameObjectListComponentBase
 {
@@ -52,21 +52,19 @@ public class GrpGuildBannerComponent : GameObjectListComponentBase
 
     public void SetGuildInfo(LANRIVEX.Api.Guild guild)
     {
-        SetCommon(guild.Name, guild.Recruitment, guild.Initiation);
-        // Members out of the limit, e.g. "12/30".
-        memberCountLabel.gameObject.SetActive(true);
-        memberCountLabel.text = guild.Members.Count() + "/" + Constants.GUILD_MEMBER_MAXIMUM;
+        SetCommon(guild.Name, guild.Members.Count(), guild.Recruitment, guild.Initiation);
     }
 
     public void SetGuildSummary(LANRIVEX.Api.GuildSummary summary)
     {
-        SetCommon(summary.Name, summary.Recruitment, summary.Initiation);
-        memberCountLabel.gameObject.SetActive(false);
+        SetCommon(summary.Name, summary.MemberCount, summary.Recruitment, summary.Initiation);
     }
 
-    void SetCommon(string name, int recruitment, int initiation)
+    void SetCommon(string name, int memberCount, int recruitment, int initiation)
     {
         nameLabel.text = name;
+        // Members out of the limit, e.g. "12/30".
+        memberCountLabel.text = memberCount + "/" + Constants.GUILD_MEMBER_MAXIMUM;
         recruitmentIcon.spriteName = PnlGuildInfoComponent.recruitmentIcons.ContainsKey(recruitment) ? PnlGuildInfoComponent.recruitmentIcons[recruitment] : "txt_sort_17";
         initiationIcon.spriteName = PnlGuildInfoComponent.initiationIcons.ContainsKey(initiation) ? PnlGuildInfoComponent.initiationIcons[initiation] : "txt_sort_17";
     }
