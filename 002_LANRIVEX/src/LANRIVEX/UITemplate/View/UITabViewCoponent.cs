@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
-using LANRIVEX.UITemplate.Interface;
 using System.Collections.Generic;
+using LANRIVEX.UITemplate.Interface;
 
 namespace LANRIVEX.UITemplate.View
 {  
