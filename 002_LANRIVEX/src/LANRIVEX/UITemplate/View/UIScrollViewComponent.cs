@@ -1,6 +1,6 @@
 using System;
-using LANRIVEX.UITemplate.Interface;
 using UnityEngine;
+using LANRIVEX.UITemplate.Interface;
 
 namespace LANRIVEX.UITemplate.View
 {

@@ -1,6 +1,6 @@
+using LANRIVEX.UITemplate.Interface;
 using UnityEngine;
 using System;
-using LANRIVEX.UITemplate.Interface;
 
 namespace LANRIVEX.UITemplate.View
 {
