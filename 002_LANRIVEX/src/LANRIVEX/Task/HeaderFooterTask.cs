@@ -2,8 +2,8 @@ using System;
 using LANRIVEX;
 using UnityEngine;
 using LANRIVEX.Tables;
-using UniRx;
 using eLINK = LANRIVEX.Tables.Mission.eLINK;
+using UniRx;
 
 namespace LANRIVEX.Task
 {
