@@ -66,7 +66,6 @@ public enum eSTAGE_USERSTATUS
 	NEW = 0,
 	NOT_CLEARD,
 	CLEARED,
-	PROLOGUE,
 }
 
 /// <summary>

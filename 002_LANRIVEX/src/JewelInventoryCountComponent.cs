@@ -7,6 +7,7 @@ using UniLinq;
 /// </summary>
 public class JewelInventoryCountComponent : MonoBehaviour
 {
+	static JewelInventory G_JewelInventory { get { return G.JewelInventory; } }
 	UILabel currentJewelCount;
 	UILabel jewelLimit;
 
@@ -16,12 +17,12 @@ public class JewelInventoryCountComponent : MonoBehaviour
 		jewelLimit = limit;
 		// The initial count uses DisplayInventoryCount, while later updates count only unequipped
 		// jewels.
-		currentJewelCount.text = G.JewelInventory.DisplayInventoryCount().ToString();
-		jewelLimit.text = G.JewelInventory.InventoryMaxCount().ToString();
+		currentJewelCount.text = G_JewelInventory.DisplayInventoryCount().ToString();
+		jewelLimit.text = G_JewelInventory.InventoryMaxCount().ToString();
 
-		G.JewelInventory.OnAdd += AddJewels;
-		G.JewelInventory.OnRemove += RemoveJewel;
-		G.JewelInventory.OnReplace += ReplaceJewel;
+		G_JewelInventory.OnAdd += AddJewels;
+		G_JewelInventory.OnRemove += RemoveJewel;
+		G_JewelInventory.OnReplace += ReplaceJewel;
 
 		G.ItemInventory.OnUpdateEquipedJewelIds += UpdateEquipedJewelIds;
 	}
@@ -48,7 +49,7 @@ public class JewelInventoryCountComponent : MonoBehaviour
 
 	void UpdateCount()
 	{
-		currentJewelCount.text = G.JewelInventory.Inventory
+		currentJewelCount.text = G_JewelInventory.Inventory
 			.Where( jewel => ! jewel.IsEquip ).Count().ToString();
 	}
 
@@ -58,9 +59,9 @@ public class JewelInventoryCountComponent : MonoBehaviour
 	/// </summary>
 	void OnDestroy()
 	{
-		G.JewelInventory.OnAdd -= AddJewels;
-		G.JewelInventory.OnRemove -= RemoveJewel;
-		G.JewelInventory.OnReplace -= ReplaceJewel;
+		G_JewelInventory.OnAdd -= AddJewels;
+		G_JewelInventory.OnRemove -= RemoveJewel;
+		G_JewelInventory.OnReplace -= ReplaceJewel;
 
 		G.ItemInventory.OnUpdateEquipedJewelIds -= UpdateEquipedJewelIds;
 	}

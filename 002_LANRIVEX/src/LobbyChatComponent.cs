@@ -121,7 +121,7 @@ public class LobbyChatComponent : GameObjectListComponentBase
                             // 未解放のステージならば出さない.
                             return;
                         }
-                        else if (G.UserInfo.ActiveStages[inviteData.MasterStageId] == eSTAGE_USERSTATUS.PROLOGUE)
+                        else if (G.UserInfo.ActiveStages[inviteData.MasterStageId] == eSTAGE_USERSTATUS.NEW)
                         {
                             // 未開放ならば出さない.
                             return;
