@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using LANRIVEX.Controller;
 using LANRIVEX.Task;
 using LANRIVEX.Units;
 
