@@ -75,7 +75,9 @@ namespace GameServer
             builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port));
             WebApplication app = builder.Build();
             app.UseWebSockets();
-            app.Map("/api/v1/{**endpoint}", server.HandleApi);
+            app.MapPost("/api/v1/{**endpoint}", server.HandleApi);
+            // Before G.WebApiUrl is known the game sends the endpoint alone: the same API.
+            app.MapPost("/{**endpoint}", server.HandleApi);
             app.MapGet("/bundles/{**path}", () => Results.Ok());
             app.Map("/", server.HandleChat);
             app.Start();
