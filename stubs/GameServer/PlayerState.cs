@@ -7,24 +7,66 @@ using System.Security.Cryptography;
 
 namespace GameServer
 {
+    /// <summary>A user as others see them: the player, or one of the others the player meets.</summary>
+    public class UserState
+    {
+        public string FriendCode;
+        public string Name = string.Empty;
+        public string Comment = string.Empty;
+        public int Level = 1;
+        public int TotalPower;
+        public int ArenaRank;
+        public int LastLoginAt;
+        public int LeaderJob = 1;
+        public int HairCode = 1;
+        public int FaceCode = 1;
+    }
+
+    public class ItemState
+    {
+        public ulong Id;
+        public int MasterId;
+        public int Level = 1;
+        public int Exp;
+        public int SkillLevel = 1;
+        public int Evolution;
+        public bool Guard;
+        public long CreatedAt;
+        /// <summary>socket number -> jewel id</summary>
+        public readonly Dictionary<int, ulong> Jewels = new Dictionary<int, ulong>();
+    }
+
+    public class JewelState
+    {
+        public ulong Id;
+        public int MasterId;
+        public int Level = 1;
+        public int Sub;
+        public long CreatedAt;
+    }
+
     /// <summary>The account and what the player owns.</summary>
-    public class Player
+    public class Player : UserState
     {
         public string LoginCode;
         public string Password;
         public string Hashkey;
         public string ConfirmationCode;
-        public string FriendCode;
-        public string Name = string.Empty;
-        public string Comment = string.Empty;
-        public int Level = 1;
-        public int Gold;
-        public int FreeStones;
         public int ChargedStones;
         public int Stamina;
-        public int LeaderJob;
         public int GuildId;
         public readonly Dictionary<int, CharacterState> Characters = new Dictionary<int, CharacterState>();
+        public readonly Dictionary<ulong, ItemState> Items = new Dictionary<ulong, ItemState>();
+        public readonly Dictionary<ulong, JewelState> Jewels = new Dictionary<ulong, JewelState>();
+        /// <summary>stacked item master id -> count (gold and the free stones among them)</summary>
+        public readonly Dictionary<int, int> Stacked = new Dictionary<int, int>();
+        /// <summary>friend code -> when the friendship or the request began</summary>
+        public readonly Dictionary<string, int> Friends = new Dictionary<string, int>();
+        public readonly Dictionary<string, int> RequestsSent = new Dictionary<string, int>();
+        public readonly Dictionary<string, int> RequestsReceived = new Dictionary<string, int>();
+        public readonly List<string> Blocks = new List<string>();
+        public readonly List<LANRIVEX.Api.Message> Messages = new List<LANRIVEX.Api.Message>();
+        public readonly HashSet<int> CompletedConditions = new HashSet<int>();
     }
 
     /// <summary>One of the player's characters (a job): its look and voice.</summary>
@@ -34,6 +76,8 @@ namespace GameServer
         public int HairCode = 1;
         public int FaceCode = 1;
         public int VoiceCode = 1;
+        /// <summary>region slot -> item id</summary>
+        public readonly Dictionary<int, ulong> Equipment = new Dictionary<int, ulong>();
     }
 
     public class PlayerState
@@ -41,10 +85,16 @@ namespace GameServer
         readonly Dictionary<string, int> m_integers = new Dictionary<string, int>();
         readonly Dictionary<string, string> m_strings = new Dictionary<string, string>();
 
+        readonly Dictionary<string, List<Dictionary<string, string>>> m_tables = new Dictionary<string, List<Dictionary<string, string>>>();
+        ulong m_lastId;
+
         public readonly Random Random = new Random();
 
         /// <summary>The player (null until the first login registers one).</summary>
         public Player Player;
+
+        /// <summary>Every user by friend code: the others the player meets, and the player.</summary>
+        public readonly Dictionary<string, UserState> Users = new Dictionary<string, UserState>();
 
         /// <param name="constantsPath">key,value,type lines: the constants constant/list gives the game</param>
         public PlayerState(string constantsPath)
@@ -59,6 +109,89 @@ namespace GameServer
                 else
                     m_integers[cells[0]] = int.Parse(cells[1]);
             }
+        }
+
+        /// <summary>
+        /// The rows of a master table of the game (Resources/Data/Tables/NAME.csv, as the client has it), by column
+        /// name; an unnamed first column is "id". Empty when the table is not there.
+        /// </summary>
+        public List<Dictionary<string, string>> Rows(string name)
+        {
+            List<Dictionary<string, string>> rows;
+            if (m_tables.TryGetValue(name, out rows))
+                return rows;
+            rows = new List<Dictionary<string, string>>();
+            string path = Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "Tables", name + ".csv");
+            if (File.Exists(path))
+            {
+                string[] lines = File.ReadAllLines(path);
+                string[] header = lines[0].Split(',');
+                if (header[0].Length == 0)
+                    header[0] = "id";
+                for (int i = 1; i < lines.Length; i++)
+                {
+                    string[] cells = lines[i].Split(',');
+                    Dictionary<string, string> row = new Dictionary<string, string>();
+                    for (int c = 0; c < header.Length && c < cells.Length; c++)
+                        row[header[c]] = cells[c];
+                    rows.Add(row);
+                }
+            }
+            m_tables[name] = rows;
+            return rows;
+        }
+
+        /// <summary>A column of the row whose id is given, as a number (0 when there is none).</summary>
+        public int Column(string table, int id, string column)
+        {
+            Dictionary<string, string> row = Rows(table).Find(r => Number(r, "id") == id);
+            return row != null ? Number(row, column) : 0;
+        }
+
+        public static int Number(Dictionary<string, string> row, string column)
+        {
+            string value;
+            int number;
+            return row.TryGetValue(column, out value) && int.TryParse(value, out number) ? number : 0;
+        }
+
+        public ItemState NewItem(int masterId)
+        {
+            ItemState item = new ItemState { Id = NewId(), MasterId = masterId, CreatedAt = Now() };
+            Player.Items[item.Id] = item;
+            return item;
+        }
+
+        public JewelState NewJewel(int masterId)
+        {
+            JewelState jewel = new JewelState { Id = NewId(), MasterId = masterId, CreatedAt = Now() };
+            Player.Jewels[jewel.Id] = jewel;
+            return jewel;
+        }
+
+        public ulong NewId()
+        {
+            return ++m_lastId;
+        }
+
+        public int Count(int stackedItemId)
+        {
+            int count;
+            Player.Stacked.TryGetValue(stackedItemId, out count);
+            return count;
+        }
+
+        /// <summary>Adds (or with a negative amount takes) stacked items, up to the item's maximum.</summary>
+        public void Add(int stackedItemId, int amount)
+        {
+            int maximum = stackedItemId == Int("stacked_item.master_id.gold") ? Int("stacked_item.maximum.gold")
+                : stackedItemId == Int("stacked_item.master_id.free_stone") ? Int("stacked_item.maximum.free_stone") : Int("stacked_item.maximum.default");
+            Player.Stacked[stackedItemId] = Math.Max(0, Math.Min(maximum, Count(stackedItemId) + amount));
+        }
+
+        public int Gold
+        {
+            get { return Count(Int("stacked_item.master_id.gold")); }
         }
 
         public IDictionary<string, int> Integers
@@ -82,9 +215,23 @@ namespace GameServer
             return m_integers["error_code." + name];
         }
 
-        /// <summary>A new player: fresh credentials, the three jobs, the starting gold, stones and stamina.</summary>
+        const int START_GOLD = 10000;
+        const int START_FREE_STONES = 100;
+        static readonly string[] s_otherNames = { "Aria", "Bram", "Cleo", "Dorn" };
+
+        /// <summary>
+        /// A new player: fresh credentials, the three jobs, one of each common (rarity n) item of the item table,
+        /// the starting gold, free stones and stamina; the others the player meets, the first of whom has asked
+        /// to be the player's friend.
+        /// </summary>
         public Player Register()
         {
+            Users.Clear();
+            for (int i = 0; i < s_otherNames.Length; i++)
+            {
+                UserState other = new UserState { FriendCode = Digits(9), Name = s_otherNames[i], Level = 10 + i * 5, TotalPower = 1000 + i * 400, LastLoginAt = Now() - i * 3600 };
+                Users[other.FriendCode] = other;
+            }
             Player player = new Player();
             player.LoginCode = Hex(16);
             player.Password = Hex(16);
@@ -97,8 +244,27 @@ namespace GameServer
             {
                 player.Characters[Int(job)] = new CharacterState { JobCode = Int(job) };
             }
+            player.LastLoginAt = Now();
+            foreach (UserState other in Users.Values)
+            {
+                if (other.Name == s_otherNames[0])
+                    player.RequestsReceived[other.FriendCode] = Now();
+            }
             Player = player;
+            Users[player.FriendCode] = player;
+            foreach (Dictionary<string, string> master in Rows("itemdata"))
+            {
+                if (Number(master, "rarity") == Int("item.rarity.n"))
+                    NewItem(Number(master, "id"));
+            }
+            Add(Int("stacked_item.master_id.gold"), START_GOLD);
+            Add(Int("stacked_item.master_id.free_stone"), START_FREE_STONES);
             return player;
+        }
+
+        public static int Now()
+        {
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
 
         public string Hex(int bytes)

@@ -25,6 +25,8 @@ namespace GameServer
             Add("chat/channel", LobbyChannel);
             Add("chat/join_channel", JoinChatChannel);
             Add("chat/guild_channel", GuildChatChannel);
+
+            RegisterInventory();
         }
 
         ApiResponseBase ConstantList(ApiRequest request)
