@@ -54,6 +54,9 @@ namespace GameServer
         public string ConfirmationCode;
         public int ChargedStones;
         public int Stamina;
+        public int StaminaUpdatedAt;
+        public int Exp;
+        public int ItemLimitCount;
         public int GuildId;
         public readonly Dictionary<int, CharacterState> Characters = new Dictionary<int, CharacterState>();
         public readonly Dictionary<ulong, ItemState> Items = new Dictionary<ulong, ItemState>();
@@ -76,8 +79,8 @@ namespace GameServer
         public int HairCode = 1;
         public int FaceCode = 1;
         public int VoiceCode = 1;
-        /// <summary>region slot -> item id</summary>
-        public readonly Dictionary<int, ulong> Equipment = new Dictionary<int, ulong>();
+        /// <summary>(region, slot) -> item id</summary>
+        public readonly Dictionary<(int Region, int Slot), ulong> Equipment = new Dictionary<(int Region, int Slot), ulong>();
     }
 
     public class PlayerState
@@ -194,6 +197,15 @@ namespace GameServer
             get { return Count(Int("stacked_item.master_id.gold")); }
         }
 
+        /// <summary>The player's stamina now: one more each stamina.interval seconds, up to the maximum.</summary>
+        public int Stamina()
+        {
+            int maximum = Int("stamina.max.initial_value");
+            if (Player.Stamina >= maximum)
+                return Player.Stamina;
+            return Math.Min(maximum, Player.Stamina + (Now() - Player.StaminaUpdatedAt) / Int("stamina.interval"));
+        }
+
         public IDictionary<string, int> Integers
         {
             get { return m_integers; }
@@ -239,6 +251,8 @@ namespace GameServer
             player.ConfirmationCode = Digits(10);
             player.FriendCode = Digits(9);
             player.Stamina = Int("stamina.max.initial_value");
+            player.StaminaUpdatedAt = Now();
+            player.ItemLimitCount = Int("item.inventory.initial_size");
             player.LeaderJob = Int("job.knight");
             foreach (string job in new string[] { "job.knight", "job.healer", "job.hunter" })
             {

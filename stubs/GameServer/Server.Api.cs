@@ -27,7 +27,11 @@ namespace GameServer
             Add("chat/guild_channel", GuildChatChannel);
 
             RegisterInventory();
+            RegisterLists();
         }
+
+        /// <summary>The read-back endpoints (Server.Lists.cs, built once the player data types are).</summary>
+        partial void RegisterLists();
 
         ApiResponseBase ConstantList(ApiRequest request)
         {
