@@ -9,7 +9,8 @@ namespace GameServer
     {
         void Register()
         {
-            // The title: constants, time, the account transfer.
+            // The title: destination, login, constants, time, the account transfer.
+            RegisterTitle();
             Add("constant/list", ConstantList);
             Add("unix_time", request => new UnixTimeResponse { Value = new UnixTimeResponseData { UnixTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() } });
             Add("user/register_device", RegisterDevice);
@@ -29,6 +30,9 @@ namespace GameServer
             RegisterInventory();
             RegisterLists();
         }
+
+        /// <summary>destination/info and login (Server.Title.cs, built once their response types are).</summary>
+        partial void RegisterTitle();
 
         /// <summary>The read-back endpoints (Server.Lists.cs, built once the player data types are).</summary>
         partial void RegisterLists();

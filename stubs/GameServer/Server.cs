@@ -44,6 +44,9 @@ namespace GameServer
         /// <summary>The asset-bundle root given to the game (it prepends https://); WWW sends it here.</summary>
         public const string AssetBundleHost = "cdn.lanrivex.example/bundles";
 
+        /// <summary>The root of the web pages named to the game (news, help, terms...): nothing serves them.</summary>
+        public const string WebHost = "www.lanrivex.example";
+
         readonly Dictionary<string, Func<ApiRequest, ApiResponseBase>> m_endpoints = new Dictionary<string, Func<ApiRequest, ApiResponseBase>>();
         readonly object m_lock = new object();
         WebApplication m_app;
