@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # The start: builds, starts the game's server stand-in (stubs/GameServer) on 127.0.0.1, waits for it, runs Host
 # with LANRIVEX_SERVER pointing at it (Host's commands come from standard input), and stops the server when
-# Host ends. The port is the first argument, else 8088; the battle socket takes the next one.
+# Host ends. The port is the first argument, else 8088.
 set -euo pipefail
 cd "$(dirname "$0")"
 PORT="${1:-8088}"
