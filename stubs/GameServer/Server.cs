@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: the HTTP API (POST /api/v1/<endpoint>, MessagePack bodies built from the
 // game's own request and response classes with its MsgPackSerializer), the asset-bundle host (GET under
-// /bundles/) and the chat WebSocket (on the same port), on 127.0.0.1 only. It keeps one player's state in memory; each reply is computed from the request and that state.
+// /bundles/) and the chat WebSocket (on the same port), on 127.0.0.1 only. It keeps one player's state in
+// memory; each reply is computed from the request and that state.
 using System;
 using System.Collections.Generic;
 using System.IO;
