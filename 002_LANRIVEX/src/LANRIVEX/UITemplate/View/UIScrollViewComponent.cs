@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using LANRIVEX.UITemplate.Interface;
 
 namespace LANRIVEX.UITemplate.View
 {
