@@ -279,12 +279,12 @@ public class ArenaBattleResultRateComponent : ArenaBattleResultProgressComponent
     /// </summary>
     Dictionary<byte, G.eArenaFeedFlag> feedList = new Dictionary<byte,G.eArenaFeedFlag>
     {
-        { 11, G.eArenaFeedFlag.ARENA_FEED_RANK_CHAMPION },
-        { 21, G.eArenaFeedFlag.ARENA_FEED_RANK_DIAMOND },
-        { 22, G.eArenaFeedFlag.ARENA_FEED_RANK_PLATINUM },
-        { 23, G.eArenaFeedFlag.ARENA_FEED_RANK_GOLD },
-        { 31, G.eArenaFeedFlag.ARENA_FEED_RANK_SILVER },
-        { 32, G.eArenaFeedFlag.ARENA_FEED_RANK_UPPER_BRONZE },
-        { 33, G.eArenaFeedFlag.ARENA_FEED_RANK_BRONZE },
+        { 11, G.eArenaFeedFlag.ARENA_RANK_MASTER },
+        { 21, G.eArenaFeedFlag.ARENA_RANK_S1 },
+        { 22, G.eArenaFeedFlag.ARENA_RANK_S2 },
+        { 23, G.eArenaFeedFlag.ARENA_RANK_S3 },
+        { 31, G.eArenaFeedFlag.ARENA_RANK_A1 },
+        { 32, G.eArenaFeedFlag.ARENA_RANK_A2 },
+        { 33, G.eArenaFeedFlag.ARENA_RANK_A3 },
     };
 }

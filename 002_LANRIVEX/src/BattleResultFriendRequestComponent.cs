@@ -83,7 +83,7 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
                 this.requestButton.gameObject.SetActive(false);
                 CommonModalWindowData data = new CommonModalWindowData();
                 data.text = this.userinfo.username + LANRIVEX.Tables.String.ConvertString(393925u); //さんにフレンド申請をしました！
-                data.SetButton(new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.OK, () => CommonUITask.CloseModalDialog()));
+                data.SetButton(new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.ok, () => CommonUITask.CloseModalDialog()));
                 CommonUITask.OpenModalDialog(data);
             });
 

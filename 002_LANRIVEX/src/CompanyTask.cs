@@ -3,7 +3,6 @@ using LANRIVEX.Task;
 using Message = LANRIVEX.Task.Message;
 using LANRIVEX.Api;
 using UniRx;
-using Message = LANRIVEX.Task.Message;
 
 public class CompanyTask : LANRIVEX.Task.TaskBase
 {

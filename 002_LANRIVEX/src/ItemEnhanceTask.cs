@@ -9,7 +9,6 @@ using Message = LANRIVEX.Task.Message;
 using LANRIVEX.Tables;
 using UniRx;
 using UnityEngine;
-using Message = LANRIVEX.Task.Message;
 
 /// <summary>
 /// Drives the enhancement screen: loads inventory and UI step by step in OnLateUpdate, then reacts

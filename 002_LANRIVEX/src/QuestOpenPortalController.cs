@@ -89,7 +89,7 @@ public class QuestOpenPortalController : QuestListController.IStageSelectControl
         if (addresseeFriendUuidContHeaderless.Count > 0)
         {
             Task.FeedArgument feedArg = new
-                Task.FeedArgument(G.UserInfo.username, Task.eCONNECTION_TYPE.LOCAL, addresseeFriendUuidContHeaderless, inviteParameters);
+                Task.FeedArgument(G.UserInfo.username, Task.eCONNECTION_TYPE.LOBBY, addresseeFriendUuidContHeaderless, inviteParameters);
             G.taskScheduler.SendMessage(Task.TaskType.ChatTask, 10007, feedArg);
         }
 

@@ -131,7 +131,7 @@ public class QuestRoomSearchMenuComponent : GameObjectListComponentBase
         }
 
         // Shows owned tickets against the cap, e.g. 2 owned with a limit of 5 reads "2/5".
-        numLabel.text = G.LimitedItemInventory.Get(Constants.STACKED_ITEM_MASTER_ID_EVENT_TICKET_REVENGE_TICKET).Count + "/" + G.LimitedItemInventory.Get(LANRIVEX.Constants.STACKED_ITEM_MASTER_ID_EVENT_TICKET_REVENGE_TICKET).LimitCount;
+        numLabel.text = G.LimitedItemInventory.Get(Constants.STACKED_ITEM_MASTER_ID_EVENT_TICKET_REVENGE_TICKET).Count + "/" + G.LimitedItemInventory.Get(Constants.STACKED_ITEM_MASTER_ID_EVENT_TICKET_REVENGE_TICKET).LimitCount;
 
 	}
 

@@ -7,7 +7,6 @@ using LANRIVEX.Task;
 using LANRIVEX.Tables;
 using System.Text;
 using LANRIVEX.Utils;
-using Message = LANRIVEX.Api.Message;
 
 /// <summary>
 /// Drives the gift inbox: fetches messages, reports whether the medal box and the unread alert

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 public static class StringExtensions
@@ -49,5 +50,21 @@ public static class StringExtensions
         }
         fields.Add(field.ToString());
         return fields.ToArray();
+    }
+
+    /// <summary>
+    /// 表示されない文字 (制御文字・ゼロ幅文字など) を取り除く
+    /// </summary>
+    public static string DeleteInvisibleCharacter(this string text)
+    {
+        StringBuilder visible = new StringBuilder(text.Length);
+        foreach (char c in text)
+        {
+            if (!char.IsControl(c) && char.GetUnicodeCategory(c) != UnicodeCategory.Format)
+            {
+                visible.Append(c);
+            }
+        }
+        return visible.ToString();
     }
 }

@@ -243,7 +243,7 @@ namespace LANRIVEX.Task
 			G.taskScheduler.SendMessage(TaskType.CommonUI, CommonUITask.MessageID_CloseSystemDialog, onTweenEnd);
 		}
 
-		public static void OpenWebViewDialog(eWEBVIEW_MODE mode, System.Action onCloseCallback, string url = null)
+		public static void OpenWebViewDialog(eWEBVIEW_MODE mode, System.Action onCloseCallback = null, string url = null)
 		{
 			G.taskScheduler.SendMessage(TaskType.CommonUI, CommonUITask.MessageID_OpenWebViewDialog, new CommonWebViewDialogData(mode, onCloseCallback, url));
 		}
@@ -582,7 +582,7 @@ namespace LANRIVEX.Task
 			CommonUITask.OpenModalDialog(jewelErrorData);
 		}
 
-		public static void ShowArenaStatusDialog(TaskBase nowTask, Tables.eCLASS showingClassCode, string text, System.Action OnDecide)
+		public static void ShowArenaStatusDialog(TaskBase nowTask, Tables.eCLASS showingClassCode, string text, System.Action OnDecide = null)
 		{
 			CommonModalWindowData modalData = new CommonModalWindowData();
 			modalData.text = text;

@@ -230,9 +230,9 @@ namespace LANRIVEX.Task
 			base.OnAddTask();
 
 			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this,
-				bHeaderOpen : true,
-				bFooterOpen : true,
-				clickActionDelegate : null));
+				true,
+				true,
+				null));
 
 			G.taskScheduler.PostMessage(
 					TaskType.HeaderFooterTask,

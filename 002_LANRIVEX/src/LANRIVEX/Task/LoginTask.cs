@@ -16,7 +16,7 @@ namespace LANRIVEX.Task
 			/// Any of the four payloads may be null; with all four null the task goes straight to
 			/// the quest screen.
 			/// </summary>
-			public EntryArgs(ResultData unreadReward, ArenaResultData unreadArenaReward, ushort master_stage_id, bool win, Api.BattleStartBoss rejoin, Api.QueueInfo arena)
+			public EntryArgs(ResultData unreadReward, ArenaResultData unreadArenaReward, ushort master_stage_id = 0, bool win = false, Api.BattleStartBoss rejoin = null, Api.QueueInfo arena = null)
 			{
 				UnreadReward = unreadReward;
 				ArenaUnreadReward = unreadArenaReward;

@@ -29,7 +29,7 @@ namespace LANRIVEX.Task
         public int m_lane;
 
         /// <summary>ザコ戦から引き継ぐ情報 (なければ null)</summary>
-        public ProtocolInheritance inheritanceInfo;
+        public Protocol.ProtocolInheritance inheritanceInfo;
 
         public StageChangeArgs(ushort gotoStage, uint room_id)
         {

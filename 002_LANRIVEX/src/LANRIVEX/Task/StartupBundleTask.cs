@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Managers.AssetBundleFeature;
 using LANRIVEX.Api;
+using LANRIVEX.Tables;
 using UnityEngine;
 
 namespace LANRIVEX.Task

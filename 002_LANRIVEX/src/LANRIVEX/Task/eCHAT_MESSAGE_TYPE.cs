@@ -1,7 +1,7 @@
 namespace LANRIVEX.Task
 {
 	/// <summary>
-	/// SYSTEM_NOTICE is pinned to 250, well apart from the ordinary message types at 0 to 8.
+	/// SYSTEM_NOTICE is pinned to 250, well apart from the ordinary message types at 0 to 9.
 	/// </summary>
 	public enum eCHAT_MESSAGE_TYPE : byte
 	{
@@ -14,6 +14,8 @@ namespace LANRIVEX.Task
 		FEED,
 		CHANNEL_FEED,
 		GUILD_FEED,
+		// システムのお知らせとフィードのログ
+		SYSTEM,
 
 		SYSTEM_NOTICE = 250,
 	}
