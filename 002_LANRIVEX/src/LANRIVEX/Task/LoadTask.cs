@@ -376,12 +376,18 @@ namespace LANRIVEX.Task
 
     public static class StageResultExtensions
     {
-        /// <summary>
-        /// ステージ結果から、ロビーへ戻る時の Tips の種類 (結果が出ていればエリアの Tips)
-        /// </summary>
+        /// <summary>ステージ結果から、ロビーへ戻る時の Tips の種類</summary>
         public static Tips.eSTAGESTATE ToTipsStageState(this eSTAGERESULT result)
         {
-            return result == eSTAGERESULT.NONE ? Tips.eSTAGESTATE.NONE : Tips.eSTAGESTATE.AREA;
+            switch (result)
+            {
+                case eSTAGERESULT.WIN:
+                    return Tips.eSTAGESTATE.WIN;
+                case eSTAGERESULT.LOSE:
+                    return Tips.eSTAGESTATE.LOSE;
+                default:
+                    return Tips.eSTAGESTATE.NONE;
+            }
         }
     }
 }
