@@ -34,7 +34,7 @@ public class BlockListModel
     }
 
 
-    public void UpdateBlockingUsers(System.Action<List<Friend>> onComplete)
+    public void UpdateBlockingUsers(System.Action<List<Friend>> onComplete = null)
     {
         blocklistApi.ApiBlockedUserList(
             /* onComplete */(users)=>

@@ -14,7 +14,7 @@ public class RequestAreaInfo
     /// Sends the area info request at once; the callbacks are stored before the send so a reply
     /// always finds them.
     /// </summary>
-    public RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID screenId, System.Action OnCompleteCallback, System.Action<LANRIVEX.Api.ApiBase> onError)
+    public RequestAreaInfo(LANRIVEX.Tables.ApiErrorConfig.eSCREENID screenId, System.Action OnCompleteCallback, System.Action<LANRIVEX.Api.ApiBase> onError = null)
     {
         var api = new LANRIVEX.Api.ApiAreaInfo();
         api.Initialize(screenId

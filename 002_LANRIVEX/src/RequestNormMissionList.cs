@@ -7,7 +7,7 @@ public class RequestNormMissionList : RequestMissionList
 {
     public RequestNormMissionList(LANRIVEX.Tables.ApiErrorConfig.eSCREENID screenId
                                 , System.Action OnCompleteCallback
-                                , System.Action<LANRIVEX.Api.ApiBase, LANRIVEX.Tables.ApiErrorConfig.eACTION> onError)
+                                , System.Action<LANRIVEX.Api.ApiBase, LANRIVEX.Tables.ApiErrorConfig.eACTION> onError = null)
     : base(screenId, OnCompleteCallback, onError)
     {
     }

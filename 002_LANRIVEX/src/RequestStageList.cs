@@ -7,7 +7,7 @@ public class RequestStageList
   System.Action _OnComplete = null;
   System.Action<LANRIVEX.Api.ApiBase> _OnError = null;
     
-  public RequestStageList(LANRIVEX.Tables.ApiErrorConfig.eSCREENID screenId, System.Action OnCompleteCallback, System.Action<LANRIVEX.Api.ApiBase> onError)
+  public RequestStageList(LANRIVEX.Tables.ApiErrorConfig.eSCREENID screenId, System.Action OnCompleteCallback, System.Action<LANRIVEX.Api.ApiBase> onError = null)
   {
     if (G.areaParamHolder == null)
     {
