@@ -8,7 +8,6 @@ using LANRIVEX.Tables;
 using LANRIVEX.Controller;
 using LANRIVEX.Utils;
 
-using LinkErrorHandle = global::LinkErrorHandle;
 
 namespace LANRIVEX.Task
 {
