@@ -1245,7 +1245,7 @@ namespace LANRIVEX.Task
 							m_UIManager.remove(getid);
 							// On day 7 of a normal bonus, the stamped days are cleared once the
 							// reward panel closes.
-							if (receipt.LoginBonusSchedule.BonusType == LANRIVEX.Api.LoginBonusSchedule.LoginBonusType.Normal && receipt.Day == 7)
+							if (receipt.LoginBonusSchedule.BonusType == LANRIVEX.Api.LoginBonusSchedule.LoginBonusType.Regular && receipt.Day == 7)
 							{
 								component.ClearAllGet();
 							}
