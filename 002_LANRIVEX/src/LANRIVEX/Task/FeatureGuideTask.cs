@@ -129,7 +129,7 @@ namespace LANRIVEX.Task
             G.taskScheduler.AddTask(new FeatureGuideTask(id, onClose), 50);
         }
 
-        public static void CheckAndOpenFeatureGuide(eGUIDEID id, Action onClose)
+        public static void CheckAndOpenFeatureGuide(eGUIDEID id, Action onClose = null)
         {
             if (GuideFlagControl.IsVisited(id) == false)
             {

@@ -2166,7 +2166,7 @@ namespace LANRIVEX.Task
 
 		public static QuestAreaSelectController.eAREALISTTYPE DefaultSelectedQuestCategory()
 		{
-			return (QuestAreaSelectController.eAREALISTTYPE)TerminalStorageParamator.Load(QuestCategoryKeyString, (int)QuestAreaSelectController.eAREALISTTYPE.VS);
+			return (QuestAreaSelectController.eAREALISTTYPE)TerminalStorageParamator.Load(QuestCategoryKeyString, (int)QuestAreaSelectController.eAREALISTTYPE.NORMAL);
 		}
 
 		public static void SetDefaultSelectedQuestCategory(QuestAreaSelectController.eAREALISTTYPE category)
