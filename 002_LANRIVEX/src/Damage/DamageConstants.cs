@@ -43,5 +43,6 @@ namespace Damage
 		INVALID = 0,//無し
 		LEFT,       //左
 		RIGHT,      //右
+		NORMAL,     //通常攻撃
 	}
 }

@@ -31,10 +31,10 @@ namespace Damage
         /// </summary>
         public byte WeaknessStat;
 
-        public UnitParameter(byte localNpcId, int hp, AttributeInfo attribute, IList<BuffAndDebuffParameter> buffs, IList<BuffAndDebuffParameter> debuffs, RelapseResistanceManager relapseResistanceManager, uint defaultHpBarrier)
+        public UnitParameter(byte localNpcId, uint hp, AttributeInfo attribute, IList<BuffAndDebuffParameter> buffs, IList<BuffAndDebuffParameter> debuffs, RelapseResistanceManager relapseResistanceManager, uint defaultHpBarrier)
         {
             this.localNpcId = localNpcId;
-            this.hp = hp < 0 ? 0 : (uint)hp;
+            this.hp = hp;
             this.attribute = attribute;
             if (buffs != null)
             {
@@ -405,7 +405,7 @@ namespace Damage
         /// </summary>
         public byte ClassCode;
 
-        public PlayerUnitParameter(byte localNpcId, int hp, AttributeInfo attribute, IList<BuffAndDebuffParameter> buffs, IList<BuffAndDebuffParameter> debuffs, RelapseResistanceManager relapseResistanceManager, uint defaultHpBarrier, byte classCode)
+        public PlayerUnitParameter(byte localNpcId, uint hp, AttributeInfo attribute, IList<BuffAndDebuffParameter> buffs, IList<BuffAndDebuffParameter> debuffs, RelapseResistanceManager relapseResistanceManager, uint defaultHpBarrier, byte classCode)
             : base(localNpcId, hp, attribute, buffs, debuffs, relapseResistanceManager, defaultHpBarrier)
         {
             ClassCode = classCode;
@@ -476,7 +476,7 @@ namespace Damage
         /// </summary>
         public ushort DamageSyncRatio;
 
-        public EnemyUnitParameter(byte localNpcId, int hp, AttributeInfo attribute, IList<BuffAndDebuffParameter> buffs, IList<BuffAndDebuffParameter> debuffs, RelapseResistanceManager relapseResistanceManager, uint defaultHpBarrier)
+        public EnemyUnitParameter(byte localNpcId, uint hp, AttributeInfo attribute, IList<BuffAndDebuffParameter> buffs, IList<BuffAndDebuffParameter> debuffs, RelapseResistanceManager relapseResistanceManager, uint defaultHpBarrier)
             : base(localNpcId, hp, attribute, buffs, debuffs, relapseResistanceManager, defaultHpBarrier)
         {
         }

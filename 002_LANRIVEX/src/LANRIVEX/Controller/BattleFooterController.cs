@@ -19,6 +19,14 @@ namespace LANRIVEX.Controller
 
 
         /// <summary>
+        /// 始めのコストの種類 (値がコスト)
+        /// </summary>
+        public enum eCOSTTYPE : byte
+        {
+            ARENA = 3,
+        }
+
+        /// <summary>
         /// PrefabID
         /// </summary>
         private ushort m_PnlBattleFooter = 0;
@@ -103,6 +111,11 @@ namespace LANRIVEX.Controller
 
                 return true;
             }
+        }
+
+        public bool Initialize(eCOSTTYPE cost)
+        {
+            return Initialize((byte)cost);
         }
 
         /// <summary>

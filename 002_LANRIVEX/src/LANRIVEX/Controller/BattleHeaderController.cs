@@ -43,7 +43,7 @@ namespace LANRIVEX.Controller
         /// <summary>
         /// バトル画面ヘッダーの初期化を行います
         /// </summary>
-        public bool Initialize(byte nowturn, byte maxturn, UInt32 gold, byte dropnum, byte wingnum)
+        public bool Initialize(byte nowturn, byte maxturn, UInt32 gold = 0, byte dropnum = 0, byte wingnum = 0)
         {
             // ヘッダーのPrefabのプッシュ
             m_PnlBattleHeader = G.g_stageTask.m_uiManager.addPanel("UI/Battle/Component/Pre_Pnl_BattleHeader");

@@ -148,7 +148,7 @@ namespace LANRIVEX.Controller
 			}
 			// Bosses and region units can only be chosen while their weak state is not NORMAL.
 			if (UnitModel.Param.NpcType == eNPCTYPE.BOSS || UnitModel.Param.IsRegion()) {
-				if (UnitModel.Param.NowWeakStat == eWEAKCONDITION.NORMAL) {
+				if (UnitModel.Param.NowWeakStat == eWEAKNESSSTAT.NORMAL) {
 					return false;
 				}
 			}

@@ -166,6 +166,7 @@ namespace LANRIVEX.Controller{
 		public virtual void UpdatePartsButton () {}
 		public virtual void UpdatePartsButton (List<UnitModel> enemies) {}
 		public virtual void UpdatePartsButton (TeamInfo enemies) {}
+		public virtual void CommandDecided () {}
 
 
 

@@ -8,7 +8,7 @@ namespace LANRIVEX.Controller
 	/// <summary>
 	/// 1レーン分のプレイヤー (ユーザー情報・キャラクタ・スキル・コスト・ターゲット・コマンド)
 	/// </summary>
-	public class PlayerController
+	public partial class PlayerController
 	{
 		public UserInfo						userinfo	= new UserInfo();
 		public Dictionary<byte, PlayerModel>	characters	= new Dictionary<byte, PlayerModel>();
@@ -75,16 +75,21 @@ namespace LANRIVEX.Controller
 		}
 
 		/// <summary>
-		/// 自分のレーンから見た画面上のレーンを決める
+		/// 自分のレーンから見た画面上のレーンを決める (自分が中央、右回りに左・右。eLANETYPE_Ext.AbsolutePosと同じ)
 		/// </summary>
 		public void InitializeUILane(eLANETYPE myLane)
 		{
-			switch (userinfo.lane.AbsolutePos())
+			if (userinfo.lane < eLANETYPE.CENTER || userinfo.lane > eLANETYPE.RIGHT || myLane < eLANETYPE.CENTER || myLane > eLANETYPE.RIGHT)
 			{
-				case "left":
+				userinfo.uilane = eUILANE.CENTER;
+				return;
+			}
+			switch (((int)userinfo.lane - (int)myLane + 3) % 3)
+			{
+				case 1:
 					userinfo.uilane = eUILANE.LEFT;
 					break;
-				case "right":
+				case 2:
 					userinfo.uilane = eUILANE.RIGHT;
 					break;
 				default:
@@ -134,18 +139,50 @@ namespace LANRIVEX.Controller
 		}
 
 		/// <summary>
-		/// 生きているキャラクタが全員コマンドを決めていればtrue
+		/// キャラクタが全員行動できる (倒れていず、スタン・睡眠でもない) ならtrue
 		/// </summary>
 		public bool IsAllCharacterAction()
 		{
 			foreach (PlayerModel model in characters.Values)
 			{
-				if (!model.IsDead() && !reservedCommands.ContainsKey(model.LocalNpcID))
+				if (model.IsDead() || model.Param.IsDeBuff(eEFFECTTYPE.STUN_ON) || model.Param.IsDeBuff(eEFFECTTYPE.SLEEP_ON))
 				{
 					return false;
 				}
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// キャラクタ毎の配られるスキル (ローカルで戦う時だけ)
+		/// </summary>
+		public Dictionary<byte, List<PlayerSkill>> skillPool = new Dictionary<byte, List<PlayerSkill>>();
+
+		/// <summary>
+		/// ターンの始めに、スキルの候補があるキャラクタの左右のスキルを候補から無作為に配る
+		/// </summary>
+		public void addRandSkill()
+		{
+			foreach (KeyValuePair<byte, List<PlayerSkill>> pool in skillPool)
+			{
+				if (pool.Value.Count == 0)
+				{
+					continue;
+				}
+				List<PlayerSkill> rest = new List<PlayerSkill>(pool.Value);
+				Dictionary<Damage.eSKILL_POSITION, PlayerSkill> dealt = new Dictionary<Damage.eSKILL_POSITION, PlayerSkill>();
+				foreach (Damage.eSKILL_POSITION position in new Damage.eSKILL_POSITION[] { Damage.eSKILL_POSITION.LEFT, Damage.eSKILL_POSITION.RIGHT })
+				{
+					if (rest.Count == 0)
+					{
+						rest.AddRange(pool.Value);
+					}
+					int index = (int)(Damage.CompatibleRandom.rand() * rest.Count);
+					dealt.Add(position, rest[index]);
+					rest.RemoveAt(index);
+				}
+				skills[pool.Key] = dealt;
+			}
 		}
 
 		public void UseCost(byte cost)

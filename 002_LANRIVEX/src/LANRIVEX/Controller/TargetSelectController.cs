@@ -76,7 +76,7 @@ namespace LANRIVEX.Controller
             m_fts = G.g_stageTask.m_uiManager.getTransform(m_SprMarker).GetComponent<Art_FieldToScreen>();
             // The marker projects the target's world position to UI space, so it needs both the
             // game camera and the UI camera.
-            m_fts.gameCamera = G.g_stageTask.m_objs[(byte)eGOBJID.GamesceCamera].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
+            m_fts.gameCamera = G.g_stageTask.m_objs[eGOBJID.GamesceCamera].transform.Find(C.CAMERAGROUP_MAINCAMERA_PATH).GetComponent<Camera>();
             m_fts.uiCamera = GameObject.Find("UICamera").GetComponent<Camera>();
 
             (m_GameObjectList.FindByName("icon0").GetComponent<UISprite>() as UIBasicSprite).fillAmount = 1.0f;

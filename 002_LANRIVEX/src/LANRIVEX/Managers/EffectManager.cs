@@ -71,6 +71,16 @@ namespace LANRIVEX.Managers
 		private ushort m_nextId = 1;
 
 		/// <summary>
+		/// エフェクトを置くワールドのルート
+		/// </summary>
+		private Transform m_root;
+
+		public EffectManager(Transform root)
+		{
+			m_root = root;
+		}
+
+		/// <summary>
 		/// エフェクトを出す (エフェクトIDが0なら何も出さず0を返す)
 		/// </summary>
 		public ushort AddEffect(EffectArgs args)
@@ -83,6 +93,7 @@ namespace LANRIVEX.Managers
 			GameObject prefab = Resources.Load("Effects/" + args.effectId) as GameObject;
 			GameObject obj = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject();
 			obj.name = "Effect" + args.effectId;
+			obj.transform.parent = m_root;
 
 			Effect effect = new Effect();
 			effect.obj = obj;

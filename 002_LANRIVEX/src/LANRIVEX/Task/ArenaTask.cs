@@ -12,6 +12,7 @@ using LANRIVEX.Phase;
 using LANRIVEX.Controller;
 using LANRIVEX.Fields;
 using LANRIVEX.Api;
+using BuffAndDebuffParameter = Damage.BuffAndDebuffParameter;
 
 namespace LANRIVEX.Task
 {
@@ -66,20 +67,20 @@ namespace LANRIVEX.Task
 		{
 			switch(m_directionState)
 			{
-				case StageTaskBase.eDIRECTIONSTATE.BOSS_SPAWN:
+				case eDIRECTIONSTATE.BOSS_SPAWN:
 					G.dataloadManager.StartCoroutine(WipeCloseDirection(new System.Action(OnEndDirection)));
 					break;
-				case StageTaskBase.eDIRECTIONSTATE.BOSS_SPAWN_WIPE_CLOSE:
+				case eDIRECTIONSTATE.BOSS_SPAWN_WIPE_CLOSE:
 					// Idle motions are reset while the wipe covers the screen, so the motion
 					// change is never seen.
 					UpdateNextTurnReady();
 					G.dataloadManager.StartCoroutine(WipeOpenDirection(new System.Action(OnEndDirection)));
 					break;
-				case StageTaskBase.eDIRECTIONSTATE.BOSS_SPAWN_WIPE_OPEN:
+				case eDIRECTIONSTATE.BOSS_SPAWN_WIPE_OPEN:
 					groundUIController.SetAlpha(1.0f);
 					G.dataloadManager.StartCoroutine(SkillDealRendition(new System.Action(OnEndDirection)));
 					break;
-				case StageTaskBase.eDIRECTIONSTATE.BOSS_SKILL_DEAL:
+				case eDIRECTIONSTATE.BOSS_SKILL_DEAL:
 					// The first-ready message is sent only after the whole entry scene. The flag
 					// stops the PUSH_FIRSTTURN_START handler from also switching to the waiting
 					// screen.
@@ -89,7 +90,7 @@ namespace LANRIVEX.Task
 					m_stageState = eSTAGESTATE.WAITING_PUSH_FIRSTTURN;
 					ActiveBossWaitUI(true);
 					break;
-				case StageTaskBase.eDIRECTIONSTATE.BOSS_DEAD:
+				case eDIRECTIONSTATE.BOSS_DEAD:
 					if(m_stageResult == eSTAGERESULT.WIN)
 					{
 						G.audioManager.PlayBGM(5, 1.0f);
@@ -105,7 +106,7 @@ namespace LANRIVEX.Task
 					break;
 				// Both WinDirection and LoseDirection set state WIN, so this branch ends either
 				// result and hands over to the result screen.
-				case StageTaskBase.eDIRECTIONSTATE.WIN:
+				case eDIRECTIONSTATE.WIN:
 					GetMyTeam().SetPosition(m_arenaIntervalGroup,5);
 					ArenaCameraChange(eARENACAMERAINDEX.LIKE);
 					m_stageState = eSTAGESTATE.WAITING_FOR_RESULT_ARENA;

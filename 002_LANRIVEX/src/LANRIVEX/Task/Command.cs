@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LANRIVEX.Tables;
+using LANRIVEX.Units;
 
 namespace LANRIVEX.Task
 {
@@ -10,7 +11,7 @@ namespace LANRIVEX.Task
     {
         public byte m_casterid;
         public ushort m_skillid;
-        public byte m_lane;
+        public eLANETYPE m_lane;
         public bool m_tier;
         public bool m_isStunOrSleep;
 

@@ -13,7 +13,7 @@ namespace LANRIVEX.Task
 	{
 		public ePHASE							m_NowPhase;
 		public ePHASE_TRANSITION				PhaseTransition				= ePHASE_TRANSITION.NONE;
-		public ushort							m_CurrentTurn;
+		public byte								m_CurrentTurn;
 		public byte								m_CurrentTierID;
 		public Tier								m_CurrentTierTable;
 		public bool								m_IsFirstTurn				= true;
@@ -137,6 +137,55 @@ namespace LANRIVEX.Task
 			{
 				chargeLanes.Add(bossLane);
 			}
+		}
+
+		/// <summary>
+		/// キャラクタがかばいに行くレーン (かばう相手のレーン。かばっていなければ自分のレーン)
+		/// </summary>
+		public eLANETYPE GetGuardLane(byte localNpcId)
+		{
+			StageTaskBase stage = G.g_stageTask;
+			foreach (List<GuardSkillInfo> guards in stage.m_DamageInfo.m_guardInfo.Values)
+			{
+				foreach (GuardSkillInfo guard in guards)
+				{
+					foreach (GuardDamageInfo damage in guard.m_main)
+					{
+						if (damage.m_guardid == localNpcId && stage.m_units.ContainsKey(damage.m_supportid))
+						{
+							return stage.m_units[damage.m_supportid].Lane;
+						}
+					}
+				}
+			}
+			return stage.m_units[localNpcId].Lane;
+		}
+
+		/// <summary>
+		/// キャラクタと同じレーンをかばうキャラクタの数 (自分を含む)
+		/// </summary>
+		public int GetGuardCharacterNum(byte localNpcId)
+		{
+			eLANETYPE lane = GetGuardLane(localNpcId);
+			List<byte> guardians = new List<byte>();
+			foreach (List<GuardSkillInfo> guards in G.g_stageTask.m_DamageInfo.m_guardInfo.Values)
+			{
+				foreach (GuardSkillInfo guard in guards)
+				{
+					foreach (GuardDamageInfo damage in guard.m_main)
+					{
+						if (!guardians.Contains(damage.m_guardid) && GetGuardLane(damage.m_guardid) == lane)
+						{
+							guardians.Add(damage.m_guardid);
+						}
+					}
+				}
+			}
+			if (!guardians.Contains(localNpcId))
+			{
+				guardians.Add(localNpcId);
+			}
+			return guardians.Count;
 		}
 	}
 }

@@ -3,13 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using LANRIVEX.Controller;
 using LANRIVEX.Tables;
+using LANRIVEX.Units;
 
 namespace LANRIVEX.Task
 {
     /// <summary>
     /// 1ターン分の行動結果。フェーズはここから演出を再生する
     /// </summary>
-    public class DamageInfo
+    public partial class DamageInfo
     {
         /// <summary>
         /// 尽きたシールド (場面毎)
@@ -112,7 +113,7 @@ namespace LANRIVEX.Task
             Command command = new Command();
             command.m_casterid = Byte(cmd, "caster");
             command.m_skillid = (ushort)Int(cmd, "skill");
-            command.m_lane = lane;
+            command.m_lane = (eLANETYPE)lane;
 
             bool isPlayer = command.m_casterid < Param.PLAYER_MAX;
             eEFFECTTYPE[] effects = { (eEFFECTTYPE)Byte(cmd, "effect1"), (eEFFECTTYPE)Byte(cmd, "effect2") };
@@ -207,6 +208,11 @@ namespace LANRIVEX.Task
             else if (scene == StageTaskBase.ACTION_BOSS_CHARGESKILL)
             {
                 m_chargeSkillInfo = command;
+            }
+            else if (scene == StageTaskBase.ACTION_BOSS_TIER)
+            {
+                command.m_tier = true;
+                m_tierSkillInfo = command;
             }
             else
             {

@@ -28,7 +28,7 @@ namespace LANRIVEX.Task
 			public Dictionary<eLANETYPE, List<CharacterInfo>> m_party = new Dictionary<eLANETYPE, List<CharacterInfo>>();
 		}
 
-		public ushort m_NextTurn;
+		public byte m_NextTurn;
 		public byte m_NextTierID;
 		public int m_ChargeTurn;
 		public byte m_NextSkillCost;
@@ -54,7 +54,7 @@ namespace LANRIVEX.Task
 	public class CharacterInfo
 	{
 		public byte m_id;
-		public int m_hp;
+		public uint m_hp;
 		public uint m_maxhp;
 		public HpBarrier hpBarrier = new HpBarrier();
 		public List<Buff> m_buffs = new List<Buff>();
@@ -67,7 +67,7 @@ namespace LANRIVEX.Task
 	public class PartsInfo
 	{
 		public byte m_id;
-		public int m_hp;
+		public uint m_hp;
 		public uint m_maxhp;
 		public eWEAKNESSSTAT m_weaknessStat = eWEAKNESSSTAT.NORMAL;
 		public HpBarrier hpBarrier = new HpBarrier();

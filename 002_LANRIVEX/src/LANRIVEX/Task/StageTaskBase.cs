@@ -7,6 +7,7 @@ using LANRIVEX.Fields;
 using LANRIVEX.Units;
 using LANRIVEX.Controller;
 using LANRIVEX.Tables;
+using LANRIVEX.View;
 
 namespace LANRIVEX.Task
 {
@@ -3936,7 +3937,7 @@ namespace LANRIVEX.Task
         /// </summary>
         /// <param name="userinfo">ユーザー情報</param>
         /// <param name="trans">演出表示基準オブジェクト</param>
-        public void DispTotalPower(UserInfo userinfo, GameObject trans)
+        public void DispTotalPower(LANRIVEX.Controller.UserInfo userinfo, GameObject trans)
         {
             DispTotalPower(userinfo, trans, null);
         }
@@ -3947,7 +3948,7 @@ namespace LANRIVEX.Task
         /// <param name="userinfo">ユーザー情報</param>
         /// <param name="trans">演出表示基準オブジェクト</param>
         /// <param name="onTweenEnd">表示終了後の処理</param>
-        public void DispTotalPower(UserInfo userinfo, GameObject trans, System.Action<eLANETYPE> onTweenEnd)
+        public void DispTotalPower(LANRIVEX.Controller.UserInfo userinfo, GameObject trans, System.Action<eLANETYPE> onTweenEnd)
         {
             ushort id = 0;
             if (userinfo.totalPowerSync)

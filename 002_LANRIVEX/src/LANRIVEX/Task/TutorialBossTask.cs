@@ -13,7 +13,7 @@ namespace LANRIVEX.Task
 {
 	public class TutorialBossTask : BossTask
 	{
-		public TutorialBossTask(ushort stageid, bool isStageChange,StageChangeArgs args) : base(stageid, isStageChange,args)
+		public TutorialBossTask(ushort gotoStage, bool isCraeteSubTask, StageChangeArgs args) : base(gotoStage, isCraeteSubTask, args)
 		{
 			IsBoss = true;
 		}

@@ -5,6 +5,7 @@ namespace LANRIVEX.Units
     using System.Collections.Generic;
     using System.Text;
     using UnityEngine;
+    using LANRIVEX.View;
 
     /// <summary>
     /// Player用
@@ -527,14 +528,14 @@ namespace LANRIVEX.Units
         {
             // During the initial load or another replace, only the latest request is kept and run
             // once the model is ready. Earlier queued requests are overwritten.
-            if (this.State == UnitModel.eUNITSTATE.PREPARE || this.State == UnitModel.eUNITSTATE.REPLACE_PARTS)
+            if (this.State == eUNITSTATE.PREPARE || this.State == eUNITSTATE.REPLACE_PARTS)
             { // 新しくかぶせたのものが実行された場合はそちらを優先する
                 this.onRequestPartsChanging = () => { this.RequestReplaceParts(data, items); };
                 return;
             }
 
             // Requests arriving in any other state (for example battle states) are dropped.
-            if (this.State != UnitModel.eUNITSTATE.WAITING) { return; }
+            if (this.State != eUNITSTATE.WAITING) { return; }
 
             uint body = data.GetVisibleBodyItemMasterId(items);
             uint head = data.GetVisibleHeadItemMasterId(items);
@@ -556,7 +557,7 @@ namespace LANRIVEX.Units
             // new parts are applied.
             var defaultScale = this.UnitObject.transform.localScale;
             var defaultState = this.State;
-            this.State = UnitModel.eUNITSTATE.REPLACE_PARTS;
+            this.State = eUNITSTATE.REPLACE_PARTS;
             this.UnitObject.transform.localScale = Vector3.zero;
             var defaultActive = UnitObject.activeSelf;
             UnitObject.SetActive(true);

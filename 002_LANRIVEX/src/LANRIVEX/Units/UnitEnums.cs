@@ -148,14 +148,6 @@ namespace LANRIVEX.Units
 	}
 
 	/// <summary>
-	/// 弱点表示の条件
-	/// </summary>
-	public enum eWEAKCONDITION : byte
-	{
-		NORMAL = 0,
-	}
-
-	/// <summary>
 	/// プレイヤーモデルのマスク (状態表示)
 	/// </summary>
 	public enum ePLAYER_MASK : byte

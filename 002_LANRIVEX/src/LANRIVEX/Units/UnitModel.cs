@@ -7,6 +7,7 @@ using LANRIVEX.Managers;
 using UnityEngine;
 using eDAMAGESCALE = Damage.eDAMAGESCALE;
 using BuffAndDebuffParameter = Damage.BuffAndDebuffParameter;
+using LANRIVEX.View;
 
 namespace LANRIVEX.Units
 {
@@ -308,7 +309,7 @@ namespace LANRIVEX.Units
 		public virtual void Escape() {}
 		
 		// 自身に加算される疲労度を返す
-		public virtual byte GetAddTired(uint damage, uint maxhp, bool isHalf)
+		public virtual byte GetAddTired(uint damage, uint maxhp, bool isHalf = false)
 		{
 			return 0;
 		}

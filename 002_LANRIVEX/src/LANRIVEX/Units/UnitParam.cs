@@ -7,7 +7,7 @@ namespace LANRIVEX.Units
 	/// <summary>
 	/// 画面上のユニットのパラメータ (HP・バフ・デバフ・疲労など)
 	/// </summary>
-	public class UnitParam
+	public partial class UnitParam
 	{
 		/// <summary>
 		/// 能力値
@@ -45,7 +45,7 @@ namespace LANRIVEX.Units
 		}
 
 		public string			Name			= string.Empty;
-		public int				Hp;
+		public uint				Hp;
 		public AttributeData	Attributes		= new AttributeData();
 		public HpBarrier		HpBarrier		= new HpBarrier();
 		public eCLASS			ClassCode		= eCLASS.NONE;
@@ -55,7 +55,7 @@ namespace LANRIVEX.Units
 		public byte				Species;
 		public ushort			DamageSyncRatio;
 		public eWEAKNESSSTAT	NowWeakStat		= eWEAKNESSSTAT.NORMAL;
-		public int				DropNum;
+		public byte				DropNum;
 		public int				NowTiredness;
 		public int				NowFaintTurn;
 		public List<Buff>		Buffs			= new List<Buff>();
@@ -68,7 +68,7 @@ namespace LANRIVEX.Units
 			Name		= record.Name;
 			ClassCode	= record.ClassCode;
 			Attributes	= record.Attributes;
-			Hp			= (int)record.Attributes.max_hp;
+			Hp			= record.Attributes.max_hp;
 		}
 
 		public void SetPlayerParam(TutorialPreset preset)
@@ -86,7 +86,7 @@ namespace LANRIVEX.Units
 			Attributes.critical_damage_probability = preset.critical_damage_probability;
 			Attributes.technique = preset.technique;
 			Attributes.technique_accuracy = preset.technique_accuracy;
-			Hp = (int)preset.max_hp;
+			Hp = preset.max_hp;
 		}
 
 		public void SetMonsterParam(Npc record)
@@ -106,7 +106,7 @@ namespace LANRIVEX.Units
 			Attributes.critical = record.critical;
 			Attributes.critical_damage_probability = record.critical_damage_probability;
 			Attributes.technique = record.technique;
-			Hp = (int)record.max_hp;
+			Hp = record.max_hp;
 		}
 
 		#endregion
@@ -149,11 +149,11 @@ namespace LANRIVEX.Units
 		{
 			if (damage >= Hp)
 			{
-				uint over = damage - (uint)Hp;
+				uint over = damage - Hp;
 				Hp = 0;
 				return over;
 			}
-			Hp -= (int)damage;
+			Hp -= damage;
 			return 0;
 		}
 
@@ -175,8 +175,8 @@ namespace LANRIVEX.Units
 
 		public void Healed(uint healpoint)
 		{
-			long hp = (long)Hp + healpoint;
-			Hp = (int)System.Math.Min(hp, (long)Attributes.max_hp);
+			ulong hp = (ulong)Hp + healpoint;
+			Hp = (uint)System.Math.Min(hp, (ulong)Attributes.max_hp);
 		}
 
 		public void Hot(uint healpoint)
@@ -187,7 +187,7 @@ namespace LANRIVEX.Units
 		public void Rebirth(uint hp, uint maxhp)
 		{
 			Attributes.max_hp = maxhp;
-			Hp = (int)System.Math.Min(hp, maxhp);
+			Hp = System.Math.Min(hp, maxhp);
 		}
 
 		public void Dead()
@@ -384,6 +384,15 @@ namespace LANRIVEX.Units
 		public uint			m_arg2;
 		public bool			m_cancelable = true;
 
+		public Buff()
+		{
+		}
+
+		public Buff(Damage.BuffAndDebuffParameter p)
+		{
+			Set(p);
+		}
+
 		public void Set(Damage.BuffAndDebuffParameter p)
 		{
 			m_effecttype	= (eEFFECTTYPE)p.EffectType;
@@ -399,6 +408,13 @@ namespace LANRIVEX.Units
 	/// </summary>
 	public class DeBuff : Buff
 	{
+		public DeBuff()
+		{
+		}
+
+		public DeBuff(Damage.BuffAndDebuffParameter p) : base(p)
+		{
+		}
 	}
 
 	/// <summary>
