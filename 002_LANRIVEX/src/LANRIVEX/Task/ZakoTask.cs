@@ -176,13 +176,9 @@ namespace LANRIVEX.Task
 				{
 					continue;
 				}
-				Item master = Item.Get(item.MasterItemId);
-				foreach (ushort skillId in new ushort[] { master.skill1_id, master.skill2_id })
+				if (item.Master.skill1 != 0)
 				{
-					if (skillId != 0)
-					{
-						pool.Add(new PlayerSkill(skillId, item.MasterItemId, item.Level, item.EvolutionStage, 1));
-					}
+					pool.Add(new PlayerSkill(item.Master.skill1, item.MasterItemId, item.Level, item.Evolution, item.Skill1Lv));
 				}
 			}
 			return pool;
