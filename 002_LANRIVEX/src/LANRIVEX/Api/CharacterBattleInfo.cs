@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using AttributeInfo = Damage.AttributeInfo;
 using System.Linq;
 
 namespace LANRIVEX.Api
