@@ -42,6 +42,13 @@ namespace LANRIVEX.Task
                     }
                 }
             }
+            foreach (Dictionary<byte, List<DotDamageInfo>> dots in new Dictionary<byte, List<DotDamageInfo>>[] { info.m_dotAndHotInfo.m_player, info.m_dotAndHotInfo.m_enemy })
+            {
+                foreach (KeyValuePair<byte, List<DotDamageInfo>> dot in dots)
+                {
+                    dotAndHots[dot.Key] = dot.Value;
+                }
+            }
             shields = info.m_shields;
             shieldEnds = info.m_shieldEndInfo;
             tiredness = protocol.tiredness;

@@ -32,6 +32,11 @@ namespace LANRIVEX.Task
         public Dictionary<eTEAM, PrivavanDamage> privavanDamages = new Dictionary<eTEAM, PrivavanDamage>();
 
         /// <summary>
+        /// ターン終了時の持続ダメージ・持続回復 (対象毎)
+        /// </summary>
+        public Dictionary<byte, List<DotDamageInfo>> dotAndHots = new Dictionary<byte, List<DotDamageInfo>>();
+
+        /// <summary>
         /// ガードしたキャラクタの数
         /// </summary>
         public byte MyTeamGuardNum;
