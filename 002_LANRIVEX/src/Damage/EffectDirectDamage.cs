@@ -442,7 +442,7 @@ namespace Damage
             {
                 case eSubCategory.TwinShield:
                     // ツインシールドの効果
-                    var paramPos = (uint) (MasterParamID.TwinShieldEffect + offset);
+                    var paramPos = (uint) (Consts.CONFIG_TWIN_SHIELD_ELEMENT_DOWN_1_TO_2 + offset);
                     var px = G.configParamHolder.Param<uint>(paramPos, 1)/100.0;
                     // The barrier is a percentage of the caster's max HP, adjusted for each living
                     // player by their HealCorrection.

@@ -57,7 +57,7 @@ namespace Damage
             {
                 case eSubCategory.Lute:
                     // リュートの効果
-                    var paramPos = (uint)(MasterParamID.LuteEffect + offset);
+                    var paramPos = (uint)(Consts.CONFIG_LUTE_DIRECT_HEAL_1_TO_2 + offset);
                     var px = G.configParamHolder.Param<uint>(paramPos, 1) / 100.0;
                     // The lute power grows with skill cost: 0.2 per cost point plus 0.6,
                     // multiplied by the config percentage.

@@ -249,7 +249,7 @@ namespace LANRIVEX.Phase
 				}
 			}
 			
-			G.g_stageTask.m_spriteEffectManager.AddEffect(new SpriteEffectArgs(String.Format("UI/Battle/Component/{0}", "pre_Pnl_partsBreak"), G.g_uiCamera.transform));
+			G.g_stageTask.m_spriteEffectManager.AddEffect(new SpriteEffectArgs(string.Format("UI/Battle/Component/{0}", "pre_Pnl_partsBreak"), G.g_uiCamera.transform));
 		}
 	    
 		public void LateUpdate()

@@ -71,6 +71,15 @@ namespace LANRIVEX.Tables
 		HEALER,
 		HUNTER,
 		ALL,
+
+		// older names of the same classes
+		DFLT = NONE,
+		WARRIOR = KNIGHT,
+		PRIEST = HEALER,
+		MAGE = HUNTER,
+		PLAYER_SOLDIER = KNIGHT,
+		PLAYER_PRIEST = HEALER,
+		PLAYER_MAGE = HUNTER,
 	}
 
 	/// <summary>
@@ -190,6 +199,7 @@ namespace LANRIVEX.Tables
 		ALL_BUFF_OFF = 142,     //バフ全て消去
 		HP_BARRIER = 143,       //HPバリア
 		RUSHBOAR_ANGER = 150,   //ラッシュボア怒り
+		WEAKNESS_UP = 151,      //弱点属性アップ
 
 		/// <summary>
 		/// The values from 248 up are reserved near the byte maximum for display-only and sentinel
@@ -274,6 +284,11 @@ namespace LANRIVEX.Tables
 		TOP,
 		CENTER,
 		BOTTOM,
+
+		// older names of the same positions
+		UP = TOP,
+		MIDDLE = CENTER,
+		DOWN = BOTTOM,
 	}
 
 	/// <summary>
@@ -345,6 +360,8 @@ namespace LANRIVEX.Tables
 		RAID_ONLY = 6,
 		TUTORIAL = 11,       // チュートリアル用のステージタイプ
 		TRAINING = 12,
+		EVENT = 13,
+		GRAND_EVENT = 14,
 	}
 
 	/// <summary>
@@ -358,5 +375,11 @@ namespace LANRIVEX.Tables
 		NORMAL,
 		/// <summary>難しい難易度</summary>
 		HARD,
+		EXTRA,
+
+		// older names of the same difficulties
+		Easy = EASY,
+		Normal = NORMAL,
+		Hard = HARD,
 	}
 }

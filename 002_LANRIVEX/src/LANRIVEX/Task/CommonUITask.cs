@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using LANRIVEX.Tables;
 
 namespace LANRIVEX.Task
 {

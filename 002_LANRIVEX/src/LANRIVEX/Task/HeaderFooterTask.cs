@@ -2,6 +2,7 @@ using System;
 using LANRIVEX;
 using UnityEngine;
 using LANRIVEX.Tables;
+using eLINK = LANRIVEX.Tables.Mission.eLINK;
 using UniRx;
 
 namespace LANRIVEX.Task
