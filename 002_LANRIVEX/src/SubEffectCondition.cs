@@ -4,7 +4,7 @@ using LANRIVEX.Tables;
 /// <summary>
 /// スキルのサブ効果が発動する条件 (eSUBEFFECTCONDITION), judged from the main effect's outcome.
 /// </summary>
-public class SubEffectCondition
+class SubEffectCondition
 {
     byte condition;
     DamageCalcPerEffect mainEffect;
@@ -24,9 +24,9 @@ public class SubEffectCondition
         switch ((eSUBEFFECTCONDITION)condition)
         {
         case eSUBEFFECTCONDITION.NONE:      return true;
-        case eSUBEFFECTCONDITION.HIT:       return mainEffect.HitOccurred;
-        case eSUBEFFECTCONDITION.CRITICAL:  return mainEffect.CriticalOccurred;
-        case eSUBEFFECTCONDITION.DEAD:      return mainEffect.DeadOccurred;
+        case eSUBEFFECTCONDITION.HIT:       return mainEffect.IsHitOccurred;
+        case eSUBEFFECTCONDITION.CRITICAL:  return mainEffect.IsCriticalOccurred;
+        case eSUBEFFECTCONDITION.DEAD:      return mainEffect.IsDeadOccurred;
         default:                            return false;
         }
     }

@@ -59,6 +59,14 @@ namespace LANRIVEX.Tables
 		public bool IsRandomJewel { get { return socket > NORMAL_SOCKET_MAX; } }
 
 		/// <summary>
+		/// 並び順: jewels line up by series, in eSeries order.
+		/// </summary>
+		public int SortOrder()
+		{
+			return series;
+		}
+
+		/// <summary>
 		/// The series that jewels of gemitemdata belong to, in series order.
 		/// </summary>
 		public static List<eSeries> GetActiveJewelSeries()

@@ -9,6 +9,7 @@ namespace LANRIVEX.Tables
 	public class Npc
 	{
 		public byte localNpcId { get; protected set; }
+		public string name { get; protected set; }
 		public eNPCTYPE npcType { get; protected set; }
 		/// <summary>モデルID (type, model, color as in NyIDParser.PcNpcBytesFromID)</summary>
 		public uint modelid { get; protected set; }
@@ -19,14 +20,18 @@ namespace LANRIVEX.Tables
 		public float scaleFloat { get; protected set; }
 		public eSUBATTRIBUTE element { get; protected set; }
 		public eSPECIES species { get; protected set; }
-		public uint hp { get; protected set; }
+		/// <summary>攻撃が届くレーン</summary>
+		public byte reach_lane { get; protected set; }
+		/// <summary>同期ダメージの比率</summary>
+		public ushort damage_sync_ratio { get; protected set; }
+		public uint max_hp { get; protected set; }
 		public uint atk { get; protected set; }
 		public uint def { get; protected set; }
 		public ushort accuracy { get; protected set; }
 		public ushort evasion { get; protected set; }
 		public ushort critical { get; protected set; }
+		public ushort critical_damage_probability { get; protected set; }
 		public ushort technique { get; protected set; }
-		public ushort technique_accuracy { get; protected set; }
 		/// <summary>斬・打・突それぞれのダメージ比率</summary>
 		public Damage.DamageScale damageScale { get; protected set; }
 		/// <summary>被ダメージ毎に加算される固定疲労値</summary>
@@ -37,19 +42,22 @@ namespace LANRIVEX.Tables
 		public Npc( Dictionary<string, int> headerColumns, string[] codes )
 		{
 			localNpcId				= byte.Parse( codes[ headerColumns[ string.Empty ] ] );
+			name					= codes[ headerColumns[ "name" ] ];
 			npcType					= (eNPCTYPE)byte.Parse( codes[ headerColumns[ "npc_type" ] ] );
 			modelid					= uint.Parse( codes[ headerColumns[ "model_id" ] ] );
 			scaleFloat				= float.Parse( codes[ headerColumns[ "scale" ] ], System.Globalization.CultureInfo.InvariantCulture );
 			element					= (eSUBATTRIBUTE)byte.Parse( codes[ headerColumns[ "element" ] ] );
 			species					= (eSPECIES)byte.Parse( codes[ headerColumns[ "species" ] ] );
-			hp						= uint.Parse( codes[ headerColumns[ "hp" ] ] );
+			reach_lane				= byte.Parse( codes[ headerColumns[ "reach_lane" ] ] );
+			damage_sync_ratio		= ushort.Parse( codes[ headerColumns[ "damage_sync_ratio" ] ] );
+			max_hp					= uint.Parse( codes[ headerColumns[ "max_hp" ] ] );
 			atk						= uint.Parse( codes[ headerColumns[ "atk" ] ] );
 			def						= uint.Parse( codes[ headerColumns[ "def" ] ] );
 			accuracy				= ushort.Parse( codes[ headerColumns[ "accuracy" ] ] );
 			evasion					= ushort.Parse( codes[ headerColumns[ "evasion" ] ] );
 			critical				= ushort.Parse( codes[ headerColumns[ "critical" ] ] );
+			critical_damage_probability = ushort.Parse( codes[ headerColumns[ "critical_damage_probability" ] ] );
 			technique				= ushort.Parse( codes[ headerColumns[ "technique" ] ] );
-			technique_accuracy		= ushort.Parse( codes[ headerColumns[ "technique_accuracy" ] ] );
 			fixed_tiredness_value	= float.Parse( codes[ headerColumns[ "fixed_tiredness_value" ] ], System.Globalization.CultureInfo.InvariantCulture );
 			tiredness_ratio			= float.Parse( codes[ headerColumns[ "tiredness_ratio" ] ], System.Globalization.CultureInfo.InvariantCulture );
 

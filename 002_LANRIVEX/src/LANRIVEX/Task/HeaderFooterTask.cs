@@ -2,7 +2,6 @@ using System;
 using LANRIVEX;
 using UnityEngine;
 using LANRIVEX.Tables;
-using eLINK = LANRIVEX.Tables.Mission.eLINK;
 using UniRx;
 
 namespace LANRIVEX.Task
