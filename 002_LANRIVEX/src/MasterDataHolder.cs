@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Data/Tables/ のCSVを IMasterData の行として読み込み、キーごとのリストで保持する
+/// Resources の Data/Tables/ のCSVを IMasterData の行として読み込み、キーごとのリストで保持する
 /// The first line is the header; each later line becomes a row when its Parse accepts it, and rows
 /// keep the file's order within their key.
 /// </summary>
@@ -16,9 +16,10 @@ public class MasterDataHolder<T> where T : IMasterData, new()
 	{
 		dataDict.Clear();
 
-		TextAsset textAsset = DataloadManager.LoadAsTextAsset( TABLE_DIRECTORY + fileName );
+		TextAsset textAsset = Resources.Load<TextAsset>( TABLE_DIRECTORY + fileName );
 		if( textAsset == null )
 		{
+			Debug.LogError( "MasterDataHolder : table not found : " + TABLE_DIRECTORY + fileName );
 			return false;
 		}
 

@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// マスターデータ(CSV)の保持
-/// The first line of a table names its columns; every other line is kept whole under the key read
+/// Tables are read from Resources (Data/Tables/{name} and the stage tables below Data/). The
+/// first line of a table names its columns; every other line is kept whole under the key read
 /// from its key column, and Param reads one cell of it by column number (the key column is 0).
 /// </summary>
 public class ParamHolder<T>
@@ -46,11 +47,15 @@ public class ParamHolder<T>
 		return result;
 	}
 
+	/// <summary>
+	/// Reads Resources/{directory}{fileName}; false when there is no such table.
+	/// </summary>
 	public bool LoadFromCSV( string directory, string fileName, int keyColumn )
 	{
-		TextAsset textAsset = DataloadManager.LoadAsTextAsset( directory + fileName );
+		TextAsset textAsset = Resources.Load<TextAsset>( directory + fileName );
 		if( textAsset == null )
 		{
+			Debug.LogError( "ParamHolder : table not found : " + directory + fileName );
 			return false;
 		}
 

@@ -19,7 +19,7 @@ public class TableCSVLoader
 	public int Count { get { return lines.Count; } }
 
 	/// <summary>
-	/// Loads the table at path (for example "Data/Tables/skilleffect_player") and moves to its first
+	/// Loads the table at path in Resources (for example "Data/Tables/skilleffect_player") and moves to its first
 	/// line. Returns false when there is no such table.
 	/// </summary>
 	public bool LoadTable( string path )
@@ -28,9 +28,10 @@ public class TableCSVLoader
 		lines.Clear();
 		currentLine = 0;
 
-		TextAsset textAsset = DataloadManager.LoadAsTextAsset( path );
+		TextAsset textAsset = Resources.Load<TextAsset>( path );
 		if( textAsset == null )
 		{
+			Debug.LogError( "TableCSVLoader : table not found : " + path );
 			return false;
 		}
 

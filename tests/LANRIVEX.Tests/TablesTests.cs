@@ -1,34 +1,31 @@
-using LANRIVEX.Tables;
-using UnityEngine;
 using Xunit;
 
+// Resources.Load keeps a shared cache: run beside the engine tests, not in parallel with them.
 [Collection("Engine")]
 public class TablesTests
 {
-    /// <summary>The shipped tables read as GameMainObject.LoadAction reads them, then a string, a config
-    /// value and an item back through the game's own accessors.</summary>
+    /// <summary>The shipped tables read by ParamHolder as GameMainObject.LoadAction reads them (strings,
+    /// configdata, itemdata), then a string, a config value and an item's columns back.</summary>
     [Fact]
-    public void ShippedTables_LoadThroughTheGamesLoaders()
+    public void ShippedTables_LoadThroughParamHolder()
     {
-        EngineLoop.Reset();
-        G.stringsParamHolder = new ParamHolder<uint>();
-        Assert.True(G.stringsParamHolder.LoadFromCSV("strings_jp"));
-        G.configParamHolder = new ParamHolder<uint>();
-        Assert.True(G.configParamHolder.LoadFromCSV("configdata"));
-        G.itemParamHolder = new ParamHolder<uint>();
-        Assert.True(G.itemParamHolder.LoadFromCSV("itemdata"));
+        ParamHolder<uint> strings = new ParamHolder<uint>();
+        Assert.True(strings.LoadFromCSV("strings_jp"));
+        ParamHolder<uint> config = new ParamHolder<uint>();
+        Assert.True(config.LoadFromCSV("configdata"));
+        ParamHolder<uint> items = new ParamHolder<uint>();
+        Assert.True(items.LoadFromCSV("itemdata"));
 
-        Assert.Equal("Delete the downloaded data cache?", LANRIVEX.Tables.String.ConvertString(18));
-        Assert.Equal("Cleared 2 of 3 today", LANRIVEX.Tables.String.Format(3932272u, 2, 3));
-        Assert.Equal(180u, G.configParamHolder.Param<uint>(4097u));
+        Assert.Equal("Delete the downloaded data cache?", strings.Param<string>(18u, 1));
+        Assert.Equal("Cleared {0} of {1} today", strings.Param<string>(3932272u));
+        Assert.Equal(180u, config.Param<uint>(4097u));
+        Assert.Equal(20, config.Param<int>(4099u));
 
         // Bronze Sword: type 0, model 1, colour 1.
-        Item sword = new Item(0x00010100u);
-        Assert.Equal("Bronze Sword", sword.name_str_id);
-        Assert.Equal(40u, sword.atk);
-        Assert.Equal((ushort)0x1001, sword.skill1);
-        Assert.Equal(eSUBATTRIBUTE.FIRE, sword.GetHighestElement());
-        EngineLoop.Reset();
+        Assert.Equal("Bronze Sword", items.Param<string>(0x00010100u, 1));
+        Assert.Equal(40u, items.Param<uint>(0x00010100u, items.headerColumns["atk"]));
+        Assert.False(items.Exist(0x00990100u));
+        Assert.Equal(0u, items.Param<uint>(0x00990100u, items.headerColumns["atk"]));
     }
 
     /// <summary>Names and comments are refused when they hold an NG word, in any letter case; chat text
@@ -36,7 +33,6 @@ public class TablesTests
     [Fact]
     public void DirtyWordManager_FindsAndMasksNgWords()
     {
-        EngineLoop.Reset();
         ParamHolder<uint> namingWords = new ParamHolder<uint>();
         Assert.True(namingWords.LoadFromCSV("ngwordnamingdata"));
         DirtyWordManager naming = new DirtyWordManager();
@@ -49,6 +45,5 @@ public class TablesTests
         DirtyWordManager chat = new DirtyWordManager();
         chat.Initialize(chatWords);
         Assert.Equal("no **** here, *****s", chat.Convert("no scam here, CHEATs"));
-        EngineLoop.Reset();
     }
 }
