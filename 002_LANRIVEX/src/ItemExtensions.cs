@@ -129,6 +129,14 @@ public static class ItemExtensions
 		                             	(ushort)current.block_heal);
 	}
 
+	///<summary>
+	/// サーバーの職業コードをクラスにする
+	///</summary>
+	public static eCLASS GetClassCode( this byte classCode )
+	{
+		return (eCLASS)classCode;
+	}
+
 	public static eCLASS GetClassCode( this Item current )
 	{
 		if ( current.IsMaterial )

@@ -25,7 +25,10 @@ namespace LANRIVEX.Tables
 		/// </summary>
 		const uint SPECIES_NAME_ID = 2031888;
 
-		public static string ConvertString( uint id )
+		/// <summary>
+		/// Also callable on the id, as id.ConvertString().
+		/// </summary>
+		public static string ConvertString( this uint id )
 		{
 			return G.stringsParamHolder.Param<string>( id, 1 );
 		}
