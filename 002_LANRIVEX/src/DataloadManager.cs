@@ -42,7 +42,8 @@ public class DataloadManager : MonoBehaviour
     }
 
     /// <summary>
-    /// G.dataloadManager creates this object on first use; this call makes that happen at start-up.
+    /// G.dataloadManager creates this object on first use; this call makes that happen at start-up,
+    /// with no startup bundles until LoadStartupBundleList has read them.
     /// </summary>
     public void Instanceate()
     {
