@@ -89,7 +89,7 @@ public class CommonNonEquipedItemDetailComponent : GameObjectListComponentBase
 	{
 		gameObject.SetActive (true);
 		collision.SetActive (true);
-		itemIconComponent.Setup(item);
+		itemIconComponent.Setup(item, 0);
 		itemNameLabel.text = item.name_str_id;
 		itemInfoLabel.text = item.note_str_id;
 		if (itemSupplierLabel != null) {

@@ -6,7 +6,6 @@ using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using LANRIVEX.Controller;
 using LANRIVEX.Managers;
-using stypePVXUnitMap2D = System.Collections.Generic.Dictionary<LANRIVEX.Tables.ST.ePVX, System.Collections.Generic.Dictionary<LANRIVEX.Units.eUNIT_2D, LANRIVEX.Units.eTURN_2D>>;
 namespace LANRIVEX.Phase
 {
 	/// <summary>
