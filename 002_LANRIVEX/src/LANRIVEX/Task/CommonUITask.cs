@@ -650,6 +650,7 @@ namespace LANRIVEX.Task
 			serviceMessage,
 			inventoryReleased,
 			appStore,
+			cancel,
 		}
 
 		public class ButtonSetting
