@@ -1,3 +1,4 @@
+using LANRIVEX.UITemplate.Interface;
 using UnityEngine;
 using System;
 
