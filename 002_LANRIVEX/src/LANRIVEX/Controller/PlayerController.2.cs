@@ -24,7 +24,7 @@ namespace LANRIVEX.Controller
 					continue;
 				}
 				model.Param.Attributes.max_hp = character.maxHp;
-				model.Param.Hp = character.hp > 0 ? (uint)character.hp : 0;
+				model.Param.Hp = character.hp;
 				model.Param.HpBarrier.Set(character.hpBarrier);
 				model.SetBuffs(character.buffs);
 				model.SetDebuffs(character.debuffs);

@@ -230,16 +230,16 @@ namespace LANRIVEX.Protocol
 	/// </summary>
 	public class ProtocolTeamBattleEnd : ProtocolData
 	{
-		public ushort kill;
+		public byte kill;
 
 		public override void Pack(BinaryPacker pack)
 		{
-			pack.PackU16(kill);
+			pack.PackU8(kill);
 		}
 
 		public override void Unpack(BinaryUnpacker unpack)
 		{
-			kill = unpack.GetU16();
+			kill = unpack.GetU8();
 		}
 	}
 

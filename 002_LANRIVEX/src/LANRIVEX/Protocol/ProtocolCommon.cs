@@ -153,7 +153,7 @@ namespace LANRIVEX.Protocol
 		public byte localNpcId;
 		public string name = string.Empty;
 		public byte classCode;
-		public int hp;
+		public uint hp;
 		public uint maxHp;
 		public ProtocolEquipment equipment = new ProtocolEquipment();
 		public uint hairCode;
@@ -165,7 +165,7 @@ namespace LANRIVEX.Protocol
 			pack.PackU8(localNpcId);
 			pack.PackString(name);
 			pack.PackU8(classCode);
-			pack.PackS32(hp);
+			pack.PackU32(hp);
 			pack.PackU32(maxHp);
 			equipment.Pack(pack);
 			pack.PackU32(hairCode);
@@ -178,7 +178,7 @@ namespace LANRIVEX.Protocol
 			localNpcId = unpack.GetU8();
 			name = unpack.GetString();
 			classCode = unpack.GetU8();
-			hp = unpack.GetS32();
+			hp = unpack.GetU32();
 			maxHp = unpack.GetU32();
 			equipment.Unpack(unpack);
 			hairCode = unpack.GetU32();
@@ -193,7 +193,7 @@ namespace LANRIVEX.Protocol
 	public class ProtoCharacterForTurnEnd : ProtocolData
 	{
 		public byte localNpcId;
-		public int hp;
+		public uint hp;
 		public uint maxHp;
 		public HpBarrier hpBarrier = new HpBarrier();
 		public List<BuffAndDebuffParameter> buffs = new List<BuffAndDebuffParameter>();
@@ -202,7 +202,7 @@ namespace LANRIVEX.Protocol
 		public override void Pack(BinaryPacker pack)
 		{
 			pack.PackU8(localNpcId);
-			pack.PackS32(hp);
+			pack.PackU32(hp);
 			pack.PackU32(maxHp);
 			PackBarrier(pack, hpBarrier);
 			PackBuffs(pack, buffs);
@@ -212,7 +212,7 @@ namespace LANRIVEX.Protocol
 		public override void Unpack(BinaryUnpacker unpack)
 		{
 			localNpcId = unpack.GetU8();
-			hp = unpack.GetS32();
+			hp = unpack.GetU32();
 			maxHp = unpack.GetU32();
 			hpBarrier = UnpackBarrier(unpack);
 			buffs = UnpackBuffs(unpack);
@@ -298,7 +298,7 @@ namespace LANRIVEX.Protocol
 	{
 		public byte localNpcId;
 		public byte position;
-		public int hp;
+		public uint hp;
 		public uint maxHp;
 		public byte weaknessStat;
 		public HpBarrier hpBarrier = new HpBarrier();
@@ -309,7 +309,7 @@ namespace LANRIVEX.Protocol
 		{
 			pack.PackU8(localNpcId);
 			pack.PackU8(position);
-			pack.PackS32(hp);
+			pack.PackU32(hp);
 			pack.PackU32(maxHp);
 			pack.PackU8(weaknessStat);
 			ProtoCharacterForTurnEnd.PackBarrier(pack, hpBarrier);
@@ -321,7 +321,7 @@ namespace LANRIVEX.Protocol
 		{
 			localNpcId = unpack.GetU8();
 			position = unpack.GetU8();
-			hp = unpack.GetS32();
+			hp = unpack.GetU32();
 			maxHp = unpack.GetU32();
 			weaknessStat = unpack.GetU8();
 			hpBarrier = ProtoCharacterForTurnEnd.UnpackBarrier(unpack);

@@ -22,7 +22,7 @@ namespace LANRIVEX.Tables
 		public byte change_animation_id { get; protected set; }
 		public byte idle_flag { get; protected set; }
 		public byte idle_animation_id { get; protected set; }
-		public int tier_camera_id { get; protected set; }
+		public ushort tier_camera_id { get; protected set; }
 		/// <summary>気絶の確率 (0 は気絶しない)</summary>
 		public int faint_chance { get; protected set; }
 		public byte faint_animation_id { get; protected set; }
@@ -53,7 +53,7 @@ namespace LANRIVEX.Tables
 			change_animation_id			= table.Param<byte>( id, index++ );
 			idle_flag					= table.Param<byte>( id, index++ );
 			idle_animation_id			= table.Param<byte>( id, index++ );
-			tier_camera_id				= table.Param<int>( id, index++ );
+			tier_camera_id				= table.Param<ushort>( id, index++ );
 			faint_chance				= table.Param<int>( id, index++ );
 			faint_animation_id			= table.Param<byte>( id, index++ );
 			tiredness_ratio				= table.Param<double>( id, index++ );

@@ -46,7 +46,7 @@ namespace LANRIVEX.Task
 		{
 			CharacterInfo info = new CharacterInfo();
 			info.m_id = character.localNpcId;
-			info.m_hp = character.hp > 0 ? (uint)character.hp : 0;
+			info.m_hp = character.hp;
 			info.m_maxhp = character.maxHp;
 			info.hpBarrier = character.hpBarrier;
 			foreach (Damage.BuffAndDebuffParameter buff in character.buffs)

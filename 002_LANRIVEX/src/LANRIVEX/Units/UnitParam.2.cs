@@ -14,7 +14,7 @@ namespace LANRIVEX.Units
 			ClassCode	= (eCLASS)record.classCode;
 			Attributes	= new AttributeData();
 			Attributes.max_hp = record.maxHp;
-			Hp			= record.hp > 0 ? (uint)record.hp : 0;
+			Hp			= record.hp;
 		}
 	}
 }
