@@ -184,7 +184,7 @@ namespace LANRIVEX.Task
 
             if (guardSkillInfo != null)
             {
-                eGUARDCODE code = GuardCodeOf(type, lane);
+                eGUARDCODE code = GuardCodeOf(SceneOf(type, 0, lane), lane);
                 if (!m_guardInfo.ContainsKey(code))
                 {
                     m_guardInfo.Add(code, new List<GuardSkillInfo>());
@@ -221,7 +221,7 @@ namespace LANRIVEX.Task
         }
 
         /// <summary>
-        /// アクションの場面: プレイヤーは技のグループ、敵は種別にレーンを足した値
+        /// アクションの場面: プレイヤーは技のグループ、敵の攻撃 (eSceneGroupか中央レーンの場面) はレーンの攻撃の場面
         /// </summary>
         private static byte SceneOf(int type, byte group, byte lane)
         {
@@ -229,9 +229,14 @@ namespace LANRIVEX.Task
             {
                 return group;
             }
-            if (type == StageTaskBase.ACTION_BOSS_CENTER_ATTACK || type == StageTaskBase.ACTION_ATTACK_ZAKO_CENTER)
+            byte index = (byte)(lane > 0 ? lane - 1 : 0);
+            if (type == (int)eSceneGroup.ENEMY_ATTACK || type == StageTaskBase.ACTION_BOSS_CENTER_ATTACK)
             {
-                return (byte)(type + (lane > 0 ? lane - 1 : 0));
+                return (byte)(StageTaskBase.ACTION_BOSS_CENTER_ATTACK + index);
+            }
+            if (type == (int)eSceneGroup.ZAKO_ATTACK || type == StageTaskBase.ACTION_ATTACK_ZAKO_CENTER)
+            {
+                return (byte)(StageTaskBase.ACTION_ATTACK_ZAKO_CENTER + index);
             }
             return (byte)type;
         }
