@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using LANRIVEX.Api;
 
 /// <summary>
 /// サーバー無しで FriendshipModel を動かす FriendshipApi：一覧と検索は空、操作はすぐ成功する。

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Text = LANRIVEX.ConstText;
 
 public class EvolveBaseSelectItemIconComponent : RecyclableItemIconComponent
 {

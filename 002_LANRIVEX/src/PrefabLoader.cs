@@ -3,7 +3,6 @@ using System;
 
 
 using LANRIVEX;
-using Camera = LANRIVEX.Units.Camera;
 using RenderTexture = UnityEngine.RenderTexture;
 using Debug = UnityEngine.Debug;
 using Animation = UnityEngine.Animation;

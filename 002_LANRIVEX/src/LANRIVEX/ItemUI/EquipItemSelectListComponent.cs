@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Text = LANRIVEX.ConstText;
 
 namespace LANRIVEX.ItemUI
 {
