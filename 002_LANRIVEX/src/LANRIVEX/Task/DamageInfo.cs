@@ -3,13 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using LANRIVEX.Controller;
 using LANRIVEX.Tables;
+using LANRIVEX.Units;
 
 namespace LANRIVEX.Task
 {
     /// <summary>
     /// 1ターン分の行動結果。フェーズはここから演出を再生する
     /// </summary>
-    public class DamageInfo
+    public partial class DamageInfo
     {
         /// <summary>
         /// 尽きたシールド (場面毎)
@@ -112,7 +113,7 @@ namespace LANRIVEX.Task
             Command command = new Command();
             command.m_casterid = Byte(cmd, "caster");
             command.m_skillid = (ushort)Int(cmd, "skill");
-            command.m_lane = lane;
+            command.m_lane = (eLANETYPE)lane;
 
             bool isPlayer = command.m_casterid < Param.PLAYER_MAX;
             eEFFECTTYPE[] effects = { (eEFFECTTYPE)Byte(cmd, "effect1"), (eEFFECTTYPE)Byte(cmd, "effect2") };
@@ -183,7 +184,7 @@ namespace LANRIVEX.Task
 
             if (guardSkillInfo != null)
             {
-                eGUARDCODE code = GuardCodeOf(type, lane);
+                eGUARDCODE code = GuardCodeOf(SceneOf(type, 0, lane), lane);
                 if (!m_guardInfo.ContainsKey(code))
                 {
                     m_guardInfo.Add(code, new List<GuardSkillInfo>());
@@ -208,6 +209,11 @@ namespace LANRIVEX.Task
             {
                 m_chargeSkillInfo = command;
             }
+            else if (scene == StageTaskBase.ACTION_BOSS_TIER)
+            {
+                command.m_tier = true;
+                m_tierSkillInfo = command;
+            }
             else
             {
                 Add(m_commands, scene, command);
@@ -215,7 +221,7 @@ namespace LANRIVEX.Task
         }
 
         /// <summary>
-        /// アクションの場面: プレイヤーは技のグループ、敵は種別にレーンを足した値
+        /// アクションの場面: プレイヤーは技のグループ、敵の攻撃 (eSceneGroupか中央レーンの場面) はレーンの攻撃の場面
         /// </summary>
         private static byte SceneOf(int type, byte group, byte lane)
         {
@@ -223,9 +229,14 @@ namespace LANRIVEX.Task
             {
                 return group;
             }
-            if (type == StageTaskBase.ACTION_BOSS_CENTER_ATTACK || type == StageTaskBase.ACTION_ATTACK_ZAKO_CENTER)
+            byte index = (byte)(lane > 0 ? lane - 1 : 0);
+            if (type == (int)eSceneGroup.ENEMY_ATTACK || type == StageTaskBase.ACTION_BOSS_CENTER_ATTACK)
             {
-                return (byte)(type + (lane > 0 ? lane - 1 : 0));
+                return (byte)(StageTaskBase.ACTION_BOSS_CENTER_ATTACK + index);
+            }
+            if (type == (int)eSceneGroup.ZAKO_ATTACK || type == StageTaskBase.ACTION_ATTACK_ZAKO_CENTER)
+            {
+                return (byte)(StageTaskBase.ACTION_ATTACK_ZAKO_CENTER + index);
             }
             return (byte)type;
         }

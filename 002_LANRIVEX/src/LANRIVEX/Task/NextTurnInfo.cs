@@ -54,7 +54,7 @@ namespace LANRIVEX.Task
 	public class CharacterInfo
 	{
 		public byte m_id;
-		public int m_hp;
+		public uint m_hp;
 		public uint m_maxhp;
 		public HpBarrier hpBarrier = new HpBarrier();
 		public List<Buff> m_buffs = new List<Buff>();
@@ -67,7 +67,7 @@ namespace LANRIVEX.Task
 	public class PartsInfo
 	{
 		public byte m_id;
-		public int m_hp;
+		public uint m_hp;
 		public uint m_maxhp;
 		public eWEAKNESSSTAT m_weaknessStat = eWEAKNESSSTAT.NORMAL;
 		public HpBarrier hpBarrier = new HpBarrier();

@@ -7,6 +7,7 @@ using LANRIVEX.Fields;
 using LANRIVEX.Units;
 using LANRIVEX.Controller;
 using LANRIVEX.Tables;
+using LANRIVEX.View;
 
 namespace LANRIVEX.Task
 {
