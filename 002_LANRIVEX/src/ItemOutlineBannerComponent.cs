@@ -83,7 +83,7 @@ public class ItemOutlineBannerComponent : GameObjectListComponentBase, IItemInfo
 	/// 表示するアイテム情報の設定
 	/// </summary>
 	/// <param name="itemInfo">Item_info.</param>
-	public void SetData(ItemInfo itemInfo, System.Action<ItemInfo> onItemOutlineBanner)
+	public void SetData(ItemInfo itemInfo, System.Action<ItemInfo> onItemOutlineBanner = null)
 	{
 		// A null item shows the empty state and clears the click callback, so tapping an empty
 		// banner does nothing.

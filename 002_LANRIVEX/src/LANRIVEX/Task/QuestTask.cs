@@ -2193,7 +2193,7 @@ namespace LANRIVEX.Task
 			}
 
 			return (QuestAreaSelectMainScenarioComponent.eViewMode)(byte)TerminalStorageParamator.Load(QuestMainScenarioViewModeKeyString, 
-				(int)QuestAreaSelectMainScenarioComponent.eViewMode.Story);
+				(int)QuestAreaSelectMainScenarioComponent.eViewMode.Episode);
 		}
 
 		public static void SetMainScenarioViewMode(QuestAreaSelectMainScenarioComponent.eViewMode viewmode)
