@@ -2937,7 +2937,7 @@ namespace LANRIVEX.Task
 			{
 				get
 				{
-					if(IsSpawned == false || Component.Model == null || Component.Model.State == Models.eMODEL_STATE.DESTROYED)
+					if(IsSpawned == false || Component.Model == null || Component.Model.State == LANRIVEX.Units.eUNITSTATE.EXPIRE)
 					{
 						return null;
 					}
