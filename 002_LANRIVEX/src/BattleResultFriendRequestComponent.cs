@@ -34,7 +34,7 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
         private GameObject guildMemberIcon;
         private GameObject requestedDummyButton;
         private UIButton requestButton;
-        private UserInfo userinfo;
+        private LANRIVEX.Controller.UserInfo userinfo;
 
         public PlayerInformation(GameObject modelRoot, Art_GameObjectList info)
         {
@@ -51,7 +51,7 @@ public class BattleResultFriendRequestComponent : BattleResultProgressComponent
             info.FindByName("button1").SetActive(false);
         }
 
-        public void Setup(GameObject leaderModel, PlayerModel leader, UserInfo info)
+        public void Setup(GameObject leaderModel, PlayerModel leader, LANRIVEX.Controller.UserInfo info)
         {
             ChangeLayer.Change(leaderModel, (ChangeLayer.eLAYER)this.modelRoot.layer, true);
             leaderModel.transform.SetParentAndReset(this.modelRoot.transform);

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX.Controller;
+using LANRIVEX.Task;
 
 /// <summary>
 /// リザルト画面：報酬Component. It lists the items, stacked items and jewels won, waits for OK

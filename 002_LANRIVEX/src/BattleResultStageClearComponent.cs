@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX.Controller;
+using LANRIVEX.Task;
 using LANRIVEX.Tables;
 
 /// <summary>

@@ -223,7 +223,7 @@ public class BuyRoutine
         var request = new RefreshRequest();
         request.Category = RefreshCategory.RefreshCategoryName.Stone;
         var apiRefresh = new LANRIVEX.Api.ApiRefresh(request);
-        apiRefresh.Initialize(ApiErrorConfig.eSCREENID.STONE_SHOP, null, null);
+        apiRefresh.Initialize(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.STONE_SHOP, null, null);
         yield return apiRefresh.RequestSync();
         
         // Stones are refreshed from the server after buying instead of being computed locally.

@@ -17,6 +17,7 @@ public class ChangeLayer
 		PLAYER		= 10,
 		ENEMY		= 11,
 		EFFECTS		= 12,
+		FOREGROUND	= 13,
 		CUTIN		= 18,
 		OBJECTHIDE	= 30,
 	}

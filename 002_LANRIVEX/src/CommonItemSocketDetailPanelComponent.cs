@@ -70,7 +70,7 @@ public class CommonItemSocketDetailPanelComponent : GameObjectListComponentBase
                 break;
             case "node0":
                 itemJewelDetail = ItemJewelDetailComponent.Instantiate(obj.obj);
-                itemJewelDetail.Initialize(ItemJewelDetailComponent.eUIType.SocketInfo, isCurrentView: true);
+                itemJewelDetail.Initialize(ItemJewelDetailComponent.eUIType.SocketInfo, true);
                 break;
             case "node1":
                 jewelCurrentInfo = GrpGemCurrentComponent.InstantiateComponent(obj.obj);

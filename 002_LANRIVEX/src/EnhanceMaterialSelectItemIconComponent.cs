@@ -70,9 +70,8 @@ public class EnhanceMaterialSelectItemIconComponent : RecyclableItemIconComponen
     {
         if (info != null)
         {
-            // Opens the detail in Selected mode for a chosen material, and in Inventory mode
-            // otherwise.
-            CommonUITask.OpenItemDetail(info, IsSelected == false ? CommonItemDetailComponent.eUIType.Inventory : CommonItemDetailComponent.eUIType.Selected);
+            // A chosen material opens with its lock button disabled, as on the enhance confirm panel.
+            CommonUITask.OpenItemDetail(info, IsSelected == false ? CommonItemDetailComponent.eUIType.Default : CommonItemDetailComponent.eUIType.LockGuardButton);
         }
     }
 

@@ -1013,7 +1013,7 @@ public static class ItemInfoExtentions
         return result;
     }
 
-    public static bool IsSkillLevelupItem(this ItemInfo baseItem, ItemInfo materialItem, List<SkillLevelUpProbability> probabilityList)
+    public static bool IsSkillLevelupItem(this ItemInfo baseItem, ItemInfo materialItem, List<SkillLevelUpProbability> probabilityList = null)
     {
         if (materialItem == null) { return false; }
         return baseItem.Master.IsSameItem(materialItem.Master) || materialItem.Master.item_type == Constants.ITEM_MAIN_CATEGORY_SKILL_LEVEL_UP_MATERIAL;

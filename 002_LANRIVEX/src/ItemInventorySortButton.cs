@@ -21,6 +21,9 @@ public class ItemInventorySortButton : MonoBehaviour
     RarityPriority,
     ItemLevelPriority,
     None,
+    // HP and MP have no caption in IdAndStringTable, so the popup does not offer them.
+    HP,
+    MP,
   }
 
   Dictionary<eItemSortOrderType, uint> IdAndStringTable = new Dictionary<eItemSortOrderType, uint>();

@@ -217,7 +217,7 @@ public class JewelSetComponent : GameObjectListComponentBase
 		UpdateItemList (showedItemList);
 	}
 
-	public void Close(System.Action onTweenEnd)
+	public void Close(System.Action onTweenEnd = null)
 	{
 		// The object is deactivated only after the close tween ends and the caller's callback has
 		// run.

@@ -237,7 +237,7 @@ public class JewelSetContoller
 		//もともと付けていた奴
 		ItemInfo existParentItem = G.ItemInventory.Inventory.GetItemInfoById(__api.Request.ItemId);
 		// A gem already in that socket is pushed out by the new one.
-		JewelInfo equiptedJewelInfo = existParentItem.GetJewelInfoBySocket (getJewelInfo.Master.socket);
+		JewelInfo equiptedJewelInfo = existParentItem.GetJewelInfoBySocket ((byte)getJewelInfo.Master.socket);
 
 		// The pushed-out gem is only dropped from the local inventory; nothing is granted for it
 		// here.

@@ -83,7 +83,7 @@ public class JewelSortPopupListButtonComponent : MonoBehaviour {
 	/// The popup list must be assigned before SetOrderType runs, because SetOrderType fills and
 	/// selects its items.
 	/// </summary>
-	public void Initialize(eSortOrderType defaultOrder, UISprite orderNameSprite, UIPopupList popupList, Action<List<JewelInfo>> onUpdateItemList)
+	public void Initialize(eSortOrderType defaultOrder, UISprite orderNameSprite, UIPopupList popupList, Action<List<JewelInfo>> onUpdateItemList = null)
 	{
 		orderTypeAndOrderText = GenerateOrderMenuList();
 		SortOrderNameSprite = orderNameSprite;

@@ -64,7 +64,7 @@ public class JewelTopController {
 		topPanel.selectedEquipmentedJewelDetail.OnPushEnhance = () => { PopupJewelEnhance(topPanel.selectedEquipmentedJewelDetail.CurrentJewelInfo);};
 		topPanel.selectedEquipmentedJewelDetail.OnPushButton1 = () => { OpenConfirmRemoveJewelFromSelectedItem(topPanel.selectedEquipmentedJewelDetail.CurrentJewelInfo);};
 
-		topPanel.selectedEquipmentedJewelDetail.SetDataForEquiped();
+		topPanel.selectedEquipmentedJewelDetail.SetDataForEquiped(null);
 
 		onComplete();
 	}

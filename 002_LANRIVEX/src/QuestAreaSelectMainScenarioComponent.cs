@@ -7,6 +7,7 @@ using LANRIVEX.Task;
 
 public interface QuestAreaSelectSwitchInterface
 {
+	void Open( Action OnComplete = null );
 	void Close( Action OnComplete = null );
 }
 

@@ -89,7 +89,7 @@ public class ServiceMessageListItemComponent : GameObjectListComponentBase
 					var jewelInfo = new LANRIVEX.Api.Jewel();
 					// The master id is cast to ushort, so any value above 65535 wraps.
 					jewelInfo.MasterJewelId = (ushort)messageItem.MasterId;
-					var jewel = new JewelInfo((ulong)jewelInfo.Id, jewelInfo.MasterJewelId, (byte)1, jewelInfo.Sub);
+					var jewel = new JewelInfo((ulong)jewelInfo.Id, (ushort)jewelInfo.MasterJewelId, (byte)1, (byte)jewelInfo.Sub);
 					itemIconJewel.Initialize(jewel);
 				}
 				break;

@@ -75,7 +75,8 @@ public class UIToggle : MonoBehaviour
             value = !value;
     }
 
-    public void Set(bool state, bool notify = true)
+    /// <summary>isTween chooses between animating the active sprite and switching it at once; the stand-in switches it at once.</summary>
+    public void Set(bool state, bool notify = true, bool isTween = true)
     {
         if (!m_started)
         {

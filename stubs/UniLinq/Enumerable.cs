@@ -21,6 +21,7 @@ namespace UniLinq
         public static IOrderedEnumerable<TSource> OrderByDescending<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector) { return Linq.OrderByDescending(source, keySelector); }
         public static IEnumerable<TResult> Select<TSource, TResult>(this IEnumerable<TSource> source, Func<TSource, TResult> selector) { return Linq.Select(source, selector); }
         public static IEnumerable<TResult> Select<TSource, TResult>(this IEnumerable<TSource> source, Func<TSource, int, TResult> selector) { return Linq.Select(source, selector); }
+        public static float Sum<TSource>(this IEnumerable<TSource> source, Func<TSource, float> selector) { return Linq.Sum(source, selector); }
         public static TSource[] ToArray<TSource>(this IEnumerable<TSource> source) { return Linq.ToArray(source); }
         public static List<TSource> ToList<TSource>(this IEnumerable<TSource> source) { return Linq.ToList(source); }
         public static IEnumerable<TSource> Where<TSource>(this IEnumerable<TSource> source, Func<TSource, bool> predicate) { return Linq.Where(source, predicate); }

@@ -21,6 +21,23 @@ public class TaskTests
         new GameObject("GameMainObject").AddComponent<GameMainObject>();
     }
 
+    /// <summary>Drives the scheduler as GameMainObject does, without the game's start.</summary>
+    class SchedulerDriver : MonoBehaviour
+    {
+        void Update() { G.taskScheduler.Update(); }
+        void LateUpdate() { G.taskScheduler.LateUpdate(); }
+    }
+
+    /// <summary>A scheduler driven each frame, its StartupTask (which starts the title) released.</summary>
+    static void StartScheduler()
+    {
+        EngineLoop.Reset();
+        new GameObject(UIManager.UI_ROOT_NAME);
+        new TaskScheduler(false);
+        G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.StartupTask));
+        new GameObject("Driver").AddComponent<SchedulerDriver>();
+    }
+
     [Fact]
     public void GameMainObject_StartupTaskHandsOverToTitleAndLoadingUI()
     {
@@ -37,10 +54,12 @@ public class TaskTests
     [Fact]
     public void SendMessageReplies_PostMessageArrivesAtTheNextUpdate()
     {
-        StartGame();
+        StartScheduler();
+        // The resident task GameMainObject.Start adds; the web layer sends it the cleared missions.
+        G.taskScheduler.AddTask(new MissionClearTask(), 99);
         Frames(1);
 
-        // MissionClearTask is added by GameMainObject.Start and answers with its live list.
+        // SendMessage hands back what the handler returns: here the task's live list.
         List<ushort> cleared = (List<ushort>)G.taskScheduler.SendMessage(TaskType.MissionClearTask, MissionClearTask.MessageID_GetClearedMissionIds);
         Assert.Empty(cleared);
 
@@ -79,21 +98,11 @@ public class TaskTests
         }
     }
 
-    /// <summary>Drives the scheduler as GameMainObject does, without the game's start.</summary>
-    class SchedulerDriver : MonoBehaviour
-    {
-        void Update() { G.taskScheduler.Update(); }
-        void LateUpdate() { G.taskScheduler.LateUpdate(); }
-    }
 
     [Fact]
     public void LoadTask_ReleasesTheCurrentTaskAndAddsTheNextOnceItsDataIsLoaded()
     {
-        EngineLoop.Reset();
-        new GameObject(UIManager.UI_ROOT_NAME);
-        new TaskScheduler(false);
-        G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.StartupTask));
-        new GameObject("Driver").AddComponent<SchedulerDriver>();
+        StartScheduler();
         RecordingTask current = new RecordingTask(TaskType.GachaTask);
         G.taskScheduler.AddTask(current);
         Frames(1);

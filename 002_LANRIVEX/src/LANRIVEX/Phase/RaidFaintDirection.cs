@@ -1,5 +1,6 @@
 using UnityEngine;
 using LANRIVEX.Managers;
+using LANRIVEX.Controller;
 using LANRIVEX.Task;
 using StringTable = LANRIVEX.Tables.String;
 

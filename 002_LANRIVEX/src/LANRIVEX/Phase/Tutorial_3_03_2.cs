@@ -1,3 +1,4 @@
+using LANRIVEX.Controller;
 using LANRIVEX.Task;
 using LANRIVEX.Tables;
 

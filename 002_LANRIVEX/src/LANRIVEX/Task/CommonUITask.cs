@@ -533,7 +533,7 @@ namespace LANRIVEX.Task
 			CommonUITask.OpenModalDialog(jewelErrorData);
 		}
 
-		public static void ShowBackDialog(string title, string text, System.Action OnClose)
+		public static void ShowBackDialog(string title, string text, System.Action OnClose = null)
 		{
 			CommonModalWindowData windowData = new CommonModalWindowData();
 			CommonModalWindowData.ButtonSetting back = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () => CloseModalDialog(OnClose));

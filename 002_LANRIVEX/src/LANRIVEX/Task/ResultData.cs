@@ -35,11 +35,11 @@ namespace LANRIVEX.Task
 		public AfterData m_after = new AfterData();
 		public ushort m_stamina;
 
-		public List<Item> m_items = new List<Item>();
+		public List<ItemInfo> m_items = new List<ItemInfo>();
 		public List<StackedItemInfo> m_stackeditems = new List<StackedItemInfo>();
 		public List<StackedItemInfo> m_monoliths = new List<StackedItemInfo>();
 		public List<JewelInfo> m_gems = new List<JewelInfo>();
-		public List<Item> m_breakItems = new List<Item>();
+		public List<ItemInfo> m_breakItems = new List<ItemInfo>();
 		public List<StackedItemInfo> m_breakStackedItems = new List<StackedItemInfo>();
 
 		/// <summary>
@@ -110,11 +110,11 @@ namespace LANRIVEX.Task
 			}
 		}
 
-		private static void AddItems(List<Item> items, List<StackedItem> stackedItems, List<Item> toItems, List<StackedItemInfo> toStackedItems)
+		private static void AddItems(List<Item> items, List<StackedItem> stackedItems, List<ItemInfo> toItems, List<StackedItemInfo> toStackedItems)
 		{
 			if (items != null)
 			{
-				toItems.AddRange(items);
+				toItems.AddRange(items.ConvertAll(i => new ItemInfo(i)));
 			}
 			if (stackedItems != null)
 			{

@@ -165,7 +165,7 @@ namespace LANRIVEX.Task
                 var tabType = StoreUIUtil.StoreTabItems[i];
                 var existsItem = ExistsItem(tabType);
 
-                activeStoreTopComponent.IntializeTab(tabType, disable: !existsItem, activeAlert: IsActiveAlert(tabType));
+                activeStoreTopComponent.IntializeTab(tabType, !existsItem, IsActiveAlert(tabType));
 
                 // 表示するべき有効タブ
                 if (existsItem && activeValidTab == eSTORE_TYPE.NONE)
@@ -235,7 +235,7 @@ namespace LANRIVEX.Task
                 var tabType = StoreUIUtil.RevengeStoreTabItems[i];
                 var existsItem = ExistsItem(tabType);
 
-                revengeComponent.IntializeTab(tabType, disable: !existsItem, activeAlert: IsActiveAlert(tabType));
+                revengeComponent.IntializeTab(tabType, !existsItem, IsActiveAlert(tabType));
 
                 // 表示するべき有効タブ
                 if (existsItem && activeValidTab == eSTORE_TYPE.NONE)
