@@ -6,7 +6,8 @@ using LANRIVEX.Task;
 
 /// <summary>
 /// WebRequestManager のゲーム側：URL のルート、エラー表、エラーダイアログ、タイトルへの遷移、
-/// ミッション達成の通知。
+/// ミッション達成の通知。The last three need the game's tasks; the API layer alone (no
+/// G.taskScheduler) skips them.
 /// </summary>
 public static partial class WebRequestManager
 {
@@ -22,13 +23,19 @@ public static partial class WebRequestManager
 
 	static partial void ShowErrorDialog(uint messageId, Action onClose, ref bool shown)
 	{
+		// The dialog is CommonUITask's (TitleTask adds it with the strings); without it the error
+		// goes straight on to the caller.
+		if (G.taskScheduler == null || !G.taskScheduler.IsTask(TaskType.CommonUI))
+		{
+			return;
+		}
 		G.ShowSystemMessage(LANRIVEX.Tables.String.ConvertString(messageId), onClose);
 		shown = true;
 	}
 
 	static partial void GotoTitle()
 	{
-		if (!LoadTaskManager.IsLoading())
+		if (G.taskScheduler != null && !LoadTaskManager.IsLoading())
 		{
 			LoadTaskManager.GotoTitle();
 		}
@@ -36,6 +43,10 @@ public static partial class WebRequestManager
 
 	static partial void OnNotifications(Notifications notifications)
 	{
+		if (G.taskScheduler == null)
+		{
+			return;
+		}
 		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.MissionClearTask, LANRIVEX.Task.MissionClearTask.MessageID_AddClearedMissionIdsForNotification, notifications);
 	}
 }

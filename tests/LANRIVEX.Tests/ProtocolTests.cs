@@ -7,6 +7,7 @@ using LANRIVEX.Protocol;
 using LANRIVEX.Units;
 using Xunit;
 
+[Collection("Engine")]
 public class ProtocolTests
 {
     /// <summary>
@@ -30,6 +31,8 @@ public class ProtocolTests
         turnEnd.BossDirection = eLANETYPE.LEFT;
         turnEnd.LastTargets[eLANETYPE.CENTER] = 100;
 
+        // ServerPear tells the stage task of the connection through the scheduler, as in the game.
+        new LANRIVEX.Task.TaskScheduler(false);
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         ServerPear pear = new ServerPear();
@@ -66,6 +69,7 @@ public class ProtocolTests
         {
             pear.Disconnect();
             listener.Stop();
+            G.taskScheduler = null;
         }
 
         Assert.Equal((ushort)ProTag.eID.PushTurnEnd, receivedId);

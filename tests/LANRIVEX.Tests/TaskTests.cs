@@ -5,8 +5,15 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class TaskTests
+public class TaskTests : System.IDisposable
 {
+    /// <summary>The other tests start without the scheduler and tasks these leave in G.</summary>
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        G.taskScheduler = null;
+    }
+
     static void Frames(int n)
     {
         for (int i = 0; i < n; i++)
