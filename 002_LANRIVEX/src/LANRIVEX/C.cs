@@ -4,8 +4,9 @@ namespace LANRIVEX
 {
     /// <summary>
     /// 共通定数とユーザー認証情報 (ログインコード・パスワード) の保存
-    /// The login code, password and confirmation code that the server hands out at registration
-    /// are kept on the device; the password hash is made from the password at each login.
+    /// The login code and password that the server hands out at registration are kept on the
+    /// device (the confirmation code in Registry); the password hash is made from the password at
+    /// each login.
     /// </summary>
     public static class C
     {
@@ -14,7 +15,6 @@ namespace LANRIVEX
 
         public const string LOGIN_CODE_KEY = "login_code";
         public const string PASSWORD_KEY = "password";
-        public const string CONFIRMATION_CODE_KEY = "confirmation_code";
 
         /// <summary>ログインコード</summary>
         public static string loginCode = string.Empty;
@@ -44,7 +44,7 @@ namespace LANRIVEX
             password = newPassword;
             TerminalStorageParamator.Save(LOGIN_CODE_KEY, newLoginCode);
             TerminalStorageParamator.Save(PASSWORD_KEY, newPassword);
-            TerminalStorageParamator.Save(CONFIRMATION_CODE_KEY, confirmationCode);
+            Registry.SetConfirmationCode_(confirmationCode);
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace LANRIVEX
             passwordHash = string.Empty;
             TerminalStorageParamator.DeleteKey(LOGIN_CODE_KEY);
             TerminalStorageParamator.DeleteKey(PASSWORD_KEY);
-            TerminalStorageParamator.DeleteKey(CONFIRMATION_CODE_KEY);
+            Registry.SetConfirmationCode_(string.Empty);
         }
     }
 }

@@ -6,7 +6,8 @@ namespace LANRIVEX.Task
 	/// </summary>
 	public class StoreTask : StoreControlTask
 	{
-		public const ushort MessageID_OpenSpecialStore = 10010;
+		/// <summary>The gacha screen sends the number (10004); StoreTask takes it before StoreControlTask's OpenRevenge.</summary>
+		public const ushort MessageID_OpenSpecialStore = 10004;
 
 		public StoreTask()
 			: base(TaskType.StoreTask)
