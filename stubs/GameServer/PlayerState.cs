@@ -46,7 +46,7 @@ namespace GameServer
     }
 
     /// <summary>The account and what the player owns.</summary>
-    public class Player : UserState
+    public partial class Player : UserState
     {
         public string LoginCode;
         public string Password;
@@ -83,7 +83,7 @@ namespace GameServer
         public readonly Dictionary<(int Region, int Slot), ulong> Equipment = new Dictionary<(int Region, int Slot), ulong>();
     }
 
-    public class PlayerState
+    public partial class PlayerState
     {
         readonly Dictionary<string, int> m_integers = new Dictionary<string, int>();
         readonly Dictionary<string, string> m_strings = new Dictionary<string, string>();
