@@ -3,7 +3,7 @@ using LANRIVEX.Tables;
 /// <summary>
 /// ロビーやチャットで見える他のユーザーの外見: クラス・髪・顔・名前と、見えている装備のマスターID。
 /// </summary>
-public class Exterior
+public struct Exterior
 {
     public Exterior()
     {

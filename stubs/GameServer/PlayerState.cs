@@ -266,6 +266,7 @@ namespace GameServer
             }
             Player = player;
             Users[player.FriendCode] = player;
+            RegisterSocial(player);
             foreach (Dictionary<string, string> master in Rows("itemdata"))
             {
                 if (Number(master, "rarity") == Int("item.rarity.n"))

@@ -29,6 +29,8 @@ namespace GameServer
 
             RegisterInventory();
             RegisterLists();
+            RegisterSocial();
+            RegisterGuild();
         }
 
         /// <summary>destination/info and login (Server.Title.cs, built once their response types are).</summary>

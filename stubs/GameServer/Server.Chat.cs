@@ -171,6 +171,19 @@ namespace GameServer
                 await Send(to, packet);
         }
 
+        /// <summary>Drops every chat connection, so that stopping the server does not wait for them.</summary>
+        void CloseChat()
+        {
+            lock (m_lock)
+            {
+                foreach (ChatChannelState channel in m_channels.Values)
+                {
+                    foreach (ChatMember member in channel.Members)
+                        member.Socket.Abort();
+                }
+            }
+        }
+
         void Leave(ChatMember member)
         {
             List<(ChatMember, JsonObject)> sends = new List<(ChatMember, JsonObject)>();

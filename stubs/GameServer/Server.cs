@@ -92,6 +92,7 @@ namespace GameServer
 
         public void Stop()
         {
+            CloseChat();
             m_app.StopAsync().Wait();
         }
 
