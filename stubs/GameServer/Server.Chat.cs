@@ -41,6 +41,7 @@ namespace GameServer
         }
 
         readonly Dictionary<int, ChatChannelState> m_channels = new Dictionary<int, ChatChannelState>();
+        readonly List<ChatMember> m_connections = new List<ChatMember>();
 
         ChatChannelState Channel(int id)
         {
@@ -95,6 +96,8 @@ namespace GameServer
                 return;
             }
             ChatMember member = new ChatMember { Socket = await context.WebSockets.AcceptWebSocketAsync() };
+            lock (m_lock)
+                m_connections.Add(member);
             byte[] buffer = new byte[16384];
             try
             {
@@ -118,6 +121,8 @@ namespace GameServer
             {
             }
             Leave(member);
+            lock (m_lock)
+                m_connections.Remove(member);
             if (member.Socket.State == WebSocketState.Open || member.Socket.State == WebSocketState.CloseReceived)
                 await member.Socket.CloseAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
         }
@@ -176,11 +181,8 @@ namespace GameServer
         {
             lock (m_lock)
             {
-                foreach (ChatChannelState channel in m_channels.Values)
-                {
-                    foreach (ChatMember member in channel.Members)
-                        member.Socket.Abort();
-                }
+                foreach (ChatMember member in m_connections)
+                    member.Socket.Abort();
             }
         }
 

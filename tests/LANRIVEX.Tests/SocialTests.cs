@@ -16,6 +16,7 @@ using Xunit;
 public class SocialTests
 {
     const string LobbyLog = "pre_Pnl_ChatNew/Grp_lobbyChat/Grp_root/";
+    const string LobbyTabs = LobbyLog + "Grp_tabs/pre_Grp_tabs(Clone)/";
 
     /// <summary>Another member of a chat channel: a plain WebSocket client of the chat server.</summary>
     sealed class OtherMember : IDisposable
@@ -113,6 +114,89 @@ public class SocialTests
             aria.Send(new JsonObject { ["id"] = 2, ["msg"] = new JsonArray("hello", "Aria", 1, 1, Other(game, "Aria").FriendCode, (int)eCHAT_MESSAGE_TYPE.CHANNEL, new JsonArray()) });
             Assert.True(game.Pump(() => LogTexts("Grd_log_channel(Clone)").Contains("hello")));
             Assert.Contains("no *****, no ****, b", LogTexts("Grd_log_channel(Clone)"));
+        }
+    }
+
+    [Fact]
+    public void ChatSends_EmptyOnesAreDroppedAndAnotherWithinASecondIsRefused()
+    {
+        using (GameFixture game = new GameFixture())
+        using (OtherMember aria = new OtherMember(game, Other(game, "Aria").FriendCode, 1))
+        {
+            StartLobbyChat(game);
+            Assert.True(game.Pump(() => aria.SawMember(game.Player.FriendCode)));
+            game.Wait(1100);
+
+            // The empty one is not sent (else "one" would come within its second and be refused).
+            GameFixture.Type(LobbyLog + "Inp_freeWord", "");
+            GameFixture.Type(LobbyLog + "Inp_freeWord", "one");
+            GameFixture.Type(LobbyLog + "Inp_freeWord", "two");
+            game.Wait(1100);
+            GameFixture.Type(LobbyLog + "Inp_freeWord", "three");
+            Assert.True(game.Pump(() => aria.Messages().Length == 2));
+            game.Wait(200);
+            Assert.Equal(new[] { "one", "three" }, aria.Messages());
+        }
+    }
+
+    [Fact]
+    public void Whisper_WithoutTargetIsDroppedAndReachesOnlyTheFriendChosen()
+    {
+        using (GameFixture game = new GameFixture())
+        using (OtherMember aria = new OtherMember(game, Other(game, "Aria").FriendCode, 1))
+        using (OtherMember cleo = new OtherMember(game, Other(game, "Cleo").FriendCode, 1))
+        {
+            game.Player.Friends[Other(game, "Aria").FriendCode] = PlayerState.Now();
+            StartLobbyChat(game);
+            Assert.True(game.Pump(() => aria.SawMember(game.Player.FriendCode)));
+            game.Wait(1100);
+
+            GameFixture.Tap(LobbyTabs + "Tab_whisper");
+            GameFixture.Type(LobbyLog + "Inp_freeWord", "psst");
+            game.Wait(1100);
+            Assert.Empty(aria.Messages());
+
+            // The target list shows the friends online; choosing one names them on the tab.
+            GameFixture.Tap(LobbyTabs + "Btn_playerSelect");
+            const string Rows = "pre_Pnl_ChatPlayerSelect/Scr_players/Grd_players/";
+            Assert.True(game.Pump(() => GameFixture.Find(Rows + "pre_Grp_playerSelectOneLine(Clone)") != null));
+            Assert.Equal("Aria", GameFixture.Find(Rows + "pre_Grp_playerSelectOneLine(Clone)/Btn_select/Lbl_name").GetComponent<UILabel>().text);
+            GameFixture.Tap(Rows + "pre_Grp_playerSelectOneLine(Clone)/Btn_select");
+            Assert.Equal("Aria", GameFixture.Find(LobbyTabs + "Lbl_whisperTarget").GetComponent<UILabel>().text);
+
+            GameFixture.Type(LobbyLog + "Inp_freeWord", "psst");
+            Assert.True(game.Pump(() => aria.Messages().Length == 1));
+            Assert.Equal("psst", aria.Messages()[0]);
+            Assert.True(game.Pump(() => LogTexts("Grd_log_whisper(Clone)").Contains("psst")));
+            Assert.Empty(cleo.Messages());
+        }
+    }
+
+    [Fact]
+    public void ChannelNumber_KeepsTheDigitsOfTheLastChannelAndTheCurrentOneIsNotJoinedAgain()
+    {
+        using (GameFixture game = new GameFixture())
+        using (OtherMember aria = new OtherMember(game, Other(game, "Aria").FriendCode, 1))
+        {
+            StartLobbyChat(game);
+            Assert.True(game.Pump(() => aria.SawMember(game.Player.FriendCode)));
+            UIInput channel = GameFixture.Find(LobbyTabs + "Inp_channel").GetComponent<UIInput>();
+            Assert.Equal("1", channel.value);
+            game.Wait(1100);
+
+            // The current channel: no request, so no leave and join the others would see.
+            int memberLists = aria.Received.Count(p => (int)p["id"] == 2);
+            GameFixture.Type(LobbyTabs + "Inp_channel", "1");
+            game.Wait(500);
+            Assert.Equal(memberLists, aria.Received.Count(p => (int)p["id"] == 2));
+
+            // 999 channels: three digits are kept; channel 0 is refused and the field shows the channel again.
+            GameFixture.Type(LobbyTabs + "Inp_channel", "12345");
+            Assert.True(game.Pump(() => channel.value == "123" && aria.Received.Count(p => (int)p["id"] == 2) > memberLists));
+            Assert.True(game.Pump(() => channel.defaultText == "123"));
+            Assert.DoesNotContain(game.Player.FriendCode, aria.Received.Last(p => (int)p["id"] == 2)["params"].AsArray().Select(code => (string)code));
+            GameFixture.Type(LobbyTabs + "Inp_channel", "0");
+            Assert.Equal("123", channel.value);
         }
     }
 }
