@@ -1,5 +1,5 @@
-// The start: does the engine's part and no more. It builds the scene's two objects ("UI Root(2D)" and the
-// object carrying GameMainObject), runs frames at 30 a simulated second, and stands in for the touch screen
+// The start: does the engine's part and no more. It builds the scene's objects ("UI Root(2D)" with its camera
+// and back-key listener, "ArtParams", and the object carrying GameMainObject), runs frames at 30 a simulated second, and stands in for the touch screen
 // and the renderer with commands read from standard input:
 //   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root)
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
@@ -19,6 +19,8 @@ namespace Host
     public class Program
     {
         public const string UIRootName = "UI Root(2D)";
+        const int UILayer = 5;
+        const string ArtParamsPath = "Scene/ArtParams";
 
         readonly TextWriter m_out;
         readonly int m_frameMillis;
@@ -38,12 +40,32 @@ namespace Host
             m_frameMillis = frameMillis;
         }
 
-        /// <summary>Builds the scene: the UI root and the object that carries GameMainObject.</summary>
+        /// <summary>Builds the scene: the UI root (with its camera and the hidden back-key listener), the art
+        /// parameters and the object that carries GameMainObject.</summary>
         public void Start()
         {
-            new GameObject(UIRootName);
-            GameObject main = new GameObject("GameMainObject");
+            // Loads the game's assembly, whose components the scene's view files name.
             Type type = Type.GetType("GameMainObject, LANRIVEX");
+            GameObject root = new GameObject(UIRootName);
+            root.layer = UILayer;
+            GameObject camera = new GameObject("UICamera");
+            camera.layer = UILayer;
+            camera.transform.parent = root.transform;
+            camera.AddComponent<Camera>();
+            camera.AddComponent<UICamera>();
+            GameObject backListener = new GameObject("HiddenBackEventListener");
+            backListener.layer = UILayer;
+            backListener.transform.parent = root.transform;
+            backListener.AddComponent<UIWidget>();
+            backListener.AddComponent<BoxCollider>();
+            if (type != null)
+            {
+                // The scene's art parameters (named colours...), kept as a view file.
+                GameObject artParams = Resources.Load(ArtParamsPath) as GameObject;
+                if (artParams != null)
+                    UnityEngine.Object.Instantiate(artParams).name = artParams.name;
+            }
+            GameObject main = new GameObject("GameMainObject");
             if (type == null)
                 m_out.WriteLine("GameMainObject is not in the build yet: only the empty scene runs.");
             else
