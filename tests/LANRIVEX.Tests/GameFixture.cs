@@ -10,7 +10,7 @@ using UnityEngine;
 /// The game as a job of the lobby finds it, without the title: the server stand-in in this process on
 /// a free port with a registered player, logged in as the title leaves it (login headers, password
 /// hash, friend code and name, the constants), the tables the boot loads, the scene's UI root, audio
-/// and art parameters, and a scheduler driven each frame as GameMainObject drives it. Tests that use
+/// and art parameters (as Host makes them), and a scheduler driven each frame as GameMainObject drives it. Tests that use
 /// it run in the Engine collection and dispose it.
 /// </summary>
 public sealed class GameFixture : IDisposable
@@ -34,7 +34,8 @@ public sealed class GameFixture : IDisposable
         EngineLoop.Reset();
         G.g_uiCamera = new GameObject(UIManager.UI_ROOT_NAME);
         UnityEngine.Object.Instantiate(Resources.Load("System/Cameras/cameraGroup") as GameObject);
-        new GameObject("ArtParams").AddComponent<Art_GParams>().ChatColor = new ColorData[0];
+        GameObject artParams = Resources.Load("Scene/ArtParams") as GameObject;
+        UnityEngine.Object.Instantiate(artParams).name = artParams.name;
         WebRequestManager.Setup(new GameObject("WebRequester"));
         WebRequestManager.ClearHeaders();
 
