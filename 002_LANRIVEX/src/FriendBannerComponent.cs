@@ -52,6 +52,11 @@ public class FriendBannerComponent : GameObjectListComponentBase
 
     public void Setup(LANRIVEX.Api.Friend friend)
     {
+        // Not awake yet when added below a hidden list.
+        if (totalPowerLabel == null)
+        {
+            SetupGameObjectList();
+        }
         currentFriend = friend;
         nameLabel.text = friend.Name;
         levelLabel.text = friend.Level.ToString();

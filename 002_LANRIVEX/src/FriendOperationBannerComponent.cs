@@ -33,6 +33,11 @@ public class FriendOperationBannerComponent : GameObjectListComponentBase
 
     protected override void Awake()
     {
+        // A banner added below a hidden list wakes only when shown: Show has set it up already.
+        if (FriendBanner != null)
+        {
+            return;
+        }
         base.Awake();
         FriendBanner = gameObject.AddComponent<FriendBannerComponent>();
     }
@@ -62,6 +67,7 @@ public class FriendOperationBannerComponent : GameObjectListComponentBase
 
     public void Show(DisplayModeType mode, LANRIVEX.Api.Friend friend)
     {
+        Awake();
         FriendBanner.Setup(friend);
         SendFriendRequestButton.gameObject.SetActive(mode == DisplayModeType.SendFriendRequest);
         ApprovalButton.gameObject.SetActive(mode == DisplayModeType.DenialAndApproval);

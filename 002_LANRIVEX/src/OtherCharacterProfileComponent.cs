@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Dialog with another player's profile: name, level, comment, total power and the last stage
-/// played. Closing it plays the close tween, then calls the close callback.
+/// played, and the button that blocks the player. Closing it plays the close tween, then calls the
+/// close callback.
 /// </summary>
 public class OtherCharacterProfileComponent : GameObjectListComponentBase
 {
@@ -23,6 +24,8 @@ public class OtherCharacterProfileComponent : GameObjectListComponentBase
     UILabel stageNameLabel;
     UISprite difficultySprite;
     UITotalPowerLabel totalPowerLabel;
+    UserBlockButtonComponent blockButton;
+    UserProfile profile;
     Action onClosed;
     bool isOpen;
 
@@ -61,6 +64,9 @@ public class OtherCharacterProfileComponent : GameObjectListComponentBase
                 EventDelegate.Add(closeButton.onClick, Close);
                 closeButton.gameObject.AddComponent<UIBackKeyEventComponent>();
                 break;
+            case "button1":
+                blockButton = obj.obj.AddComponent<UserBlockButtonComponent>();
+                break;
             case "tween0":
                 animations.Add(eAnimationType.Open, obj.obj.GetComponent<Art_UIPlayTweens>());
                 break;
@@ -73,11 +79,13 @@ public class OtherCharacterProfileComponent : GameObjectListComponentBase
     protected override void InitializeAfterSetupGameObjectList()
     {
         totalPowerLabel = new UITotalPowerLabel(CurrentGameObjectList, "text3", "text4");
+        blockButton.Initialize(CurrentGameObjectList.FindByName("icon1").GetComponent<UISprite>(), CurrentGameObjectList.FindByName("node0"), Block);
     }
 
     public void Open(UserProfile profile, Action onClosed)
     {
         this.onClosed = onClosed;
+        this.profile = profile;
         nameLabel.text = profile.Name;
         levelLabel.text = profile.Level.ToString();
         commentLabel.text = profile.Comment;
@@ -94,8 +102,18 @@ public class OtherCharacterProfileComponent : GameObjectListComponentBase
             difficultySprite.enabled = false;
         }
 
+        blockButton.SetProfile(profile, G.BlockListModel.BlockingUsers.Value);
+
         isOpen = true;
         animations[eAnimationType.Open].Play();
+    }
+
+    /// <summary>
+    /// Blocks the player shown; once the server has done it the button shows the player blocked.
+    /// </summary>
+    void Block()
+    {
+        G.BlockListModel.UserBlockUser(profile.FriendCode, () => blockButton.SetProfile(profile, G.BlockListModel.BlockingUsers.Value));
     }
 
     /// <summary>

@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
+using System.Text.RegularExpressions;
 using GameServer;
 using LANRIVEX;
 using LANRIVEX.Api;
@@ -9,7 +11,7 @@ using UnityEngine;
 /// <summary>
 /// The game as a job of the lobby finds it, without the title: the server stand-in in this process on
 /// a free port with a registered player, logged in as the title leaves it (login headers, password
-/// hash, friend code and name, the constants), the tables the boot loads, the scene's UI root, audio
+/// hash, friend code and name, the constants, the common dialogs), the tables the boot loads, the scene's UI root, audio
 /// and art parameters (as Host makes them), and a scheduler driven each frame as GameMainObject drives it. Tests that use
 /// it run in the Engine collection and dispose it.
 /// </summary>
@@ -61,6 +63,7 @@ public sealed class GameFixture : IDisposable
 
         new TaskScheduler(false);
         G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.StartupTask));
+        G.taskScheduler.AddTask(new CommonUITask(), 50);
         new GameObject("GameMainObject").AddComponent<SchedulerDriver>();
 
         ApiConstantList constants = (ApiConstantList)Call(new ApiConstantList());
@@ -101,6 +104,21 @@ public sealed class GameFixture : IDisposable
     {
         Transform found = G.g_uiCamera.transform.Find(path);
         return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+    }
+
+    /// <summary>The texts of the active labels below the UI root, as Host's screen shows them.</summary>
+    public static string[] Texts()
+    {
+        return G.g_uiCamera.GetComponentsInChildren<UILabel>().Select(label => label.text).ToArray();
+    }
+
+    /// <summary>The texts the common dialogs show now, without NGUI's colour codes.</summary>
+    public static string[] DialogTexts()
+    {
+        Transform dialogs = G.g_uiCamera.transform.Find("pre_Pnl_CommonUI");
+        if (dialogs == null)
+            return new string[0];
+        return dialogs.GetComponentsInChildren<UILabel>().Select(label => Regex.Replace(label.text, @"\[([0-9A-Fa-f]{6}|-)\]", string.Empty)).ToArray();
     }
 
     /// <summary>What Host's type command does: fills the input and submits it.</summary>

@@ -17,6 +17,11 @@ public class SocialTests
 {
     const string LobbyLog = "pre_Pnl_ChatNew/Grp_lobbyChat/Grp_root/";
     const string LobbyTabs = LobbyLog + "Grp_tabs/pre_Grp_tabs(Clone)/";
+    const string FriendList = "pre_Pnl_CompanyTop/Grp_friend/pre_Grp_company_friendList(Clone)/";
+    const string Search = "pre_Pnl_Friend_Search/";
+    const string Requests = "pre_Pnl_Friend_ApplicationState/";
+    const string Banner = "Scr_list/Grd_list/pre_Grp_friendOperationBanner(Clone)/";
+    const string OkButton = "pre_Pnl_CommonUI/common_text modal/list0/button0";
 
     /// <summary>Another member of a chat channel: a plain WebSocket client of the chat server.</summary>
     sealed class OtherMember : IDisposable
@@ -86,6 +91,19 @@ public class SocialTests
     static UserState Other(GameFixture game, string name)
     {
         return game.Server.State.Users.Values.First(user => user.Name == name);
+    }
+
+    /// <summary>The fellows screen as the footer opens it, its friend tab read from the server.</summary>
+    static void OpenFellows(GameFixture game)
+    {
+        G.taskScheduler.AddTask(new CompanyTask());
+        string aria = Other(game, "Aria").FriendCode;
+        Assert.True(game.Pump(() => G.FriendModel.ApprovalFriends.Value.Any(friend => friend.FriendCode == aria) && GameFixture.Find(FriendList) != null));
+    }
+
+    static string Text(string path)
+    {
+        return GameFixture.Find(path).GetComponent<UILabel>().text;
     }
 
     static string[] LogTexts(string grid)
@@ -198,5 +216,166 @@ public class SocialTests
             GameFixture.Type(LobbyTabs + "Inp_channel", "0");
             Assert.Equal("123", channel.value);
         }
+    }
+
+    [Fact]
+    public void FriendRequest_FromANameSearch_AndTheApprovalOfOneReceived()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenFellows(game);
+            string aria = Other(game, "Aria").FriendCode;
+            string bram = Other(game, "Bram").FriendCode;
+
+            GameFixture.Tap(FriendList + "Btn_search");
+            GameFixture.Type(Search + "Grp_byName/Inp_name", "bra");
+            GameFixture.Tap(Search + "Grp_byName/Btn_search");
+            Assert.True(game.Pump(() => GameFixture.Find(Search + "Grp_byName/" + Banner + "Lbl_name") != null));
+            Assert.Equal("Bram", Text(Search + "Grp_byName/" + Banner + "Lbl_name"));
+            GameFixture.Tap(Search + "Grp_byName/" + Banner + "Btn_request");
+            Assert.True(game.Pump(() => G.FriendModel.IsApplying(bram)));
+            Assert.True(game.Player.RequestsSent.ContainsKey(bram));
+            Assert.True(game.Pump(() => !GameFixture.Find(Search + "Grp_byName/" + Banner + "Btn_request").GetComponent<UIButton>().isEnabled));
+
+            GameFixture.Tap(Search + "Btn_close");
+            game.Wait(300);
+            GameFixture.Tap(FriendList + "Btn_requests");
+            Assert.Equal("Aria", Text(Requests + "Grp_received/" + Banner + "Lbl_name"));
+            GameFixture.Tap(Requests + "Grp_received/" + Banner + "Btn_approve");
+            Assert.True(game.Pump(() => game.Player.Friends.ContainsKey(aria) && GameFixture.DialogTexts().Contains(G.stringsParamHolder.Param<string>(393917, 1))));
+            Assert.True(game.Pump(() => GameFixture.Find(FriendList + "Scr_list/Grd_list/pre_Grp_friendBanner(Clone)") != null));
+            Assert.Equal("Aria", Text(FriendList + "Scr_list/Grd_list/pre_Grp_friendBanner(Clone)/Lbl_name"));
+            Assert.Equal("1", Text(FriendList + "Lbl_friendCount"));
+            Assert.Empty(G.FriendModel.ApprovalFriends.Value);
+        }
+    }
+
+    [Fact]
+    public void FriendSearch_EmptyAsksForTheNameOrCode_AndARequestToOneWhoAskedMakesFriends()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenFellows(game);
+            string aria = Other(game, "Aria").FriendCode;
+
+            GameFixture.Tap(FriendList + "Btn_search");
+            GameFixture.Tap(Search + "Grp_byName/Btn_search");
+            Assert.True(game.Pump(() => GameFixture.DialogTexts().Contains(G.stringsParamHolder.Param<string>(66248, 1))));
+            GameFixture.Tap(OkButton);
+            GameFixture.Tap(Search + "Grp_tabs/Tgl_code");
+            GameFixture.Tap(Search + "Grp_byCode/Btn_search");
+            Assert.True(game.Pump(() => GameFixture.DialogTexts().Contains(G.stringsParamHolder.Param<string>(66249, 1))));
+            GameFixture.Tap(OkButton);
+
+            GameFixture.Type(Search + "Grp_byCode/Inp_code", aria);
+            GameFixture.Tap(Search + "Grp_byCode/Btn_search");
+            Assert.True(game.Pump(() => GameFixture.Find(Search + "Grp_byCode/" + Banner + "Btn_request") != null));
+            GameFixture.Tap(Search + "Grp_byCode/" + Banner + "Btn_request");
+            Assert.True(game.Pump(() => G.FriendModel.IsFriend(aria)));
+            Assert.Empty(G.FriendModel.ApprovalFriends.Value);
+            Assert.False(G.FriendModel.IsApplying(aria));
+            Assert.True(game.Player.Friends.ContainsKey(aria));
+        }
+    }
+
+    [Fact]
+    public void Block_FromAFriendsProfile_AndUnblock_FromTheBlockList()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            string cleo = Other(game, "Cleo").FriendCode;
+            game.Player.Friends[cleo] = PlayerState.Now();
+            OpenFellows(game);
+            const string Friend = FriendList + "Scr_list/Grd_list/pre_Grp_friendBanner(Clone)";
+            Assert.True(game.Pump(() => GameFixture.Find(Friend) != null));
+            GameFixture.Tap(Friend);
+            Assert.True(game.Pump(() => GameFixture.Find("pre_Pnl_OtherProfileDialog/Lbl_name") != null));
+            Assert.Equal("Cleo", Text("pre_Pnl_OtherProfileDialog/Lbl_name"));
+            GameFixture.Tap("pre_Pnl_OtherProfileDialog/Btn_block");
+            Assert.True(game.Pump(() => game.Player.Blocks.Contains(cleo)));
+            Assert.True(game.Pump(() => !GameFixture.Find("pre_Pnl_OtherProfileDialog/Btn_block").GetComponent<UIButton>().isEnabled));
+            Assert.True(G.BlockListModel.IsBlockUser(cleo));
+            Assert.False(game.Player.Friends.ContainsKey(cleo));
+
+            const string BlockList = "pre_Pnl_CompanyTop/Grp_block/pre_Grp_company_block(Clone)/";
+            GameFixture.Tap("pre_Pnl_CompanyTop/Grp_tabs/Tgl_blockList");
+            Assert.True(game.Pump(() => GameFixture.Find(BlockList + Banner + "Btn_unblock") != null));
+            Assert.Equal("Cleo", Text(BlockList + Banner + "Lbl_name"));
+            Assert.Equal("1", Text(BlockList + "Lbl_blockCount"));
+            GameFixture.Tap(BlockList + Banner + "Btn_unblock");
+            Assert.True(game.Pump(() => GameFixture.DialogTexts().Contains(G.stringsParamHolder.Param<string>(394220, 1))));
+            GameFixture.Tap("pre_Pnl_CommonUI/common_text modal/list1/button1");
+            Assert.True(game.Pump(() => GameFixture.DialogTexts().Contains(G.stringsParamHolder.Param<string>(394221, 1))));
+            Assert.Empty(game.Player.Blocks);
+            Assert.Equal("0", Text(BlockList + "Lbl_blockCount"));
+        }
+    }
+
+    /// <summary>Calls a GuildApi request and pumps until its callback or error; returns the error code (0: none).</summary>
+    static int CallGuildApi(GameFixture game, Action<Action, Action<int>> request)
+    {
+        bool done = false;
+        int error = 0;
+        request(() => done = true, code => { error = code; done = true; });
+        Assert.True(game.Pump(() => done));
+        return error;
+    }
+
+    [Fact]
+    public void Guild_IsCreatedWithThePlayerAsOwnerAndFoundByItsName()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GuildApi api = new GuildApi();
+            LANRIVEX.Api.Guild created = null;
+            Assert.Equal(0, CallGuildApi(game, (done, error) => api.RequestCreateGuild("Lanterns", guild => { created = guild; done(); }, error, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED)));
+            Assert.Equal(game.Player.FriendCode, created.OwnerFriendCode);
+            Assert.Equal(game.Player.FriendCode, created.Members.Single().FriendCode);
+            Assert.Equal(created.Id, game.Player.GuildId);
+
+            System.Collections.Generic.List<LANRIVEX.Api.GuildSummary> found = null;
+            CallGuildApi(game, (done, error) => api.RequestSearchGuild("lant", -1, -1, guilds => { found = guilds; done(); }, LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED));
+            Assert.Equal(new[] { "Lanterns" }, found.Select(guild => guild.Name));
+        }
+    }
+
+    [Fact]
+    public void GuildSearch_SendsItsFiltersOnlyWithoutAName_AndAGuildAnyoneMayJoinIsJoinedFromIt()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenFellows(game);
+            const string Guild = "pre_Pnl_CompanyTop/Grp_guild/pre_Grp_company_guild(Clone)/";
+            const string Search = "pre_Pnl_GuildSearch/";
+            const string Found = Search + "Scr_list/Grd_list/pre_Grp_guild_banner(Clone)/";
+            GameFixture.Tap("pre_Pnl_CompanyTop/Grp_tabs/Tgl_guild");
+            Assert.True(game.Pump(() => GameFixture.Find(Guild + "Scr_list/Grd_list/pre_Grp_guild_banner(Clone)") != null));
+            GameFixture.Tap(Guild + "Btn_search");
+
+            // Without a name: the initiation chosen ("approval") is sent, the recruitment left unchosen (-1) is not.
+            GameFixture.Find(Search + "Pop_initiation").GetComponent<UIPopupList>().value = "承認制";
+            GameFixture.Tap(Search + "Btn_search");
+            Assert.True(game.Pump(() => GameFixture.Find(Found + "Lbl_name") != null));
+            Assert.Equal(new[] { "Ironhold" }, Names(Search));
+
+            // With a name the filters are not sent: the guild anyone may join is found by it.
+            GameFixture.Type(Search + "Inp_guildName", "star");
+            GameFixture.Tap(Search + "Btn_search");
+            Assert.True(game.Pump(() => Names(Search).SequenceEqual(new[] { "Starfall" })));
+
+            GameFixture.Tap(Found + "Btn_detail");
+            Assert.True(game.Pump(() => GameFixture.Find("pre_Pnl_GuildOtherGuild/Btn_apply") != null));
+            GameFixture.Tap("pre_Pnl_GuildOtherGuild/Btn_apply");
+            Assert.True(game.Pump(() => G.UserInfo.IsGuild));
+            Assert.Equal(game.Server.State.Guilds.Values.Single(guild => guild.Name == "Starfall").Id, G.UserInfo.GuildID);
+            Assert.Contains(game.Player.FriendCode, game.Server.State.Guilds[G.UserInfo.GuildID].Members);
+            Assert.True(game.Pump(() => GameFixture.Find(Guild + "Grp_myGuild/Lbl_name") != null));
+            Assert.Equal("Starfall", Text(Guild + "Grp_myGuild/Lbl_name"));
+        }
+    }
+
+    static string[] Names(string searchPanel)
+    {
+        return G.g_uiCamera.transform.Find(searchPanel + "Scr_list/Grd_list").GetComponentsInChildren<UILabel>().Where(label => label.name == "Lbl_name").Select(label => label.text).ToArray();
     }
 }

@@ -105,12 +105,15 @@ namespace LANRIVEX.Task
         }
 
         /// <summary>
-        /// タスク追加。OnAddTask runs at once; OnInitialize runs at the next Update.
+        /// タスク追加。OnAddTask runs at once, before the task can be found (GetTask, SendMessage);
+        /// OnInitialize runs at the next Update.
         /// </summary>
         public void AddTask(TaskBase task, int priority = DEFAULT_PRIORITY)
         {
             // A task released and added again before its removal starts over as a new entry.
             m_entries.RemoveAll(e => e.task == task);
+
+            task.OnAddTask();
 
             Entry entry = new Entry();
             entry.task = task;
@@ -130,8 +133,6 @@ namespace LANRIVEX.Task
             {
                 TriLogger.LogD("TaskScheduler.AddTask : " + task + " priority:" + priority);
             }
-
-            task.OnAddTask();
         }
 
         /// <summary>
