@@ -73,7 +73,7 @@ namespace GameServer
     }
 
     /// <summary>One of the player's characters (a job): its look and voice.</summary>
-    public class CharacterState
+    public partial class CharacterState
     {
         public int JobCode;
         public int HairCode = 1;
@@ -232,8 +232,8 @@ namespace GameServer
         static readonly string[] s_otherNames = { "Aria", "Bram", "Cleo", "Dorn" };
 
         /// <summary>
-        /// A new player: fresh credentials, the three jobs, one of each common (rarity n) item of the item table,
-        /// the starting gold, free stones and stamina; the others the player meets, the first of whom has asked
+        /// A new player: fresh credentials, the three jobs, one of each common (rarity n) item of the item table
+        /// (each job wearing its weapon and body), the starting gold, free stones and stamina; the others the player meets, the first of whom has asked
         /// to be the player's friend.
         /// </summary>
         public Player Register()
@@ -271,6 +271,8 @@ namespace GameServer
                 if (Number(master, "rarity") == Int("item.rarity.n"))
                     NewItem(Number(master, "id"));
             }
+            foreach (CharacterState character in player.Characters.Values)
+                StartCharacter(character);
             Add(Int("stacked_item.master_id.gold"), START_GOLD);
             Add(Int("stacked_item.master_id.free_stone"), START_FREE_STONES);
             return player;

@@ -75,7 +75,8 @@ namespace GameServer
                 Id = character.JobCode,
                 ClassCode = character.JobCode,
                 Equipment = character.Equipment.Select(e => new Equipment { Region = e.Key.Region, Slot = e.Key.Slot, ItemId = e.Value }).ToList(),
-                CostumeEquipment = new List<CostumeEquipment>(),
+                CostumeEquipment = character.Costume.Select(c => new CostumeEquipment { Region = c.Key, ItemId = c.Value }).ToList(),
+                VisibleHeadEquipment = character.VisibleHeadEquipment,
                 Avatar = AvatarOf(State.Player, character),
             };
         }
@@ -92,9 +93,9 @@ namespace GameServer
                 avatar.HairCode = character.HairCode;
                 avatar.FaceCode = character.FaceCode;
                 avatar.VoiceCode = character.VoiceCode;
-                avatar.WeaponMasterItemId = EquippedMaster(character, State.Int("region.weapon"));
-                avatar.HeadMasterItemId = EquippedMaster(character, State.Int("region.head"));
-                avatar.BodyMasterItemId = EquippedMaster(character, State.Int("region.body"));
+                avatar.WeaponMasterItemId = VisibleMaster(character, State.Int("region.weapon"));
+                avatar.HeadMasterItemId = VisibleMaster(character, State.Int("region.head"));
+                avatar.BodyMasterItemId = VisibleMaster(character, State.Int("region.body"));
             }
             return avatar;
         }
