@@ -1,31 +1,43 @@
+using System.Reflection;
+using LANRIVEX.Tables;
 using Xunit;
+using String = LANRIVEX.Tables.String;
 
 // Resources.Load keeps a shared cache: run beside the engine tests, not in parallel with them.
 [Collection("Engine")]
 public class TablesTests
 {
-    /// <summary>The shipped tables read by ParamHolder as GameMainObject.LoadAction reads them (strings,
-    /// configdata, itemdata), then a string, a config value and an item's columns back.</summary>
+    /// <summary>The shipped strings, configdata and itemdata loaded by GameMainObject's own load actions,
+    /// then read back as the game reads them: a string through String, a config value by its Config id,
+    /// an item's columns through the Item table class.</summary>
     [Fact]
-    public void ShippedTables_LoadThroughParamHolder()
+    public void ShippedTables_LoadAsGameMainObjectLoadsThem()
     {
-        ParamHolder<uint> strings = new ParamHolder<uint>();
-        Assert.True(strings.LoadFromCSV("strings_jp"));
-        ParamHolder<uint> config = new ParamHolder<uint>();
-        Assert.True(config.LoadFromCSV("configdata"));
-        ParamHolder<uint> items = new ParamHolder<uint>();
-        Assert.True(items.LoadFromCSV("itemdata"));
+        System.Type loadAction = typeof(GameMainObject).GetNestedType("LoadAction", BindingFlags.NonPublic);
+        try
+        {
+            foreach (string table in new[] { "StringTable", "ConfigTable", "ItemTable" })
+                loadAction.GetMethod(table).Invoke(null, null);
 
-        Assert.Equal("Delete the downloaded data cache?", strings.Param<string>(18u, 1));
-        Assert.Equal("Cleared {0} of {1} today", strings.Param<string>(3932272u));
-        Assert.Equal(180u, config.Param<uint>(4097u));
-        Assert.Equal(20, config.Param<int>(4099u));
+            Assert.Equal("Delete the downloaded data cache?", String.ConvertString(18u));
+            Assert.Equal("Cleared 2 of 3 today", String.Format(3932272u, 2, 3));
+            Assert.Equal(500u, G.configParamHolder.Param<uint>((uint)Config.ParamId.PVP_RECOMMENT_MARGIN));
 
-        // Bronze Sword: type 0, model 1, colour 1.
-        Assert.Equal("Bronze Sword", items.Param<string>(0x00010100u, 1));
-        Assert.Equal(40u, items.Param<uint>(0x00010100u, items.headerColumns["atk"]));
-        Assert.False(items.Exist(0x00990100u));
-        Assert.Equal(0u, items.Param<uint>(0x00990100u, items.headerColumns["atk"]));
+            // Bronze Sword: the columns are read by position, the last ones too.
+            Item sword = new Item(0x00010100u);
+            Assert.Equal("Bronze Sword", sword.name_str_id);
+            Assert.Equal(Item.eSubCategory.Sword, (Item.eSubCategory)sword.subCategory);
+            Assert.Equal(40u, sword.atk);
+            Assert.Equal(10, sword.fire);
+            Assert.Equal(1u, sword.evolve_pattern_id_1);
+            Assert.Equal(0u, new Item(0x00990100u).atk);
+        }
+        finally
+        {
+            G.stringsParamHolder = null;
+            G.configParamHolder = null;
+            G.itemParamHolder = null;
+        }
     }
 
     /// <summary>Names and comments are refused when they hold an NG word, in any letter case; chat text

@@ -48,5 +48,55 @@ namespace LANRIVEX.Tests
             Assert.False(objects[1].GetComponent<UIToggle>().value);
             Assert.Equal(new[] { 2 }, switched);
         }
+
+        static GameObject Part(Transform parent, string name, params System.Type[] components)
+        {
+            GameObject part = new GameObject(name);
+            part.transform.parent = parent;
+            foreach (System.Type type in components)
+                part.AddComponent(type);
+            return part;
+        }
+
+        /// <summary>The room code dialog set up from its named parts: a code typed and submitted, or
+        /// confirmed with OK, is zero-padded to five digits before it is used.</summary>
+        [Fact]
+        public void RoomCodeInput_PadsTheCodeToFiveDigits()
+        {
+            EngineLoop.Reset();
+            Transform root = new GameObject(Host.Program.UIRootName).transform;
+            GameObject dialog = Part(root, "pre_Pnl_RoomcodeDialog", typeof(Art_GameObjectList));
+            GameObject input = Part(dialog.transform, "Inp_code", typeof(UIInput));
+            input.GetComponent<UIInput>().label = Part(input.transform, "Lbl_code", typeof(UILabel)).GetComponent<UILabel>();
+            GameObject ok = Part(dialog.transform, "Btn_ok", typeof(BoxCollider), typeof(UIButton));
+            dialog.GetComponent<Art_GameObjectList>().GameObjectList = new List<GameObjectData>
+            {
+                new GameObjectData { name = "text0", obj = Part(dialog.transform, "Lbl_message", typeof(UILabel)) },
+                new GameObjectData { name = "input0", obj = input },
+                new GameObjectData { name = "button0", obj = ok },
+                new GameObjectData { name = "collision", obj = Part(dialog.transform, "Col_block") },
+            };
+            QuestRoomCodeInputComponent component = dialog.AddComponent<QuestRoomCodeInputComponent>();
+            List<string> confirmed = new List<string>();
+            component.OnOk = confirmed.Add;
+            EngineLoop.Step();
+            Host.Program host = new Host.Program(TextWriter.Null, 0);
+            UIInput code = input.GetComponent<UIInput>();
+
+            host.Execute("type pre_Pnl_RoomcodeDialog/Inp_code 7");
+            Assert.Equal("00007", code.value);
+            host.Execute("type pre_Pnl_RoomcodeDialog/Inp_code 123");
+            Assert.Equal("00123", code.value);
+            host.Execute("type pre_Pnl_RoomcodeDialog/Inp_code 12345");
+            Assert.Equal("12345", code.value);
+            host.Execute("type pre_Pnl_RoomcodeDialog/Inp_code");
+            Assert.Equal("00000", code.value);
+
+            // OK pads what was typed without a submit before handing it on.
+            code.value = "42";
+            host.Execute("tap pre_Pnl_RoomcodeDialog/Btn_ok");
+            Assert.Equal(new[] { "00042" }, confirmed);
+            EngineLoop.Reset();
+        }
     }
 }
