@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Net;
 using System.Threading.Tasks;
 using Belterio.Serialization;
@@ -24,18 +23,6 @@ public class ApiTests
         for (int i = 0; i < keyValues.Length; i += 2)
             map[(string)keyValues[i]] = keyValues[i + 1];
         return map;
-    }
-
-    /// <summary>Runs frames as GameMainObject does (WebRequestManager.LateUpdate) until done or 10 s.</summary>
-    static void Pump(Func<bool> done)
-    {
-        Stopwatch watch = Stopwatch.StartNew();
-        while (!done() && watch.ElapsedMilliseconds < 10000)
-        {
-            EngineLoop.Step();
-            WebRequestManager.LateUpdate();
-            System.Threading.Thread.Sleep(1);
-        }
     }
 
     /// <summary>Serves one request on 127.0.0.1 with the given reply; returns what it saw.</summary>
@@ -90,7 +77,7 @@ public class ApiTests
             bool failed = false;
             api.Initialize(ApiErrorConfig.eSCREENID.TITLE_LOGIN, data => completed = true, (data, action) => failed = true);
             WebRequestManager.WebRequest(api);
-            Pump(() => completed || failed);
+            GameFixture.Pump(() => completed || failed);
 
             Assert.True(completed);
             Assert.Equal("POST", seen.Result.HttpMethod);
@@ -118,7 +105,7 @@ public class ApiTests
             ApiErrorConfig.eACTION? chatAction = null;
             chat.Initialize(ApiErrorConfig.eSCREENID.CHAT_FOR_NO_BATTLE, data => { }, (data, action) => chatAction = action);
             WebRequestManager.WebRequest(chat);
-            Pump(() => chatAction != null);
+            GameFixture.Pump(() => chatAction != null);
 
             Assert.Equal(ApiErrorConfig.eACTION.CANCEL, chatAction);
             Assert.Equal(1000, chat.m_errorCode);
@@ -131,7 +118,7 @@ public class ApiTests
             ApiErrorConfig.eACTION? titleAction = null;
             title.Initialize(ApiErrorConfig.eSCREENID.TITLE_BEFORE, data => { }, (data, action) => titleAction = action);
             WebRequestManager.WebRequest(title);
-            Pump(() => titleAction != null);
+            GameFixture.Pump(() => titleAction != null);
 
             Assert.Equal(ApiErrorConfig.eACTION.CANCEL, titleAction);
             Assert.Equal(WebRequestManager.ERROR_CODE_NETWORK, title.m_errorCode);

@@ -10,8 +10,17 @@ using Xunit;
 
 // G and the engine scene are shared: not in parallel with the other engine tests.
 [Collection("Engine")]
-public class BattleTests
+public class BattleTests : IDisposable
 {
+    /// <summary>The other tests start without the tables and the stage task these leave in G.</summary>
+    public void Dispose()
+    {
+        G.g_stageTask = null;
+        G.skillParamHolder = null;
+        G.configParamHolder = null;
+        EngineLoop.Reset();
+    }
+
     const int Seed = 20240601;
 
     const ushort FlameSlash = 4097;
@@ -219,7 +228,7 @@ public class BattleTests
 
         LANRIVEX.Task.DamageInfo info = battle.ExecTurnEnd();
 
-        Assert.Equal(0u, Hp(battle, 101));
+        Assert.True(Units(battle).Get(101).IsDead());
         Assert.Single(DamagesTo(info, 101));
         Assert.Single(DamagesTo(info, 102));
         Assert.Empty(DamagesTo(info, 100));

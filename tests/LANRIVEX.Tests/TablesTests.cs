@@ -1,4 +1,3 @@
-using System.Reflection;
 using LANRIVEX.Tables;
 using Xunit;
 using String = LANRIVEX.Tables.String;
@@ -13,11 +12,9 @@ public class TablesTests
     [Fact]
     public void ShippedTables_LoadAsGameMainObjectLoadsThem()
     {
-        System.Type loadAction = typeof(GameMainObject).GetNestedType("LoadAction", BindingFlags.NonPublic);
         try
         {
-            foreach (string table in new[] { "StringTable", "ConfigTable", "ItemTable" })
-                loadAction.GetMethod(table).Invoke(null, null);
+            GameFixture.LoadTables("StringTable", "ConfigTable", "ItemTable");
 
             Assert.Equal("Delete the downloaded data cache?", String.ConvertString(18u));
             Assert.Equal("Cleared 2 of 3 today", String.Format(3932272u, 2, 3));
