@@ -1,9 +1,14 @@
-using System.Collections;
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using LANRIVEX.Controller;
 using LANRIVEX.Protocol;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
 using LANRIVEX.Units;
 using Xunit;
 
@@ -12,33 +17,42 @@ public class ProtocolTests
 {
     /// <summary>
     /// A battle server (a listener here) pushes a turn end with the damage log of the game's own
-    /// Damage.DamageInfo through ServerPear; what tick() hands to OnRecvProtocol reads back the same.
-    /// The client's decided command goes the other way.
+    /// Damage.DamageInfo through the boss task's ServerPear; the task's own handler reads it into the
+    /// DamageInfo and the turn state the phases read. The client's decided command goes the other way.
     /// </summary>
     [Fact]
-    public void TurnEndWithDamageLogCrossesServerPear()
+    public void TurnEndWithDamageLogReachesTheBossTask()
     {
         Damage.DamageInfo log = new Damage.DamageInfo(new Damage.RelapseResistance(0));
-        log.PushCondition(1, 2, 501, 1, 0, 1, 1);
+        log.PushCondition(1, 2, 4097, 1, 0, 1, 1);
         log.AddDamage(100, 12345, 1, 678, 0, new List<uint[]> { new uint[] { 3, 7 } });
         log.PopCondition();
 
         ProtocolPushTurnEnd turnEnd = new ProtocolPushTurnEnd();
         turnEnd.damageInfo = log.ToH();
-        turnEnd.SelectedCommands[2] = new ProtocolSkill { masterSkillId = 501, masterItemId = 70001, itemLevel = 5, evolutionStage = 1, skillLevel = 3 };
+        turnEnd.SelectedCommands[2] = new ProtocolSkill { masterSkillId = 4097, masterItemId = 65792, itemLevel = 5, evolutionStage = 1, skillLevel = 3 };
         turnEnd.isFaintOccurred = true;
         turnEnd.faintScene = 4;
         turnEnd.BossDirection = eLANETYPE.LEFT;
-        turnEnd.LastTargets[eLANETYPE.CENTER] = 100;
+        turnEnd.LastTargets[eLANETYPE.CENTER] = 101;
 
-        // ServerPear tells the stage task of the connection through the scheduler, as in the game.
-        new LANRIVEX.Task.TaskScheduler(false);
+        // A boss stage (257, "001_0_01") playing its turn, its tier table loaded as BossTask loads it.
+        new TaskScheduler(false);
+        GameFixture.LoadTables("SkillTable");
+        BossTask boss = new BossTask(257, false, null);
+        G.g_stageTask = boss;
+        boss.m_stageState = eSTAGESTATE.PLAYING;
+        ParamHolder<byte> tiers = new ParamHolder<byte>();
+        tiers.LoadFromCSV("Data/", "Stages/001_0_01/tt001_0_01", 0);
+        boss.m_CurrentTurnInfo.m_CurrentTierTable = new Tier(tiers, 0);
+        PlayerController centre = new PlayerController();
+        boss.m_players[eLANETYPE.CENTER] = centre;
+        // The task's own socket, its pushes handed to the task's handler as OnAddEvent wires them.
+        ServerPear pear = (ServerPear)typeof(BossTask).GetField("m_pear", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(boss);
+        pear.OnRecvProtocol = (Action<ushort, byte[]>)Delegate.CreateDelegate(typeof(Action<ushort, byte[]>), boss, "DelivaryProtocol");
+
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
-        ServerPear pear = new ServerPear();
-        ushort receivedId = 0;
-        byte[] received = null;
-        pear.OnRecvProtocol = (id, data) => { receivedId = id; received = data; };
         try
         {
             Assert.True(pear.Conenct("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, 2000));
@@ -58,7 +72,7 @@ public class ProtocolTests
                 Assert.Equal(1, decided.position);
 
                 ServerPear.WriteFrame(stream, turnEnd.PID, turnEnd.GetBytes());
-                for (int i = 0; i < 500 && received == null; i++)
+                for (int i = 0; i < 500 && !boss.m_CurrentTurnInfo.m_IsPushTurnEndReceive; i++)
                 {
                     pear.tick();
                     Thread.Sleep(10);
@@ -69,26 +83,26 @@ public class ProtocolTests
         {
             pear.Disconnect();
             listener.Stop();
+            G.g_stageTask = null;
             G.taskScheduler = null;
+            G.skillParamHolder = null;
         }
 
-        Assert.Equal((ushort)ProTag.eID.PushTurnEnd, receivedId);
-        ProtocolPushTurnEnd read = new ProtocolPushTurnEnd(received);
-        IDictionary command = (IDictionary)((IList)read.damageInfo["commands"])[0];
-        IDictionary target = (IDictionary)((IList)((IDictionary)command["main"])["targets"])[0];
-        IDictionary damage = (IDictionary)((IList)target["damages"])[0];
-        Assert.Equal(2L, command["caster"]);
-        Assert.Equal(501L, command["skill"]);
-        Assert.Equal(100L, target["target"]);
-        Assert.Equal(12345L, damage["damage"]);
-        Assert.Equal(678L, damage["body"]);
-        Assert.Equal(new List<object> { 3L, 7L }, ((IList)damage["options"])[0]);
-        Assert.Equal(70001u, read.SelectedCommands[2].masterItemId);
-        Assert.Equal(3, read.SelectedCommands[2].skillLevel);
-        Assert.True(read.isFaintOccurred);
-        Assert.False(read.isFaintChanceAfterUserAttack);
-        Assert.Equal(4, read.faintScene);
-        Assert.Equal(eLANETYPE.LEFT, read.BossDirection);
-        Assert.Equal((byte)100, read.LastTargets[eLANETYPE.CENTER]);
+        Assert.True(boss.m_CurrentTurnInfo.m_IsPushTurnEndReceive);
+        Command command = boss.m_DamageInfo.m_commands.Values.SelectMany(commands => commands).Single();
+        CommandSkillInfo target = command.m_skill[0].m_skillinfos.Single();
+        CommandSkillDamageInfo damage = target.m_skilldamageinfos.Single();
+        Assert.Equal(2, command.m_casterid);
+        Assert.Equal(4097, command.m_skillid);
+        Assert.Equal(100, target.m_targetid);
+        Assert.Equal(12345u, damage.m_damage);
+        Assert.Equal(678u, damage.m_bossdamage);
+        Assert.Equal(65792u, boss.m_DamageInfo.m_selectedSkills[2].m_itemid);
+        Assert.Equal(3, boss.m_DamageInfo.m_selectedSkills[2].m_skilllv);
+        Assert.True(boss.m_CurrentTurnInfo.m_IsFaintOccurred);
+        Assert.False(boss.m_CurrentTurnInfo.m_IsFaintChanceAfterUserAttack);
+        Assert.Equal(4, boss.m_CurrentTurnInfo.m_FaintScene);
+        Assert.Equal(eLANETYPE.LEFT, boss.m_CurrentTurnInfo.m_CurrentBossLane);
+        Assert.Equal(101, centre.m_target);
     }
 }
