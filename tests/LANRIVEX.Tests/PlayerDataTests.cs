@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using GameServer;
 using LANRIVEX.Task;
 using Xunit;
@@ -20,6 +21,7 @@ public class PlayerDataTests : IDisposable
         G.jewelInfoList = null;
         G.stringsParamHolder = null;
         G.taskScheduler = null;
+        G.FriendModel = new LANRIVEX.Model.FriendshipModel();
     }
 
     /// <summary>The item inventory, then the jewel inventory, fetched as the character screen fetches them.</summary>
@@ -53,6 +55,70 @@ public class PlayerDataTests : IDisposable
             G.JewelInventory.IsUpdate = true;
             FetchInventories();
             Assert.True(G.JewelInventory.IsItemFull());
+        });
+    }
+
+    /// <summary>Takes the texts of the dialogs the game opens (CommonUITask.OpenModalDialog).</summary>
+    class DialogRecorder : TaskBase
+    {
+        public readonly List<string> Texts = new List<string>();
+
+        public DialogRecorder() : base(TaskType.CommonUI) { }
+
+        public override object HandleMessage(Message message)
+        {
+            if (message.ID == CommonUITask.MessageID_ShowModalDialog)
+                Texts.Add(((CommonModalWindowData)message.param).text);
+            return null;
+        }
+    }
+
+    static LANRIVEX.Api.Friend FriendOf(UserState user)
+    {
+        return new LANRIVEX.Api.Friend { FriendCode = user.FriendCode, Name = user.Name };
+    }
+
+    /// <summary>With one friend, three requests and room for three friends, approve-all accepts the
+    /// first two requests only; a single approve is then refused, as the list is full.</summary>
+    [Fact]
+    public void FriendApproveAll_AcceptsOnlyAsManyAsThereAreFreeSlots()
+    {
+        GameFixture.WithServer(server =>
+        {
+            Player player = GameFixture.Login(server);
+            server.State.Integers["friendship.maximum"] = 3;
+            GameFixture.LoadConstants();
+            GameFixture.LoadTables("StringTable");
+            new TaskScheduler(false);
+            DialogRecorder dialogs = new DialogRecorder();
+            G.taskScheduler.AddTask(dialogs);
+            List<UserState> others = server.State.Users.Values.Where(user => user != player).ToList();
+            player.Friends[others[0].FriendCode] = PlayerState.Now();
+            player.RequestsReceived.Clear();
+            others.Skip(1).ToList().ForEach(user => player.RequestsReceived[user.FriendCode] = PlayerState.Now());
+            // The lists the friend screen has fetched: one friend, three requests.
+            G.FriendModel = new LANRIVEX.Model.FriendshipModel();
+            G.FriendModel.CurrentFriends.Value = new List<LANRIVEX.Api.Friend> { FriendOf(others[0]) };
+            G.FriendModel.ApprovalFriends.Value = others.Skip(1).Select(FriendOf).ToList();
+            FriendListController controller = new FriendListController();
+
+            // The screen's approve-all button.
+            typeof(FriendListController).GetMethod("ApprovalAll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controller, null);
+            GameFixture.Pump(() => G.FriendModel.ApprovalFriends.Value.Count == 1);
+
+            Assert.Equal(others.Take(3).Select(user => user.FriendCode).OrderBy(code => code), player.Friends.Keys.OrderBy(code => code));
+            Assert.Equal(new[] { others[3].FriendCode }, player.RequestsReceived.Keys);
+            Assert.Equal(3, G.FriendModel.CurrentFriends.Value.Count);
+            Assert.Equal(others[3].FriendCode, G.FriendModel.ApprovalFriends.Value.Single().FriendCode);
+
+            // At the maximum, the approve button of the last request is refused with the list-full notice.
+            dialogs.Texts.Clear();
+            controller.OnApprovalBannerButton(OperationFriendBannerListUIComponent.ButtonType.ApprovalButton, G.FriendModel.ApprovalFriends.Value[0]);
+            Assert.Equal(new[] { G.stringsParamHolder.Param<string>(393918, 1) }, dialogs.Texts);
+            // Requests go one at a time: once this one is answered, nothing was sent before it.
+            GameFixture.Call(new LANRIVEX.Api.ApiConstantList());
+            Assert.Equal(new[] { others[3].FriendCode }, player.RequestsReceived.Keys);
+            Assert.Equal(3, player.Friends.Count);
         });
     }
 }
