@@ -31,10 +31,7 @@ public class BattleTests : IDisposable
     static OfflineBattleController NewBattle(out TutorialBossTask stage, byte[] playerIds, byte[] enemyIds)
     {
         EngineLoop.Reset();
-        G.skillParamHolder = new ParamHolder<ushort>();
-        G.skillParamHolder.LoadFromCSV(new List<string> { "skilldata_monster", "skilldata_player" });
-        G.configParamHolder = new ParamHolder<uint>();
-        G.configParamHolder.LoadFromCSV("configdata");
+        GameFixture.LoadTables("SkillTable", "ConfigTable");
 
         stage = new TutorialBossTask(0, false, null);
         G.g_stageTask = stage;
