@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using GameServer;
+using LANRIVEX.Tables;
 using LANRIVEX.Task;
 using Xunit;
 
@@ -22,6 +23,9 @@ public class PlayerDataTests : IDisposable
         G.stringsParamHolder = null;
         G.taskScheduler = null;
         G.FriendModel = new LANRIVEX.Model.FriendshipModel();
+        G.charactersEquipmentInfo = null;
+        G.RestrictionFeature = new RestrictionFeatureModel();
+        G.UserInfo = new UserInfo();
     }
 
     /// <summary>The item inventory, then the jewel inventory, fetched as the character screen fetches them.</summary>
@@ -119,6 +123,58 @@ public class PlayerDataTests : IDisposable
             GameFixture.Call(new LANRIVEX.Api.ApiConstantList());
             Assert.Equal(new[] { others[3].FriendCode }, player.RequestsReceived.Keys);
             Assert.Equal(3, player.Friends.Count);
+        });
+    }
+
+    /// <summary>The recommendation of all three characters, as CharacterMenuTask's auto-equip builds it.</summary>
+    static List<CharacterInfoForEquipment> Recommend()
+    {
+        return new List<CharacterInfoForEquipment>
+        {
+            CharacterUtil.GetRecommendEquipment(eCLASS.KNIGHT),
+            CharacterUtil.GetRecommendEquipment(eCLASS.HEALER),
+            CharacterUtil.GetRecommendEquipment(eCLASS.HUNTER),
+        };
+    }
+
+    static void FetchCharacters()
+    {
+        bool fetched = false;
+        new ApiGetCharacterInfoForEquipmentList().Request(characters => fetched = true);
+        GameFixture.Pump(() => fetched);
+        Assert.True(fetched);
+    }
+
+    /// <summary>Auto-equip's recommendation raises the total power while stronger items lie unused, and
+    /// leaves it equal once they are worn: CharacterMenuTask plays its power-up only on a strict rise.</summary>
+    [Fact]
+    public void AutoEquip_RaisesTheTotalPowerOnlyWhileStrongerItemsAreUnused()
+    {
+        GameFixture.WithServer(server =>
+        {
+            Player player = GameFixture.Login(server);
+            GameFixture.LoadConstants();
+            GameFixture.LoadTables("ItemTable", "JewelItemTable", "JewelInfoTable", "UserBaseTable");
+            // The character list refreshes the character models through it.
+            G.CreateCachedObjectManager();
+            bool areaInfo = false;
+            new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => areaInfo = true);
+            GameFixture.Pump(() => areaInfo);
+            FetchInventories();
+            FetchCharacters();
+
+            List<CharacterInfoForEquipment> recommended = Recommend();
+            Assert.True(UserInfo.CalculateTotalBattlePower(recommended) > G.UserInfo.CalculateTotalBattlePower());
+
+            // The player wears the recommendation (what character/equip_all stores).
+            foreach (CharacterInfoForEquipment character in recommended)
+            {
+                foreach (LANRIVEX.Api.Equipment equipment in character.Equipment.ToList().Where(e => e.ItemId != 0))
+                    player.Characters[(int)character.ClassCode].Equipment[(equipment.Region, equipment.Slot)] = equipment.ItemId;
+            }
+            FetchCharacters();
+            Assert.Equal(UserInfo.CalculateTotalBattlePower(recommended), G.UserInfo.CalculateTotalBattlePower());
+            Assert.Equal(G.UserInfo.CalculateTotalBattlePower(), UserInfo.CalculateTotalBattlePower(Recommend()));
         });
     }
 }
