@@ -29,6 +29,7 @@ namespace GameServer
 
             RegisterInventory();
             RegisterLists();
+            RegisterCharacter();
             RegisterSocial();
             RegisterGuild();
         }

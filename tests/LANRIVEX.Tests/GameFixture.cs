@@ -1,153 +1,261 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
-using System.Text.RegularExpressions;
+using System.Reflection;
 using GameServer;
 using LANRIVEX;
 using LANRIVEX.Api;
+using LANRIVEX.Tables;
 using LANRIVEX.Task;
+using Message = LANRIVEX.Task.Message;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
-/// The game as a job of the lobby finds it, without the title: the server stand-in in this process on
-/// a free port with a registered player, logged in as the title leaves it (login headers, password
-/// hash, friend code and name, the constants, the common dialogs), the tables the boot loads, the scene's UI root, audio
-/// and art parameters (as Host makes them), and a scheduler driven each frame as GameMainObject drives it. Tests that use
-/// it run in the Engine collection and dispose it.
+/// A logged-in game without its title: the server stand-in in this process on a free port, the scheduler
+/// driven each frame as GameMainObject drives it, the constants, the master tables and the player's info
+/// read from the server. Tests using it go in the Engine collection and Dispose it.
 /// </summary>
-public sealed class GameFixture : IDisposable
+public class GameFixture : IDisposable
 {
-    public readonly Server Server;
-    public readonly Player Player;
+    public Server Server { get; private set; }
+    public Player Player { get; private set; }
     readonly string m_savedServer;
 
-    /// <summary>Does GameMainObject's part of each frame: the scheduler, then the web layer.</summary>
+    /// <summary>The exceptions logged while the fixture lives (the frame goes on after them, as in Unity).</summary>
+    public readonly List<string> Exceptions = new List<string>();
+
+    /// <summary>Drives the scheduler and the web layer as GameMainObject's Update and LateUpdate do.</summary>
     class SchedulerDriver : MonoBehaviour
     {
         void Update() { G.taskScheduler.Update(); }
         void LateUpdate() { G.taskScheduler.LateUpdate(); WebRequestManager.LateUpdate(); }
     }
 
+    /// <summary>GameMainObject's table loaders that add tasks talking to the chat or the store: not needed here.</summary>
+    static readonly string[] s_skippedLoaders = { "AddChatTask", "AddStoreTask" };
+
     public GameFixture()
     {
         m_savedServer = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
+        Application.logMessageReceived += OnLog;
         Server = Server.Start(0);
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", "http://127.0.0.1:" + Server.Port);
         EngineLoop.Reset();
-        G.g_uiCamera = new GameObject(UIManager.UI_ROOT_NAME);
-        UnityEngine.Object.Instantiate(Resources.Load("System/Cameras/cameraGroup") as GameObject);
-        GameObject artParams = Resources.Load("Scene/ArtParams") as GameObject;
+        new GameObject(UIManager.UI_ROOT_NAME);
+        // The scene's art parameters (named colours), as Host puts them in the scene.
+        GameObject artParams = (GameObject)Resources.Load("Scene/ArtParams");
         UnityEngine.Object.Instantiate(artParams).name = artParams.name;
+        new TaskScheduler(false);
+        G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.StartupTask));
+        new GameObject("Driver").AddComponent<SchedulerDriver>();
+        // What GameMainObject.Start adds besides: the UI root as G's UI camera, the camera group with the
+        // audio manager; and where destination/info puts the asset bundles.
+        G.g_uiCamera = GameObject.Find(UIManager.UI_ROOT_NAME);
+        UnityEngine.Object.Instantiate(Resources.Load("System/Cameras/cameraGroup"));
+        G.assetBundleRoot = "https://" + Server.AssetBundleHost;
         WebRequestManager.Setup(new GameObject("WebRequester"));
         WebRequestManager.ClearHeaders();
 
         Player = Server.State.Register();
-        Player.Name = "Tester";
-        C.passwordHash = WebRequestManager.SHA256(Player.Password + Player.Hashkey);
         WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", Player.LoginCode);
-        WebRequestManager.SetHeaderKeyValue("X-OSG-HASH", C.passwordHash);
+        WebRequestManager.SetHeaderKeyValue("X-OSG-HASH", WebRequestManager.SHA256(Player.Password + Player.Hashkey));
+        LoadConstants();
+        LoadAllTables();
+
         G.UserInfo = new UserInfo();
+        // What the title's login leaves besides the headers: the friend code and the password hash (the chat
+        // joins with it); the social models start empty, as in a new game.
         G.UserInfo.FriendCode = Player.FriendCode;
-        G.UserInfo.username = Player.Name;
+        C.passwordHash = WebRequestManager.SHA256(Player.Password + Player.Hashkey);
         G.FriendModel = new LANRIVEX.Model.FriendshipModel(false);
         G.BlockListModel = new BlockListModel(false);
         G.GuildModel = new LANRIVEX.Model.GuildModel();
         G.NotBelongGuild = new LANRIVEX.Model.NotBelongGuild();
-
-        G.stringsParamHolder = new ParamHolder<uint>();
-        G.stringsParamHolder.LoadFromCSV("strings_jp");
-        ParamHolder<uint> ngWords = new ParamHolder<uint>();
-        ngWords.LoadFromCSV("ngwordchatdata");
-        G.chatDirtyWordManager = new DirtyWordManager();
-        G.chatDirtyWordManager.Initialize(ngWords);
-
-        new TaskScheduler(false);
-        G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.StartupTask));
-        G.taskScheduler.AddTask(new CommonUITask(), 50);
-        new GameObject("GameMainObject").AddComponent<SchedulerDriver>();
-
-        ApiConstantList constants = (ApiConstantList)Call(new ApiConstantList());
-        Constants.Set(constants.ApiResponse.Value.Integers);
-        Constants.Set(constants.ApiResponse.Value.Strings);
+        G.ItemInventory = new ItemInventory();
+        G.JewelInventory = new JewelInventory();
+        G.StackedItemInventory = new StackedItemInventory();
+        bool done = false;
+        new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+        Pump(() => done);
+        G.CreateCachedObjectManager();
+        new ApiGetCharacterInfoForEquipmentList().Request(characters => done = false);
+        Pump(() => !done);
+        G.ItemInventory.UpdateInventory((items, type) => { });
+        G.JewelInventory.UpdateInventory((jewels, type) => { });
+        Pump(() => !G.ItemInventory.IsUpdate && !G.JewelInventory.IsUpdate);
     }
 
-    /// <summary>Runs frames (real time passes too, as on the device) until done or 10 s have passed.</summary>
-    public bool Pump(Func<bool> done, int timeoutMilliseconds = 10000)
+    /// <summary>Runs GameMainObject's table loaders, as LoadCommon does once the common bundles are in.</summary>
+    static void LoadAllTables()
+    {
+        GameObject holder = new GameObject("Loaders");
+        holder.SetActive(false);
+        GameMainObject main = holder.AddComponent<GameMainObject>();
+        List<Action> loaders = (List<Action>)typeof(GameMainObject).GetField("LoadCommonActions", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+        foreach (Action loader in loaders)
+        {
+            if (Array.IndexOf(s_skippedLoaders, loader.Method.Name) < 0)
+                loader();
+        }
+        UnityEngine.Object.Destroy(holder);
+    }
+
+    /// <summary>Runs frames (with a short sleep for the server) until done or 10 s; the web layer's
+    /// completions are taken each frame, as GameMainObject's LateUpdate takes them.</summary>
+    public static void Pump(Func<bool> done)
     {
         Stopwatch watch = Stopwatch.StartNew();
-        while (!done() && watch.ElapsedMilliseconds < timeoutMilliseconds)
+        while (!done() && watch.ElapsedMilliseconds < 10000)
+        {
+            EngineLoop.Step();
+            WebRequestManager.LateUpdate();
+            System.Threading.Thread.Sleep(1);
+        }
+        Assert.True(done());
+    }
+
+    /// <summary>The server stand-in on a free port and the web layer set up against it, without the game's
+    /// tasks (for tests of the web layer and the server alone).</summary>
+    public static void WithServer(Action<Server> test)
+    {
+        string saved = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
+        Server server = Server.Start(0);
+        try
+        {
+            Environment.SetEnvironmentVariable("LANRIVEX_SERVER", "http://127.0.0.1:" + server.Port);
+            EngineLoop.Reset();
+            WebRequestManager.Setup(new GameObject("WebRequester"));
+            WebRequestManager.ClearHeaders();
+            test(server);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("LANRIVEX_SERVER", saved);
+            EngineLoop.Reset();
+            server.Stop();
+        }
+    }
+
+    /// <summary>A new player, whose login code and hash the web layer sends from now on.</summary>
+    public static Player Login(Server server)
+    {
+        Player player = server.State.Register();
+        WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", player.LoginCode);
+        WebRequestManager.SetHeaderKeyValue("X-OSG-HASH", WebRequestManager.SHA256(player.Password + player.Hashkey));
+        return player;
+    }
+
+    /// <summary>The server's constants taken as the title takes them (TitleTask: Constants.Set).</summary>
+    public static void LoadConstants()
+    {
+        ApiConstantList api = (ApiConstantList)Call(new ApiConstantList());
+        Constants.Set(api.ApiResponse.Value.Integers);
+        Constants.Set(api.ApiResponse.Value.Strings);
+    }
+
+    /// <summary>Runs GameMainObject's own load actions of these tables (StringTable, ItemTable, ...).</summary>
+    public static void LoadTables(params string[] actions)
+    {
+        Type loadAction = typeof(GameMainObject).GetNestedType("LoadAction", BindingFlags.NonPublic);
+        foreach (string action in actions)
+            loadAction.GetMethod(action).Invoke(null, null);
+    }
+
+    /// <summary>Runs frames for the given real time (the chat counts its second between sends on the clock).</summary>
+    public static void Wait(int milliseconds)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (watch.ElapsedMilliseconds < milliseconds)
         {
             EngineLoop.Step();
             System.Threading.Thread.Sleep(1);
         }
-        return done();
     }
 
-    /// <summary>Runs frames for the given real time.</summary>
-    public void Wait(int milliseconds)
+    /// <summary>Runs n frames.</summary>
+    public static void Frames(int n)
     {
-        Pump(() => false, milliseconds);
+        for (int i = 0; i < n; i++)
+            EngineLoop.Step();
     }
 
-    /// <summary>Sends one API request through WebRequestManager and waits for its answer.</summary>
-    public ApiBase Call(ApiBase api)
+    /// <summary>Sends one request and waits for its answer.</summary>
+    public static ApiBase Call(ApiBase api)
     {
         bool done = false;
-        api.Initialize(LANRIVEX.Tables.ApiErrorConfig.eSCREENID.UNSUPPORTED, data => done = true, (data, action) => done = true);
+        api.Initialize(ApiErrorConfig.eSCREENID.UNSUPPORTED, data => done = true, (data, action) => done = true);
         WebRequestManager.WebRequest(api);
         Pump(() => done);
         return api;
     }
 
-    /// <summary>The active object at a path below the UI root, as Host's tap and type find it.</summary>
-    public static GameObject Find(string path)
+    /// <summary>
+    /// Stands in for the common UI task's modal dialogs: keeps what each dialog shows, and closing one
+    /// runs the caller's callback at once, as the dialog does after its close animation.
+    /// </summary>
+    public class Dialogs : TaskBase
     {
-        Transform found = G.g_uiCamera.transform.Find(path);
-        return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+        public readonly List<CommonModalWindowData> Shown = new List<CommonModalWindowData>();
+
+        public Dialogs() : base(TaskType.CommonUI) { }
+
+        public override object HandleMessage(Message message)
+        {
+            if (message.ID == CommonUITask.MessageID_ShowModalDialog)
+                Shown.Add((CommonModalWindowData)message.param);
+            else if (message.ID == CommonUITask.MessageID_CloseModalDialog && message.param != null)
+                ((Action)message.param)();
+            return null;
+        }
+
+        /// <summary>Taps the button with the caption on the last dialog shown.</summary>
+        public void Tap(CommonModalWindowData.eBUTTONCAPTION caption)
+        {
+            Shown[Shown.Count - 1].ButtonSettings.Find(button => button.caption == caption).action();
+        }
     }
 
-    /// <summary>The texts of the active labels below the UI root, as Host's screen shows them.</summary>
-    public static string[] Texts()
+    /// <summary>Adds the dialog stand-in to the scheduler.</summary>
+    public Dialogs AddDialogs()
     {
-        return G.g_uiCamera.GetComponentsInChildren<UILabel>().Select(label => label.text).ToArray();
+        Dialogs dialogs = new Dialogs();
+        G.taskScheduler.AddTask(dialogs);
+        return dialogs;
     }
 
-    /// <summary>The texts the common dialogs show now, without NGUI's colour codes.</summary>
-    public static string[] DialogTexts()
-    {
-        Transform dialogs = G.g_uiCamera.transform.Find("pre_Pnl_CommonUI");
-        if (dialogs == null)
-            return new string[0];
-        return dialogs.GetComponentsInChildren<UILabel>().Select(label => Regex.Replace(label.text, @"\[([0-9A-Fa-f]{6}|-)\]", string.Empty)).ToArray();
-    }
-
-    /// <summary>What Host's type command does: fills the input and submits it.</summary>
-    public static void Type(string path, string text)
-    {
-        UIInput input = G.g_uiCamera.transform.Find(path).GetComponent<UIInput>();
-        input.value = text;
-        input.Submit();
-    }
-
-    /// <summary>What Host's tap command does.</summary>
+    /// <summary>Host's tap (press, release, click) on the object at the path below the UI root.</summary>
     public static void Tap(string path)
     {
-        GameObject target = G.g_uiCamera.transform.Find(path).gameObject;
-        target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-        target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-        target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Host("tap " + path);
+    }
+
+    /// <summary>Host's type: fills the UIInput at the path and submits it.</summary>
+    public static void Type(string path, string text)
+    {
+        Host("type " + path + " " + text);
+    }
+
+    static void Host(string command)
+    {
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        new Host.Program(output, 0).Execute(command);
+        Assert.True(output.ToString().Length == 0, output.ToString());
+    }
+
+    void OnLog(string condition, string stackTrace, LogType type)
+    {
+        if (type == LogType.Exception)
+            Exceptions.Add(condition + "\n" + stackTrace);
     }
 
     public void Dispose()
     {
+        Application.logMessageReceived -= OnLog;
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", m_savedServer);
         EngineLoop.Reset();
         G.taskScheduler = null;
         ChatTask.g_theInstance = null;
-        G.g_uiCamera = null;
-        G.UserInfo = new UserInfo();
-        C.passwordHash = string.Empty;
-        WebRequestManager.ClearHeaders();
         Server.Stop();
     }
 }

@@ -21,7 +21,6 @@ public class SocialTests
     const string Search = "pre_Pnl_Friend_Search/";
     const string Requests = "pre_Pnl_Friend_ApplicationState/";
     const string Banner = "Scr_list/Grd_list/pre_Grp_friendOperationBanner(Clone)/";
-    const string OkButton = "pre_Pnl_CommonUI/common_text modal/list0/button0";
 
     /// <summary>Another member of a chat channel: a plain WebSocket client of the chat server.</summary>
     sealed class OtherMember : IDisposable
@@ -81,7 +80,7 @@ public class SocialTests
     {
         ChatTask chat = new ChatTask();
         G.taskScheduler.AddTask(ChatTask.g_theInstance = chat, 99);
-        game.Wait(1100);
+        GameFixture.Wait(1100);
         G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetLobbyChatMode);
         G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChatLog, true);
         G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect);
@@ -98,12 +97,19 @@ public class SocialTests
     {
         G.taskScheduler.AddTask(new CompanyTask());
         string aria = Other(game, "Aria").FriendCode;
-        Assert.True(game.Pump(() => G.FriendModel.ApprovalFriends.Value.Any(friend => friend.FriendCode == aria) && GameFixture.Find(FriendList) != null));
+        GameFixture.Pump(() => G.FriendModel.ApprovalFriends.Value.Any(friend => friend.FriendCode == aria) && Find(FriendList) != null);
+    }
+
+    /// <summary>The active object at the path below the UI root (null: none).</summary>
+    static GameObject Find(string path)
+    {
+        Transform found = G.g_uiCamera.transform.Find(path);
+        return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
     }
 
     static string Text(string path)
     {
-        return GameFixture.Find(path).GetComponent<UILabel>().text;
+        return Find(path).GetComponent<UILabel>().text;
     }
 
     static string[] LogTexts(string grid)
@@ -119,18 +125,18 @@ public class SocialTests
         using (OtherMember aria = new OtherMember(game, Other(game, "Aria").FriendCode, 1))
         {
             StartLobbyChat(game);
-            Assert.True(game.Pump(() => aria.SawMember(game.Player.FriendCode)));
-            game.Wait(1100);
+            GameFixture.Pump(() => aria.SawMember(game.Player.FriendCode));
+            GameFixture.Wait(1100);
 
             // The input keeps 20 characters; the NG words of the table are masked.
             GameFixture.Type(LobbyLog + "Inp_freeWord", "no cheat, no scam, badword forever");
-            Assert.True(game.Pump(() => aria.Messages().Length == 1));
+            GameFixture.Pump(() => aria.Messages().Length == 1);
             Assert.Equal("no *****, no ****, b", aria.Messages()[0]);
             Assert.Equal(string.Empty, G.g_uiCamera.transform.Find(LobbyLog + "Inp_freeWord").GetComponent<UIInput>().value);
 
             // What the other member says comes back through the game's socket into the channel's log.
             aria.Send(new JsonObject { ["id"] = 2, ["msg"] = new JsonArray("hello", "Aria", 1, 1, Other(game, "Aria").FriendCode, (int)eCHAT_MESSAGE_TYPE.CHANNEL, new JsonArray()) });
-            Assert.True(game.Pump(() => LogTexts("Grd_log_channel(Clone)").Contains("hello")));
+            GameFixture.Pump(() => LogTexts("Grd_log_channel(Clone)").Contains("hello"));
             Assert.Contains("no *****, no ****, b", LogTexts("Grd_log_channel(Clone)"));
         }
     }
@@ -142,17 +148,17 @@ public class SocialTests
         using (OtherMember aria = new OtherMember(game, Other(game, "Aria").FriendCode, 1))
         {
             StartLobbyChat(game);
-            Assert.True(game.Pump(() => aria.SawMember(game.Player.FriendCode)));
-            game.Wait(1100);
+            GameFixture.Pump(() => aria.SawMember(game.Player.FriendCode));
+            GameFixture.Wait(1100);
 
             // The empty one is not sent (else "one" would come within its second and be refused).
             GameFixture.Type(LobbyLog + "Inp_freeWord", "");
             GameFixture.Type(LobbyLog + "Inp_freeWord", "one");
             GameFixture.Type(LobbyLog + "Inp_freeWord", "two");
-            game.Wait(1100);
+            GameFixture.Wait(1100);
             GameFixture.Type(LobbyLog + "Inp_freeWord", "three");
-            Assert.True(game.Pump(() => aria.Messages().Length == 2));
-            game.Wait(200);
+            GameFixture.Pump(() => aria.Messages().Length == 2);
+            GameFixture.Wait(200);
             Assert.Equal(new[] { "one", "three" }, aria.Messages());
         }
     }
@@ -166,26 +172,26 @@ public class SocialTests
         {
             game.Player.Friends[Other(game, "Aria").FriendCode] = PlayerState.Now();
             StartLobbyChat(game);
-            Assert.True(game.Pump(() => aria.SawMember(game.Player.FriendCode)));
-            game.Wait(1100);
+            GameFixture.Pump(() => aria.SawMember(game.Player.FriendCode));
+            GameFixture.Wait(1100);
 
             GameFixture.Tap(LobbyTabs + "Tab_whisper");
             GameFixture.Type(LobbyLog + "Inp_freeWord", "psst");
-            game.Wait(1100);
+            GameFixture.Wait(1100);
             Assert.Empty(aria.Messages());
 
             // The target list shows the friends online; choosing one names them on the tab.
             GameFixture.Tap(LobbyTabs + "Btn_playerSelect");
             const string Rows = "pre_Pnl_ChatPlayerSelect/Scr_players/Grd_players/";
-            Assert.True(game.Pump(() => GameFixture.Find(Rows + "pre_Grp_playerSelectOneLine(Clone)") != null));
-            Assert.Equal("Aria", GameFixture.Find(Rows + "pre_Grp_playerSelectOneLine(Clone)/Btn_select/Lbl_name").GetComponent<UILabel>().text);
+            GameFixture.Pump(() => Find(Rows + "pre_Grp_playerSelectOneLine(Clone)") != null);
+            Assert.Equal("Aria", Find(Rows + "pre_Grp_playerSelectOneLine(Clone)/Btn_select/Lbl_name").GetComponent<UILabel>().text);
             GameFixture.Tap(Rows + "pre_Grp_playerSelectOneLine(Clone)/Btn_select");
-            Assert.Equal("Aria", GameFixture.Find(LobbyTabs + "Lbl_whisperTarget").GetComponent<UILabel>().text);
+            Assert.Equal("Aria", Find(LobbyTabs + "Lbl_whisperTarget").GetComponent<UILabel>().text);
 
             GameFixture.Type(LobbyLog + "Inp_freeWord", "psst");
-            Assert.True(game.Pump(() => aria.Messages().Length == 1));
+            GameFixture.Pump(() => aria.Messages().Length == 1);
             Assert.Equal("psst", aria.Messages()[0]);
-            Assert.True(game.Pump(() => LogTexts("Grd_log_whisper(Clone)").Contains("psst")));
+            GameFixture.Pump(() => LogTexts("Grd_log_whisper(Clone)").Contains("psst"));
             Assert.Empty(cleo.Messages());
         }
     }
@@ -197,21 +203,21 @@ public class SocialTests
         using (OtherMember aria = new OtherMember(game, Other(game, "Aria").FriendCode, 1))
         {
             StartLobbyChat(game);
-            Assert.True(game.Pump(() => aria.SawMember(game.Player.FriendCode)));
-            UIInput channel = GameFixture.Find(LobbyTabs + "Inp_channel").GetComponent<UIInput>();
+            GameFixture.Pump(() => aria.SawMember(game.Player.FriendCode));
+            UIInput channel = Find(LobbyTabs + "Inp_channel").GetComponent<UIInput>();
             Assert.Equal("1", channel.value);
-            game.Wait(1100);
+            GameFixture.Wait(1100);
 
             // The current channel: no request, so no leave and join the others would see.
             int memberLists = aria.Received.Count(p => (int)p["id"] == 2);
             GameFixture.Type(LobbyTabs + "Inp_channel", "1");
-            game.Wait(500);
+            GameFixture.Wait(500);
             Assert.Equal(memberLists, aria.Received.Count(p => (int)p["id"] == 2));
 
             // 999 channels: three digits are kept; channel 0 is refused and the field shows the channel again.
             GameFixture.Type(LobbyTabs + "Inp_channel", "12345");
-            Assert.True(game.Pump(() => channel.value == "123" && aria.Received.Count(p => (int)p["id"] == 2) > memberLists));
-            Assert.True(game.Pump(() => channel.defaultText == "123"));
+            GameFixture.Pump(() => channel.value == "123" && aria.Received.Count(p => (int)p["id"] == 2) > memberLists);
+            GameFixture.Pump(() => channel.defaultText == "123");
             Assert.DoesNotContain(game.Player.FriendCode, aria.Received.Last(p => (int)p["id"] == 2)["params"].AsArray().Select(code => (string)code));
             GameFixture.Type(LobbyTabs + "Inp_channel", "0");
             Assert.Equal("123", channel.value);
@@ -223,6 +229,7 @@ public class SocialTests
     {
         using (GameFixture game = new GameFixture())
         {
+            GameFixture.Dialogs dialogs = game.AddDialogs();
             OpenFellows(game);
             string aria = Other(game, "Aria").FriendCode;
             string bram = Other(game, "Bram").FriendCode;
@@ -230,20 +237,20 @@ public class SocialTests
             GameFixture.Tap(FriendList + "Btn_search");
             GameFixture.Type(Search + "Grp_byName/Inp_name", "bra");
             GameFixture.Tap(Search + "Grp_byName/Btn_search");
-            Assert.True(game.Pump(() => GameFixture.Find(Search + "Grp_byName/" + Banner + "Lbl_name") != null));
+            GameFixture.Pump(() => Find(Search + "Grp_byName/" + Banner + "Lbl_name") != null);
             Assert.Equal("Bram", Text(Search + "Grp_byName/" + Banner + "Lbl_name"));
             GameFixture.Tap(Search + "Grp_byName/" + Banner + "Btn_request");
-            Assert.True(game.Pump(() => G.FriendModel.IsApplying(bram)));
+            GameFixture.Pump(() => G.FriendModel.IsApplying(bram));
             Assert.True(game.Player.RequestsSent.ContainsKey(bram));
-            Assert.True(game.Pump(() => !GameFixture.Find(Search + "Grp_byName/" + Banner + "Btn_request").GetComponent<UIButton>().isEnabled));
+            GameFixture.Pump(() => !Find(Search + "Grp_byName/" + Banner + "Btn_request").GetComponent<UIButton>().isEnabled);
 
             GameFixture.Tap(Search + "Btn_close");
-            game.Wait(300);
+            GameFixture.Wait(300);
             GameFixture.Tap(FriendList + "Btn_requests");
             Assert.Equal("Aria", Text(Requests + "Grp_received/" + Banner + "Lbl_name"));
             GameFixture.Tap(Requests + "Grp_received/" + Banner + "Btn_approve");
-            Assert.True(game.Pump(() => game.Player.Friends.ContainsKey(aria) && GameFixture.DialogTexts().Contains(G.stringsParamHolder.Param<string>(393917, 1))));
-            Assert.True(game.Pump(() => GameFixture.Find(FriendList + "Scr_list/Grd_list/pre_Grp_friendBanner(Clone)") != null));
+            GameFixture.Pump(() => game.Player.Friends.ContainsKey(aria) && dialogs.Shown.Any(dialog => dialog.text == G.stringsParamHolder.Param<string>(393917, 1)));
+            GameFixture.Pump(() => Find(FriendList + "Scr_list/Grd_list/pre_Grp_friendBanner(Clone)") != null);
             Assert.Equal("Aria", Text(FriendList + "Scr_list/Grd_list/pre_Grp_friendBanner(Clone)/Lbl_name"));
             Assert.Equal("1", Text(FriendList + "Lbl_friendCount"));
             Assert.Empty(G.FriendModel.ApprovalFriends.Value);
@@ -255,23 +262,22 @@ public class SocialTests
     {
         using (GameFixture game = new GameFixture())
         {
+            GameFixture.Dialogs dialogs = game.AddDialogs();
             OpenFellows(game);
             string aria = Other(game, "Aria").FriendCode;
 
             GameFixture.Tap(FriendList + "Btn_search");
             GameFixture.Tap(Search + "Grp_byName/Btn_search");
-            Assert.True(game.Pump(() => GameFixture.DialogTexts().Contains(G.stringsParamHolder.Param<string>(66248, 1))));
-            GameFixture.Tap(OkButton);
+            Assert.Equal(G.stringsParamHolder.Param<string>(66248, 1), dialogs.Shown.Last().text);
             GameFixture.Tap(Search + "Grp_tabs/Tgl_code");
             GameFixture.Tap(Search + "Grp_byCode/Btn_search");
-            Assert.True(game.Pump(() => GameFixture.DialogTexts().Contains(G.stringsParamHolder.Param<string>(66249, 1))));
-            GameFixture.Tap(OkButton);
+            Assert.Equal(G.stringsParamHolder.Param<string>(66249, 1), dialogs.Shown.Last().text);
 
             GameFixture.Type(Search + "Grp_byCode/Inp_code", aria);
             GameFixture.Tap(Search + "Grp_byCode/Btn_search");
-            Assert.True(game.Pump(() => GameFixture.Find(Search + "Grp_byCode/" + Banner + "Btn_request") != null));
+            GameFixture.Pump(() => Find(Search + "Grp_byCode/" + Banner + "Btn_request") != null);
             GameFixture.Tap(Search + "Grp_byCode/" + Banner + "Btn_request");
-            Assert.True(game.Pump(() => G.FriendModel.IsFriend(aria)));
+            GameFixture.Pump(() => G.FriendModel.IsFriend(aria));
             Assert.Empty(G.FriendModel.ApprovalFriends.Value);
             Assert.False(G.FriendModel.IsApplying(aria));
             Assert.True(game.Player.Friends.ContainsKey(aria));
@@ -283,29 +289,30 @@ public class SocialTests
     {
         using (GameFixture game = new GameFixture())
         {
+            GameFixture.Dialogs dialogs = game.AddDialogs();
             string cleo = Other(game, "Cleo").FriendCode;
             game.Player.Friends[cleo] = PlayerState.Now();
             OpenFellows(game);
             const string Friend = FriendList + "Scr_list/Grd_list/pre_Grp_friendBanner(Clone)";
-            Assert.True(game.Pump(() => GameFixture.Find(Friend) != null));
+            GameFixture.Pump(() => Find(Friend) != null);
             GameFixture.Tap(Friend);
-            Assert.True(game.Pump(() => GameFixture.Find("pre_Pnl_OtherProfileDialog/Lbl_name") != null));
+            GameFixture.Pump(() => Find("pre_Pnl_OtherProfileDialog/Lbl_name") != null);
             Assert.Equal("Cleo", Text("pre_Pnl_OtherProfileDialog/Lbl_name"));
             GameFixture.Tap("pre_Pnl_OtherProfileDialog/Btn_block");
-            Assert.True(game.Pump(() => game.Player.Blocks.Contains(cleo)));
-            Assert.True(game.Pump(() => !GameFixture.Find("pre_Pnl_OtherProfileDialog/Btn_block").GetComponent<UIButton>().isEnabled));
+            GameFixture.Pump(() => game.Player.Blocks.Contains(cleo));
+            GameFixture.Pump(() => !Find("pre_Pnl_OtherProfileDialog/Btn_block").GetComponent<UIButton>().isEnabled);
             Assert.True(G.BlockListModel.IsBlockUser(cleo));
             Assert.False(game.Player.Friends.ContainsKey(cleo));
 
             const string BlockList = "pre_Pnl_CompanyTop/Grp_block/pre_Grp_company_block(Clone)/";
             GameFixture.Tap("pre_Pnl_CompanyTop/Grp_tabs/Tgl_blockList");
-            Assert.True(game.Pump(() => GameFixture.Find(BlockList + Banner + "Btn_unblock") != null));
+            GameFixture.Pump(() => Find(BlockList + Banner + "Btn_unblock") != null);
             Assert.Equal("Cleo", Text(BlockList + Banner + "Lbl_name"));
             Assert.Equal("1", Text(BlockList + "Lbl_blockCount"));
             GameFixture.Tap(BlockList + Banner + "Btn_unblock");
-            Assert.True(game.Pump(() => GameFixture.DialogTexts().Contains(G.stringsParamHolder.Param<string>(394220, 1))));
-            GameFixture.Tap("pre_Pnl_CommonUI/common_text modal/list1/button1");
-            Assert.True(game.Pump(() => GameFixture.DialogTexts().Contains(G.stringsParamHolder.Param<string>(394221, 1))));
+            Assert.Equal(G.stringsParamHolder.Param<string>(394220, 1), dialogs.Shown.Last().text);
+            dialogs.Tap(LANRIVEX.Task.CommonModalWindowData.eBUTTONCAPTION.ok);
+            GameFixture.Pump(() => dialogs.Shown.Last().text == G.stringsParamHolder.Param<string>(394221, 1));
             Assert.Empty(game.Player.Blocks);
             Assert.Equal("0", Text(BlockList + "Lbl_blockCount"));
         }
@@ -317,7 +324,7 @@ public class SocialTests
         bool done = false;
         int error = 0;
         request(() => done = true, code => { error = code; done = true; });
-        Assert.True(game.Pump(() => done));
+        GameFixture.Pump(() => done);
         return error;
     }
 
@@ -349,27 +356,27 @@ public class SocialTests
             const string Search = "pre_Pnl_GuildSearch/";
             const string Found = Search + "Scr_list/Grd_list/pre_Grp_guild_banner(Clone)/";
             GameFixture.Tap("pre_Pnl_CompanyTop/Grp_tabs/Tgl_guild");
-            Assert.True(game.Pump(() => GameFixture.Find(Guild + "Scr_list/Grd_list/pre_Grp_guild_banner(Clone)") != null));
+            GameFixture.Pump(() => Find(Guild + "Scr_list/Grd_list/pre_Grp_guild_banner(Clone)") != null);
             GameFixture.Tap(Guild + "Btn_search");
 
             // Without a name: the initiation chosen ("approval") is sent, the recruitment left unchosen (-1) is not.
-            GameFixture.Find(Search + "Pop_initiation").GetComponent<UIPopupList>().value = "承認制";
+            Find(Search + "Pop_initiation").GetComponent<UIPopupList>().value = "承認制";
             GameFixture.Tap(Search + "Btn_search");
-            Assert.True(game.Pump(() => GameFixture.Find(Found + "Lbl_name") != null));
+            GameFixture.Pump(() => Find(Found + "Lbl_name") != null);
             Assert.Equal(new[] { "Ironhold" }, Names(Search));
 
             // With a name the filters are not sent: the guild anyone may join is found by it.
             GameFixture.Type(Search + "Inp_guildName", "star");
             GameFixture.Tap(Search + "Btn_search");
-            Assert.True(game.Pump(() => Names(Search).SequenceEqual(new[] { "Starfall" })));
+            GameFixture.Pump(() => Names(Search).SequenceEqual(new[] { "Starfall" }));
 
             GameFixture.Tap(Found + "Btn_detail");
-            Assert.True(game.Pump(() => GameFixture.Find("pre_Pnl_GuildOtherGuild/Btn_apply") != null));
+            GameFixture.Pump(() => Find("pre_Pnl_GuildOtherGuild/Btn_apply") != null);
             GameFixture.Tap("pre_Pnl_GuildOtherGuild/Btn_apply");
-            Assert.True(game.Pump(() => G.UserInfo.IsGuild));
+            GameFixture.Pump(() => G.UserInfo.IsGuild);
             Assert.Equal(game.Server.State.Guilds.Values.Single(guild => guild.Name == "Starfall").Id, G.UserInfo.GuildID);
             Assert.Contains(game.Player.FriendCode, game.Server.State.Guilds[G.UserInfo.GuildID].Members);
-            Assert.True(game.Pump(() => GameFixture.Find(Guild + "Grp_myGuild/Lbl_name") != null));
+            GameFixture.Pump(() => Find(Guild + "Grp_myGuild/Lbl_name") != null);
             Assert.Equal("Starfall", Text(Guild + "Grp_myGuild/Lbl_name"));
         }
     }
