@@ -256,6 +256,10 @@ public class GameFixture : IDisposable
         EngineLoop.Reset();
         G.taskScheduler = null;
         ChatTask.g_theInstance = null;
+        // The inventories it filled are left as a new process has them (WithServer's tests fetch anew).
+        G.ItemInventory = new ItemInventory();
+        G.JewelInventory = new JewelInventory();
+        G.StackedItemInventory = new StackedItemInventory();
         Server.Stop();
     }
 }
