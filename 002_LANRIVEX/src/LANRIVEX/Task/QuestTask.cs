@@ -1333,6 +1333,7 @@ namespace LANRIVEX.Task
 			{
 				G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ChannelConnected, null);
 			}
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_GuildChatConnect, null);
 
 			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SelectChatChannel, null);
 			
