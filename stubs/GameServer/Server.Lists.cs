@@ -18,6 +18,7 @@ namespace GameServer
             Add("inventory/stacked_items", StackedItems);
             Add("blocking/list", request => new BlockingListResponse { Value = new BlockingListResponseData { BlockingUsers = State.Player.Blocks.Select(code => FriendOf(State.Users[code], 0)).ToList() } });
             Add("user/avatars", Avatars);
+            Add("stacked_item/details", StackedItemDetails);
         }
 
         ApiResponseBase AreaInfo(ApiRequest request)
@@ -53,6 +54,39 @@ namespace GameServer
             InventoryStackedItemsRequest body = request.Read<InventoryStackedItemsRequest>();
             IEnumerable<int> ids = body != null && body.MasterStackedItemIdsNullable != null ? body.MasterStackedItemIdsNullable : State.Player.Stacked.Keys;
             return new InventoryStackedItemsResponse { Value = new InventoryStackedItemsResponseData { StackedItems = ids.Select(id => new StackedItem { MasterStackedItemId = id, Count = State.Count(id) }).ToList() } };
+        }
+
+        /// <summary>
+        /// Where each stacked item of the master table is found: the stages whose clear drops or region drops
+        /// (stagedata drop_stageclear1-3, drop_id1-2) hold it.
+        /// </summary>
+        ApiResponseBase StackedItemDetails(ApiRequest request)
+        {
+            List<MasterStackedItemDetail> details = new List<MasterStackedItemDetail>();
+            foreach (Dictionary<string, string> item in State.Rows("etcitemdata"))
+            {
+                int id = PlayerState.Number(item, "id");
+                List<int> stages = new List<int>();
+                foreach (Dictionary<string, string> stage in State.Rows("stagedata"))
+                {
+                    if (Drops(stage, "drop_stageclear", 3, "drop_stageclear", id) || Drops(stage, "drop_id", 2, "drop_region", id))
+                        stages.Add(PlayerState.Number(stage, "id"));
+                }
+                details.Add(new MasterStackedItemDetail { Id = id, Source = new MasterStackedItemSource { StageIds = stages } });
+            }
+            return new StackedItemDetailsResponse { Value = new StackedItemDetailsResponseData { MasterStackedItemDetails = details } };
+        }
+
+        /// <summary>Whether one of the stage's drop ids (column1..columnN) names a drop of the table that holds the item.</summary>
+        bool Drops(Dictionary<string, string> stage, string column, int count, string table, int itemId)
+        {
+            for (int i = 1; i <= count; i++)
+            {
+                int dropId = PlayerState.Number(stage, column + i);
+                if (dropId != 0 && State.Rows(table).Exists(d => PlayerState.Number(d, "drop_id") == dropId && PlayerState.Number(d, "item_id") == itemId))
+                    return true;
+            }
+            return false;
         }
 
         ApiResponseBase Avatars(ApiRequest request)

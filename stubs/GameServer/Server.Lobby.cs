@@ -1,0 +1,45 @@
+// Stand-in for the game's servers: what the lobby reads when it opens (the missions, the campaigns, the event
+// banners, ...).
+using System.Collections.Generic;
+using LANRIVEX.Api;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        /// <summary>A mission's progress it needs to be cleared.</summary>
+        const int MISSION_TARGET = 1;
+
+        void RegisterLobby()
+        {
+            Add("mission/list", MissionList);
+            Add("campaign/list", request => new CampaignListResponse { Value = new CampaignListResponseData { Campaigns = State.Campaigns } });
+            Add("event_banner/info", request => new EventBannerResponse { Value = new EventBannerResponseData { EventBanners = State.EventBanners } });
+        }
+
+        /// <summary>The missions of the master table of the types asked for, with the player's progress.</summary>
+        ApiResponseBase MissionList(ApiRequest request)
+        {
+            MissionListRequest body = request.Read<MissionListRequest>();
+            List<ActiveMasterMission> missions = new List<ActiveMasterMission>();
+            foreach (Dictionary<string, string> master in State.Rows("missiondata"))
+            {
+                if (body == null || body.MissionTypes == null || !body.MissionTypes.Contains(PlayerState.Number(master, "mission_type")))
+                    continue;
+                int id = PlayerState.Number(master, "id");
+                int progress;
+                State.Player.MissionProgress.TryGetValue(id, out progress);
+                ActiveMasterMission.eSTATUS status = State.Player.MissionsReceived.Contains(id) ? ActiveMasterMission.eSTATUS.RECEIVED
+                    : progress >= MISSION_TARGET ? ActiveMasterMission.eSTATUS.CLEARED : ActiveMasterMission.eSTATUS.IN_PROGRESS;
+                missions.Add(new ActiveMasterMission
+                {
+                    Id = id,
+                    Status = status,
+                    Progress = new MissionProgress { CurrentNullable = progress, TargetNullable = MISSION_TARGET },
+                    Viewed = State.Player.MissionsViewed.Contains(id),
+                });
+            }
+            return new MissionListResponse { Value = new MissionListResponseData { ActiveMasterMissions = missions } };
+        }
+    }
+}
