@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the lobby's state (the missions' progress, the campaigns and event banners
+// Stand-in for the game's servers: the lobby's state (the missions' progress, the arena plays, the campaigns and event banners
 // running).
 using System.Collections.Generic;
 using LANRIVEX.Api;
@@ -13,6 +13,8 @@ namespace GameServer
         public readonly HashSet<int> MissionsReceived = new HashSet<int>();
         /// <summary>The missions the player has seen in the list.</summary>
         public readonly HashSet<int> MissionsViewed = new HashSet<int>();
+        /// <summary>day (its first second, UTC) -> arena battles fought that day</summary>
+        public readonly Dictionary<int, int> ArenaPlays = new Dictionary<int, int>();
     }
 }
 

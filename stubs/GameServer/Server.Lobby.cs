@@ -9,11 +9,15 @@ namespace GameServer
     {
         /// <summary>A mission's progress it needs to be cleared.</summary>
         const int MISSION_TARGET = 1;
+        /// <summary>Arena battles a player may fight a day.</summary>
+        const int ARENA_PLAY_LIMIT = 5;
+        const int DAY = 24 * 60 * 60;
 
         void RegisterLobby()
         {
             Add("mission/list", MissionList);
             Add("campaign/list", request => new CampaignListResponse { Value = new CampaignListResponseData { Campaigns = State.Campaigns } });
+            Add("arena/list", ArenaList);
             Add("event_banner/info", request => new EventBannerResponse { Value = new EventBannerResponseData { EventBanners = State.EventBanners } });
         }
 
@@ -40,6 +44,29 @@ namespace GameServer
                 });
             }
             return new MissionListResponse { Value = new MissionListResponseData { ActiveMasterMissions = missions } };
+        }
+    
+        /// <summary>Every arena of the master table, open all of this week (from today 00:00 UTC), in table order.</summary>
+        ApiResponseBase ArenaList(ApiRequest request)
+        {
+            int today = PlayerState.Now() / DAY * DAY;
+            List<ArenaInfo> arenas = new List<ArenaInfo>();
+            foreach (Dictionary<string, string> master in State.Rows("arenadata"))
+            {
+                arenas.Add(new ArenaInfo
+                {
+                    MasterArenaId = PlayerState.Number(master, "id"),
+                    OrderNumber = arenas.Count + 1,
+                    StartAt = today,
+                    EndAt = today + 7 * DAY,
+                    TimeZones = new List<ArenaTimeZone> { new ArenaTimeZone { StartAt = today, EndAt = today + 7 * DAY } },
+                    AppealMessage = string.Empty,
+                    DetailUrl = WebHost + "/arena",
+                });
+            }
+            int played;
+            State.Player.ArenaPlays.TryGetValue(today, out played);
+            return new ArenaListResponse { Value = new ArenaListResponseData { Arenas = arenas, PlayCount = played, PlayLimit = ARENA_PLAY_LIMIT } };
         }
     }
 }
