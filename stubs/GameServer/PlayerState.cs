@@ -197,10 +197,16 @@ namespace GameServer
             get { return Count(Int("stacked_item.master_id.gold")); }
         }
 
+        /// <summary>The player's maximum stamina: the max_stamina of the player's level in the level table.</summary>
+        public int MaxStamina
+        {
+            get { return Column("userbasedata", Player.Level, "max_stamina"); }
+        }
+
         /// <summary>The player's stamina now: one more each stamina.interval seconds, up to the maximum.</summary>
         public int Stamina()
         {
-            int maximum = Int("stamina.max.initial_value");
+            int maximum = MaxStamina;
             if (Player.Stamina >= maximum)
                 return Player.Stamina;
             return Math.Min(maximum, Player.Stamina + (Now() - Player.StaminaUpdatedAt) / Int("stamina.interval"));
@@ -250,7 +256,7 @@ namespace GameServer
             player.Hashkey = Hex(8);
             player.ConfirmationCode = Digits(10);
             player.FriendCode = Digits(9);
-            player.Stamina = Int("stamina.max.initial_value");
+            player.Stamina = Column("userbasedata", player.Level, "max_stamina");
             player.StaminaUpdatedAt = Now();
             player.ItemLimitCount = Int("item.inventory.initial_size");
             player.LeaderJob = Int("job.knight");
