@@ -33,10 +33,10 @@ namespace GameServer
             RegisterCharacter();
         }
 
-        /// <summary>destination/info and login (Server.Title.cs, built once their response types are).</summary>
+        /// <summary>destination/info and login (Server.Title.cs).</summary>
         partial void RegisterTitle();
 
-        /// <summary>The read-back endpoints (Server.Lists.cs, built once the player data types are).</summary>
+        /// <summary>The read-back endpoints (Server.Lists.cs).</summary>
         partial void RegisterLists();
 
         ApiResponseBase ConstantList(ApiRequest request)
