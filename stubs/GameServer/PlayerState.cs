@@ -232,8 +232,8 @@ namespace GameServer
         static readonly string[] s_otherNames = { "Aria", "Bram", "Cleo", "Dorn" };
 
         /// <summary>
-        /// A new player: fresh credentials, the three jobs, one of each common (rarity n) item of the item table,
-        /// the starting gold, free stones and stamina; the others the player meets, the first of whom has asked
+        /// A new player: fresh credentials, the three jobs, one of each common (rarity n) item of the item table
+        /// and the items of RegisterItems, the starting gold, free stones and stamina; the others the player meets, the first of whom has asked
         /// to be the player's friend.
         /// </summary>
         public Player Register()
@@ -271,6 +271,7 @@ namespace GameServer
                 if (Number(master, "rarity") == Int("item.rarity.n"))
                     NewItem(Number(master, "id"));
             }
+            RegisterItems();
             Add(Int("stacked_item.master_id.gold"), START_GOLD);
             Add(Int("stacked_item.master_id.free_stone"), START_FREE_STONES);
             return player;

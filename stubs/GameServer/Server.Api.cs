@@ -28,6 +28,7 @@ namespace GameServer
             Add("chat/guild_channel", GuildChatChannel);
 
             RegisterInventory();
+            RegisterItems();
             RegisterLists();
         }
 
