@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using LANRIVEX.Api;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
+using Xunit;
+
+/// <summary>Items (enhance, evolve, sell, lock) and jewels (equip, release, enhance, sell) against the server stand-in.</summary>
+[Collection("Engine")]
+public class ItemJewelTests : IDisposable
+{
+    const uint BRONZE_SWORD = 65792;
+    const uint IRON_SWORD = 131328;
+    const uint COPPER_RING = 302055680;
+    const uint TRAINING_STONE = 352387328;
+    const ushort RUBY = 1;
+    const ushort DIAMOND = 2;
+
+    readonly GameFixture m_game = new GameFixture();
+
+    public void Dispose()
+    {
+        SetCampaigns();
+        m_game.Dispose();
+    }
+
+    static ItemInfo Owned(uint masterId)
+    {
+        return G.ItemInventory.Inventory.First(item => item.MasterItemId == masterId);
+    }
+
+    static List<ulong> OwnedIds(uint masterId, int count)
+    {
+        return G.ItemInventory.Inventory.Where(item => item.MasterItemId == masterId).Take(count).Select(item => item.Id).ToList();
+    }
+
+    static JewelInfo OwnedJewel(ushort masterId)
+    {
+        return G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == masterId);
+    }
+
+    /// <summary>The campaigns running today (campaign/list's reply as the model keeps it).</summary>
+    static void SetCampaigns(params (int Type, int Rate)[] campaigns)
+    {
+        int now = (int)DateTimeExtensions.DateTimeToUnixTime(G.gameDateTime.Now);
+        List<CampaignInfo> list = campaigns.Select(c => new CampaignInfo(new ActiveCampaign { Type = c.Type, StartAt = now - 60, EndAt = now + 3600, DayOfWeeks = new List<int>(), EffectRateNullable = c.Rate })).ToList();
+        typeof(CampaignModel).GetField("campaignInfoList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(G.CampaignModel, list);
+    }
+
+    [Fact]
+    public void JewelEquipAndRelease_ThroughTheControllers_AreKeptByTheServer()
+    {
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        JewelInfo ruby = OwnedJewel(RUBY);
+        bool done = false;
+        new JewelSetContoller().AttachJewelEquipmentItemApi(sword.Id, ruby, () => done = true);
+        GameFixture.Pump(() => done);
+
+        // The ruby's master names socket 1: the first of the item's four.
+        Assert.Equal(ruby.Id, m_game.Player.Items[sword.Id].Jewels[1]);
+        Assert.Equal(ruby.Id, Owned(BRONZE_SWORD).JewelIds[0]);
+        Assert.True(G.JewelInventory.Inventory.GetItemInfoById(ruby.Id).IsEquip);
+
+        // Released, it costs the releasing cost of its rarity (N).
+        uint gold = G.UserInfo.gold;
+        done = false;
+        new JewelTopController().RemoveJewelFromItem(Owned(BRONZE_SWORD), ruby, () => done = true);
+        GameFixture.Pump(() => done);
+        Assert.Empty(m_game.Player.Items[sword.Id].Jewels);
+        Assert.Equal(gold - (uint)Constants.JEWEL_RELEASING_COST_N, G.UserInfo.gold);
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        Assert.False(G.JewelInventory.Inventory.GetItemInfoById(ruby.Id).IsEquip);
+    }
+
+    [Fact]
+    public void JewelSale_ThroughTheConfirmController_PaysItsRarityPrice()
+    {
+        JewelInfo diamond = OwnedJewel(DIAMOND);
+        uint gold = G.UserInfo.gold;
+        bool done = false;
+        new JewelSellConfirmController().SellJewel(new List<JewelInfo> { diamond }, (ids, before, after) => done = true);
+        GameFixture.Pump(() => done);
+
+        Assert.Equal(gold + diamond.SellPrice(), G.UserInfo.gold);
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        Assert.False(m_game.Player.Jewels.ContainsKey(diamond.Id));
+        Assert.Null(G.JewelInventory.Inventory.GetItemInfoById(diamond.Id));
+    }
+
+    [Fact]
+    public void EnhancePrice_IsTheLevelCostPerMaterial_LessTheCampaignDiscountRoundedUp()
+    {
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        // itemexpdata: rarity 0, level 1 costs 10 a material.
+        Assert.Equal(30u, ItemTaskUtils.CalcItemEnhancePrice(sword, 3));
+        SetCampaigns((Constants.CAMPAIGN_ITEM_ENHANCING_CONSUMPTION_GOLD_DISCOUNT, 15));
+        Assert.Equal(26u, ItemTaskUtils.CalcItemEnhancePrice(sword, 3));
+    }
+
+    [Fact]
+    public void EnhanceExperience_PerMaterialFormula_ThenTheLevelWalk()
+    {
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        ItemInfo stone = Owned(TRAINING_STONE);
+        // floor((500 + 500 × 0.08 × 1) × 1.5): an N enhancement material's ratio, no category in common.
+        Assert.Equal(810u, sword.GetExperience(stone));
+        // floor((10 + 10 × 0.08) × 1.5) for an N equipment.
+        Assert.Equal(16u, sword.GetExperience(Owned(COPPER_RING)));
+
+        // Level n takes 10 × n: 810 passes levels 1 to 12 (780), 30 is left.
+        ItemInfo enhanced = sword.CalcEnhancedItemInfo(new List<ulong> { stone.Id });
+        Assert.Equal(13, enhanced.Level);
+        Assert.Equal(30, enhanced.Exp);
+
+        // A +50% experience campaign: ceil(810 × 1.5) = 1215 passes levels 1 to 15 (1200).
+        SetCampaigns((Constants.CAMPAIGN_ITEM_ENHANCEMENT_EXP_UP, 50));
+        enhanced = sword.CalcEnhancedItemInfo(new List<ulong> { stone.Id });
+        Assert.Equal(16, enhanced.Level);
+        Assert.Equal(15, enhanced.Exp);
+
+        // The walk stops at the stage's cap (30 for N).
+        enhanced = sword.CalcEnhancedItemInfo(OwnedIds(TRAINING_STONE, 8));
+        Assert.Equal(30, enhanced.Level);
+        Assert.True(enhanced.IsLevelMax());
+    }
+
+    [Fact]
+    public void EvolvePrice_IsTheNextStageTimesTheRarityRatioTimes1000_LessTheDiscount()
+    {
+        ItemInfo sword = Owned(IRON_SWORD);
+        Assert.Equal(1000u, sword.CalcEvolvePrice());
+        sword.Evolution = 1;
+        Assert.Equal(2000u, sword.CalcEvolvePrice());
+        SetCampaigns((Constants.CAMPAIGN_ITEM_EVOLVING_CONSUMPTION_GOLD_DISCOUNT, 25));
+        Assert.Equal(1500u, sword.CalcEvolvePrice());
+    }
+
+    [Fact]
+    public void AutoPick_TakesRecommendedMaterialsOnly_AndStopsAtTheMaxLevel()
+    {
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        List<ItemInfo> candidates = G.ItemInventory.Inventory.Where(item => item.Id != sword.Id).ToList();
+        List<ulong> picked = new ItemEnhanceTaskModel().ChoiceRecommendedMaterials(sword.Id, candidates);
+        // The R sword is no recommended material; the picks fill the maximum while the sword stays below its cap.
+        Assert.All(picked, id => Assert.True(sword.IsRecommendedMaterial(G.ItemInventory.Inventory.GetItemInfoById(id))));
+        Assert.DoesNotContain(Owned(IRON_SWORD).Id, picked);
+        Assert.Equal(Constants.ENHANCEMENT_MATERIAL_AMOUNT_MAXIMUM, picked.Count);
+        Assert.False(sword.CalcEnhancedItemInfo(picked).IsLevelMax());
+
+        // 10 experience below the cap (level 29 takes 290), the first pick reaches it and the picking stops.
+        sword.Level = 29;
+        sword.Exp = 280;
+        picked = new ItemEnhanceTaskModel().ChoiceRecommendedMaterials(sword.Id, candidates);
+        Assert.Single(picked);
+        Assert.True(sword.CalcEnhancedItemInfo(picked).IsLevelMax());
+    }
+
+    [Fact]
+    public void EnhanceWarning_ForRareLeveledOrJewelledMaterialsAndAMaxedBase()
+    {
+        ItemEnhanceTaskModel model = new ItemEnhanceTaskModel();
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        ItemInfo ring = Owned(COPPER_RING);
+        Assert.False(model.ContainsImportantToMaterial(sword, new[] { ring }));
+
+        Assert.True(model.ContainsImportantToMaterial(sword, new[] { Owned(IRON_SWORD) }));
+        Assert.Contains(G.stringsParamHolder.Param<string>(WordID_ETI.WARNING_ENHANCE_MATERIAL_RARITY_R, 1), model.GetEnhanceLabelWarning(sword, new[] { Owned(IRON_SWORD) }));
+
+        ItemInfo leveled = new ItemInfo(ring) { Level = 2 };
+        Assert.True(model.ContainsImportantToMaterial(sword, new[] { leveled }));
+
+        ItemInfo jewelled = new ItemInfo(ring);
+        jewelled.JewelIds[0] = OwnedJewel(RUBY).Id;
+        Assert.True(model.ContainsImportantToMaterial(sword, new[] { jewelled }));
+
+        ItemInfo maxed = new ItemInfo(sword) { Level = 30 };
+        Assert.True(model.ContainsImportantToMaterial(maxed, new[] { ring }));
+        string text = model.GetEnhanceLabelWarning(maxed, new[] { ring });
+        Assert.Contains(G.stringsParamHolder.Param<string>(WordID_ETI.WARNING_ENHANCE_MATERIAL_ALL_MAX, 1), text);
+        Assert.EndsWith(G.stringsParamHolder.Param<string>(WordID_ETI.WARNING_START_ENHANCE, 1) + "\n", text);
+    }
+
+    [Fact]
+    public void ItemSale_WarnsBeforeTheGoldLimitIsPassed_ThenConfirms()
+    {
+        GameFixture.Dialogs dialogs = m_game.AddDialogs();
+        GameFixture.Frames(1);
+        ItemMultipleSellTaskController controller = new ItemMultipleSellTaskController(new UnityEngine.GameObject("List").AddComponent<SelectSellItemIconListComponent>());
+        List<ItemInfo> sale = new List<ItemInfo> { Owned(COPPER_RING), Owned(BRONZE_SWORD) };
+
+        bool done = false;
+        G.StackedItemInventory.UpdateInventory((items, type) => done = true);
+        GameFixture.Pump(() => done);
+        controller.OpenConfirmSellModal(sale, null);
+        Assert.Single(dialogs.Shown);
+        Assert.Equal(LANRIVEX.Tables.String.Format(395218, 2, string.Format(ValueTextFormat.LargeValueTextFormat, 160)), dialogs.Shown[0].text);
+
+        // Gold 1 below its limit: the 160 the sale brings would pass it.
+        m_game.Server.State.Add(m_game.Server.State.Int("stacked_item.master_id.gold"), (int)Constants.STACKED_ITEM_MAXIMUM_GOLD - 1 - m_game.Server.State.Gold);
+        G.StackedItemInventory.IsUpdate = true;
+        done = false;
+        G.StackedItemInventory.UpdateInventory((items, type) => done = true);
+        GameFixture.Pump(() => done);
+        controller.OpenConfirmSellModal(sale, null);
+        Assert.Equal(LANRIVEX.Tables.String.ConvertString(394329), dialogs.Shown[1].text);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+        Assert.Equal(dialogs.Shown[0].text, dialogs.Shown[2].text);
+    }
+}
