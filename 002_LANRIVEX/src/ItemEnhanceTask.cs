@@ -124,18 +124,17 @@ public class ItemEnhanceTask : TaskBase
             materialIds = new List<ulong>();
             taskView.UpdateUI(id, materialIds);
         });
-        // Each state change opens the matching panel, then sends a follow-up message back to this
-        // task.
+        // Each state change opens the matching panel, then tells the background which one to show.
         CurrentUIState.Pairwise().Subscribe(state =>
         {
             taskView.OpenUI(state.Current, state.Previous, baseItemId.Value, materialIds);
             if (state.Current == (int) UIStateType.EnhanceAnimation)
             {
-                G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_OpenSelectMaterialPanel, null);
+                G.taskScheduler.SendMessage(TaskType.BATTLE, BattleTask.MessageID_LoadMypageBackground, null);
             }
             else
             {
-                G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_ShowBaseSelect, 2);
+                G.taskScheduler.SendMessage(TaskType.BATTLE, BattleTask.MessageID_LoadBackground, 2);
             }
         });
         // Forces a notification even for 0 so the view is built once for the starting id.
@@ -145,7 +144,7 @@ public class ItemEnhanceTask : TaskBase
     // 背景ロード
     public override void LoadBackground()
     {
-        G.taskScheduler.SendMessage(TaskType.ItemEnhance, MessageID_ShowBaseSelect, 2);
+        G.taskScheduler.SendMessage(TaskType.BATTLE, BattleTask.MessageID_LoadBackground, 2);
     }
 
 	public override void OnAddTask ()

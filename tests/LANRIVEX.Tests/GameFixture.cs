@@ -20,6 +20,7 @@ public class GameFixture : IDisposable
     public Server Server { get; private set; }
     public Player Player { get; private set; }
     readonly string m_savedServer;
+    readonly Application.LogCallback m_log = (message, stack, type) => { if (type == LogType.Exception) Console.Error.WriteLine(stack); };
 
     /// <summary>Drives the scheduler and the web layer as GameMainObject's Update and LateUpdate do.</summary>
     class SchedulerDriver : MonoBehaviour
@@ -34,10 +35,15 @@ public class GameFixture : IDisposable
     public GameFixture()
     {
         m_savedServer = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
+        Application.logMessageReceived += m_log;
         Server = Server.Start(0);
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", "http://127.0.0.1:" + Server.Port);
         EngineLoop.Reset();
-        new GameObject(UIManager.UI_ROOT_NAME);
+        // GameMainObject.Start keeps the UI root as G.g_uiCamera.
+        G.g_uiCamera = new GameObject(UIManager.UI_ROOT_NAME);
+        // The scene's art parameters (named colours), as Host puts them in the scene.
+        GameObject artParams = (GameObject)Resources.Load("Scene/ArtParams");
+        UnityEngine.Object.Instantiate(artParams).name = artParams.name;
         new TaskScheduler(false);
         G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.StartupTask));
         new GameObject("Driver").AddComponent<SchedulerDriver>();
@@ -147,6 +153,7 @@ public class GameFixture : IDisposable
 
     public void Dispose()
     {
+        Application.logMessageReceived -= m_log;
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", m_savedServer);
         EngineLoop.Reset();
         G.taskScheduler = null;

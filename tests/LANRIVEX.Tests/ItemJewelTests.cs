@@ -51,6 +51,49 @@ public class ItemJewelTests : IDisposable
     }
 
     [Fact]
+    public void Enhance_ThroughTheTask_TakesAtMostTheMaximumMaterials_AndTheServerKeepsGoldAndLevel()
+    {
+        m_game.AddDialogs();
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        ItemEnhanceTask task = new ItemEnhanceTask();
+        G.taskScheduler.AddTask(task);
+        GameFixture.Frames(10);
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, sword.Id);
+        Assert.Equal((int)ItemEnhanceTask.UIStateType.EnhanceDetail, task.CurrentUIState.Value);
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_OpenSelectMaterialPanel, null);
+
+        foreach (ulong id in OwnedIds(TRAINING_STONE, Constants.ENHANCEMENT_MATERIAL_AMOUNT_MAXIMUM + 1))
+            G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetMaterial, id);
+        Assert.Equal(Constants.ENHANCEMENT_MATERIAL_AMOUNT_MAXIMUM, task.materialIds.Count);
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ClearMaterials, null);
+        List<ulong> stones = OwnedIds(TRAINING_STONE, 2);
+        stones.ForEach(id => G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetMaterial, id));
+
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_DecisionMaterials, null);
+        Assert.Equal((int)ItemEnhanceTask.UIStateType.EnhanceDetail, task.CurrentUIState.Value);
+
+        ItemInfo expected = sword.CalcEnhancedItemInfo(stones);
+        uint gold = G.UserInfo.gold - ItemTaskUtils.CalcItemEnhancePrice(sword, 2);
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ConfirmAndExecEnhance, null);
+        GameFixture.Pump(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.SelectMaterial || task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceAnimation);
+
+        // The gold and the level the client shows are the server's, read back.
+        ItemState kept = m_game.Player.Items[sword.Id];
+        Assert.Equal(gold, G.UserInfo.gold);
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        if (!task.isExcellentLastEnhance)
+            Assert.Equal(expected.Level, kept.Level);
+        Assert.True(kept.Level > expected.Level || !task.isExcellentLastEnhance);
+        Assert.All(stones, id => Assert.False(m_game.Player.Items.ContainsKey(id)));
+        G.ItemInventory.IsUpdate = true;
+        bool done = false;
+        G.ItemInventory.UpdateInventory((items, type) => done = true);
+        GameFixture.Pump(() => done);
+        Assert.Equal(kept.Level, Owned(BRONZE_SWORD).Level);
+        Assert.Empty(task.materialIds);
+    }
+
+    [Fact]
     public void JewelEquipAndRelease_ThroughTheControllers_AreKeptByTheServer()
     {
         ItemInfo sword = Owned(BRONZE_SWORD);
