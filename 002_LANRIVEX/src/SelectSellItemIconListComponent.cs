@@ -236,7 +236,7 @@ public class SelectSellItemIconListComponent : GameObjectListComponentBase {
     {
         this.itemListComponent.RefreshItemIcon(info);
         // お知らせマーカー用に、差分通知を送る。
-        G.taskScheduler.SendMessage(TaskType.TASK, (ushort)eTaskEventID.ITEM_ENHANCE_SELL_UPDATE_SELECT, info);
+        G.taskScheduler.SendMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_ENHANCE_SELL_UPDATE_SELECT, info);
     }
     
     public void UpdateItemList(List<ItemInfo> infos, eCLASS classcode)
@@ -351,19 +351,19 @@ public class SelectSellItemIconListComponent : GameObjectListComponentBase {
     
     private void OnConfirmSellItemsButton()
     {
-        G.taskScheduler.PostMessage(TaskType.TASK, (ushort)eTaskEventID.ITEM_ENHANCE_SELL_CONFIRM, null);
+        G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_ENHANCE_SELL_CONFIRM, null);
     }
     
     private void OnResetSelectItemsButton()
     {
-        G.taskScheduler.PostMessage(TaskType.TASK, (ushort)eTaskEventID.ITEM_ENHANCE_SELL_RESET_SELECT, null);
+        G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_ENHANCE_SELL_RESET_SELECT, null);
     }
     
     private void OnSwitchTab(int index)
     {
         G.audioManager.PlaySE(1002, eSOUNDPRIORITY.SYSTEM_SE);
         this.activeTabCode = ItemEnhanceTaskView.TabOrder[index];
-        G.taskScheduler.SendMessage(TaskType.TASK, (ushort)eTaskEventID.ITEM_SWITCH_FILTER, this.activeTabCode);
+        G.taskScheduler.SendMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_SWITCH_FILTER, this.activeTabCode);
     }
     
     private void OnPushPageButton(int index) 

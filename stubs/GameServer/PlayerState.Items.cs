@@ -8,7 +8,7 @@ namespace GameServer
     public partial class PlayerState
     {
         /// <summary>The stacked item (etcitemdata) that evolution patterns ask for.</summary>
-        public const int EVOLUTION_CRYSTAL_ID = 402718976;
+        public const int EVOLUTION_CRYSTAL_ID = 13111328;
         const int START_TRAINING_STONES = 20;
         const int START_EVOLUTION_CRYSTALS = 3;
 

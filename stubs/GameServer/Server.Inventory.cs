@@ -115,7 +115,7 @@ namespace GameServer
             return new ItemGuardResponse { Value = new ItemGuardResponseData() };
         }
 
-        /// <summary>Each item sells for its master's cost; guarded, equipped or jewelled items cannot be sold.</summary>
+        /// <summary>Each item sells for its master's cost, the jewels in it are lost; guarded or equipped items cannot be sold.</summary>
         ApiResponseBase SellItems(ApiRequest request)
         {
             ItemSellRequest body = request.Read<ItemSellRequest>();
@@ -124,11 +124,13 @@ namespace GameServer
             List<ItemState> items = body.ItemIds.Select(Item).ToList();
             if (items.Contains(null))
                 return Error(State.ErrorCode("item_not_found"));
-            if (items.Any(item => item.Guard || item.Jewels.Count > 0 || Equipped(item.Id)))
+            if (items.Any(item => item.Guard || Equipped(item.Id)))
                 return Error(State.ErrorCode("include_cannot_sellable"));
             foreach (ItemState item in items)
             {
                 State.Player.Items.Remove(item.Id);
+                foreach (ulong jewelId in item.Jewels.Values)
+                    State.Player.Jewels.Remove(jewelId);
                 State.Add(State.Int("stacked_item.master_id.gold"), State.Column("itemdata", item.MasterId, "cost"));
             }
             return new ItemSellResponse { Value = new ItemSellResponseData { Gold = State.Gold } };

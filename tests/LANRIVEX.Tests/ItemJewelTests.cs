@@ -93,6 +93,54 @@ public class ItemJewelTests : IDisposable
         Assert.Empty(task.materialIds);
     }
 
+    /// <summary>Takes the client's inventories from the server again.</summary>
+    static void Refresh()
+    {
+        G.ItemInventory.IsUpdate = true;
+        G.StackedItemInventory.IsUpdate = true;
+        bool done = false;
+        G.ItemInventory.UpdateInventory((items, type) => G.StackedItemInventory.UpdateInventory((stacked, stackedType) => done = true));
+        GameFixture.Pump(() => done);
+    }
+
+    [Fact]
+    public void Evolve_ThroughTheTask_PaysGoldAndCrystals_AndTheServerKeepsTheStage()
+    {
+        ItemInfo sword = Owned(IRON_SWORD);
+        m_game.Player.Items[sword.Id].Level = 30;
+        Refresh();
+        uint gold = G.UserInfo.gold - Owned(IRON_SWORD).CalcEvolvePrice();
+        G.taskScheduler.AddTask(new ItemEvolveTask(sword.Id));
+        GameFixture.Frames(5);
+        G.taskScheduler.PostMessage(TaskType.ItemEvolve, ItemEvolveTask.MessageID_ExecEvolve, sword.Id);
+        GameFixture.Pump(() => G.UserInfo.gold == gold && Owned(IRON_SWORD).Evolution == 1);
+
+        Assert.Equal(1, m_game.Player.Items[sword.Id].Evolution);
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        Assert.Equal(0, m_game.Server.State.Count(PlayerState.EVOLUTION_CRYSTAL_ID));
+        // The next stage's cap: 50 for R.
+        Assert.Equal(50, Owned(IRON_SWORD).GetMaxLevelCurrentEvolve());
+    }
+
+    [Fact]
+    public void Sale_ThroughTheTask_SellsTheTappedItemsAfterTheConfirmation()
+    {
+        GameFixture.Dialogs dialogs = m_game.AddDialogs();
+        G.taskScheduler.AddTask(new ItemMultipleSellTask());
+        GameFixture.Frames(5);
+        List<ItemInfo> sale = new List<ItemInfo> { Owned(COPPER_RING), Owned(BRONZE_SWORD) };
+        uint gold = G.UserInfo.gold + (uint)sale.Sum(item => item.SellPrice());
+        sale.ForEach(item => G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_TAP, item));
+        G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_ENHANCE_SELL_CONFIRM, null);
+        GameFixture.Frames(2);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+        GameFixture.Pump(() => G.UserInfo.gold == gold);
+
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        Assert.All(sale, item => Assert.False(m_game.Player.Items.ContainsKey(item.Id)));
+        Assert.All(sale, item => Assert.Null(G.ItemInventory.Inventory.GetItemInfoById(item.Id)));
+    }
+
     [Fact]
     public void JewelEquipAndRelease_ThroughTheControllers_AreKeptByTheServer()
     {

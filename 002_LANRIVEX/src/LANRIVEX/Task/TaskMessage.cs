@@ -101,10 +101,10 @@ namespace LANRIVEX.Task
         public const ushort SELECT_ITEM = 10000;
     }
 
-    /// <summary>アイテム売却の選択イベント</summary>
+    /// <summary>アイテム売却の選択イベント (the sale's ON_SELL_CONFIRMED is 10000)</summary>
     public enum eTaskEventID : ushort
     {
-        ITEM_ENHANCE_SELL_UPDATE_SELECT = 10000,
+        ITEM_ENHANCE_SELL_UPDATE_SELECT = 20000,
         ITEM_ENHANCE_SELL_CONFIRM,
         ITEM_ENHANCE_SELL_RESET_SELECT,
         ITEM_SWITCH_FILTER,
