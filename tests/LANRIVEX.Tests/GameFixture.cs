@@ -20,7 +20,9 @@ public class GameFixture : IDisposable
     public Server Server { get; private set; }
     public Player Player { get; private set; }
     readonly string m_savedServer;
-    readonly Application.LogCallback m_log = (message, stack, type) => { if (type == LogType.Exception) Console.Error.WriteLine(stack); };
+
+    /// <summary>The exceptions logged while the fixture lives (the frame goes on after them, as in Unity).</summary>
+    public readonly List<string> Exceptions = new List<string>();
 
     /// <summary>Drives the scheduler and the web layer as GameMainObject's Update and LateUpdate do.</summary>
     class SchedulerDriver : MonoBehaviour
@@ -35,18 +37,22 @@ public class GameFixture : IDisposable
     public GameFixture()
     {
         m_savedServer = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
-        Application.logMessageReceived += m_log;
+        Application.logMessageReceived += OnLog;
         Server = Server.Start(0);
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", "http://127.0.0.1:" + Server.Port);
         EngineLoop.Reset();
-        // GameMainObject.Start keeps the UI root as G.g_uiCamera.
-        G.g_uiCamera = new GameObject(UIManager.UI_ROOT_NAME);
+        new GameObject(UIManager.UI_ROOT_NAME);
         // The scene's art parameters (named colours), as Host puts them in the scene.
         GameObject artParams = (GameObject)Resources.Load("Scene/ArtParams");
         UnityEngine.Object.Instantiate(artParams).name = artParams.name;
         new TaskScheduler(false);
         G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.StartupTask));
         new GameObject("Driver").AddComponent<SchedulerDriver>();
+        // What GameMainObject.Start adds besides: the UI root as G's UI camera, the camera group with the
+        // audio manager; and where destination/info puts the asset bundles.
+        G.g_uiCamera = GameObject.Find(UIManager.UI_ROOT_NAME);
+        UnityEngine.Object.Instantiate(Resources.Load("System/Cameras/cameraGroup"));
+        G.assetBundleRoot = "https://" + Server.AssetBundleHost;
         WebRequestManager.Setup(new GameObject("WebRequester"));
         WebRequestManager.ClearHeaders();
 
@@ -151,9 +157,34 @@ public class GameFixture : IDisposable
         return dialogs;
     }
 
+    /// <summary>Host's tap (press, release, click) on the object at the path below the UI root.</summary>
+    public static void Tap(string path)
+    {
+        Host("tap " + path);
+    }
+
+    /// <summary>Host's type: fills the UIInput at the path and submits it.</summary>
+    public static void Type(string path, string text)
+    {
+        Host("type " + path + " " + text);
+    }
+
+    static void Host(string command)
+    {
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        new Host.Program(output, 0).Execute(command);
+        Assert.True(output.ToString().Length == 0, output.ToString());
+    }
+
+    void OnLog(string condition, string stackTrace, LogType type)
+    {
+        if (type == LogType.Exception)
+            Exceptions.Add(condition + "\n" + stackTrace);
+    }
+
     public void Dispose()
     {
-        Application.logMessageReceived -= m_log;
+        Application.logMessageReceived -= OnLog;
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", m_savedServer);
         EngineLoop.Reset();
         G.taskScheduler = null;

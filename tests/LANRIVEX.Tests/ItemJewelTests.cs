@@ -15,6 +15,7 @@ public class ItemJewelTests : IDisposable
     const uint BRONZE_SWORD = 65792;
     const uint IRON_SWORD = 131328;
     const uint COPPER_RING = 302055680;
+    const uint LEATHER_HELM = 201392384;
     const uint TRAINING_STONE = 352387328;
     const ushort RUBY = 1;
     const ushort DIAMOND = 2;
@@ -128,7 +129,7 @@ public class ItemJewelTests : IDisposable
         GameFixture.Dialogs dialogs = m_game.AddDialogs();
         G.taskScheduler.AddTask(new ItemMultipleSellTask());
         GameFixture.Frames(5);
-        List<ItemInfo> sale = new List<ItemInfo> { Owned(COPPER_RING), Owned(BRONZE_SWORD) };
+        List<ItemInfo> sale = new List<ItemInfo> { Owned(COPPER_RING), Owned(LEATHER_HELM) };
         uint gold = G.UserInfo.gold + (uint)sale.Sum(item => item.SellPrice());
         sale.ForEach(item => G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_TAP, item));
         G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_ENHANCE_SELL_CONFIRM, null);
@@ -280,16 +281,16 @@ public class ItemJewelTests : IDisposable
         GameFixture.Dialogs dialogs = m_game.AddDialogs();
         GameFixture.Frames(1);
         ItemMultipleSellTaskController controller = new ItemMultipleSellTaskController(new UnityEngine.GameObject("List").AddComponent<SelectSellItemIconListComponent>());
-        List<ItemInfo> sale = new List<ItemInfo> { Owned(COPPER_RING), Owned(BRONZE_SWORD) };
+        List<ItemInfo> sale = new List<ItemInfo> { Owned(COPPER_RING), Owned(LEATHER_HELM) };
 
         bool done = false;
         G.StackedItemInventory.UpdateInventory((items, type) => done = true);
         GameFixture.Pump(() => done);
         controller.OpenConfirmSellModal(sale, null);
         Assert.Single(dialogs.Shown);
-        Assert.Equal(LANRIVEX.Tables.String.Format(395218, 2, string.Format(ValueTextFormat.LargeValueTextFormat, 160)), dialogs.Shown[0].text);
+        Assert.Equal(LANRIVEX.Tables.String.Format(395218, 2, string.Format(ValueTextFormat.LargeValueTextFormat, 140)), dialogs.Shown[0].text);
 
-        // Gold 1 below its limit: the 160 the sale brings would pass it.
+        // Gold 1 below its limit: the 140 the sale brings would pass it.
         m_game.Server.State.Add(m_game.Server.State.Int("stacked_item.master_id.gold"), (int)Constants.STACKED_ITEM_MAXIMUM_GOLD - 1 - m_game.Server.State.Gold);
         G.StackedItemInventory.IsUpdate = true;
         done = false;
