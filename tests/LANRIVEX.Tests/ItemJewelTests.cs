@@ -236,11 +236,12 @@ public class ItemJewelTests : IDisposable
         ItemInfo sword = Owned(BRONZE_SWORD);
         List<ItemInfo> candidates = G.ItemInventory.Inventory.Where(item => item.Id != sword.Id).ToList();
         List<ulong> picked = new ItemEnhanceTaskModel().ChoiceRecommendedMaterials(sword.Id, candidates);
-        // The R sword is no recommended material; the picks fill the maximum while the sword stays below its cap.
+        // The R sword (and what the characters wear) is no recommended material; the picks end at the
+        // maximum or with the one that reaches the cap.
         Assert.All(picked, id => Assert.True(sword.IsRecommendedMaterial(G.ItemInventory.Inventory.GetItemInfoById(id))));
         Assert.DoesNotContain(Owned(IRON_SWORD).Id, picked);
-        Assert.Equal(Constants.ENHANCEMENT_MATERIAL_AMOUNT_MAXIMUM, picked.Count);
-        Assert.False(sword.CalcEnhancedItemInfo(picked).IsLevelMax());
+        Assert.True(picked.Count == Constants.ENHANCEMENT_MATERIAL_AMOUNT_MAXIMUM || sword.CalcEnhancedItemInfo(picked).IsLevelMax());
+        Assert.False(sword.CalcEnhancedItemInfo(picked.Take(picked.Count - 1).ToList()).IsLevelMax());
 
         // 10 experience below the cap (level 29 takes 290), the first pick reaches it and the picking stops.
         sword.Level = 29;
