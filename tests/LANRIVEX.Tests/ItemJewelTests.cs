@@ -114,7 +114,9 @@ public class ItemJewelTests : IDisposable
         G.taskScheduler.AddTask(new ItemEvolveTask(sword.Id));
         GameFixture.Frames(5);
         G.taskScheduler.PostMessage(TaskType.ItemEvolve, ItemEvolveTask.MessageID_ExecEvolve, sword.Id);
-        GameFixture.Pump(() => G.UserInfo.gold == gold && Owned(IRON_SWORD).Evolution == 1);
+        // The task takes both inventories again after the reply.
+        GameFixture.Pump(() => G.UserInfo.gold == gold && Owned(IRON_SWORD).Evolution == 1 && !G.StackedItemInventory.IsUpdate);
+        GameFixture.Frames(2);
 
         Assert.Equal(1, m_game.Player.Items[sword.Id].Evolution);
         Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
@@ -140,6 +142,52 @@ public class ItemJewelTests : IDisposable
         Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
         Assert.All(sale, item => Assert.False(m_game.Player.Items.ContainsKey(item.Id)));
         Assert.All(sale, item => Assert.Null(G.ItemInventory.Inventory.GetItemInfoById(item.Id)));
+    }
+
+    [Fact]
+    public void Lock_ThroughItemApi_OneRequestAtATime_AndALockedItemIsNoMaterial()
+    {
+        ItemInfo ring = Owned(COPPER_RING);
+        int calls = 0;
+        G.ItemInventory.ItemApi.ApiItemGuard(ring.Id, true, info => calls++);
+        G.ItemInventory.ItemApi.ApiItemGuard(ring.Id, false, info => calls++);
+        GameFixture.Pump(() => calls > 0);
+        GameFixture.Frames(5);
+
+        Assert.Equal(1, calls);
+        Assert.True(m_game.Player.Items[ring.Id].Guard);
+        Assert.True(Owned(COPPER_RING).IsItemGuarded);
+        Assert.False(Owned(BRONZE_SWORD).IsRecommendedMaterial(Owned(COPPER_RING)));
+        ApiBase refused = GameFixture.Call(new ApiItemEnhance(new ItemEnhanceRequest { BaseItemId = Owned(BRONZE_SWORD).Id, MaterialItemIds = new List<ulong> { ring.Id } }));
+        Assert.Equal(m_game.Server.State.ErrorCode("invalid_material_item"), refused.m_errorCode);
+    }
+
+    [Fact]
+    public void JewelSale_WarnsForRareJewelsAndTheGoldLimit_BeforeItSells()
+    {
+        GameFixture.Dialogs dialogs = m_game.AddDialogs();
+        GameFixture.Frames(1);
+        JewelSellConfirmController controller = new JewelSellConfirmController();
+        controller.Initialize();
+        List<JewelInfo> sale = G.JewelInventory.Inventory.ToList();
+        // Gold 1 below its limit: the sale's gold would pass it.
+        m_game.Server.State.Add(m_game.Server.State.Int("stacked_item.master_id.gold"), (int)Constants.STACKED_ITEM_MAXIMUM_GOLD - 1 - m_game.Server.State.Gold);
+        G.UserInfo.gold = Constants.STACKED_ITEM_MAXIMUM_GOLD - 1;
+        bool sold = false;
+        controller.Open(sale, () => sold = true);
+        // The sell button of the panel the controller opened.
+        UnityEngine.Object.FindObjectOfType<Pnl_GemSellComponent>().OnSellDecide();
+
+        // The amethyst is R: first the rarity warning, then the gold limit's, then the sale.
+        Assert.Equal(LANRIVEX.Tables.String.ConvertString(394318), dialogs.Shown[0].text);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+        Assert.Equal(LANRIVEX.Tables.String.ConvertString(394329), dialogs.Shown[1].text);
+        Assert.Equal(sale.Count, m_game.Player.Jewels.Count);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+        GameFixture.Pump(() => sold);
+        Assert.Empty(m_game.Player.Jewels);
+        Assert.Empty(G.JewelInventory.Inventory);
+        Assert.Equal((int)Constants.STACKED_ITEM_MAXIMUM_GOLD, (int)G.UserInfo.gold);
     }
 
     [Fact]
