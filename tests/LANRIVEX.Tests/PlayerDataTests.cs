@@ -45,6 +45,8 @@ public class PlayerDataTests : IDisposable
         GameFixture.WithServer(server =>
         {
             Player player = GameFixture.Login(server);
+            // Without the jewels a new player starts with.
+            player.Jewels.Clear();
             server.State.Integers["jewel.maximum"] = 2;
             GameFixture.LoadConstants();
             GameFixture.LoadTables("ItemTable", "JewelItemTable", "JewelInfoTable");
