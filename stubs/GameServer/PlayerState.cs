@@ -239,7 +239,8 @@ namespace GameServer
 
         /// <summary>
         /// A new player: fresh credentials, the three jobs, one of each common (rarity n) item of the item table
-        /// (each job wearing its weapon and body), the starting gold, free stones and stamina; the others the player meets, the first of whom has asked
+        /// (each job wearing its weapon and body) and the items of RegisterItems, the starting gold, free stones and stamina; the others
+        /// the player meets, the first of whom has asked
         /// to be the player's friend.
         /// </summary>
         public Player Register()
@@ -279,6 +280,7 @@ namespace GameServer
             }
             foreach (CharacterState character in player.Characters.Values)
                 StartCharacter(character);
+            RegisterItems();
             Add(Int("stacked_item.master_id.gold"), START_GOLD);
             Add(Int("stacked_item.master_id.free_stone"), START_FREE_STONES);
             return player;

@@ -1,0 +1,353 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using LANRIVEX.Api;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
+using Xunit;
+
+/// <summary>Items (enhance, evolve, sell, lock) and jewels (equip, release, enhance, sell) against the server stand-in.</summary>
+[Collection("Engine")]
+public class ItemJewelTests : IDisposable
+{
+    const uint BRONZE_SWORD = 65792;
+    const uint IRON_SWORD = 131328;
+    const uint COPPER_RING = 302055680;
+    const uint LEATHER_HELM = 201392384;
+    const uint TRAINING_STONE = 352387328;
+    const ushort RUBY = 1;
+    const ushort DIAMOND = 2;
+
+    readonly GameFixture m_game = new GameFixture();
+
+    public void Dispose()
+    {
+        SetCampaigns();
+        m_game.Dispose();
+    }
+
+    static ItemInfo Owned(uint masterId)
+    {
+        return G.ItemInventory.Inventory.First(item => item.MasterItemId == masterId);
+    }
+
+    static List<ulong> OwnedIds(uint masterId, int count)
+    {
+        return G.ItemInventory.Inventory.Where(item => item.MasterItemId == masterId).Take(count).Select(item => item.Id).ToList();
+    }
+
+    static JewelInfo OwnedJewel(ushort masterId)
+    {
+        return G.JewelInventory.Inventory.First(jewel => jewel.MasterJewelId == masterId);
+    }
+
+    /// <summary>The campaigns running today (campaign/list's reply as the model keeps it).</summary>
+    static void SetCampaigns(params (int Type, int Rate)[] campaigns)
+    {
+        int now = (int)DateTimeExtensions.DateTimeToUnixTime(G.gameDateTime.Now);
+        List<CampaignInfo> list = campaigns.Select(c => new CampaignInfo(new ActiveCampaign { Type = c.Type, StartAt = now - 60, EndAt = now + 3600, DayOfWeeks = new List<int>(), EffectRateNullable = c.Rate })).ToList();
+        typeof(CampaignModel).GetField("campaignInfoList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(G.CampaignModel, list);
+    }
+
+    [Fact]
+    public void Enhance_ThroughTheTask_TakesAtMostTheMaximumMaterials_AndTheServerKeepsGoldAndLevel()
+    {
+        m_game.AddDialogs();
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        ItemEnhanceTask task = new ItemEnhanceTask();
+        G.taskScheduler.AddTask(task);
+        GameFixture.Frames(10);
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, sword.Id);
+        Assert.Equal((int)ItemEnhanceTask.UIStateType.EnhanceDetail, task.CurrentUIState.Value);
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_OpenSelectMaterialPanel, null);
+
+        foreach (ulong id in OwnedIds(TRAINING_STONE, Constants.ENHANCEMENT_MATERIAL_AMOUNT_MAXIMUM + 1))
+            G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetMaterial, id);
+        Assert.Equal(Constants.ENHANCEMENT_MATERIAL_AMOUNT_MAXIMUM, task.materialIds.Count);
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ClearMaterials, null);
+        List<ulong> stones = OwnedIds(TRAINING_STONE, 2);
+        stones.ForEach(id => G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetMaterial, id));
+
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_DecisionMaterials, null);
+        Assert.Equal((int)ItemEnhanceTask.UIStateType.EnhanceDetail, task.CurrentUIState.Value);
+
+        ItemInfo expected = sword.CalcEnhancedItemInfo(stones);
+        uint gold = G.UserInfo.gold - ItemTaskUtils.CalcItemEnhancePrice(sword, 2);
+        G.taskScheduler.SendMessage(TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ConfirmAndExecEnhance, null);
+        GameFixture.Pump(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.SelectMaterial || task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceAnimation);
+
+        // The gold and the level the client shows are the server's, read back.
+        ItemState kept = m_game.Player.Items[sword.Id];
+        Assert.Equal(gold, G.UserInfo.gold);
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        if (!task.isExcellentLastEnhance)
+            Assert.Equal(expected.Level, kept.Level);
+        Assert.True(kept.Level > expected.Level || !task.isExcellentLastEnhance);
+        Assert.All(stones, id => Assert.False(m_game.Player.Items.ContainsKey(id)));
+        G.ItemInventory.IsUpdate = true;
+        bool done = false;
+        G.ItemInventory.UpdateInventory((items, type) => done = true);
+        GameFixture.Pump(() => done);
+        Assert.Equal(kept.Level, Owned(BRONZE_SWORD).Level);
+        Assert.Empty(task.materialIds);
+    }
+
+    /// <summary>Takes the client's inventories from the server again.</summary>
+    static void Refresh()
+    {
+        G.ItemInventory.IsUpdate = true;
+        G.StackedItemInventory.IsUpdate = true;
+        bool done = false;
+        G.ItemInventory.UpdateInventory((items, type) => G.StackedItemInventory.UpdateInventory((stacked, stackedType) => done = true));
+        GameFixture.Pump(() => done);
+    }
+
+    [Fact]
+    public void Evolve_ThroughTheTask_PaysGoldAndCrystals_AndTheServerKeepsTheStage()
+    {
+        ItemInfo sword = Owned(IRON_SWORD);
+        m_game.Player.Items[sword.Id].Level = 30;
+        Refresh();
+        uint gold = G.UserInfo.gold - Owned(IRON_SWORD).CalcEvolvePrice();
+        G.taskScheduler.AddTask(new ItemEvolveTask(sword.Id));
+        GameFixture.Frames(5);
+        G.taskScheduler.PostMessage(TaskType.ItemEvolve, ItemEvolveTask.MessageID_ExecEvolve, sword.Id);
+        // The task takes both inventories again after the reply.
+        GameFixture.Pump(() => G.UserInfo.gold == gold && Owned(IRON_SWORD).Evolution == 1 && !G.StackedItemInventory.IsUpdate);
+        GameFixture.Frames(2);
+
+        Assert.Equal(1, m_game.Player.Items[sword.Id].Evolution);
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        Assert.Equal(0, m_game.Server.State.Count(PlayerState.EVOLUTION_CRYSTAL_ID));
+        // The next stage's cap: 50 for R.
+        Assert.Equal(50, Owned(IRON_SWORD).GetMaxLevelCurrentEvolve());
+    }
+
+    [Fact]
+    public void Sale_ThroughTheTask_SellsTheTappedItemsAfterTheConfirmation()
+    {
+        GameFixture.Dialogs dialogs = m_game.AddDialogs();
+        G.taskScheduler.AddTask(new ItemMultipleSellTask());
+        GameFixture.Frames(5);
+        List<ItemInfo> sale = new List<ItemInfo> { Owned(COPPER_RING), Owned(LEATHER_HELM) };
+        uint gold = G.UserInfo.gold + (uint)sale.Sum(item => item.SellPrice());
+        sale.ForEach(item => G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_TAP, item));
+        G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_ENHANCE_SELL_CONFIRM, null);
+        GameFixture.Frames(2);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+        GameFixture.Pump(() => G.UserInfo.gold == gold);
+
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        Assert.All(sale, item => Assert.False(m_game.Player.Items.ContainsKey(item.Id)));
+        Assert.All(sale, item => Assert.Null(G.ItemInventory.Inventory.GetItemInfoById(item.Id)));
+    }
+
+    [Fact]
+    public void Lock_ThroughItemApi_OneRequestAtATime_AndALockedItemIsNoMaterial()
+    {
+        ItemInfo ring = Owned(COPPER_RING);
+        int calls = 0;
+        G.ItemInventory.ItemApi.ApiItemGuard(ring.Id, true, info => calls++);
+        G.ItemInventory.ItemApi.ApiItemGuard(ring.Id, false, info => calls++);
+        GameFixture.Pump(() => calls > 0);
+        GameFixture.Frames(5);
+
+        Assert.Equal(1, calls);
+        Assert.True(m_game.Player.Items[ring.Id].Guard);
+        Assert.True(Owned(COPPER_RING).IsItemGuarded);
+        Assert.False(Owned(BRONZE_SWORD).IsRecommendedMaterial(Owned(COPPER_RING)));
+        ApiBase refused = GameFixture.Call(new ApiItemEnhance(new ItemEnhanceRequest { BaseItemId = Owned(BRONZE_SWORD).Id, MaterialItemIds = new List<ulong> { ring.Id } }));
+        Assert.Equal(m_game.Server.State.ErrorCode("invalid_material_item"), refused.m_errorCode);
+    }
+
+    [Fact]
+    public void JewelSale_WarnsForRareJewelsAndTheGoldLimit_BeforeItSells()
+    {
+        GameFixture.Dialogs dialogs = m_game.AddDialogs();
+        GameFixture.Frames(1);
+        JewelSellConfirmController controller = new JewelSellConfirmController();
+        controller.Initialize();
+        List<JewelInfo> sale = G.JewelInventory.Inventory.ToList();
+        // Gold 1 below its limit: the sale's gold would pass it.
+        m_game.Server.State.Add(m_game.Server.State.Int("stacked_item.master_id.gold"), (int)Constants.STACKED_ITEM_MAXIMUM_GOLD - 1 - m_game.Server.State.Gold);
+        G.UserInfo.gold = Constants.STACKED_ITEM_MAXIMUM_GOLD - 1;
+        bool sold = false;
+        controller.Open(sale, () => sold = true);
+        // The sell button of the panel the controller opened.
+        UnityEngine.Object.FindObjectOfType<Pnl_GemSellComponent>().OnSellDecide();
+
+        // The amethyst is R: first the rarity warning, then the gold limit's, then the sale.
+        Assert.Equal(LANRIVEX.Tables.String.ConvertString(394318), dialogs.Shown[0].text);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+        Assert.Equal(LANRIVEX.Tables.String.ConvertString(394329), dialogs.Shown[1].text);
+        Assert.Equal(sale.Count, m_game.Player.Jewels.Count);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+        GameFixture.Pump(() => sold);
+        Assert.Empty(m_game.Player.Jewels);
+        Assert.Empty(G.JewelInventory.Inventory);
+        Assert.Equal((int)Constants.STACKED_ITEM_MAXIMUM_GOLD, (int)G.UserInfo.gold);
+    }
+
+    [Fact]
+    public void JewelEquipAndRelease_ThroughTheControllers_AreKeptByTheServer()
+    {
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        JewelInfo ruby = OwnedJewel(RUBY);
+        bool done = false;
+        new JewelSetContoller().AttachJewelEquipmentItemApi(sword.Id, ruby, () => done = true);
+        GameFixture.Pump(() => done);
+
+        // The ruby's master names socket 1: the first of the item's four.
+        Assert.Equal(ruby.Id, m_game.Player.Items[sword.Id].Jewels[1]);
+        Assert.Equal(ruby.Id, Owned(BRONZE_SWORD).JewelIds[0]);
+        Assert.True(G.JewelInventory.Inventory.GetItemInfoById(ruby.Id).IsEquip);
+
+        // Released, it costs the releasing cost of its rarity (N).
+        uint gold = G.UserInfo.gold;
+        done = false;
+        new JewelTopController().RemoveJewelFromItem(Owned(BRONZE_SWORD), ruby, () => done = true);
+        GameFixture.Pump(() => done);
+        Assert.Empty(m_game.Player.Items[sword.Id].Jewels);
+        Assert.Equal(gold - (uint)Constants.JEWEL_RELEASING_COST_N, G.UserInfo.gold);
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        Assert.False(G.JewelInventory.Inventory.GetItemInfoById(ruby.Id).IsEquip);
+    }
+
+    [Fact]
+    public void JewelSale_ThroughTheConfirmController_PaysItsRarityPrice()
+    {
+        JewelInfo diamond = OwnedJewel(DIAMOND);
+        uint gold = G.UserInfo.gold;
+        bool done = false;
+        new JewelSellConfirmController().SellJewel(new List<JewelInfo> { diamond }, (ids, before, after) => done = true);
+        GameFixture.Pump(() => done);
+
+        Assert.Equal(gold + diamond.SellPrice(), G.UserInfo.gold);
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        Assert.False(m_game.Player.Jewels.ContainsKey(diamond.Id));
+        Assert.Null(G.JewelInventory.Inventory.GetItemInfoById(diamond.Id));
+    }
+
+    [Fact]
+    public void EnhancePrice_IsTheLevelCostPerMaterial_LessTheCampaignDiscountRoundedUp()
+    {
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        // itemexpdata: rarity 0, level 1 costs 10 a material.
+        Assert.Equal(30u, ItemTaskUtils.CalcItemEnhancePrice(sword, 3));
+        SetCampaigns((Constants.CAMPAIGN_ITEM_ENHANCING_CONSUMPTION_GOLD_DISCOUNT, 15));
+        Assert.Equal(26u, ItemTaskUtils.CalcItemEnhancePrice(sword, 3));
+    }
+
+    [Fact]
+    public void EnhanceExperience_PerMaterialFormula_ThenTheLevelWalk()
+    {
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        ItemInfo stone = Owned(TRAINING_STONE);
+        // floor((500 + 500 × 0.08 × 1) × 1.5): an N enhancement material's ratio, no category in common.
+        Assert.Equal(810u, sword.GetExperience(stone));
+        // floor((10 + 10 × 0.08) × 1.5) for an N equipment.
+        Assert.Equal(16u, sword.GetExperience(Owned(COPPER_RING)));
+
+        // Level n takes 10 × n: 810 passes levels 1 to 12 (780), 30 is left.
+        ItemInfo enhanced = sword.CalcEnhancedItemInfo(new List<ulong> { stone.Id });
+        Assert.Equal(13, enhanced.Level);
+        Assert.Equal(30, enhanced.Exp);
+
+        // A +50% experience campaign: ceil(810 × 1.5) = 1215 passes levels 1 to 15 (1200).
+        SetCampaigns((Constants.CAMPAIGN_ITEM_ENHANCEMENT_EXP_UP, 50));
+        enhanced = sword.CalcEnhancedItemInfo(new List<ulong> { stone.Id });
+        Assert.Equal(16, enhanced.Level);
+        Assert.Equal(15, enhanced.Exp);
+
+        // The walk stops at the stage's cap (30 for N).
+        enhanced = sword.CalcEnhancedItemInfo(OwnedIds(TRAINING_STONE, 8));
+        Assert.Equal(30, enhanced.Level);
+        Assert.True(enhanced.IsLevelMax());
+    }
+
+    [Fact]
+    public void EvolvePrice_IsTheNextStageTimesTheRarityRatioTimes1000_LessTheDiscount()
+    {
+        ItemInfo sword = Owned(IRON_SWORD);
+        Assert.Equal(1000u, sword.CalcEvolvePrice());
+        sword.Evolution = 1;
+        Assert.Equal(2000u, sword.CalcEvolvePrice());
+        SetCampaigns((Constants.CAMPAIGN_ITEM_EVOLVING_CONSUMPTION_GOLD_DISCOUNT, 25));
+        Assert.Equal(1500u, sword.CalcEvolvePrice());
+    }
+
+    [Fact]
+    public void AutoPick_TakesRecommendedMaterialsOnly_AndStopsAtTheMaxLevel()
+    {
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        List<ItemInfo> candidates = G.ItemInventory.Inventory.Where(item => item.Id != sword.Id).ToList();
+        List<ulong> picked = new ItemEnhanceTaskModel().ChoiceRecommendedMaterials(sword.Id, candidates);
+        // The R sword (and what the characters wear) is no recommended material; the picks end at the
+        // maximum or with the one that reaches the cap.
+        Assert.All(picked, id => Assert.True(sword.IsRecommendedMaterial(G.ItemInventory.Inventory.GetItemInfoById(id))));
+        Assert.DoesNotContain(Owned(IRON_SWORD).Id, picked);
+        Assert.True(picked.Count == Constants.ENHANCEMENT_MATERIAL_AMOUNT_MAXIMUM || sword.CalcEnhancedItemInfo(picked).IsLevelMax());
+        Assert.False(sword.CalcEnhancedItemInfo(picked.Take(picked.Count - 1).ToList()).IsLevelMax());
+
+        // 10 experience below the cap (level 29 takes 290), the first pick reaches it and the picking stops.
+        sword.Level = 29;
+        sword.Exp = 280;
+        picked = new ItemEnhanceTaskModel().ChoiceRecommendedMaterials(sword.Id, candidates);
+        Assert.Single(picked);
+        Assert.True(sword.CalcEnhancedItemInfo(picked).IsLevelMax());
+    }
+
+    [Fact]
+    public void EnhanceWarning_ForRareLeveledOrJewelledMaterialsAndAMaxedBase()
+    {
+        ItemEnhanceTaskModel model = new ItemEnhanceTaskModel();
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        ItemInfo ring = Owned(COPPER_RING);
+        Assert.False(model.ContainsImportantToMaterial(sword, new[] { ring }));
+
+        Assert.True(model.ContainsImportantToMaterial(sword, new[] { Owned(IRON_SWORD) }));
+        Assert.Contains(G.stringsParamHolder.Param<string>(WordID_ETI.WARNING_ENHANCE_MATERIAL_RARITY_R, 1), model.GetEnhanceLabelWarning(sword, new[] { Owned(IRON_SWORD) }));
+
+        ItemInfo leveled = new ItemInfo(ring) { Level = 2 };
+        Assert.True(model.ContainsImportantToMaterial(sword, new[] { leveled }));
+
+        ItemInfo jewelled = new ItemInfo(ring);
+        jewelled.JewelIds[0] = OwnedJewel(RUBY).Id;
+        Assert.True(model.ContainsImportantToMaterial(sword, new[] { jewelled }));
+
+        ItemInfo maxed = new ItemInfo(sword) { Level = 30 };
+        Assert.True(model.ContainsImportantToMaterial(maxed, new[] { ring }));
+        string text = model.GetEnhanceLabelWarning(maxed, new[] { ring });
+        Assert.Contains(G.stringsParamHolder.Param<string>(WordID_ETI.WARNING_ENHANCE_MATERIAL_ALL_MAX, 1), text);
+        Assert.EndsWith(G.stringsParamHolder.Param<string>(WordID_ETI.WARNING_START_ENHANCE, 1) + "\n", text);
+    }
+
+    [Fact]
+    public void ItemSale_WarnsBeforeTheGoldLimitIsPassed_ThenConfirms()
+    {
+        GameFixture.Dialogs dialogs = m_game.AddDialogs();
+        GameFixture.Frames(1);
+        ItemMultipleSellTaskController controller = new ItemMultipleSellTaskController(new UnityEngine.GameObject("List").AddComponent<SelectSellItemIconListComponent>());
+        List<ItemInfo> sale = new List<ItemInfo> { Owned(COPPER_RING), Owned(LEATHER_HELM) };
+
+        bool done = false;
+        G.StackedItemInventory.UpdateInventory((items, type) => done = true);
+        GameFixture.Pump(() => done);
+        controller.OpenConfirmSellModal(sale, null);
+        Assert.Single(dialogs.Shown);
+        Assert.Equal(LANRIVEX.Tables.String.Format(395218, 2, string.Format(ValueTextFormat.LargeValueTextFormat, 140)), dialogs.Shown[0].text);
+
+        // Gold 1 below its limit: the 140 the sale brings would pass it.
+        m_game.Server.State.Add(m_game.Server.State.Int("stacked_item.master_id.gold"), (int)Constants.STACKED_ITEM_MAXIMUM_GOLD - 1 - m_game.Server.State.Gold);
+        G.StackedItemInventory.IsUpdate = true;
+        done = false;
+        G.StackedItemInventory.UpdateInventory((items, type) => done = true);
+        GameFixture.Pump(() => done);
+        controller.OpenConfirmSellModal(sale, null);
+        Assert.Equal(LANRIVEX.Tables.String.ConvertString(394329), dialogs.Shown[1].text);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+        Assert.Equal(dialogs.Shown[0].text, dialogs.Shown[2].text);
+    }
+}
