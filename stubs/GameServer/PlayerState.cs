@@ -197,10 +197,16 @@ namespace GameServer
             get { return Count(Int("stacked_item.master_id.gold")); }
         }
 
+        /// <summary>The player's maximum stamina: the max_stamina of the player's level in the level table.</summary>
+        public int MaxStamina
+        {
+            get { return Column("userbasedata", Player.Level, "max_stamina"); }
+        }
+
         /// <summary>The player's stamina now: one more each stamina.interval seconds, up to the maximum.</summary>
         public int Stamina()
         {
-            int maximum = Int("stamina.max.initial_value");
+            int maximum = MaxStamina;
             if (Player.Stamina >= maximum)
                 return Player.Stamina;
             return Math.Min(maximum, Player.Stamina + (Now() - Player.StaminaUpdatedAt) / Int("stamina.interval"));
@@ -233,7 +239,8 @@ namespace GameServer
 
         /// <summary>
         /// A new player: fresh credentials, the three jobs, one of each common (rarity n) item of the item table
-        /// (each job wearing its weapon and body), the starting gold, free stones and stamina; the others the player meets, the first of whom has asked
+        /// (each job wearing its weapon and body) and the items of RegisterItems, the starting gold, free stones and stamina; the others
+        /// the player meets, the first of whom has asked
         /// to be the player's friend.
         /// </summary>
         public Player Register()
@@ -250,7 +257,7 @@ namespace GameServer
             player.Hashkey = Hex(8);
             player.ConfirmationCode = Digits(10);
             player.FriendCode = Digits(9);
-            player.Stamina = Int("stamina.max.initial_value");
+            player.Stamina = Column("userbasedata", player.Level, "max_stamina");
             player.StaminaUpdatedAt = Now();
             player.ItemLimitCount = Int("item.inventory.initial_size");
             player.LeaderJob = Int("job.knight");
@@ -274,6 +281,7 @@ namespace GameServer
             }
             foreach (CharacterState character in player.Characters.Values)
                 StartCharacter(character);
+            RegisterItems();
             Add(Int("stacked_item.master_id.gold"), START_GOLD);
             Add(Int("stacked_item.master_id.free_stone"), START_FREE_STONES);
             return player;
