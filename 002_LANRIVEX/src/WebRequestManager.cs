@@ -32,9 +32,15 @@ public static partial class WebRequestManager
 	/// </summary>
 	public static bool IsEmergenceFatalApiError { get; private set; }
 
+	/// <summary>
+	/// 送受信役を付ける。それまでの送信待ち・返事待ちは捨てる（前の送受信役には届かない）
+	/// </summary>
 	public static void Setup(GameObject obj)
 	{
 		s_requester = obj.AddComponent<WebRequester>();
+		s_queue.Clear();
+		s_current = null;
+		s_waitingErrorDialog = false;
 	}
 
 	public static bool IsReady()

@@ -1333,6 +1333,8 @@ namespace LANRIVEX.Task
         /// </summary>
         void NewLogin()
         {
+            // A new user sends no login code (one read before, e.g. the code the server did not know, is dropped).
+            WebRequestManager.ClearHeaders();
             Api.ApiLogin api = new Api.ApiLogin();
             api.Initialize
             (
