@@ -151,8 +151,17 @@ public class CharacterEquipTopComponent : GameObjectListComponentBase
     {
         if (classCode == activeClass)
         {
-            totalPowerLabel.Setup((uint)battleStatus.TotalBattlePower);
+            totalPowerLabel.Setup(TotalPower(battleStatus, classCode));
         }
+    }
+
+    /// <summary>
+    /// The character's own status with what the class wears.
+    /// </summary>
+    static uint TotalPower(ItemBattleStatus characterStatus, eCLASS classCode)
+    {
+        CharacterInfoForEquipment character = G.charactersEquipmentInfo.FirstOrDefault(item => item.ClassCode == (byte)classCode);
+        return (uint)(character != null ? characterStatus + character.GetTotalStatus() : characterStatus).TotalBattlePower;
     }
 
     /// <summary>
@@ -171,7 +180,7 @@ public class CharacterEquipTopComponent : GameObjectListComponentBase
         activeClass = classCode;
         classButtons[classCode].Set(true, false);
         ShowModel(classCode);
-        totalPowerLabel.Setup((uint)G.UserInfo.CharacterBattleStatus(classCode).TotalBattlePower);
+        totalPowerLabel.Setup(TotalPower(G.UserInfo.CharacterBattleStatus(classCode), classCode));
         OnUpdateCurrentEquipment(G.charactersEquipmentInfo.FirstOrDefault(item => item.ClassCode == (byte)classCode));
     }
 

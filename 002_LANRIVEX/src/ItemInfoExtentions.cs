@@ -25,7 +25,6 @@ public static class ItemInfoExtentions
         { Constants.ITEM_RARITY_L,  61625u},     // l=4
         { Constants.ITEM_RARITY_LL, 61626u},     // ll=5
         { Constants.ITEM_RARITY_UNKNOWN, 61627u},     // ???=28
-        { (byte)(Constants.ITEM_RARITY_N + Constants.ITEM_RARITY_UNKNOWN), 61623u},     // 0+？？？=28
         { (byte)(Constants.ITEM_RARITY_HN + Constants.ITEM_RARITY_UNKNOWN), 61623u},     // 1+？？？=29
         { (byte)(Constants.ITEM_RARITY_R + Constants.ITEM_RARITY_UNKNOWN), 61623u},     // 2+？？？=30
         { (byte)(Constants.ITEM_RARITY_SR + Constants.ITEM_RARITY_UNKNOWN), 61623u},     // 3+？？？=31
@@ -74,7 +73,6 @@ public static class ItemInfoExtentions
         { Constants.ITEM_RARITY_L, new List<byte>() { 30, 50, 70, 90 } },           // l=4
         { Constants.ITEM_RARITY_LL, new List<byte>() { 90 } },           // ll=5
         { Constants.ITEM_RARITY_UNKNOWN, new List<byte>() { 1 } },     // ???=28
-        { (byte)(Constants.ITEM_RARITY_N + Constants.ITEM_RARITY_UNKNOWN), new List<byte>() { 1 } },     // 0+？？？=28
         { (byte)(Constants.ITEM_RARITY_HN + Constants.ITEM_RARITY_UNKNOWN), new List<byte>() { 1 } },     // 1+？？？=29
         { (byte)(Constants.ITEM_RARITY_R + Constants.ITEM_RARITY_UNKNOWN), new List<byte>() { 1 } },     // 2+？？？=30
         { (byte)(Constants.ITEM_RARITY_SR + Constants.ITEM_RARITY_UNKNOWN), new List<byte>() { 1 } },     // 3+？？？=31

@@ -69,4 +69,250 @@ public class CharacterTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    const string EQUIP = "pre_Pnl_Chatacter-Equip/";
+    const string CHANGE = "pre_Pnl_EquipChange/";
+    const string DETAIL = "pre_Pnl_EquipChangeDetail/";
+
+    /// <summary>The equipment screen, as the menu's equip button opens it, once it has loaded.</summary>
+    static GameFixture.Dialogs OpenEquipment(GameFixture game)
+    {
+        GameFixture.Dialogs dialogs = OpenMenu(game);
+        G.taskScheduler.PostMessage(TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_GotoEquip);
+        GameFixture.Pump(() => G.taskScheduler.IsTask(TaskType.CharacterEquipTask) && !LoadTaskManager.IsLoading());
+        return dialogs;
+    }
+
+    static UnityEngine.GameObject Find(string path)
+    {
+        UnityEngine.Transform found = UnityEngine.GameObject.Find(UIManager.UI_ROOT_NAME).transform.Find(path);
+        return found != null ? found.gameObject : null;
+    }
+
+    [Fact]
+    public void Equipment_PutsAnItemOnBySlotListAndDetail()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenEquipment(game);
+            ulong helm = ItemNamed(game, "Leather Helm");
+
+            // The knight's empty head slot lists the helm; its detail's OK puts it on.
+            GameFixture.Tap(EQUIP + "Tab_main/Slot_armor1/pre_Btn_ItemIcon_EquipSkill(Clone)");
+            GameFixture.Frames(10);
+            Assert.True(Find(CHANGE + "ScrollView/Grid_items").transform.childCount == 1);
+            GameFixture.Tap(CHANGE + "ScrollView/Grid_items/pre_Btn_equipBanner(Clone)/Btn_banner");
+            GameFixture.Frames(10);
+            GameFixture.Tap(DETAIL + "Btn_ok");
+            GameFixture.Pump(() => Server(game, eCLASS.KNIGHT).Equipment.ContainsValue(helm));
+            GameFixture.Pump(() => !Find(DETAIL.TrimEnd('/')).activeSelf && !Find(CHANGE.TrimEnd('/')).activeSelf);
+
+            // The slot shows it, read back from the server's character.
+            Assert.Equal(helm, G.charactersEquipmentInfo.First(c => c.ClassCode == (byte)eCLASS.KNIGHT).Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.HEAD));
+            Assert.Equal(helm, Find(EQUIP + "Tab_main/Slot_armor1/pre_Btn_ItemIcon_EquipSkill(Clone)").GetComponent<EquipItemIconComponent>().currentItemInfo.Id);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    const string SETS = EQUIP + "Tab_set/ScrollView/Grid_sets";
+
+    /// <summary>The equipment screen's set tab (past its feature guide, the first time).</summary>
+    static void OpenSets()
+    {
+        GameFixture.Tap(EQUIP + "Grp_tabs/Tgl_tab3");
+        GameFixture.Frames(2);
+        if (G.taskScheduler.IsTask(TaskType.FeatureGuideTask))
+        {
+            GameFixture.Tap("pre_Pnl_featureGuide/Btn_close");
+            GameFixture.Pump(() => !G.taskScheduler.IsTask(TaskType.FeatureGuideTask));
+        }
+    }
+
+    /// <summary>The set tab's banner of the group (1 to the set size).</summary>
+    static UnityEngine.Transform SetBanner(int groupNumber)
+    {
+        return Find(SETS).transform.GetChild(groupNumber - 1);
+    }
+
+    /// <summary>A set the player registered before: the knight's weapon and body, and the helm.</summary>
+    static void GivePlayerASet(GameFixture game, int groupNumber, string name)
+    {
+        EquipmentSetState set = new EquipmentSetState { Name = name, Equipment = new Dictionary<(int Region, int Slot), ulong>(Server(game, eCLASS.KNIGHT).Equipment) };
+        set.Equipment[(game.Server.State.Int("region.head"), 1)] = ItemNamed(game, "Leather Helm");
+        game.Server.State.Player.EquipmentSets[((int)eCLASS.KNIGHT, groupNumber)] = set;
+    }
+
+    [Fact]
+    public void EquipmentSets_RegisterNameAndEquip()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GivePlayerASet(game, 2, "Old");
+            OpenEquipment(game);
+            OpenSets();
+            Player player = game.Server.State.Player;
+
+            // A blank set takes what the knight wears, on the confirm panel's yes.
+            GameFixture.Tap(SetBanner(1).Find("Btn_edit").gameObject);
+            GameFixture.Frames(10);
+            GameFixture.Tap("pre_Pnl_EquipSetConfirm/Btn_yes");
+            GameFixture.Pump(() => player.EquipmentSets.ContainsKey(((int)eCLASS.KNIGHT, 1)) && !Find("pre_Pnl_EquipSetConfirm").activeSelf);
+            Assert.Equal(Server(game, eCLASS.KNIGHT).Equipment, player.EquipmentSets[((int)eCLASS.KNIGHT, 1)].Equipment);
+
+            // The set registered before opens its edit panel, takes a name, and is put on from there.
+            GameFixture.Tap(SetBanner(2).Find("Btn_edit").gameObject);
+            GameFixture.Frames(10);
+            GameFixture.Type("pre_Pnl_EquipSetDetail/Inp_name", "Raid");
+            GameFixture.Pump(() => player.EquipmentSets[((int)eCLASS.KNIGHT, 2)].Name == "Raid");
+            GameFixture.Frames(2);
+            Assert.Equal("Raid", SetBanner(2).Find("Lbl_name").GetComponent<UILabel>().text);
+            GameFixture.Tap("pre_Pnl_EquipSetDetail/Btn_setToCharacter");
+            GameFixture.Frames(10);
+            GameFixture.Tap("pre_Pnl_EquipSetConfirm/Btn_yes");
+            ulong helm = ItemNamed(game, "Leather Helm");
+            GameFixture.Pump(() => G.charactersEquipmentInfo.First(c => c.ClassCode == (byte)eCLASS.KNIGHT).Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.HEAD) == helm);
+            Assert.Equal(player.EquipmentSets[((int)eCLASS.KNIGHT, 2)].Equipment, Server(game, eCLASS.KNIGHT).Equipment);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    /// <summary>
+    /// A second change asked for while one is out is dropped; once the first is done, the next goes
+    /// through.
+    /// </summary>
+    [Fact]
+    public void Equipment_OneChangeAtATime()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenEquipment(game);
+            ulong helm = ItemNamed(game, "Leather Helm");
+            GameFixture.Tap(EQUIP + "Tab_main/Slot_armor1/pre_Btn_ItemIcon_EquipSkill(Clone)");
+            GameFixture.Frames(10);
+            GameFixture.Tap(CHANGE + "ScrollView/Grid_items/pre_Btn_equipBanner(Clone)/Btn_banner");
+            GameFixture.Frames(10);
+
+            // OK, and at once the list's remove (as its button posts it): only the helm goes on.
+            GameFixture.Tap(DETAIL + "Btn_ok");
+            G.taskScheduler.PostMessage(TaskType.CharacterEquipTask, CharacterEquipTask.MessageID_RemoveEquip);
+            GameFixture.Pump(() => G.charactersEquipmentInfo.First(c => c.ClassCode == (byte)eCLASS.KNIGHT).Equipment.Get(CharacterInfoForEquipment.eEQUIPMENT.HEAD) == helm);
+            GameFixture.Frames(30);
+            Assert.True(Server(game, eCLASS.KNIGHT).Equipment.ContainsValue(helm));
+
+            // The helm's slot again: now its removal is sent.
+            GameFixture.Tap(EQUIP + "Tab_main/Slot_armor1/pre_Btn_ItemIcon_EquipSkill(Clone)");
+            GameFixture.Frames(10);
+            GameFixture.Tap(CHANGE + "ScrollView/Btn_remove");
+            GameFixture.Pump(() => !Server(game, eCLASS.KNIGHT).Equipment.ContainsValue(helm));
+        }
+    }
+
+    /// <summary>
+    /// A name with a word of the chat NG list is refused at once (dialog 65546) and the old name comes
+    /// back; one the server refuses (112, REFRESH) comes back too. Neither reaches the set.
+    /// </summary>
+    [Fact]
+    public void EquipmentSetName_RefusedNamesRestoreTheOldOne()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GivePlayerASet(game, 1, "Old");
+            GameFixture.Dialogs dialogs = OpenEquipment(game);
+            OpenSets();
+            GameFixture.Tap(SetBanner(1).Find("Btn_edit").gameObject);
+            GameFixture.Frames(10);
+            UIInput input = Find("pre_Pnl_EquipSetDetail/Inp_name").GetComponent<UIInput>();
+
+            GameFixture.Type("pre_Pnl_EquipSetDetail/Inp_name", "my badword set");
+            Assert.Equal(String.ConvertString(65546u), dialogs.Shown.Last().text);
+            Assert.Equal("my badword set", input.value);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.back);
+            Assert.Equal("Old", input.value);
+
+            // "admin" is only on the naming list, which the server checks.
+            GameFixture.Type("pre_Pnl_EquipSetDetail/Inp_name", "admin set");
+            GameFixture.Pump(() => input.value == "Old");
+            Assert.Equal("Old", game.Server.State.Player.EquipmentSets[((int)eCLASS.KNIGHT, 1)].Name);
+            Assert.Equal("Old", SetBanner(1).Find("Lbl_name").GetComponent<UILabel>().text);
+            Assert.True(Find("pre_Pnl_EquipSetDetail").activeSelf);
+        }
+    }
+
+    /// <summary>
+    /// The slot's list: newest first, and among equals the worn item, then the rarer, then the lower
+    /// id; sorted by level (all level 1) the same tie-breaks decide.
+    /// </summary>
+    [Fact]
+    public void EquipmentList_SortsWithTheTieBreaks()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            PlayerState state = game.Server.State;
+            int bronze = PlayerState.Number(state.Rows("itemdata").First(row => row["name"] == "Bronze Sword"), "id");
+            int iron = PlayerState.Number(state.Rows("itemdata").First(row => row["name"] == "Iron Sword"), "id");
+            ItemState worn = state.Player.Items[Server(game, eCLASS.KNIGHT).Equipment[(state.Int("region.weapon"), 1)]];
+            ItemState rare = state.NewItem(iron), second = state.NewItem(bronze), third = state.NewItem(bronze), newest = state.NewItem(bronze);
+            foreach (ItemState item in new[] { rare, second, third })
+                item.CreatedAt = worn.CreatedAt;
+            newest.CreatedAt = worn.CreatedAt + 100;
+            // New items mark the inventory to be read again, as a gacha does.
+            G.ItemInventory.IsUpdate = true;
+            OpenEquipment(game);
+
+            GameFixture.Tap(EQUIP + "Tab_main/Slot_weapon0/pre_Btn_ItemIcon_EquipSkill(Clone)");
+            GameFixture.Frames(10);
+            UIGrid grid = Find(CHANGE + "ScrollView/Grid_items").GetComponent<UIGrid>();
+            List<ulong> Shown() { return grid.GetChildList().Select(t => t.GetComponent<ItemOutlineBannerComponent>().currentItemInfo.Id).ToList(); }
+            Assert.Equal(new[] { newest.Id, worn.Id, rare.Id, second.Id, third.Id }, Shown());
+
+            GameFixture.Tap(CHANGE + "Pop_sort");
+            GameFixture.Tap(CHANGE + "Pop_sort/Drop-down List/" + String.ConvertString(85549u));
+            Assert.Equal(new[] { worn.Id, rare.Id, second.Id, third.Id, newest.Id }, Shown());
+        }
+    }
+
+    const string EDIT = "pre_Pnl_CharacterEdit/";
+
+    /// <summary>The looks: a hair style, a face, the head hidden and a voice, each sent and read back.</summary>
+    [Fact]
+    public void CharacterEdit_ChangesHairFaceHeadAndVoice()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenEquipment(game);
+            LoadTask.LoadSetting setting = new LoadTask.LoadSetting(G.taskScheduler.GetTask(TaskType.CharacterEquipTask), new CharacterEditTask(eCLASS.KNIGHT));
+            setting.isFadeOut = false;
+            LoadTaskManager.Load(setting);
+            GameFixture.Pump(() => G.taskScheduler.IsTask(TaskType.CharacterEditTask) && !LoadTaskManager.IsLoading());
+            ChangeSwipeCharacterView swipe = Find(EDIT + "Grp_characters").GetComponent<ChangeSwipeCharacterView>();
+            GameFixture.Pump(() => swipe.IsModelLinkEnd);
+            CharacterState knight = Server(game, eCLASS.KNIGHT);
+            List<int> hairs = game.Server.State.Rows("avatar_hair").Where(row => PlayerState.Number(row, "exclusive_flag") == 0).Select(row => PlayerState.Number(row, "id")).ToList();
+            List<int> faces = game.Server.State.Rows("avatar_face").Where(row => PlayerState.Number(row, "exclusive_flag") == 0).Select(row => PlayerState.Number(row, "id")).ToList();
+
+            // The hair tab opens first: the second style, in the colour worn.
+            int style = hairs.First(hair => (hair & 0xFFFF0000) != (knight.HairCode & 0xFFFF0000));
+            GameFixture.Tap(Find(EDIT + "ScrollView_main/Grid_icons").transform.GetChild(1).Find("Btn_select").gameObject);
+            GameFixture.Pump(() => knight.HairCode == style);
+            GameFixture.Frames(30);
+            // The head can be hidden from the hair tab (not from the face tab).
+            GameFixture.Tap(EDIT + "Tgl_hideHead");
+            GameFixture.Pump(() => !knight.VisibleHeadEquipment);
+            GameFixture.Frames(30);
+
+            GameFixture.Tap(EDIT + "Grp_tabs/Tgl_face");
+            GameFixture.Frames(10);
+            GameFixture.Tap(Find(EDIT + "ScrollView_main/Grid_icons").transform.GetChild(1).Find("Btn_select").gameObject);
+            GameFixture.Pump(() => knight.FaceCode == faces[1]);
+            GameFixture.Frames(30);
+
+            GameFixture.Tap(EDIT + "Btn_voice");
+            GameFixture.Frames(10);
+            GameFixture.Tap("pre_Pnl_CharacterVoice/Grp_voice/Pop_voice");
+            GameFixture.Tap("pre_Pnl_CharacterVoice/Grp_voice/Pop_voice/Drop-down List/" + String.ConvertString(G.voiceDataHolder[2].file_id));
+            GameFixture.Tap("pre_Pnl_CharacterVoice/Btn_ok");
+            GameFixture.Pump(() => knight.VoiceCode == G.voiceDataHolder[2].id);
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }

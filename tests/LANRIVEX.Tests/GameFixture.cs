@@ -163,6 +163,14 @@ public class GameFixture : IDisposable
         Host("tap " + path);
     }
 
+    /// <summary>What Host's tap sends, to an object found otherwise than by its path.</summary>
+    public static void Tap(GameObject target)
+    {
+        target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
     /// <summary>Host's type: fills the UIInput at the path and submits it.</summary>
     public static void Type(string path, string text)
     {
@@ -184,6 +192,18 @@ public class GameFixture : IDisposable
 
     public void Dispose()
     {
+        // The requests still out are answered before the server stops (the web layer's queue outlives
+        // the scene): a last one, queued after them, is waited for.
+        bool answered = false;
+        ApiUnixTime last = new ApiUnixTime();
+        last.Initialize(ApiErrorConfig.eSCREENID.UNSUPPORTED, data => answered = true, (data, action) => answered = true);
+        WebRequestManager.WebRequest(last);
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!answered && watch.ElapsedMilliseconds < 10000)
+        {
+            EngineLoop.Step();
+            System.Threading.Thread.Sleep(1);
+        }
         Application.logMessageReceived -= OnLog;
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", m_savedServer);
         EngineLoop.Reset();

@@ -414,7 +414,7 @@ namespace LANRIVEX.Task
 					break;
 
 				case  MessageID_OpenCharacterEdit:
-					G.taskScheduler.SendMessage (TaskType.CommonUI, CommonUITask.MessageID_OpenEditPanel, message.param);
+					G.taskScheduler.SendMessage (TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_GoToCharacterEdit, message.param);
 					break;
 
                 default:
