@@ -59,10 +59,8 @@ public class GameFixture : IDisposable
         Player = Server.State.Register();
         WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", Player.LoginCode);
         WebRequestManager.SetHeaderKeyValue("X-OSG-HASH", WebRequestManager.SHA256(Player.Password + Player.Hashkey));
-        ApiConstantList constants = (ApiConstantList)Call(new ApiConstantList());
-        Constants.Set(constants.ApiResponse.Value.Integers);
-        Constants.Set(constants.ApiResponse.Value.Strings);
-        LoadTables();
+        LoadConstants();
+        LoadAllTables();
 
         G.UserInfo = new UserInfo();
         G.ItemInventory = new ItemInventory();
@@ -80,7 +78,7 @@ public class GameFixture : IDisposable
     }
 
     /// <summary>Runs GameMainObject's table loaders, as LoadCommon does once the common bundles are in.</summary>
-    static void LoadTables()
+    static void LoadAllTables()
     {
         GameObject holder = new GameObject("Loaders");
         holder.SetActive(false);
@@ -94,16 +92,65 @@ public class GameFixture : IDisposable
         UnityEngine.Object.Destroy(holder);
     }
 
-    /// <summary>Runs frames (with a short sleep for the server) until done or 10 s.</summary>
+    /// <summary>Runs frames (with a short sleep for the server) until done or 10 s; the web layer's
+    /// completions are taken each frame, as GameMainObject's LateUpdate takes them.</summary>
     public static void Pump(Func<bool> done)
     {
         Stopwatch watch = Stopwatch.StartNew();
         while (!done() && watch.ElapsedMilliseconds < 10000)
         {
             EngineLoop.Step();
+            WebRequestManager.LateUpdate();
             System.Threading.Thread.Sleep(1);
         }
         Assert.True(done());
+    }
+
+    /// <summary>The server stand-in on a free port and the web layer set up against it, without the game's
+    /// tasks (for tests of the web layer and the server alone).</summary>
+    public static void WithServer(Action<Server> test)
+    {
+        string saved = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
+        Server server = Server.Start(0);
+        try
+        {
+            Environment.SetEnvironmentVariable("LANRIVEX_SERVER", "http://127.0.0.1:" + server.Port);
+            EngineLoop.Reset();
+            WebRequestManager.Setup(new GameObject("WebRequester"));
+            WebRequestManager.ClearHeaders();
+            test(server);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("LANRIVEX_SERVER", saved);
+            EngineLoop.Reset();
+            server.Stop();
+        }
+    }
+
+    /// <summary>A new player, whose login code and hash the web layer sends from now on.</summary>
+    public static Player Login(Server server)
+    {
+        Player player = server.State.Register();
+        WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", player.LoginCode);
+        WebRequestManager.SetHeaderKeyValue("X-OSG-HASH", WebRequestManager.SHA256(player.Password + player.Hashkey));
+        return player;
+    }
+
+    /// <summary>The server's constants taken as the title takes them (TitleTask: Constants.Set).</summary>
+    public static void LoadConstants()
+    {
+        ApiConstantList api = (ApiConstantList)Call(new ApiConstantList());
+        Constants.Set(api.ApiResponse.Value.Integers);
+        Constants.Set(api.ApiResponse.Value.Strings);
+    }
+
+    /// <summary>Runs GameMainObject's own load actions of these tables (StringTable, ItemTable, ...).</summary>
+    public static void LoadTables(params string[] actions)
+    {
+        Type loadAction = typeof(GameMainObject).GetNestedType("LoadAction", BindingFlags.NonPublic);
+        foreach (string action in actions)
+            loadAction.GetMethod(action).Invoke(null, null);
     }
 
     /// <summary>Runs n frames.</summary>
