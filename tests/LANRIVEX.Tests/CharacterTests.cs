@@ -262,7 +262,9 @@ public class CharacterTests
             GameFixture.Tap(EQUIP + "Tab_main/Slot_weapon0/pre_Btn_ItemIcon_EquipSkill(Clone)");
             GameFixture.Frames(10);
             UIGrid grid = Find(CHANGE + "ScrollView/Grid_items").GetComponent<UIGrid>();
-            List<ulong> Shown() { return grid.GetChildList().Select(t => t.GetComponent<ItemOutlineBannerComponent>().currentItemInfo.Id).ToList(); }
+            // The order of these five among whatever else the knight may wear in that slot.
+            ulong[] mine = { worn.Id, rare.Id, second.Id, third.Id, newest.Id };
+            List<ulong> Shown() { return grid.GetChildList().Select(t => t.GetComponent<ItemOutlineBannerComponent>().currentItemInfo.Id).Where(id => mine.Contains(id)).ToList(); }
             Assert.Equal(new[] { newest.Id, worn.Id, rare.Id, second.Id, third.Id }, Shown());
 
             GameFixture.Tap(CHANGE + "Pop_sort");
