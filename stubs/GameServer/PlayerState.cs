@@ -115,8 +115,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The rows of a master table of the game (Resources/Data/Tables/NAME.csv, as the client has it), by column
-        /// name; an unnamed first column is "id". Empty when the table is not there.
+        /// The rows of a master table of the game (Resources/Data/Tables/NAME.csv, as the client has it, else the
+        /// server's own NAME.csv beside it), by column name; an unnamed first column is "id". Empty when the table
+        /// is not there.
         /// </summary>
         public List<Dictionary<string, string>> Rows(string name)
         {
@@ -125,6 +126,8 @@ namespace GameServer
                 return rows;
             rows = new List<Dictionary<string, string>>();
             string path = Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "Tables", name + ".csv");
+            if (!File.Exists(path))
+                path = Path.Combine(AppContext.BaseDirectory, name + ".csv");
             if (File.Exists(path))
             {
                 string[] lines = File.ReadAllLines(path);
@@ -233,7 +236,8 @@ namespace GameServer
 
         /// <summary>
         /// A new player: fresh credentials, the three jobs, one of each common (rarity n) item of the item table
-        /// (each job wearing its weapon and body), the starting gold, free stones and stamina; the others the player meets, the first of whom has asked
+        /// (each job wearing its weapon and body), the starting gold, free stones, hero points and stamina; the others
+        /// the player meets, the first of whom has asked
         /// to be the player's friend.
         /// </summary>
         public Player Register()
@@ -275,6 +279,7 @@ namespace GameServer
                 StartCharacter(character);
             Add(Int("stacked_item.master_id.gold"), START_GOLD);
             Add(Int("stacked_item.master_id.free_stone"), START_FREE_STONES);
+            Add(Int("stacked_item.master_id.store_point.hero"), START_HERO_POINTS);
             return player;
         }
 

@@ -30,6 +30,8 @@ namespace GameServer
             RegisterInventory();
             RegisterLists();
             RegisterCharacter();
+            RegisterGacha();
+            RegisterStore();
         }
 
         /// <summary>destination/info and login (Server.Title.cs, built once their response types are).</summary>
