@@ -8,7 +8,8 @@
 //
 // Billing answers unpaid: BuyProduct reports CANCELED and RestoreProducts ERROR_NO_NEED_TO_RESTORE.
 // TEST HOOK: only a test's own call may change that, through LinkPurchase.TestBuyResult and
-// LinkPurchase.TestRestorable (see there). No key, setting or environment variable is read for it.
+// LinkPurchase.TestRestorable (see there); LinkPurchase.TestStoreProducts narrows what the store sells.
+// No key, setting or environment variable is read for them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -164,13 +165,18 @@ public static class LinkPurchase
         LinkSystem.Answer(() => onResult(LinkErrorHandle.ResultCode.REGISTERED));
     }
 
-    /// <summary>The store's entries of the asked products (the store lists every product it is asked
-    /// about; it knows no prices).</summary>
+    /// <summary>TEST HOOK: the product ids the store sells. Null (every product it is asked about) unless a
+    /// test sets it.</summary>
+    public static string[] TestStoreProducts;
+
+    /// <summary>The store's entries of the asked products that it sells (it knows no prices).</summary>
     public static void FetchProducts(IEnumerable<string> productIds, Action<LinkErrorHandle.ResultCode, List<ProductInfo>> onResult)
     {
         List<ProductInfo> products = new List<ProductInfo>();
         foreach (string id in productIds)
         {
+            if (TestStoreProducts != null && Array.IndexOf(TestStoreProducts, id) < 0)
+                continue;
             ProductInfo info = new ProductInfo();
             info.productId = id;
             info.price = "";

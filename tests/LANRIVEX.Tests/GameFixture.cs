@@ -92,6 +92,26 @@ public class GameFixture : IDisposable
         UnityEngine.Object.Destroy(holder);
     }
 
+    /// <summary>
+    /// What GameMainObject's start and LoadCommon do with the asset bundles: the startup bundle list from the
+    /// manifest, then the bundles named (of LoadCommon's common bundles).
+    /// </summary>
+    public static void LoadBundles(params string[] bundles)
+    {
+        G.dataloadManager.Instanceate();
+        bool done = false;
+        G.dataloadManager.StartCoroutine(LoadBundles(bundles, () => done = true));
+        Pump(() => done);
+    }
+
+    static System.Collections.IEnumerator LoadBundles(string[] bundles, Action onDone)
+    {
+        yield return G.dataloadManager.StartCoroutine(G.dataloadManager.LoadStartupBundleList(() => { }));
+        foreach (string bundle in bundles)
+            yield return G.dataloadManager.StartCoroutine(G.GetAssetBundleManager().LoadAssetBundle(bundle));
+        onDone();
+    }
+
     /// <summary>Runs frames (with a short sleep for the server) until done or 10 s; the web layer's
     /// completions are taken each frame, as GameMainObject's LateUpdate takes them.</summary>
     public static void Pump(Func<bool> done)
