@@ -83,9 +83,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Draws the gacha `times` times (a ten-draw gives gacha.multiple_num items a time): the price (the discounted
-        /// one while the discount lasts) is taken from the stones or the stacked item, and each item's rarity is
-        /// drawn by the gacha's weights among the rarities its group gives, then the item among those of that rarity.
+        /// Draws the gacha `times` times (a ten-draw gives gacha.multiple_num items a time) unless the item box is
+        /// already full: the price (the discounted one while the discount lasts) is taken from the stones or the
+        /// stacked item, and each item's rarity is drawn by the gacha's weights among the rarities its group gives,
+        /// then the item among those of that rarity.
         /// </summary>
         ApiResponseBase GachaLot(ApiRequest request)
         {
@@ -97,7 +98,7 @@ namespace GameServer
             if (info.RemainingCountNullable != null && info.RemainingCount < body.Times)
                 return Error(State.ErrorCode("reached_lottable_limit"));
             int count = body.Times * (info.ViewType == State.Int("gacha.view_type.multiple10") ? State.Int("gacha.multiple_num") : 1);
-            if (State.Player.Items.Count + count > State.Player.ItemLimitCount)
+            if (State.Player.Items.Count >= State.Player.ItemLimitCount)
                 return Error(State.ErrorCode("inventory_item_full"));
 
             int price = (info.DiscountState ? info.GachaDiscountLogic.ConsumptionAmount : info.ConsumptionItem.Count) * body.Times;

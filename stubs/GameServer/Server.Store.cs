@@ -117,7 +117,7 @@ namespace GameServer
             ExchangeStoreLineup lineup = LineupOf(row);
             if (lineup.IsSoldOut)
                 return Error(State.ErrorCode("reached_exchangable_amount_limit"));
-            if (lineup.Item.IsItem && State.Player.Items.Count + lineup.Item.Count > State.Player.ItemLimitCount)
+            if (lineup.Item.IsItem && State.Player.Items.Count >= State.Player.ItemLimitCount)
                 return Error(State.ErrorCode("inventory_item_full"));
 
             int currency = lineup.CurrencyItem.Id;
