@@ -188,9 +188,9 @@ public class GachaStoreTests
             GameFixture.Pump(() => Find("pre_Pnl_Store_Top_NoTab/scrollview/node0/grid0/pre_Grp_store_banner(Clone)") != null);
             Assert.Equal(2, Find("pre_Pnl_Store_Top_NoTab/scrollview/node0/grid0").GetComponentsInChildren<StoreListBannerComponent>().Length);
 
+            GameFixture.Pump(() => Find(Dialog) == null);
             G.UserInfo.ItemLimits.Item = G.ItemInventory.Inventory.Count;
             new GachaDrawingCheckTransition().StartTransition(Gacha((int)Constants.STACKED_ITEM_MASTER_ID_FREE_STONE, 50), 1, () => pulled = true, () => { });
-            GameFixture.Pump(() => Find(Dialog) == null);
             TapWhenShown(Dialog + "/list1/button1");
             GameFixture.Pump(() => Find(Dialog) != null && Text(Dialog + "/text1").Contains(LANRIVEX.Tables.String.ConvertString(393736)));
             Assert.False(pulled);
