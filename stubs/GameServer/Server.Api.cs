@@ -32,6 +32,8 @@ namespace GameServer
             RegisterLists();
             RegisterLobby();
             RegisterCharacter();
+            RegisterGacha();
+            RegisterStore();
         }
 
         /// <summary>destination/info and login (Server.Title.cs).</summary>
