@@ -29,6 +29,7 @@ namespace GameServer
 
             RegisterInventory();
             RegisterLists();
+            RegisterBattle();
         }
 
         /// <summary>destination/info and login (Server.Title.cs, built once their response types are).</summary>

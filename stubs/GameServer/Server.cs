@@ -1,7 +1,7 @@
 // Stand-in for the game's servers: the HTTP API (POST /api/v1/<endpoint>, MessagePack bodies built from the
 // game's own request and response classes with its MsgPackSerializer), the asset-bundle host (GET under
-// /bundles/) and the chat WebSocket (on the same port), on 127.0.0.1 only. It keeps one player's state in
-// memory; each reply is computed from the request and that state.
+// /bundles/), the chat WebSocket (on the same port) and the battle socket (on the next), on 127.0.0.1 only. It
+// keeps one player's state in memory; each reply is computed from the request and that state.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,11 +87,14 @@ namespace GameServer
             server.m_app = app;
             server.Port = new Uri(app.Services.GetRequiredService<Microsoft.AspNetCore.Hosting.Server.IServer>()
                 .Features.Get<IServerAddressesFeature>().Addresses.First()).Port;
+            // The battle socket: on the next port (any free one when the API's is).
+            server.StartBattleSocket(port == 0 ? 0 : port + 1);
             return server;
         }
 
         public void Stop()
         {
+            StopBattleSocket();
             m_app.StopAsync().Wait();
         }
 

@@ -290,7 +290,7 @@ namespace LANRIVEX.Controller
 		/// Only effect slots 0 and 1 are copied, so effect_param must have at least two entries or
 		/// this throws.
 		/// </summary>
-		Damage.MasterSkill CreateMasterSkill(LANRIVEX.Tables.Skill skill)
+		public static Damage.MasterSkill CreateMasterSkill(LANRIVEX.Tables.Skill skill)
 		{
 			Damage.MasterSkill	master_skill = new Damage.MasterSkill();
 
