@@ -28,6 +28,9 @@ namespace GameServer
 
         const byte BOSS = Damage.Consts.LOCAL_NPC_ID_BOSS;
 
+        /// <summary>The boss stays in the first tier of its stage's tier table.</summary>
+        const byte TIER = 0;
+
         /// <summary>configdata rows of the default HP barrier of characters and of enemies</summary>
         const uint DEFAULT_HP_BARRIER_PARAM_ID = 0x0000EBB9;
         const uint ENEMY_DEFAULT_HP_BARRIER_PARAM_ID = 0x0000EBBA;
@@ -83,7 +86,6 @@ namespace GameServer
         readonly Damage.RelapseResistance m_relapseResistance = new Damage.RelapseResistance(0);
         readonly Timer m_timer;
         ushort m_turn = 1;
-        byte m_tierId;
         byte m_lesserCount;
         ePHASE m_phase = ePHASE.FIRST_READY;
         DateTime m_deadline = DateTime.MaxValue;
@@ -146,6 +148,7 @@ namespace GameServer
                     allies.RemoveAt(0);
                 }
                 AddFighters(lane, index);
+                Deal(lane);
                 m_lanes[type] = lane;
             }
 
@@ -174,7 +177,7 @@ namespace GameServer
 
         Tier CurrentTier
         {
-            get { return new Tier(s_tiers[m_room.MasterStageId], m_tierId); }
+            get { return new Tier(s_tiers[m_room.MasterStageId], TIER); }
         }
 
         byte WeaknessOf(byte localNpcId)
@@ -295,13 +298,15 @@ namespace GameServer
             {
                 m_lesserCount = lesserBattleCount;
                 if (inheritance != null)
+                {
                     Inherit(lane, inheritance);
-                Deal(lane);
+                    Deal(lane);
+                }
             }
 
             ProtocolResponseJoinRoom response = rejoin ? new ProtocolResponseRejoinRoom() : new ProtocolResponseJoinRoom();
             response.turn = m_turn;
-            response.tierId = m_tierId;
+            response.tierId = TIER;
             response.skillCost = lane.Cost;
             response.enemyInfo = EnemyInfo();
             foreach (Lane other in m_lanes.Values)
@@ -822,7 +827,7 @@ namespace GameServer
             ProtocolPushNextTurn next = new ProtocolPushNextTurn
             {
                 nextTurn = m_turn,
-                nextTierId = m_tierId,
+                nextTierId = TIER,
                 nextSkillCost = lane.Cost,
                 enemyInfo = EnemyInfo(),
                 commandInfo = CommandInfoOf(lane),
