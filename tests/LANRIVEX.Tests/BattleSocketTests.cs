@@ -27,8 +27,6 @@ public class BattleSocketTests
 
         public Client(BattleStartBoss boss)
         {
-            // ServerPear tells the stage task of the connection through the scheduler, as in the game.
-            new LANRIVEX.Task.TaskScheduler(false);
             Pear.OnRecvProtocol = (id, data) => m_received.Enqueue(new KeyValuePair<ushort, byte[]>(id, data));
             Assert.True(Pear.Conenct(boss.IpAddress, boss.Port, 2000));
         }
@@ -54,7 +52,6 @@ public class BattleSocketTests
         public void Dispose()
         {
             Pear.Disconnect();
-            G.taskScheduler = null;
         }
     }
 
@@ -89,9 +86,10 @@ public class BattleSocketTests
     [Fact]
     public void BossTurn_IsComputedByTheServerAndTheNextTurnCarriesItsResult()
     {
-        GameFixture.WithServer(server =>
+        using (GameFixture game = new GameFixture())
         {
-            Player player = GameFixture.Login(server);
+            Server server = game.Server;
+            Player player = game.Player;
             CharacterState knightState = player.Characters[server.State.Int("job.knight")];
             knightState.Equipment[(server.State.Int("region.weapon"), 1)] = player.Items.Values.First(i => i.MasterId == (int)BRONZE_SWORD).Id;
             knightState.Equipment[(server.State.Int("region.head"), 1)] = player.Items.Values.First(i => i.MasterId == LEATHER_HELM).Id;
@@ -154,6 +152,6 @@ public class BattleSocketTests
                 Assert.False(turnStart.centerNpc);
                 Assert.True(turnStart.rightNpc);
             }
-        });
+        }
     }
 }

@@ -1,84 +1,162 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using GameServer;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
+using LANRIVEX.Task;
+using Message = LANRIVEX.Task.Message;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The set-up the tests share: the server stand-in started in this process with the game's web layer
-/// pointed at it, frames run as GameMainObject runs them, and GameMainObject's own table loads.
+/// A logged-in game without its title: the server stand-in in this process on a free port, the scheduler
+/// driven each frame as GameMainObject drives it, the constants, the master tables and the player's info
+/// read from the server. Tests using it go in the Engine collection and Dispose it.
 /// </summary>
-public static class GameFixture
+public class GameFixture : IDisposable
 {
-    /// <summary>Runs frames as GameMainObject does (WebRequestManager.LateUpdate) until done or 10 s.</summary>
+    public Server Server { get; private set; }
+    public Player Player { get; private set; }
+    readonly string m_savedServer;
+    readonly Application.LogCallback m_log = (message, stack, type) => { if (type == LogType.Exception) Console.Error.WriteLine(stack); };
+
+    /// <summary>Drives the scheduler and the web layer as GameMainObject's Update and LateUpdate do.</summary>
+    class SchedulerDriver : MonoBehaviour
+    {
+        void Update() { G.taskScheduler.Update(); }
+        void LateUpdate() { G.taskScheduler.LateUpdate(); WebRequestManager.LateUpdate(); }
+    }
+
+    /// <summary>GameMainObject's table loaders that add tasks talking to the chat or the store: not needed here.</summary>
+    static readonly string[] s_skippedLoaders = { "AddChatTask", "AddStoreTask" };
+
+    public GameFixture()
+    {
+        m_savedServer = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
+        Application.logMessageReceived += m_log;
+        Server = Server.Start(0);
+        Environment.SetEnvironmentVariable("LANRIVEX_SERVER", "http://127.0.0.1:" + Server.Port);
+        EngineLoop.Reset();
+        // GameMainObject.Start keeps the UI root as G.g_uiCamera.
+        G.g_uiCamera = new GameObject(UIManager.UI_ROOT_NAME);
+        // The scene's art parameters (named colours), as Host puts them in the scene.
+        GameObject artParams = (GameObject)Resources.Load("Scene/ArtParams");
+        UnityEngine.Object.Instantiate(artParams).name = artParams.name;
+        new TaskScheduler(false);
+        G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.StartupTask));
+        new GameObject("Driver").AddComponent<SchedulerDriver>();
+        WebRequestManager.Setup(new GameObject("WebRequester"));
+        WebRequestManager.ClearHeaders();
+
+        Player = Server.State.Register();
+        WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", Player.LoginCode);
+        WebRequestManager.SetHeaderKeyValue("X-OSG-HASH", WebRequestManager.SHA256(Player.Password + Player.Hashkey));
+        ApiConstantList constants = (ApiConstantList)Call(new ApiConstantList());
+        Constants.Set(constants.ApiResponse.Value.Integers);
+        Constants.Set(constants.ApiResponse.Value.Strings);
+        LoadTables();
+
+        G.UserInfo = new UserInfo();
+        G.ItemInventory = new ItemInventory();
+        G.JewelInventory = new JewelInventory();
+        G.StackedItemInventory = new StackedItemInventory();
+        bool done = false;
+        new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+        Pump(() => done);
+        G.CreateCachedObjectManager();
+        new ApiGetCharacterInfoForEquipmentList().Request(characters => done = false);
+        Pump(() => !done);
+        G.ItemInventory.UpdateInventory((items, type) => { });
+        G.JewelInventory.UpdateInventory((jewels, type) => { });
+        Pump(() => !G.ItemInventory.IsUpdate && !G.JewelInventory.IsUpdate);
+    }
+
+    /// <summary>Runs GameMainObject's table loaders, as LoadCommon does once the common bundles are in.</summary>
+    static void LoadTables()
+    {
+        GameObject holder = new GameObject("Loaders");
+        holder.SetActive(false);
+        GameMainObject main = holder.AddComponent<GameMainObject>();
+        List<Action> loaders = (List<Action>)typeof(GameMainObject).GetField("LoadCommonActions", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+        foreach (Action loader in loaders)
+        {
+            if (Array.IndexOf(s_skippedLoaders, loader.Method.Name) < 0)
+                loader();
+        }
+        UnityEngine.Object.Destroy(holder);
+    }
+
+    /// <summary>Runs frames (with a short sleep for the server) until done or 10 s.</summary>
     public static void Pump(Func<bool> done)
     {
         Stopwatch watch = Stopwatch.StartNew();
         while (!done() && watch.ElapsedMilliseconds < 10000)
         {
             EngineLoop.Step();
-            WebRequestManager.LateUpdate();
             System.Threading.Thread.Sleep(1);
         }
+        Assert.True(done());
     }
 
-    /// <summary>The server stand-in on a free port, the web layer set up against it.</summary>
-    public static void WithServer(Action<Server> test)
+    /// <summary>Runs n frames.</summary>
+    public static void Frames(int n)
     {
-        string saved = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
-        Server server = Server.Start(0);
-        try
-        {
-            Environment.SetEnvironmentVariable("LANRIVEX_SERVER", "http://127.0.0.1:" + server.Port);
-            EngineLoop.Reset();
-            WebRequestManager.Setup(new GameObject("WebRequester"));
-            WebRequestManager.ClearHeaders();
-            test(server);
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("LANRIVEX_SERVER", saved);
-            EngineLoop.Reset();
-            server.Stop();
-        }
+        for (int i = 0; i < n; i++)
+            EngineLoop.Step();
     }
 
-    /// <summary>A new player, whose login code and hash the web layer sends from now on.</summary>
-    public static Player Login(Server server)
-    {
-        Player player = server.State.Register();
-        WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", player.LoginCode);
-        WebRequestManager.SetHeaderKeyValue("X-OSG-HASH", WebRequestManager.SHA256(player.Password + player.Hashkey));
-        return player;
-    }
-
-    /// <summary>Sends the request and runs frames until it has completed or failed.</summary>
+    /// <summary>Sends one request and waits for its answer.</summary>
     public static ApiBase Call(ApiBase api)
     {
         bool done = false;
         api.Initialize(ApiErrorConfig.eSCREENID.UNSUPPORTED, data => done = true, (data, action) => done = true);
         WebRequestManager.WebRequest(api);
         Pump(() => done);
-        Assert.True(done);
         return api;
     }
 
-    /// <summary>The server's constants taken as the title takes them (TitleTask: Constants.Set).</summary>
-    public static void LoadConstants()
+    /// <summary>
+    /// Stands in for the common UI task's modal dialogs: keeps what each dialog shows, and closing one
+    /// runs the caller's callback at once, as the dialog does after its close animation.
+    /// </summary>
+    public class Dialogs : TaskBase
     {
-        ApiConstantList api = (ApiConstantList)Call(new ApiConstantList());
-        Constants.Set(api.ApiResponse.Value.Integers);
-        Constants.Set(api.ApiResponse.Value.Strings);
+        public readonly List<CommonModalWindowData> Shown = new List<CommonModalWindowData>();
+
+        public Dialogs() : base(TaskType.CommonUI) { }
+
+        public override object HandleMessage(Message message)
+        {
+            if (message.ID == CommonUITask.MessageID_ShowModalDialog)
+                Shown.Add((CommonModalWindowData)message.param);
+            else if (message.ID == CommonUITask.MessageID_CloseModalDialog && message.param != null)
+                ((Action)message.param)();
+            return null;
+        }
+
+        /// <summary>Taps the button with the caption on the last dialog shown.</summary>
+        public void Tap(CommonModalWindowData.eBUTTONCAPTION caption)
+        {
+            Shown[Shown.Count - 1].ButtonSettings.Find(button => button.caption == caption).action();
+        }
     }
 
-    /// <summary>Runs GameMainObject's own load actions of these tables (StringTable, ItemTable, ...).</summary>
-    public static void LoadTables(params string[] actions)
+    /// <summary>Adds the dialog stand-in to the scheduler.</summary>
+    public Dialogs AddDialogs()
     {
-        Type loadAction = typeof(GameMainObject).GetNestedType("LoadAction", BindingFlags.NonPublic);
-        foreach (string action in actions)
-            loadAction.GetMethod(action).Invoke(null, null);
+        Dialogs dialogs = new Dialogs();
+        G.taskScheduler.AddTask(dialogs);
+        return dialogs;
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= m_log;
+        Environment.SetEnvironmentVariable("LANRIVEX_SERVER", m_savedServer);
+        EngineLoop.Reset();
+        G.taskScheduler = null;
+        Server.Stop();
     }
 }

@@ -55,14 +55,14 @@ namespace LANRIVEX.Task
                             {
                                 // Success reply 10100 carries the finished API object so the
                                 // receiver can read the match response.
-                                G.taskScheduler.SendMessage(TaskType.StageTask, StageApiTask.MessageID_CallApiBattleMatch + (ushort)100, (ApiBattleMatch)apibase);
+                                G.taskScheduler.SendMessage(TaskType.OperationTask, StageApiTask.MessageID_CallApiBattleMatch + (ushort)100, (ApiBattleMatch)apibase);
                             },
                             // エラー時
                             (ApiBase apibase, ApiErrorConfig.eACTION reaction) =>
                             {
                                 // Error reply 10200 carries null; receivers must not read a
                                 // payload on this ID.
-                                G.taskScheduler.SendMessage(TaskType.StageTask, StageApiTask.MessageID_CallApiBattleMatch + (ushort)200, null);
+                                G.taskScheduler.SendMessage(TaskType.OperationTask, StageApiTask.MessageID_CallApiBattleMatch + (ushort)200, null);
                             }
                         );
                         WebRequestManager.WebRequest(apiBattleMatch);
@@ -78,13 +78,13 @@ namespace LANRIVEX.Task
                             {
                                 // 10001 plus 100 is 10101, which must not collide with reply IDs
                                 // of the other two requests.
-                                G.taskScheduler.SendMessage(TaskType.StageTask, StageApiTask.MessageID_CallApiBattleMatchingState + (ushort)100, (ApiBattleMatchingState)apibase);
+                                G.taskScheduler.SendMessage(TaskType.OperationTask, StageApiTask.MessageID_CallApiBattleMatchingState + (ushort)100, (ApiBattleMatchingState)apibase);
                             },
                             // エラー時
                             (ApiBase apibase, ApiErrorConfig.eACTION reaction) =>
                             {
                                 // Error reply 10201 also carries null instead of the API object.
-                                G.taskScheduler.SendMessage(TaskType.StageTask, StageApiTask.MessageID_CallApiBattleMatchingState + (ushort)200, null);
+                                G.taskScheduler.SendMessage(TaskType.OperationTask, StageApiTask.MessageID_CallApiBattleMatchingState + (ushort)200, null);
                             }
                         );
             
@@ -102,12 +102,12 @@ namespace LANRIVEX.Task
                             {
                                 // Success reply is 10102; the finish request uses the in-game
                                 // screen ID for error handling rather than the wait screen.
-                                G.taskScheduler.SendMessage(TaskType.StageTask, StageApiTask.MessageID_CallApiBattleFinishZako + (ushort)100, (ApiBattleFinishZako)apibase);
+                                G.taskScheduler.SendMessage(TaskType.OperationTask, StageApiTask.MessageID_CallApiBattleFinishZako + (ushort)100, (ApiBattleFinishZako)apibase);
                             },
                             (ApiBase apibase, ApiErrorConfig.eACTION reaction) =>
                             {
                                 // Error reply 10202 carries null.
-                                G.taskScheduler.SendMessage(TaskType.StageTask, StageApiTask.MessageID_CallApiBattleFinishZako + (ushort)200, null);
+                                G.taskScheduler.SendMessage(TaskType.OperationTask, StageApiTask.MessageID_CallApiBattleFinishZako + (ushort)200, null);
                             }
                         );
                         WebRequestManager.WebRequest(request);

@@ -125,6 +125,9 @@ namespace LANRIVEX.Task
 		CurrencyInfo,
 		GAME_SKIP,
 		QUEST,
+
+		// StageApiTask の応答の宛先: ステージを操作しているタスク (雑魚戦なら ZakoTask)
+		OperationTask = StageTask,
 	}
 
 	/// <summary>

@@ -1,0 +1,132 @@
+using System;
+using GameServer;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
+using Message = LANRIVEX.Task.Message;
+using Xunit;
+
+/// <summary>Starting a quest: the checks before the start (QuestStartCheckController) and the start itself.</summary>
+[Collection("Engine")]
+public class QuestTests
+{
+    const ushort WOLF_DEN = 257;
+
+    /// <summary>The dialog stand-in, with the stone dialog of the stamina refill too.</summary>
+    class QuestDialogs : GameFixture.Dialogs
+    {
+        public override object HandleMessage(Message message)
+        {
+            if (message.ID == CommonUITask.MessageID_OpenModalStoneDialog)
+                Shown.Add((CommonModalWindowData)message.param);
+            else if (message.ID == CommonUITask.MessageID_CloseModalStoneDialog && message.param != null)
+                ((Action)message.param)();
+            return base.HandleMessage(message);
+        }
+    }
+
+    /// <summary>The player's stage list and area info read again, as the lobby reads them (the campaign table as the title makes it).</summary>
+    static void ReadStagesAndInfo()
+    {
+        G.CampaignModel.InitializeCampaignTable();
+        bool done = false;
+        new RequestStageList(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+        GameFixture.Pump(() => done);
+        done = false;
+        new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+        GameFixture.Pump(() => done);
+    }
+
+    static QuestDialogs AddDialogs()
+    {
+        QuestDialogs dialogs = new QuestDialogs();
+        G.taskScheduler.AddTask(dialogs);
+        return dialogs;
+    }
+
+    static string Text(uint id)
+    {
+        return LANRIVEX.Tables.String.ConvertString(id);
+    }
+
+    /// <summary>
+    /// Free play of the Wolf Den: the checks pass (the power below the recommended one is confirmed), the start
+    /// spends the stage's stamina on the server and the lesser fights of the stage are loaded with the room the
+    /// server opened.
+    /// </summary>
+    [Fact]
+    public void FreePlay_ChecksThenStartsTheLesserFightsOfTheStage()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            QuestDialogs dialogs = AddDialogs();
+            ReadStagesAndInfo();
+            int stamina = game.Server.State.Stamina();
+            StageData stage = StageData.Get(WOLF_DEN);
+
+            bool errored = false;
+            QuestStartCheckController check = new QuestStartCheckController();
+            check.OnComplete = () => new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.FREEMATCHING_STAGESELECT, null, api => errored = true, stage);
+            check.StartForOwner(ApiErrorConfig.eSCREENID.FREEMATCHING_STAGESELECT, stage);
+            Assert.Equal(LANRIVEX.Tables.String.Format(398323, "0", stage.recommend_totalpower.ToString("#,0")), dialogs.Shown[0].text);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+            GameFixture.Pump(() => G.g_stageTask != null || errored);
+
+            ZakoTask zako = Assert.IsType<ZakoTask>(G.g_stageTask);
+            Assert.Equal(WOLF_DEN, zako.m_stageid);
+            RoomState room = game.Server.State.PlayerRoom;
+            Assert.Equal((int)WOLF_DEN, room.MasterStageId);
+            Assert.False(room.Boss);
+            Assert.Equal((uint)room.Id, zako.m_args.m_roomid);
+            Assert.Equal(stamina - stage.stamina, game.Server.State.Stamina());
+            Assert.Equal(game.Server.State.Stamina(), G.UserInfo.stamina);
+            G.g_stageTask = null;
+        }
+    }
+
+    /// <summary>
+    /// Stamina short: with the stones a refill costs (configdata 4098), the player is asked, the server refills
+    /// for them and the start goes on; without, the stone short dialog offers the shop, and going back cancels.
+    /// </summary>
+    [Fact]
+    public void StaminaShort_RefillsWithStonesOrOffersTheShop()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            QuestDialogs dialogs = AddDialogs();
+            PlayerState state = game.Server.State;
+            int freeStone = state.Int("stacked_item.master_id.free_stone");
+            int cost = state.Column("configdata", 4098, "value");
+            state.SetStamina(1);
+            ReadStagesAndInfo();
+            StageData stage = StageData.Get(WOLF_DEN);
+
+            int completed = 0;
+            int cancelled = 0;
+            QuestStartCheckController check = new QuestStartCheckController();
+            check.OnComplete = () => completed++;
+            check.OnCancel = () => cancelled++;
+            check.StartForOwner(ApiErrorConfig.eSCREENID.FREEMATCHING_STAGESELECT, stage);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+            Assert.Equal(Text(332681), dialogs.Shown[1].text);
+            int stones = state.Stones;
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+            GameFixture.Pump(() => dialogs.Shown.Count == 3);
+            Assert.Equal(Text(332685), dialogs.Shown[2].text);
+            Assert.Equal(stones - cost, state.Stones);
+            Assert.Equal(1 + state.Int("stamina.max.initial_value"), G.UserInfo.stamina);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+            Assert.Equal(1, completed);
+
+            state.SetStamina(1);
+            state.Add(freeStone, cost - 1 - state.Count(freeStone));
+            ReadStagesAndInfo();
+            check.StartForOwner(ApiErrorConfig.eSCREENID.FREEMATCHING_STAGESELECT, stage);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+            Assert.Equal(Text(332686), dialogs.Shown[4].text);
+            Assert.Contains(dialogs.Shown[4].ButtonSettings, button => button.caption == CommonModalWindowData.eBUTTONCAPTION.shop);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.back);
+            Assert.Equal(1, cancelled);
+            Assert.Equal(cost - 1, state.Stones);
+        }
+    }
+}
