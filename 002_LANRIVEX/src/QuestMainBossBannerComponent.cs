@@ -152,17 +152,17 @@ public class QuestMainBossBannerComponent : GameObjectListComponentBase
 		// and throws on a missing one.
 		case "list4":
 			this.episodeNos.Add(
-				LANRIVEX.Tables.eSTAGE_DIFFICULTY.Easy,
+				LANRIVEX.Tables.eSTAGE_DIFFICULTY.EASY,
 				new EpisodeNo(obj.obj, obj.obj.GetComponent<Art_GameObjectList>()));
 			break;
 		case "list5":
 			this.episodeNos.Add(
-				LANRIVEX.Tables.eSTAGE_DIFFICULTY.Normal,
+				LANRIVEX.Tables.eSTAGE_DIFFICULTY.NORMAL,
 				new EpisodeNo(obj.obj, obj.obj.GetComponent<Art_GameObjectList>()));
 			break;
 		case "list6":
 			this.episodeNos.Add(
-				LANRIVEX.Tables.eSTAGE_DIFFICULTY.Hard,
+				LANRIVEX.Tables.eSTAGE_DIFFICULTY.HARD,
 				new EpisodeNo(obj.obj, obj.obj.GetComponent<Art_GameObjectList>()));
 			break;
 		}

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Linq.Expressions;
 
 /// <summary>
-/// Main story panel with NORMAL, HARD and EXTRA difficulty tabs and a boss banner that follows the
+/// Main story panel with EASY, NORMAL and HARD difficulty tabs and a boss banner that follows the
 /// list shown.
 /// </summary>
 public class QuestStageSelectMainScenarioComponent : QuestStageListBaseComponent
@@ -77,16 +77,16 @@ public class QuestStageSelectMainScenarioComponent : QuestStageListBaseComponent
 	{
 		var list = this.CurrentGameObjectList;
 
-		// Tab order sets the tab index: NORMAL is 0, HARD is 1 and EXTRA is 2.
-		this.AddTab(LANRIVEX.Tables.eSTAGE_DIFFICULTY.NORMAL, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list0").GetComponent<Art_GameObjectList>());
-		this.AddTab(LANRIVEX.Tables.eSTAGE_DIFFICULTY.HARD, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list1").GetComponent<Art_GameObjectList>());
-		this.AddTab(LANRIVEX.Tables.eSTAGE_DIFFICULTY.EXTRA, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list2").GetComponent<Art_GameObjectList>());
+		// Tab order sets the tab index: EASY is 0, NORMAL is 1 and HARD is 2.
+		this.AddTab(LANRIVEX.Tables.eSTAGE_DIFFICULTY.EASY, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list0").GetComponent<Art_GameObjectList>());
+		this.AddTab(LANRIVEX.Tables.eSTAGE_DIFFICULTY.NORMAL, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list1").GetComponent<Art_GameObjectList>());
+		this.AddTab(LANRIVEX.Tables.eSTAGE_DIFFICULTY.HARD, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list2").GetComponent<Art_GameObjectList>());
 
 		// Each tab's "text0" label shows that difficulty's episode number and is looked up by
 		// difficulty in SetupTabs.
-		this.episodenoLabels.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.NORMAL, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list0").GetComponent<Art_GameObjectList>().FindByName("text0").GetComponent<UILabel>());
-		this.episodenoLabels.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.HARD, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("text0").GetComponent<UILabel>());
-		this.episodenoLabels.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.EXTRA, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list2").GetComponent<Art_GameObjectList>().FindByName("text0").GetComponent<UILabel>());
+		this.episodenoLabels.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.EASY, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list0").GetComponent<Art_GameObjectList>().FindByName("text0").GetComponent<UILabel>());
+		this.episodenoLabels.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.NORMAL, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("text0").GetComponent<UILabel>());
+		this.episodenoLabels.Add(LANRIVEX.Tables.eSTAGE_DIFFICULTY.HARD, list.FindByName("list1").GetComponent<Art_GameObjectList>().FindByName("list2").GetComponent<Art_GameObjectList>().FindByName("text0").GetComponent<UILabel>());
 
 		this.bannerControl = new UIScrollBannerControl(list.FindByName("grid"), list.FindByName("scrollview"));
 	}

@@ -375,11 +375,5 @@ namespace LANRIVEX.Tables
 		NORMAL,
 		/// <summary>難しい難易度</summary>
 		HARD,
-		EXTRA,
-
-		// older names of the same difficulties
-		Easy = EASY,
-		Normal = NORMAL,
-		Hard = HARD,
 	}
 }
