@@ -20,7 +20,9 @@ public class GameFixture : IDisposable
     public Server Server { get; private set; }
     public Player Player { get; private set; }
     readonly string m_savedServer;
-    readonly Application.LogCallback m_log = (message, stack, type) => { if (type == LogType.Exception) Console.Error.WriteLine(stack); };
+
+    /// <summary>The exceptions logged while the fixture lives (the frame goes on after them, as in Unity).</summary>
+    public readonly List<string> Exceptions = new List<string>();
 
     /// <summary>Drives the scheduler and the web layer as GameMainObject's Update and LateUpdate do.</summary>
     class SchedulerDriver : MonoBehaviour
@@ -35,28 +37,30 @@ public class GameFixture : IDisposable
     public GameFixture()
     {
         m_savedServer = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
-        Application.logMessageReceived += m_log;
+        Application.logMessageReceived += OnLog;
         Server = Server.Start(0);
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", "http://127.0.0.1:" + Server.Port);
         EngineLoop.Reset();
-        // GameMainObject.Start keeps the UI root as G.g_uiCamera.
-        G.g_uiCamera = new GameObject(UIManager.UI_ROOT_NAME);
+        new GameObject(UIManager.UI_ROOT_NAME);
         // The scene's art parameters (named colours), as Host puts them in the scene.
         GameObject artParams = (GameObject)Resources.Load("Scene/ArtParams");
         UnityEngine.Object.Instantiate(artParams).name = artParams.name;
         new TaskScheduler(false);
         G.taskScheduler.ReleaseTask(G.taskScheduler.GetTask(TaskType.StartupTask));
         new GameObject("Driver").AddComponent<SchedulerDriver>();
+        // What GameMainObject.Start adds besides: the UI root as G's UI camera, the camera group with the
+        // audio manager; and where destination/info puts the asset bundles.
+        G.g_uiCamera = GameObject.Find(UIManager.UI_ROOT_NAME);
+        UnityEngine.Object.Instantiate(Resources.Load("System/Cameras/cameraGroup"));
+        G.assetBundleRoot = "https://" + Server.AssetBundleHost;
         WebRequestManager.Setup(new GameObject("WebRequester"));
         WebRequestManager.ClearHeaders();
 
         Player = Server.State.Register();
         WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", Player.LoginCode);
         WebRequestManager.SetHeaderKeyValue("X-OSG-HASH", WebRequestManager.SHA256(Player.Password + Player.Hashkey));
-        ApiConstantList constants = (ApiConstantList)Call(new ApiConstantList());
-        Constants.Set(constants.ApiResponse.Value.Integers);
-        Constants.Set(constants.ApiResponse.Value.Strings);
-        LoadTables();
+        LoadConstants();
+        LoadAllTables();
 
         G.UserInfo = new UserInfo();
         G.ItemInventory = new ItemInventory();
@@ -74,7 +78,7 @@ public class GameFixture : IDisposable
     }
 
     /// <summary>Runs GameMainObject's table loaders, as LoadCommon does once the common bundles are in.</summary>
-    static void LoadTables()
+    static void LoadAllTables()
     {
         GameObject holder = new GameObject("Loaders");
         holder.SetActive(false);
@@ -88,16 +92,65 @@ public class GameFixture : IDisposable
         UnityEngine.Object.Destroy(holder);
     }
 
-    /// <summary>Runs frames (with a short sleep for the server) until done or 10 s.</summary>
+    /// <summary>Runs frames (with a short sleep for the server) until done or 10 s; the web layer's
+    /// completions are taken each frame, as GameMainObject's LateUpdate takes them.</summary>
     public static void Pump(Func<bool> done)
     {
         Stopwatch watch = Stopwatch.StartNew();
         while (!done() && watch.ElapsedMilliseconds < 10000)
         {
             EngineLoop.Step();
+            WebRequestManager.LateUpdate();
             System.Threading.Thread.Sleep(1);
         }
         Assert.True(done());
+    }
+
+    /// <summary>The server stand-in on a free port and the web layer set up against it, without the game's
+    /// tasks (for tests of the web layer and the server alone).</summary>
+    public static void WithServer(Action<Server> test)
+    {
+        string saved = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
+        Server server = Server.Start(0);
+        try
+        {
+            Environment.SetEnvironmentVariable("LANRIVEX_SERVER", "http://127.0.0.1:" + server.Port);
+            EngineLoop.Reset();
+            WebRequestManager.Setup(new GameObject("WebRequester"));
+            WebRequestManager.ClearHeaders();
+            test(server);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("LANRIVEX_SERVER", saved);
+            EngineLoop.Reset();
+            server.Stop();
+        }
+    }
+
+    /// <summary>A new player, whose login code and hash the web layer sends from now on.</summary>
+    public static Player Login(Server server)
+    {
+        Player player = server.State.Register();
+        WebRequestManager.SetHeaderKeyValue("X-OSG-LOGIN-CODE", player.LoginCode);
+        WebRequestManager.SetHeaderKeyValue("X-OSG-HASH", WebRequestManager.SHA256(player.Password + player.Hashkey));
+        return player;
+    }
+
+    /// <summary>The server's constants taken as the title takes them (TitleTask: Constants.Set).</summary>
+    public static void LoadConstants()
+    {
+        ApiConstantList api = (ApiConstantList)Call(new ApiConstantList());
+        Constants.Set(api.ApiResponse.Value.Integers);
+        Constants.Set(api.ApiResponse.Value.Strings);
+    }
+
+    /// <summary>Runs GameMainObject's own load actions of these tables (StringTable, ItemTable, ...).</summary>
+    public static void LoadTables(params string[] actions)
+    {
+        Type loadAction = typeof(GameMainObject).GetNestedType("LoadAction", BindingFlags.NonPublic);
+        foreach (string action in actions)
+            loadAction.GetMethod(action).Invoke(null, null);
     }
 
     /// <summary>Runs n frames.</summary>
@@ -151,9 +204,34 @@ public class GameFixture : IDisposable
         return dialogs;
     }
 
+    /// <summary>Host's tap (press, release, click) on the object at the path below the UI root.</summary>
+    public static void Tap(string path)
+    {
+        Host("tap " + path);
+    }
+
+    /// <summary>Host's type: fills the UIInput at the path and submits it.</summary>
+    public static void Type(string path, string text)
+    {
+        Host("type " + path + " " + text);
+    }
+
+    static void Host(string command)
+    {
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        new Host.Program(output, 0).Execute(command);
+        Assert.True(output.ToString().Length == 0, output.ToString());
+    }
+
+    void OnLog(string condition, string stackTrace, LogType type)
+    {
+        if (type == LogType.Exception)
+            Exceptions.Add(condition + "\n" + stackTrace);
+    }
+
     public void Dispose()
     {
-        Application.logMessageReceived -= m_log;
+        Application.logMessageReceived -= OnLog;
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", m_savedServer);
         EngineLoop.Reset();
         G.taskScheduler = null;
