@@ -235,6 +235,10 @@ public class GameFixture : IDisposable
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", m_savedServer);
         EngineLoop.Reset();
         G.taskScheduler = null;
+        // The inventories it read are this player's: the next test reads its own.
+        G.ItemInventory = new ItemInventory();
+        G.JewelInventory = new JewelInventory();
+        G.StackedItemInventory = new StackedItemInventory();
         Server.Stop();
     }
 }
