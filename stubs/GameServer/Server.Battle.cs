@@ -518,9 +518,56 @@ namespace GameServer
             reward.Stamina = StaminaNow();
 
             BattleResultResponseData data = new BattleResultResponseData { Reward = reward, MissionRewards = new List<MissionReward>(), MissionProgresses = new List<ActiveMasterMission>() };
+            Notifications notifications = new Notifications { ClearedMasterMissionIds = new List<int>() };
+            if (win && room.Member(player.FriendCode) != null)
+                ClearStageMissions(room.MasterStageId, data, notifications);
             player.UnreadStageResult = new UnreadStageResult { MasterStageId = room.MasterStageId, Win = win, Reward = reward, MissionRewards = data.MissionRewards, MissionProgresses = data.MissionProgresses };
             FinishRoom(room);
-            return new BattleResultResponse { Value = data };
+            return new BattleResultResponse { Value = data, Notifications = notifications };
+        }
+
+        /// <summary>missiondata.clear_type of the missions a clear of their stage achieves</summary>
+        const int MISSION_CLEAR_TYPE_STAGE = 1;
+
+        /// <summary>
+        /// The missions the clear of the stage achieves are cleared; the stage's norms (their progress is the
+        /// result's) give their reward at once.
+        /// </summary>
+        void ClearStageMissions(int masterStageId, BattleResultResponseData data, Notifications notifications)
+        {
+            Player player = State.Player;
+            foreach (Dictionary<string, string> mission in State.Rows("missiondata"))
+            {
+                if (PlayerState.Number(mission, "clear_type") != MISSION_CLEAR_TYPE_STAGE || PlayerState.Number(mission, "clear_stage_id") != masterStageId)
+                    continue;
+                int id = PlayerState.Number(mission, "id");
+                int progress;
+                player.MissionProgress.TryGetValue(id, out progress);
+                if (progress < MISSION_TARGET)
+                {
+                    player.MissionProgress[id] = MISSION_TARGET;
+                    notifications.ClearedMasterMissionIds.Add(id);
+                }
+                if (PlayerState.Number(mission, "mission_type") != (int)LANRIVEX.Tables.Mission.eTYPE.NORM)
+                    continue;
+                if (player.MissionsReceived.Add(id))
+                {
+                    AbstractItem item = new AbstractItem { Items = new List<Item>(), Jewels = new List<Jewel>() };
+                    int rewardType = PlayerState.Number(mission, "reward_type");
+                    List<StackedItem> stacked = new List<StackedItem>();
+                    Give(item.Items, stacked, PlayerState.Number(mission, "reward_item_id"), PlayerState.Number(mission, "reward_amount"));
+                    item.Type = rewardType == State.Int("master_mission.reward_type.item") ? State.Strings["abstract_item.type.item"] : State.Strings["abstract_item.type.stacked_item"];
+                    item.StackedItem = stacked.Count > 0 ? stacked[0] : null;
+                    data.MissionRewards.Add(new MissionReward { MissionId = id, AbstractItem = item });
+                }
+                data.MissionProgresses.Add(new ActiveMasterMission
+                {
+                    Id = id,
+                    Status = ActiveMasterMission.eSTATUS.RECEIVED,
+                    Progress = new MissionProgress { CurrentNullable = MISSION_TARGET, TargetNullable = MISSION_TARGET },
+                    Viewed = player.MissionsViewed.Contains(id),
+                });
+            }
         }
 
         /// <summary>One item of the drop table's rows with this drop id, drawn at random (0: none).</summary>

@@ -49,6 +49,27 @@ public class BattleSocketTests
             throw new TimeoutException("no message " + pid);
         }
 
+        /// <summary>The next message of either id: which, and its body.</summary>
+        public ushort Next(ushort pid, ushort other, out byte[] data)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 10000)
+            {
+                Pear.tick();
+                while (m_received.Count > 0)
+                {
+                    KeyValuePair<ushort, byte[]> message = m_received.Dequeue();
+                    if (message.Key == pid || message.Key == other)
+                    {
+                        data = message.Value;
+                        return message.Key;
+                    }
+                }
+                Thread.Sleep(5);
+            }
+            throw new TimeoutException("no message " + pid + " or " + other);
+        }
+
         public void Dispose()
         {
             Pear.Disconnect();
@@ -78,6 +99,18 @@ public class BattleSocketTests
         return total;
     }
 
+    /// <summary>The knight in the bronze sword, helm and mail; free play of the Wolf Den to its boss fight.</summary>
+    static BattleStartBoss StartBoss(Server server, Player player)
+    {
+        CharacterState knight = player.Characters[server.State.Int("job.knight")];
+        knight.Equipment[(server.State.Int("region.weapon"), 1)] = player.Items.Values.First(i => i.MasterId == (int)BRONZE_SWORD).Id;
+        knight.Equipment[(server.State.Int("region.head"), 1)] = player.Items.Values.First(i => i.MasterId == LEATHER_HELM).Id;
+        knight.Equipment[(server.State.Int("region.body"), 1)] = player.Items.Values.First(i => i.MasterId == LEATHER_MAIL).Id;
+        GameFixture.Call(new ApiBattleStart(new BattleStartRequest { MasterStageId = WOLF_DEN }));
+        GameFixture.Call(new ApiBattleFinishZako());
+        return ((ApiBattleInfo)GameFixture.Call(new ApiBattleInfo())).ApiResponse.Value.BattleStartBoss;
+    }
+
     /// <summary>
     /// Free play of the Wolf Den to its boss fight, then one turn: the knight (the player's, with the bronze sword)
     /// strikes the boss with the sword's skill, the NPC allies of the other lanes act, the boss claws one lane. The
@@ -90,14 +123,7 @@ public class BattleSocketTests
         {
             Server server = game.Server;
             Player player = game.Player;
-            CharacterState knightState = player.Characters[server.State.Int("job.knight")];
-            knightState.Equipment[(server.State.Int("region.weapon"), 1)] = player.Items.Values.First(i => i.MasterId == (int)BRONZE_SWORD).Id;
-            knightState.Equipment[(server.State.Int("region.head"), 1)] = player.Items.Values.First(i => i.MasterId == LEATHER_HELM).Id;
-            knightState.Equipment[(server.State.Int("region.body"), 1)] = player.Items.Values.First(i => i.MasterId == LEATHER_MAIL).Id;
-
-            GameFixture.Call(new ApiBattleStart(new BattleStartRequest { MasterStageId = WOLF_DEN }));
-            GameFixture.Call(new ApiBattleFinishZako());
-            BattleStartBoss boss = ((ApiBattleInfo)GameFixture.Call(new ApiBattleInfo())).ApiResponse.Value.BattleStartBoss;
+            BattleStartBoss boss = StartBoss(server, player);
             Assert.Equal((int)eLANETYPE.CENTER, boss.Lane);
 
             using (Client client = new Client(boss))
@@ -152,6 +178,57 @@ public class BattleSocketTests
                 Assert.False(turnStart.centerNpc);
                 Assert.True(turnStart.rightNpc);
             }
+        }
+    }
+
+    /// <summary>
+    /// Turn after turn the knight strikes until the boss falls: the battle ends with the win and its rewards (the
+    /// boss's gold, the stage clear drop), the stage is cleared and its clear mission achieved, and the result
+    /// stays unread until the lobby reads it.
+    /// </summary>
+    [Fact]
+    public void BossDown_EndsTheBattleWithItsRewards_UnreadUntilTheLobbyReadsIt()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            Server server = game.Server;
+            Player player = game.Player;
+            BattleStartBoss boss = StartBoss(server, player);
+            int gold = server.State.Gold;
+            using (Client client = new Client(boss))
+            {
+                client.Pear.Send(new ProtocolRequestJoinRoom { friendCode = player.FriendCode, roomId = (uint)boss.RoomId });
+                byte knight = new ProtocolResponseJoinRoom(client.Next(PID.ResponseJoinRoom)).users[eLANETYPE.CENTER].characters.Find(c => c.classCode == server.State.Int("job.knight")).localNpcId;
+                client.Pear.Send(new ProtocolSendFirstReady());
+                ProtocolPushBattleEnd end = null;
+                for (ushort turn = 1; end == null; turn++)
+                {
+                    client.Pear.Send(new ProtocolSendDecidedCommand { turn = turn, localNpcId = knight, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                    client.Next(PID.PushTurnEnd);
+                    client.Pear.Send(new ProtocolSendFinishTurnEnd { turn = turn });
+                    ushort pid = client.Next(PID.PushNextTurn, PID.PushBattleEnd, out byte[] data);
+                    if (pid == PID.PushBattleEnd)
+                        end = new ProtocolPushBattleEnd(data);
+                    else
+                        client.Pear.Send(new ProtocolSendReady { turn = turn });
+                }
+                Assert.True(end.win);
+                StackedItem goldReward = end.Response.Value.Reward.StackedItems.Find(s => s.MasterStackedItemId == server.State.Int("stacked_item.master_id.gold"));
+                Assert.Equal(server.State.Column("stagedata", WOLF_DEN, "gold_boss"), goldReward.Count);
+                Assert.True(server.State.Gold >= gold + goldReward.Count);
+                // One of the stage clear drop (drop_stageclear1's rows), as an item or a stacked item.
+                List<int> drops = server.State.Rows("drop_stageclear").FindAll(r => PlayerState.Number(r, "drop_id") == server.State.Column("stagedata", WOLF_DEN, "drop_stageclear1")).ConvertAll(r => PlayerState.Number(r, "item_id"));
+                List<int> given = end.Response.Value.Reward.Items.ConvertAll(i => i.MasterItemId);
+                given.AddRange(end.Response.Value.Reward.StackedItems.ConvertAll(i => i.MasterStackedItemId));
+                Assert.Contains(given, id => drops.Contains(id));
+                Assert.Equal(1, player.StageClears[WOLF_DEN]);
+                Assert.Contains(1, end.Response.Notifications.ClearedMasterMissionIds);
+            }
+            UnreadStageResult unread = ((ApiBattleResultUnreadList)GameFixture.Call(new ApiBattleResultUnreadList())).ApiResponse.Value.ResponseCacheNullable.UnreadStageResult;
+            Assert.Equal(WOLF_DEN, unread.MasterStageId);
+            Assert.True(unread.Win);
+            GameFixture.Call(new ApiBattleReadStageResult());
+            Assert.Null(((ApiBattleResultUnreadList)GameFixture.Call(new ApiBattleResultUnreadList())).ApiResponse.Value.ResponseCacheNullable);
         }
     }
 }
