@@ -34,6 +34,7 @@ namespace GameServer
             RegisterCharacter();
             RegisterGacha();
             RegisterStore();
+            RegisterBattle();
         }
 
         /// <summary>destination/info and login (Server.Title.cs).</summary>

@@ -1,0 +1,234 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using GameServer;
+using LANRIVEX.Api;
+using LANRIVEX.Protocol;
+using LANRIVEX.Units;
+using Xunit;
+
+/// <summary>The boss fight on the server stand-in's battle socket, through the game's ServerPear and protocol messages.</summary>
+[Collection("Engine")]
+public class BattleSocketTests
+{
+    const int WOLF_DEN = 257;
+    const uint BRONZE_SWORD = 65792;
+    const int LEATHER_HELM = 201392384;
+    const int LEATHER_MAIL = 218169600;
+
+    /// <summary>ServerPear's messages as tick() hands them on, waited for one by one.</summary>
+    class Client : IDisposable
+    {
+        public readonly ServerPear Pear = new ServerPear();
+        readonly Queue<KeyValuePair<ushort, byte[]>> m_received = new Queue<KeyValuePair<ushort, byte[]>>();
+
+        public Client(BattleStartBoss boss)
+        {
+            Pear.OnRecvProtocol = (id, data) => m_received.Enqueue(new KeyValuePair<ushort, byte[]>(id, data));
+            Assert.True(Pear.Conenct(boss.IpAddress, boss.Port, 2000));
+        }
+
+        /// <summary>The next message of this id (others on the way are passed over).</summary>
+        public byte[] Next(ushort pid)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 10000)
+            {
+                Pear.tick();
+                while (m_received.Count > 0)
+                {
+                    KeyValuePair<ushort, byte[]> message = m_received.Dequeue();
+                    if (message.Key == pid)
+                        return message.Value;
+                }
+                Thread.Sleep(5);
+            }
+            throw new TimeoutException("no message " + pid);
+        }
+
+        /// <summary>The next message of either id: which, and its body.</summary>
+        public ushort Next(ushort pid, ushort other, out byte[] data)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 10000)
+            {
+                Pear.tick();
+                while (m_received.Count > 0)
+                {
+                    KeyValuePair<ushort, byte[]> message = m_received.Dequeue();
+                    if (message.Key == pid || message.Key == other)
+                    {
+                        data = message.Value;
+                        return message.Key;
+                    }
+                }
+                Thread.Sleep(5);
+            }
+            throw new TimeoutException("no message " + pid + " or " + other);
+        }
+
+        public void Dispose()
+        {
+            Pear.Disconnect();
+        }
+    }
+
+    /// <summary>The HP a turn's log takes from a unit: the damage of the hits on it, and on the boss the body damage of the hits on its parts.</summary>
+    static long DamageTo(IDictionary log, byte target)
+    {
+        long total = 0;
+        foreach (IDictionary command in (IList)log["commands"])
+        {
+            foreach (string section in new string[] { "main", "sub" })
+            {
+                foreach (IDictionary hit in (IList)((IDictionary)command[section])["targets"])
+                {
+                    foreach (IDictionary damage in (IList)hit["damages"])
+                    {
+                        if (Convert.ToByte(hit["target"]) == target)
+                            total += Convert.ToInt64(damage["damage"]);
+                        else if (target == 100 && Convert.ToByte(hit["target"]) > 100)
+                            total += Convert.ToInt64(damage["body"]);
+                    }
+                }
+            }
+        }
+        return total;
+    }
+
+    /// <summary>The knight in the bronze sword, helm and mail; free play of the Wolf Den to its boss fight.</summary>
+    static BattleStartBoss StartBoss(Server server, Player player)
+    {
+        CharacterState knight = player.Characters[server.State.Int("job.knight")];
+        knight.Equipment[(server.State.Int("region.weapon"), 1)] = player.Items.Values.First(i => i.MasterId == (int)BRONZE_SWORD).Id;
+        knight.Equipment[(server.State.Int("region.head"), 1)] = player.Items.Values.First(i => i.MasterId == LEATHER_HELM).Id;
+        knight.Equipment[(server.State.Int("region.body"), 1)] = player.Items.Values.First(i => i.MasterId == LEATHER_MAIL).Id;
+        GameFixture.Call(new ApiBattleStart(new BattleStartRequest { MasterStageId = WOLF_DEN }));
+        GameFixture.Call(new ApiBattleFinishZako());
+        return ((ApiBattleInfo)GameFixture.Call(new ApiBattleInfo())).ApiResponse.Value.BattleStartBoss;
+    }
+
+    /// <summary>
+    /// Free play of the Wolf Den to its boss fight, then one turn: the knight (the player's, with the bronze sword)
+    /// strikes the boss with the sword's skill, the NPC allies of the other lanes act, the boss claws one lane. The
+    /// server computes the turn with the Damage rules; the HP of the next turn are what its log took.
+    /// </summary>
+    [Fact]
+    public void BossTurn_IsComputedByTheServerAndTheNextTurnCarriesItsResult()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            Server server = game.Server;
+            Player player = game.Player;
+            BattleStartBoss boss = StartBoss(server, player);
+            Assert.Equal((int)eLANETYPE.CENTER, boss.Lane);
+
+            using (Client client = new Client(boss))
+            {
+                client.Pear.Send(new ProtocolRequestJoinRoom { friendCode = player.FriendCode, roomId = (uint)boss.RoomId });
+                ProtocolResponseJoinRoom join = new ProtocolResponseJoinRoom(client.Next(PID.ResponseJoinRoom));
+                Assert.Equal(0, join.Result);
+                Assert.Equal(3, join.users.Count);
+                Assert.False(join.users[eLANETYPE.CENTER].isNpc);
+                Assert.True(join.users[eLANETYPE.LEFT].isNpc);
+                ProtocolCharacter knight = join.users[eLANETYPE.CENTER].characters.Find(c => c.classCode == server.State.Int("job.knight"));
+                Assert.Equal(new List<uint> { BRONZE_SWORD }, knight.equipment.weaponMasterItemIds);
+                ProtocolSkill dealt = join.users[eLANETYPE.CENTER].commandInfo.skills[knight.localNpcId][Damage.eSKILL_POSITION.LEFT];
+                Assert.Equal(4097, dealt.masterSkillId);
+                uint bossMaxHp = join.enemyInfo.parts.Find(p => p.localNpcId == 100).maxHp;
+
+                client.Pear.Send(new ProtocolSendFirstReady());
+                client.Next(PID.PushFirstTurnStart);
+                client.Pear.Send(new ProtocolSendDecidedTarget { turn = 1, localNpcId = 100 });
+                client.Next(PID.PushCommandSelectingStart);
+                client.Pear.Send(new ProtocolSendDecidedCommand { turn = 1, localNpcId = knight.localNpcId, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                ProtocolPushCommandDecided decided = new ProtocolPushCommandDecided(client.Next(PID.PushCommandDecided));
+                Assert.Equal(knight.localNpcId, decided.localNpcId);
+                ProtocolPushTurnEnd turnEnd = new ProtocolPushTurnEnd(client.Next(PID.PushTurnEnd));
+
+                IList commands = (IList)turnEnd.damageInfo["commands"];
+                IDictionary strike = commands.Cast<IDictionary>().First(c => Convert.ToByte(c["caster"]) == knight.localNpcId);
+                Assert.Equal(4097L, strike["skill"]);
+                Assert.Equal(100L, ((IDictionary)((IList)((IDictionary)strike["main"])["targets"])[0])["target"]);
+                IDictionary claw = commands.Cast<IDictionary>().Single(c => Convert.ToByte(c["caster"]) == 100);
+                Assert.Equal(40961L, claw["skill"]);
+                Assert.Equal(4097, turnEnd.SelectedCommands[knight.localNpcId].masterSkillId);
+
+                client.Pear.Send(new ProtocolSendFinishTurnEnd { turn = 1 });
+                ProtocolPushNextTurn next = new ProtocolPushNextTurn(client.Next(PID.PushNextTurn));
+                Assert.Equal(2, next.nextTurn);
+                Assert.True(DamageTo(turnEnd.damageInfo, 100) > 0);
+                Assert.Equal(bossMaxHp - DamageTo(turnEnd.damageInfo, 100), next.enemyInfo.parts.Find(p => p.localNpcId == 100).hp);
+                foreach (KeyValuePair<eLANETYPE, List<ProtoCharacterForTurnEnd>> lane in next.characterInfo.characters)
+                {
+                    foreach (ProtoCharacterForTurnEnd character in lane.Value)
+                    {
+                        uint before = join.users[lane.Key].characters.Find(c => c.localNpcId == character.localNpcId).hp;
+                        Assert.Equal(Math.Max(0, before - DamageTo(turnEnd.damageInfo, character.localNpcId)), character.hp);
+                    }
+                }
+                // Flame Slash costs 2 of the first 3; a turn gives 3 more.
+                Assert.Equal(4, next.nextSkillCost);
+
+                client.Pear.Send(new ProtocolSendReady { turn = 1 });
+                ProtocolPushTurnStart turnStart = new ProtocolPushTurnStart(client.Next(PID.PushTurnStart));
+                Assert.False(turnStart.centerNpc);
+                Assert.True(turnStart.rightNpc);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Turn after turn the knight strikes until the boss falls: the battle ends with the win and its rewards (the
+    /// boss's gold, the stage clear drop), the stage is cleared and its clear mission achieved, and the result
+    /// stays unread until the lobby reads it.
+    /// </summary>
+    [Fact]
+    public void BossDown_EndsTheBattleWithItsRewards_UnreadUntilTheLobbyReadsIt()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            Server server = game.Server;
+            Player player = game.Player;
+            BattleStartBoss boss = StartBoss(server, player);
+            int gold = server.State.Gold;
+            using (Client client = new Client(boss))
+            {
+                client.Pear.Send(new ProtocolRequestJoinRoom { friendCode = player.FriendCode, roomId = (uint)boss.RoomId });
+                byte knight = new ProtocolResponseJoinRoom(client.Next(PID.ResponseJoinRoom)).users[eLANETYPE.CENTER].characters.Find(c => c.classCode == server.State.Int("job.knight")).localNpcId;
+                client.Pear.Send(new ProtocolSendFirstReady());
+                ProtocolPushBattleEnd end = null;
+                for (ushort turn = 1; end == null; turn++)
+                {
+                    client.Pear.Send(new ProtocolSendDecidedCommand { turn = turn, localNpcId = knight, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                    client.Next(PID.PushTurnEnd);
+                    client.Pear.Send(new ProtocolSendFinishTurnEnd { turn = turn });
+                    ushort pid = client.Next(PID.PushNextTurn, PID.PushBattleEnd, out byte[] data);
+                    if (pid == PID.PushBattleEnd)
+                        end = new ProtocolPushBattleEnd(data);
+                    else
+                        client.Pear.Send(new ProtocolSendReady { turn = turn });
+                }
+                Assert.True(end.win);
+                StackedItem goldReward = end.Response.Value.Reward.StackedItems.Find(s => s.MasterStackedItemId == server.State.Int("stacked_item.master_id.gold"));
+                Assert.Equal(server.State.Column("stagedata", WOLF_DEN, "gold_boss"), goldReward.Count);
+                Assert.True(server.State.Gold >= gold + goldReward.Count);
+                // One of the stage clear drop (drop_stageclear1's rows), as an item or a stacked item.
+                List<int> drops = server.State.Rows("drop_stageclear").FindAll(r => PlayerState.Number(r, "drop_id") == server.State.Column("stagedata", WOLF_DEN, "drop_stageclear1")).ConvertAll(r => PlayerState.Number(r, "item_id"));
+                List<int> given = end.Response.Value.Reward.Items.ConvertAll(i => i.MasterItemId);
+                given.AddRange(end.Response.Value.Reward.StackedItems.ConvertAll(i => i.MasterStackedItemId));
+                Assert.Contains(given, id => drops.Contains(id));
+                Assert.Equal(1, player.StageClears[WOLF_DEN]);
+                Assert.Contains(1, end.Response.Notifications.ClearedMasterMissionIds);
+            }
+            UnreadStageResult unread = ((ApiBattleResultUnreadList)GameFixture.Call(new ApiBattleResultUnreadList())).ApiResponse.Value.ResponseCacheNullable.UnreadStageResult;
+            Assert.Equal(WOLF_DEN, unread.MasterStageId);
+            Assert.True(unread.Win);
+            GameFixture.Call(new ApiBattleReadStageResult());
+            Assert.Null(((ApiBattleResultUnreadList)GameFixture.Call(new ApiBattleResultUnreadList())).ApiResponse.Value.ResponseCacheNullable);
+        }
+    }
+}
