@@ -32,6 +32,9 @@ namespace GameServer
             RegisterLists();
             RegisterLobby();
             RegisterCharacter();
+            RegisterGacha();
+            RegisterStore();
+            RegisterBattle();
             RegisterSocial();
             RegisterGuild();
         }
