@@ -146,6 +146,7 @@ namespace LANRIVEX.Task
 
         private void UpdateMyExterior(SetExteriorRequestParam param)
         {
+            this.m_exterior.classCode = G.UserInfo.leaderJobCode;
             this.m_exterior.faceCode = param.FaceCode;
             this.m_exterior.hairCode = param.HairCode;
             this.m_exterior.weapon1MasterItemId = param.Weapon1MasterItemId;
