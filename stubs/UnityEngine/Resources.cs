@@ -197,6 +197,8 @@ namespace UnityEngine
                 go.m_activeSelf = v.GetBoolean();
             if (e.TryGetProperty("layer", out v))
                 go.layer = v.GetInt32();
+            if (e.TryGetProperty("tag", out v))
+                go.tag = v.GetString();
             if (e.TryGetProperty("position", out v))
                 go.transform.localPosition = (Vector3)Convert(v, typeof(Vector3), null);
             if (e.TryGetProperty("scale", out v))
