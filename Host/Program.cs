@@ -1,10 +1,10 @@
 // The start: does the engine's part and no more. It builds the scene's objects ("UI Root(2D)" with its camera
-// and back-key listener, "ArtParams", and the object carrying GameMainObject), runs frames at 30 a simulated second, and stands in for the touch screen
-// and the renderer with commands read from standard input:
+// and back-key listener, "ArtParams", and the object carrying GameMainObject), runs frames at 30 a simulated
+// second, and stands in for the touch screen and the renderer with commands read from standard input:
 //   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root)
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
 //   wait N           runs N frames
-//   screen           prints the active objects below "UI Root(2D)" with their label texts
+//   screen           prints the objects shown below "UI Root(2D)" with their label texts
 //   quit             ends the program
 using System;
 using System.Collections.Concurrent;
@@ -209,7 +209,9 @@ namespace Host
 
         void Print(Transform t, string indent)
         {
-            if (!t.gameObject.activeInHierarchy)
+            // What the renderer draws: nothing of an inactive object, nor of a widget or panel faded out (alpha 0).
+            UIRect rect = t.gameObject.GetComponent<UIRect>();
+            if (!t.gameObject.activeInHierarchy || (rect != null && rect.alpha <= 0f))
                 return;
             StringBuilder line = new StringBuilder(indent).Append(t.name);
             Component label = t.gameObject.GetComponent("UILabel");
