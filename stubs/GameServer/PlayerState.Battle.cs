@@ -101,7 +101,7 @@ namespace GameServer
         {
             int now = Now();
             int interval = Int("stamina.interval");
-            int since = Player.Stamina >= Int("stamina.max.initial_value") ? 0 : (now - Player.StaminaUpdatedAt) % interval;
+            int since = Player.Stamina >= MaxStamina ? 0 : (now - Player.StaminaUpdatedAt) % interval;
             Player.Stamina = Math.Max(0, value);
             Player.StaminaUpdatedAt = now - since;
         }

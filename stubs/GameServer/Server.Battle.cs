@@ -109,7 +109,7 @@ namespace GameServer
         ApiResponseBase StaminaHeal(ApiRequest request)
         {
             int stamina = State.Stamina();
-            int maximum = State.Int("stamina.max.initial_value");
+            int maximum = State.MaxStamina;
             if (stamina >= maximum)
                 return Error(State.ErrorCode("stamina_max"));
             if (!State.SpendStones(State.Column("configdata", STAMINA_HEAL_STONES_PARAM_ID, "value")))
