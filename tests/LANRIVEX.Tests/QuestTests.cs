@@ -113,7 +113,7 @@ public class QuestTests
             GameFixture.Pump(() => dialogs.Shown.Count == 3);
             Assert.Equal(Text(332685), dialogs.Shown[2].text);
             Assert.Equal(stones - cost, state.Stones);
-            Assert.Equal(1 + state.Int("stamina.max.initial_value"), G.UserInfo.stamina);
+            Assert.Equal(1 + state.MaxStamina, G.UserInfo.stamina);
             dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
             Assert.Equal(1, completed);
 
