@@ -1,0 +1,121 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Assets.Scripts.Managers.AssetBundleFeature;
+using GameServer;
+using LANRIVEX.Task;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The start as a player runs it: Host's own scene and frame loop, driven by the commands a player types, against
+/// the server stand-in in this process on a free port, with the game's files in a directory of the test's own.
+/// </summary>
+[Collection("Engine")]
+public class StartTests : IDisposable
+{
+    readonly Server m_server;
+    readonly string m_data;
+    readonly string m_savedServer;
+    readonly string m_savedData;
+    readonly StringWriter m_output = new StringWriter();
+    Host.Program m_host;
+
+    public StartTests()
+    {
+        m_savedServer = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
+        m_savedData = Environment.GetEnvironmentVariable("LANRIVEX_DATA");
+        m_server = Server.Start(0);
+        m_data = Path.Combine(Path.GetTempPath(), "lanrivex-start-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("LANRIVEX_SERVER", "http://127.0.0.1:" + m_server.Port);
+        Environment.SetEnvironmentVariable("LANRIVEX_DATA", m_data);
+    }
+
+    /// <summary>A start of the program: Host's scene, anew.</summary>
+    void Start()
+    {
+        EngineLoop.Reset();
+        m_host = new Host.Program(m_output, 1);
+        m_host.Start();
+    }
+
+    void Type(string command)
+    {
+        Assert.True(m_host.Execute(command));
+    }
+
+    /// <summary>Lets frames pass (wait) until the object at the path below the UI root is shown, at most 30 s.</summary>
+    void WaitFor(string path)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!Shown(path))
+        {
+            Assert.True(watch.ElapsedMilliseconds < 30000, "not shown: " + path);
+            Type("wait 5");
+        }
+    }
+
+    /// <summary>Lets frames pass until the new player is handed to the tutorial battle, at most 30 s.</summary>
+    void WaitForTutorial()
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!(G.taskScheduler.GetTask(TaskType.StageTask) is TutorialBossTask))
+        {
+            Assert.True(watch.ElapsedMilliseconds < 30000, "no tutorial battle");
+            Type("wait 5");
+        }
+    }
+
+    static bool Shown(string path)
+    {
+        GameObject root = GameObject.Find(UIManager.UI_ROOT_NAME);
+        Transform t = root == null ? null : root.transform.Find(path);
+        return t != null && t.gameObject.activeInHierarchy;
+    }
+
+    string Screen()
+    {
+        m_output.GetStringBuilder().Clear();
+        Type("screen");
+        return m_output.ToString();
+    }
+
+    [Fact]
+    public void StoredCodeTheServerDoesNotKnow_OffersNewPlay_WhichRegistersAnew()
+    {
+        Start();
+        WaitFor("Pnl_Title/button0");
+        Type("tap Pnl_Title/button0");
+        WaitFor("pre_Pnl_Agreement_Modal/list0/button0");
+        Type("tap pre_Pnl_Agreement_Modal/list0/button0");
+        WaitForTutorial();
+        string lost = m_server.State.Player.LoginCode;
+
+        // The server forgets the account (a stand-in restarted): the stored code is unknown (user_not_found).
+        m_server.State.Player = null;
+        Start();
+        WaitFor("Pnl_Title/button0");
+        Type("tap Pnl_Title/button0");
+        WaitFor("pre_Pnl_CommonUI/common_text modal/list1/button1");
+        Assert.Contains(LANRIVEX.Tables.String.ConvertString(393319), Screen());
+        Type("tap pre_Pnl_CommonUI/common_text modal/list1/button1");
+        WaitForTutorial();
+        Assert.NotEqual(lost, m_server.State.Player.LoginCode);
+        Assert.Equal(m_server.State.Player.LoginCode, LANRIVEX.C.loginCode);
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+        // What the start left in G and the bundle paths: the tutorial battle, the title's and the tutorial's paths.
+        G.taskScheduler = null;
+        G.g_stageTask = null;
+        AssetBundlePathManager.IsTitle = false;
+        AssetBundlePathManager.IsTutorial = false;
+        m_server.Stop();
+        Environment.SetEnvironmentVariable("LANRIVEX_SERVER", m_savedServer);
+        Environment.SetEnvironmentVariable("LANRIVEX_DATA", m_savedData);
+        if (Directory.Exists(m_data))
+            Directory.Delete(m_data, true);
+    }
+}
