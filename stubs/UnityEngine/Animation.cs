@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the legacy Animation component, its clips, states and curves. A clip
-// keeps its curves and length; playing keeps which state plays and for how long (on simulated time)
-// and moves nothing.
+// keeps its curves, length and events; playing keeps which state plays and for how long (on simulated
+// time), sends a clip's events to its object as the time passes them, and moves nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -73,11 +73,58 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A call a clip makes at its time: SendMessage of functionName to the animated object, with the
+    /// parameter of the type the receiving method takes.</summary>
+    [Serializable]
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; } = "";
+        public float time { get; set; }
+        public float floatParameter { get; set; }
+        public int intParameter { get; set; }
+        public string stringParameter { get; set; } = "";
+        public Object objectReferenceParameter { get; set; }
+        public SendMessageOptions messageOptions { get; set; } = SendMessageOptions.RequireReceiver;
+
+        /// <summary>The parameter for a method taking the given type.</summary>
+        internal object Parameter(Type type)
+        {
+            if (type == typeof(float))
+                return floatParameter;
+            if (type == typeof(int))
+                return intParameter;
+            if (type == typeof(string))
+                return stringParameter;
+            if (type == typeof(AnimationEvent))
+                return this;
+            return objectReferenceParameter;
+        }
+    }
+
     public class AnimationClip : Object
     {
         [SerializeField] float m_Length;
         [SerializeField] WrapMode m_WrapMode;
+        [SerializeField] AnimationEvent[] m_Events = new AnimationEvent[0];
         readonly Dictionary<string, AnimationCurve> m_curves = new Dictionary<string, AnimationCurve>();
+
+        /// <summary>The events, in time order.</summary>
+        public AnimationEvent[] events
+        {
+            get { return (AnimationEvent[])m_Events.Clone(); }
+            set
+            {
+                m_Events = value == null ? new AnimationEvent[0] : (AnimationEvent[])value.Clone();
+                Array.Sort(m_Events, (a, b) => a.time.CompareTo(b.time));
+            }
+        }
+
+        public void AddEvent(AnimationEvent evt)
+        {
+            List<AnimationEvent> all = new List<AnimationEvent>(m_Events);
+            all.Add(evt);
+            events = all.ToArray();
+        }
 
         /// <summary>The time of the last key of its curves.</summary>
         public float length
@@ -119,6 +166,8 @@ namespace UnityEngine
         internal Animation m_owner;
         internal float m_startTime;
         internal bool m_playing;
+        // The clip time up to which its events have been sent (below zero: none yet).
+        internal float m_eventTime = -1f;
 
         internal AnimationState(Animation owner, string name, AnimationClip clip)
         {
@@ -164,6 +213,49 @@ namespace UnityEngine
                     return true;
                 return time < length;
             }
+        }
+
+        /// <summary>The events whose times the state has passed since the last call, in order; a looping
+        /// state passes them again each cycle.</summary>
+        internal List<AnimationEvent> PassedEvents()
+        {
+            List<AnimationEvent> passed = new List<AnimationEvent>();
+            if (!m_playing || clip == null)
+                return passed;
+            AnimationEvent[] all = clip.events;
+            float now = time;
+            float from = m_eventTime;
+            WrapMode mode = wrapMode == WrapMode.Default ? m_owner.wrapMode : wrapMode;
+            bool loops = mode == WrapMode.Loop || mode == WrapMode.PingPong;
+            if (!loops)
+                now = Math.Min(now, length);
+            if (all.Length == 0 || now <= from)
+            {
+                m_eventTime = Math.Max(from, now);
+                return passed;
+            }
+            if (!loops || length <= 0f)
+            {
+                foreach (AnimationEvent e in all)
+                {
+                    if (e.time > from && e.time <= now)
+                        passed.Add(e);
+                }
+            }
+            else
+            {
+                for (int cycle = (int)Math.Floor(Math.Max(from, 0f) / length); cycle * length <= now; cycle++)
+                {
+                    foreach (AnimationEvent e in all)
+                    {
+                        float at = cycle * length + e.time;
+                        if (at > from && at <= now)
+                            passed.Add(e);
+                    }
+                }
+            }
+            m_eventTime = now;
+            return passed;
         }
     }
 
@@ -278,6 +370,7 @@ namespace UnityEngine
             target.m_playing = true;
             target.enabled = true;
             target.m_startTime = Time.time;
+            target.m_eventTime = -1f;
             return true;
         }
 
@@ -333,6 +426,31 @@ namespace UnityEngine
         {
             if (m_PlayAutomatically && m_Animation != null && !isPlaying)
                 Play();
+        }
+
+        /// <summary>Sends the events the playing clips have passed this frame to the scripts of this object.</summary>
+        void Update()
+        {
+            foreach (AnimationState state in States.ToArray())
+            {
+                foreach (AnimationEvent e in state.PassedEvents())
+                    SendEvent(e);
+            }
+        }
+
+        void SendEvent(AnimationEvent e)
+        {
+            bool received = false;
+            foreach (Component c in gameObject.m_components.ToArray())
+            {
+                if (!(c is MonoBehaviour) || !IsAlive(c))
+                    continue;
+                System.Reflection.MethodInfo m = EngineLoop.FindMethod(c.GetType(), e.functionName, 1);
+                object value = m == null ? null : e.Parameter(m.GetParameters()[0].ParameterType);
+                received |= EngineLoop.InvokeMessage(c, e.functionName, value);
+            }
+            if (!received && e.messageOptions == SendMessageOptions.RequireReceiver)
+                Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + name + "' has no receiver!");
         }
     }
 }

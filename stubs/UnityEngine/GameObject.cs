@@ -125,7 +125,8 @@ namespace UnityEngine
             {
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null)
+                    // A component that requires its own type is satisfied by itself, as in Unity.
+                    if (t != null && t != componentType && !t.IsAbstract && GetComponent(t) == null)
                         AddComponent(t);
                 }
             }

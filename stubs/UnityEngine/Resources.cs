@@ -303,7 +303,7 @@ namespace UnityEngine
             if (underlying != null)
                 type = underlying;
             if (typeof(Object).IsAssignableFrom(type))
-                return Reference(v.GetString(), type, root);
+                return v.ValueKind == JsonValueKind.Object ? Inline(v, type, root) : Reference(v.GetString(), type, root);
             if (type == typeof(string))
                 return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
             if (type == typeof(bool))
@@ -343,6 +343,16 @@ namespace UnityEngine
             }
             SetMembers(value, v, root);
             return value;
+        }
+
+        /// <summary>An asset that is not a game object (an animation clip...) written in place, with its members.</summary>
+        static Object Inline(JsonElement v, Type type, GameObject root)
+        {
+            if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject))
+                throw new InvalidDataException("view file writes a " + type.Name + " in place; refer to it by \"@path\"");
+            Object asset = (Object)Activator.CreateInstance(type, true);
+            SetMembers(asset, v, root);
+            return asset;
         }
 
         /// <summary>"@" is the prefab's root, "@A/B" the object at that path below it; a component-typed member

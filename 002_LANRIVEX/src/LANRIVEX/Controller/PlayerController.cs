@@ -60,7 +60,7 @@ namespace LANRIVEX.Controller
 		}
 
 		/// <summary>
-		/// 全キャラクタのモデルの準備ができていればtrue
+		/// 全キャラクタのモデルの準備ができていれば、読み込みを終えて待っているモデルを出してtrue
 		/// </summary>
 		public bool initModel()
 		{
@@ -69,6 +69,13 @@ namespace LANRIVEX.Controller
 				if (!model.IsInGame())
 				{
 					return false;
+				}
+			}
+			foreach (PlayerModel model in characters.Values)
+			{
+				if (model.State == eUNITSTATE.WAITING)
+				{
+					model.Birth();
 				}
 			}
 			return true;

@@ -23,6 +23,8 @@ namespace LANRIVEX.Phase
 			G.g_stageTask.BattleHeader.SetMenuActive(false);
 			yield return G.dataloadManager.StartCoroutine(G.g_stageTask.DieDirectionCleanup(null));
 			yield return G.dataloadManager.StartCoroutine(G.g_stageTask.BossDieDirection(null));
+			// 演出中は戦闘の更新 (フェーズの進行) が止まるので、演出の状態を戻す
+			G.g_stageTask.m_directionState = eDIRECTIONSTATE.NONE;
 			isEnd = true;
 		}
 

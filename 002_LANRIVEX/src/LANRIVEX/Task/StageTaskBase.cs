@@ -3084,7 +3084,7 @@ namespace LANRIVEX.Task
         {
             // Until loading completes, LoadStageData is called again every frame. A load error
             // goes straight to the result state that fits the mode.
-            if (m_loadState != eSTAGELOADSTATE.LOAD_COMPLETE && m_stageState == eSTAGESTATE.NONE)
+            if (m_loadState != eSTAGELOADSTATE.LOAD_COMPLETE && m_stageState == eSTAGESTATE.WAITING_FOR_LOAD)
             {
                 if (m_loadState == eSTAGELOADSTATE.LOAD_ERROR)
                 {

@@ -267,6 +267,20 @@ namespace LANRIVEX.Task
         }
         #endregion
 
+        public override List<string> GetRequiredBundles()
+        {
+            List<string> requiredBundles = base.GetRequiredBundles();
+            requiredBundles.AddRange(GetRequiredBundlesForScenario());
+            return requiredBundles;
+        }
+
+        public override IEnumerator LoadTaskData()
+        {
+            // 新規プレイヤーはタイトルから直接来るので、チュートリアルで使う共通データを先に読む
+            yield return G.dataloadManager.StartCoroutine(GameMainObject.GetInstance().LoadTutoralCommon());
+            yield return G.dataloadManager.StartCoroutine(base.LoadTaskData());
+        }
+
         public override void UnloadTaskData()
         {
             UnloadTaskDataForScenario();

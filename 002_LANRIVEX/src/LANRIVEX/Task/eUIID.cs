@@ -7,18 +7,22 @@ namespace LANRIVEX.Task
     {
         NONE = 0,
         BATTLE_ROOT,
-        BATTLE,
-        BATTLESTATUS,
         DAMAGE,
         BATTLENEWCOMER,
-        COMPONENT,
-        battle_bg,
-        SKILL,
-        STARTBOSSWAIT,
-        BOSS_BOSSWAIT,
         BOSS_WAIT_WINDOW,
-        BATTLEWAIT,
-        ROOT3D,
+
+        // ボス待ちのパネル (ActiveBossWaitUI が開閉する) の別名
+        STARTBOSSWAIT = BOSS_WAIT_WINDOW,
+        BOSS_BOSSWAIT = BOSS_WAIT_WINDOW,
+        BATTLEWAIT = BOSS_WAIT_WINDOW,
+
+        // バトルUIのルート (Pnl_NoneLayout) の別名: ゲージ・マーカー・スキル表示はこの下に作る
+        BATTLE = BATTLE_ROOT,
+        BATTLESTATUS = BATTLE_ROOT,
+        COMPONENT = BATTLE_ROOT,
+        battle_bg = BATTLE_ROOT,
+        SKILL = BATTLE_ROOT,
+        ROOT3D = BATTLE_ROOT,
     }
 
     /// <summary>
