@@ -30,6 +30,7 @@ namespace GameServer
             RegisterInventory();
             RegisterLists();
             RegisterCharacter();
+            RegisterTutorial();
         }
 
         /// <summary>destination/info and login (Server.Title.cs, built once their response types are).</summary>

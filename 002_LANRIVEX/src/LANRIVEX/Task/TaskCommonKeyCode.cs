@@ -108,8 +108,10 @@ namespace LANRIVEX.Task
 		// ストア操作
 		StoreControlTask,
 
+		// 起動バンドル取得の別名 (キャラクター作成が裏でダウンロードさせる宛先)
+		BATTLE = StartupBundleTask,
+
 		// メッセージの宛先としてだけ使われ、受け取るタスクがないもの
-		BATTLE,
 		UI,
 		Town,
 		HEADERFOOTER_TASK,

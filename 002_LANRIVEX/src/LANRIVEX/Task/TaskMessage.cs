@@ -12,10 +12,11 @@ namespace LANRIVEX.Task
         public const ushort CLOSE_CHAT = 30002;
     }
 
-    /// <summary>バトル (背景) へのメッセージ</summary>
+    /// <summary>TaskType.BATTLE (起動バンドル取得) へのメッセージ</summary>
     public static class BattleTask
     {
-        public const ushort MessageID_LoadBackground = 10000;
+        /// <summary>裏でダウンロードを始める (StartupBundleTask.MessageID_StartDownload)</summary>
+        public const ushort MessageID_LoadBackground = StartupBundleTask.MessageID_StartDownload;
         public const ushort MessageID_LoadMypageBackground = 10001;
         public const ushort MessageID_BlindBattle = 10002;
         public const ushort MessageID_FadeOut = 10003;
