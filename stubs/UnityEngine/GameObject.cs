@@ -125,6 +125,7 @@ namespace UnityEngine
             {
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
+                    // A component that requires its own type is satisfied by itself, as in Unity.
                     if (t != null && t != componentType && !t.IsAbstract && GetComponent(t) == null)
                         AddComponent(t);
                 }
