@@ -111,6 +111,9 @@ namespace LANRIVEX.Task
 		// 起動バンドル取得の別名 (キャラクター作成が裏でダウンロードさせる宛先)
 		BATTLE = StartupBundleTask,
 
+		// キャラクター一覧の別名 (チュートリアルのホームへ戻る案内の宛先)
+		QUEST = CharacterMenuTask,
+
 		// メッセージの宛先としてだけ使われ、受け取るタスクがないもの
 		UI,
 		Town,
@@ -126,7 +129,6 @@ namespace LANRIVEX.Task
 		Io,
 		CurrencyInfo,
 		GAME_SKIP,
-		QUEST,
 	}
 
 	/// <summary>
