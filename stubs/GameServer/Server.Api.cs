@@ -33,6 +33,9 @@ namespace GameServer
             RegisterLobby();
             RegisterCharacter();
             RegisterTutorial();
+            RegisterGacha();
+            RegisterStore();
+            RegisterBattle();
         }
 
         /// <summary>destination/info and login (Server.Title.cs).</summary>

@@ -108,12 +108,6 @@ namespace LANRIVEX.Task
 		// ストア操作
 		StoreControlTask,
 
-		// 起動バンドル取得の別名 (キャラクター作成が裏でダウンロードさせる宛先)
-		BATTLE = StartupBundleTask,
-
-		// キャラクター一覧の別名 (チュートリアルのホームへ戻る案内の宛先)
-		QUEST = CharacterMenuTask,
-
 		// メッセージの宛先としてだけ使われ、受け取るタスクがないもの
 		UI,
 		Town,
@@ -129,6 +123,15 @@ namespace LANRIVEX.Task
 		Io,
 		CurrencyInfo,
 		GAME_SKIP,
+
+		// StageApiTask の応答の宛先: ステージを操作しているタスク (雑魚戦なら ZakoTask)
+		OperationTask = StageTask,
+
+		// 起動バンドル取得の別名 (キャラクター作成が裏でダウンロードさせる宛先)
+		BATTLE = StartupBundleTask,
+
+		// キャラクター一覧の別名 (チュートリアルのホームへ戻る案内の宛先)
+		QUEST = CharacterMenuTask,
 	}
 
 	/// <summary>
