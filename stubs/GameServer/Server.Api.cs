@@ -32,6 +32,7 @@ namespace GameServer
             RegisterLists();
             RegisterLobby();
             RegisterCharacter();
+            RegisterTutorial();
             RegisterGacha();
             RegisterStore();
             RegisterBattle();

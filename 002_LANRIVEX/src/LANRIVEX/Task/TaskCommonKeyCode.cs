@@ -109,7 +109,6 @@ namespace LANRIVEX.Task
 		StoreControlTask,
 
 		// メッセージの宛先としてだけ使われ、受け取るタスクがないもの
-		BATTLE,
 		UI,
 		Town,
 		HEADERFOOTER_TASK,
@@ -124,10 +123,15 @@ namespace LANRIVEX.Task
 		Io,
 		CurrencyInfo,
 		GAME_SKIP,
-		QUEST,
 
 		// StageApiTask の応答の宛先: ステージを操作しているタスク (雑魚戦なら ZakoTask)
 		OperationTask = StageTask,
+
+		// 起動バンドル取得の別名 (キャラクター作成が裏でダウンロードさせる宛先)
+		BATTLE = StartupBundleTask,
+
+		// キャラクター一覧の別名 (チュートリアルのホームへ戻る案内の宛先)
+		QUEST = CharacterMenuTask,
 	}
 
 	/// <summary>
