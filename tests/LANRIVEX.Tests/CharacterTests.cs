@@ -27,6 +27,8 @@ public class CharacterTests
     static GameFixture.Dialogs OpenMenu(GameFixture game)
     {
         GameFixture.Dialogs dialogs = game.AddDialogs();
+        // The header and footer, as the title adds them.
+        G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
         int lists = 0;
         using (G.rpCharactersEquipmentInfo.Subscribe(characters => lists++))
         {
@@ -282,9 +284,7 @@ public class CharacterTests
         using (GameFixture game = new GameFixture())
         {
             OpenEquipment(game);
-            LoadTask.LoadSetting setting = new LoadTask.LoadSetting(G.taskScheduler.GetTask(TaskType.CharacterEquipTask), new CharacterEditTask(eCLASS.KNIGHT));
-            setting.isFadeOut = false;
-            LoadTaskManager.Load(setting);
+            GameFixture.Tap(EQUIP + "Tab_main/Btn_edit");
             GameFixture.Pump(() => G.taskScheduler.IsTask(TaskType.CharacterEditTask) && !LoadTaskManager.IsLoading());
             ChangeSwipeCharacterView swipe = Find(EDIT + "Grp_characters").GetComponent<ChangeSwipeCharacterView>();
             GameFixture.Pump(() => swipe.IsModelLinkEnd);
