@@ -82,6 +82,21 @@ namespace GameServer
             return 0;
         }
 
+        /// <summary>
+        /// The features whose covers read "Unlocks after the tutorial" (the character screens' basic buttons, the
+        /// lobby menu, the gacha): by RestrictionFeatureModel's ids.
+        /// </summary>
+        static readonly int[] s_afterTutorialFeatures = { 1, 2, 5 };
+
+        /// <summary>The features the player has unlocked: those after the tutorial once its stage is cleared.</summary>
+        public List<int> UnlockedFeatures()
+        {
+            int clears;
+            if (!Player.StageClears.TryGetValue(Int("tutorial.master_stage_id"), out clears) || clears == 0)
+                return new List<int>();
+            return s_afterTutorialFeatures.ToList();
+        }
+
         /// <summary>The name a set has until it is renamed: the job's default name and the group number.</summary>
         public string DefaultSetName(int jobCode, int groupNumber)
         {

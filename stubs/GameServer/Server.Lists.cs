@@ -37,7 +37,7 @@ namespace GameServer
                 GuildId = player.GuildId,
                 ArenaRank = player.ArenaRank,
             };
-            return new AreaInfoResponse { Value = new AreaInfoResponseData { UserInfo = user, LimitedItems = new List<LimitedItem>(), LoginBonusReceipts = new List<LoginBonusReceipt>(), Features = new List<Feature>() } };
+            return new AreaInfoResponse { Value = new AreaInfoResponseData { UserInfo = user, LimitedItems = new List<LimitedItem>(), LoginBonusReceipts = new List<LoginBonusReceipt>(), Features = State.UnlockedFeatures().Select(id => new Feature { Id = id }).ToList() } };
         }
 
         Stones StonesOf(Player player)

@@ -79,8 +79,13 @@ public class CharacterTests
     /// <summary>The equipment screen, as the menu's equip button opens it, once it has loaded.</summary>
     static GameFixture.Dialogs OpenEquipment(GameFixture game)
     {
+        // A player past the tutorial: the area info (read as the lobby reads it) opens the menu's basic buttons.
+        game.Server.State.Player.StageClears[game.Server.State.Int("tutorial.master_stage_id")] = 1;
+        bool read = false;
+        new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => read = true);
+        GameFixture.Pump(() => read);
         GameFixture.Dialogs dialogs = OpenMenu(game);
-        G.taskScheduler.PostMessage(TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_GotoEquip);
+        GameFixture.Tap(MENU + "Btn_equip");
         GameFixture.Pump(() => G.taskScheduler.IsTask(TaskType.CharacterEquipTask) && !LoadTaskManager.IsLoading());
         return dialogs;
     }
