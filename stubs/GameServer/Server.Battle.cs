@@ -15,6 +15,9 @@ namespace GameServer
         const int STAGE_TYPE_ZAKO_RAID = 7;
         const int STAGE_TYPE_TRAINING = 12;
 
+        /// <summary>From this long after roulette matching starts, it takes any room (the third stage of matching): the player is in.</summary>
+        const int ROULETTE_LOCK_IN_SECONDS = 45;
+
         /// <summary>configdata row of the stones one stamina refill costs</summary>
         const int STAMINA_HEAL_STONES_PARAM_ID = 4098;
 
@@ -450,7 +453,9 @@ namespace GameServer
                 room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, Ready = true });
                 State.Player.RoomId = room.Id;
             }
-            return new BattleStartRouletteResponse { Value = new BattleStartRouletteResponseData { BattleStartInfo = StartInfoOf(room) } };
+            BattleStartInfo info = StartInfoOf(room);
+            info.AutoLockInAt = PlayerState.Now() + ROULETTE_LOCK_IN_SECONDS;
+            return new BattleStartRouletteResponse { Value = new BattleStartRouletteResponseData { BattleStartInfo = info } };
         }
 
         /// <summary>
