@@ -92,6 +92,26 @@ public class GameFixture : IDisposable
         UnityEngine.Object.Destroy(holder);
     }
 
+    /// <summary>
+    /// What GameMainObject's start and LoadCommon do with the asset bundles: the startup bundle list from the
+    /// manifest, then the bundles named (of LoadCommon's common bundles).
+    /// </summary>
+    public static void LoadBundles(params string[] bundles)
+    {
+        G.dataloadManager.Instanceate();
+        bool done = false;
+        G.dataloadManager.StartCoroutine(LoadBundles(bundles, () => done = true));
+        Pump(() => done);
+    }
+
+    static System.Collections.IEnumerator LoadBundles(string[] bundles, Action onDone)
+    {
+        yield return G.dataloadManager.StartCoroutine(G.dataloadManager.LoadStartupBundleList(() => { }));
+        foreach (string bundle in bundles)
+            yield return G.dataloadManager.StartCoroutine(G.GetAssetBundleManager().LoadAssetBundle(bundle));
+        onDone();
+    }
+
     /// <summary>Runs frames (with a short sleep for the server) until done or 10 s; the web layer's
     /// completions are taken each frame, as GameMainObject's LateUpdate takes them.</summary>
     public static void Pump(Func<bool> done)
@@ -210,6 +230,14 @@ public class GameFixture : IDisposable
         Host("tap " + path);
     }
 
+    /// <summary>What Host's tap sends, to an object found otherwise than by its path.</summary>
+    public static void Tap(GameObject target)
+    {
+        target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
     /// <summary>Host's type: fills the UIInput at the path and submits it.</summary>
     public static void Type(string path, string text)
     {
@@ -231,6 +259,18 @@ public class GameFixture : IDisposable
 
     public void Dispose()
     {
+        // The requests still out are answered before the server stops (the web layer's queue outlives
+        // the scene): a last one, queued after them, is waited for.
+        bool answered = false;
+        ApiUnixTime last = new ApiUnixTime();
+        last.Initialize(ApiErrorConfig.eSCREENID.UNSUPPORTED, data => answered = true, (data, action) => answered = true);
+        WebRequestManager.WebRequest(last);
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!answered && watch.ElapsedMilliseconds < 10000)
+        {
+            EngineLoop.Step();
+            System.Threading.Thread.Sleep(1);
+        }
         Application.logMessageReceived -= OnLog;
         Environment.SetEnvironmentVariable("LANRIVEX_SERVER", m_savedServer);
         EngineLoop.Reset();
