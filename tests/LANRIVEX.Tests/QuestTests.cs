@@ -129,4 +129,49 @@ public class QuestTests
             Assert.Equal(cost - 1, state.Stones);
         }
     }
+
+    /// <summary>
+    /// A room another player opened for those who know its code: the code typed in the room code dialog finds it,
+    /// the player joins it, and once the player is ready the owner starts the boss fight.
+    /// </summary>
+    [Fact]
+    public void RoomByCode_IsFoundJoinedAndStartedOnceReady()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            AddDialogs();
+            ReadStagesAndInfo();
+            G.UserInfo.FriendCode = game.Player.FriendCode;
+            GameFixture.Call(new LANRIVEX.Api.ApiBattleRoomList(new LANRIVEX.Api.BattleRoomListRequest()));
+            RoomState room = System.Linq.Enumerable.First(game.Server.State.Rooms.Values, r => !r.Published);
+
+            LANRIVEX.Api.Room selected = null;
+            QuestRoomCodeInputController input = new QuestRoomCodeInputController();
+            input.OnInitialize();
+            input.OnRoomSelected = r => selected = r;
+            input.FindStageInfo = id => new QuestListController.StageInfo(StageData.Get(id));
+            input.Open();
+            GameFixture.Frames(10);
+            GameFixture.Type("pre_Pnl_RoomcodeDialog/input0", room.Code);
+            GameFixture.Tap("pre_Pnl_RoomcodeDialog/button0");
+            // The searched room's dialog is shown (faded in) with the room found.
+            GameFixture.Pump(() => UnityEngine.GameObject.Find("UI Root(2D)/pre_Pnl_RoomSearchResultDialog").GetComponent<UIPanel>().alpha >= 1f);
+            GameFixture.Tap("pre_Pnl_RoomSearchResultDialog/button0");
+            Assert.Equal(room.Id, selected.Id);
+
+            bool joined = false;
+            QuestRoomJoinController join = new QuestRoomJoinController();
+            join.OnJoinSuccessful = r => joined = true;
+            join.Start(ApiErrorConfig.eSCREENID.PARTYFIND_BREAKIN_ROOMSELECT, selected);
+            GameFixture.Pump(() => joined);
+            Assert.NotNull(room.Member(game.Player.FriendCode));
+            Assert.False(room.Boss);
+
+            GameFixture.Call(new LANRIVEX.Api.ApiBattleReady(new LANRIVEX.Api.BattleReadyRequest { Ready = true }));
+            LANRIVEX.Api.ApiBattleMatchingState state = (LANRIVEX.Api.ApiBattleMatchingState)GameFixture.Call(new LANRIVEX.Api.ApiBattleMatchingState());
+            Assert.True(state.ApiResponse.Value.Boss);
+            Assert.Equal(room.Code, state.ApiResponse.Value.RoomCode);
+            input.OnRelease();
+        }
+    }
 }
