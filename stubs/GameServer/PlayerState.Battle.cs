@@ -11,6 +11,8 @@ namespace GameServer
     {
         public string FriendCode;
         public bool Ready;
+        /// <summary>How the member came to the room (battle_in_progress.started_by.*).</summary>
+        public int StartedBy;
     }
 
     /// <summary>
@@ -70,7 +72,7 @@ namespace GameServer
                 room.Code = Random.Next(0, 100000).ToString("D5");
             } while (Rooms.Values.Any(r => !r.Finished && r.Code == room.Code));
             room.ExpiresAt = Now() + Int("room.valid_period");
-            room.Members.Add(new RoomMemberState { FriendCode = ownerFriendCode });
+            room.Members.Add(new RoomMemberState { FriendCode = ownerFriendCode, StartedBy = startedBy });
             Rooms[room.Id] = room;
             return room;
         }

@@ -386,7 +386,7 @@ namespace GameServer
                 if (room.Members.Count >= 3)
                     return Error(State.ErrorCode("room_is_full"));
                 LeaveRoom(null);
-                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode });
+                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, StartedBy = State.Int("battle_in_progress.started_by.portal") });
             }
             State.Player.RoomId = room.Id;
             return new BattleJoinRoomResponse { Value = new BattleJoinRoomResponseData() };
@@ -432,7 +432,7 @@ namespace GameServer
             UserState other = State.Users.Values.FirstOrDefault(u => u != State.Player && !State.Player.Blocks.Contains(u.FriendCode)
                 && !State.Rooms.Values.Any(r => !r.Finished && r.Member(u.FriendCode) != null && r.OwnerFriendCode != u.FriendCode));
             if (other != null)
-                room.Members.Add(new RoomMemberState { FriendCode = other.FriendCode, Ready = true });
+                room.Members.Add(new RoomMemberState { FriendCode = other.FriendCode, Ready = true, StartedBy = room.StartedBy });
         }
 
         /// <summary>
@@ -450,7 +450,7 @@ namespace GameServer
                 if (open.Count == 0)
                     return Error(State.ErrorCode("room_not_found"));
                 room = open[State.Random.Next(open.Count)];
-                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, Ready = true });
+                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, Ready = true, StartedBy = State.Int("battle_in_progress.started_by.roulette") });
                 State.Player.RoomId = room.Id;
             }
             BattleStartInfo info = StartInfoOf(room);
@@ -474,7 +474,7 @@ namespace GameServer
                 room = State.OpenRooms().FirstOrDefault(r => r.OwnerFriendCode != State.Player.FriendCode);
                 if (room == null)
                     return Error(State.ErrorCode("room_not_found"));
-                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, Ready = true });
+                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, Ready = true, StartedBy = State.Int("battle_in_progress.started_by.roulette") });
                 State.Player.RoomId = room.Id;
                 changed = true;
             }

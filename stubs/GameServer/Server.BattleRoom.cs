@@ -133,7 +133,8 @@ namespace GameServer
             PlayerState state = server.State;
             m_stage = state.Rows("stagedata").Find(r => PlayerState.Number(r, "id") == room.MasterStageId);
 
-            List<UserState> allies = state.Users.Values.Where(u => room.Member(u.FriendCode) == null && !state.Player.Blocks.Contains(u.FriendCode)).ToList();
+            // The others not in the room, those the player has blocked last.
+            List<UserState> allies = state.Users.Values.Where(u => room.Member(u.FriendCode) == null).OrderBy(u => state.Player.Blocks.Contains(u.FriendCode)).ToList();
             foreach (eLANETYPE type in new eLANETYPE[] { eLANETYPE.CENTER, eLANETYPE.LEFT, eLANETYPE.RIGHT })
             {
                 int index = (int)type - 1;
@@ -340,7 +341,7 @@ namespace GameServer
                 totalPower = (uint)lane.User.TotalPower,
                 isNpc = lane.IsNpc,
                 leader = (byte)lane.User.LeaderJob,
-                questStartedByType = m_room.StartedBy,
+                questStartedByType = m_room.Member(lane.User.FriendCode) != null ? m_room.Member(lane.User.FriendCode).StartedBy : m_room.StartedBy,
                 target = lane.Target,
                 cost = lane.Cost,
                 commandInfo = CommandInfoOf(lane),
