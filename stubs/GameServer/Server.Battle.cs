@@ -15,6 +15,9 @@ namespace GameServer
         const int STAGE_TYPE_ZAKO_RAID = 7;
         const int STAGE_TYPE_TRAINING = 12;
 
+        /// <summary>From this long after roulette matching starts, it takes any room (the third stage of matching): the player is in.</summary>
+        const int ROULETTE_LOCK_IN_SECONDS = 45;
+
         /// <summary>configdata row of the stones one stamina refill costs</summary>
         const int STAMINA_HEAL_STONES_PARAM_ID = 4098;
 
@@ -109,7 +112,7 @@ namespace GameServer
         ApiResponseBase StaminaHeal(ApiRequest request)
         {
             int stamina = State.Stamina();
-            int maximum = State.Int("stamina.max.initial_value");
+            int maximum = State.MaxStamina;
             if (stamina >= maximum)
                 return Error(State.ErrorCode("stamina_max"));
             if (!State.SpendStones(State.Column("configdata", STAMINA_HEAL_STONES_PARAM_ID, "value")))
@@ -383,7 +386,7 @@ namespace GameServer
                 if (room.Members.Count >= 3)
                     return Error(State.ErrorCode("room_is_full"));
                 LeaveRoom(null);
-                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode });
+                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, StartedBy = State.Int("battle_in_progress.started_by.portal") });
             }
             State.Player.RoomId = room.Id;
             return new BattleJoinRoomResponse { Value = new BattleJoinRoomResponseData() };
@@ -429,7 +432,7 @@ namespace GameServer
             UserState other = State.Users.Values.FirstOrDefault(u => u != State.Player && !State.Player.Blocks.Contains(u.FriendCode)
                 && !State.Rooms.Values.Any(r => !r.Finished && r.Member(u.FriendCode) != null && r.OwnerFriendCode != u.FriendCode));
             if (other != null)
-                room.Members.Add(new RoomMemberState { FriendCode = other.FriendCode, Ready = true });
+                room.Members.Add(new RoomMemberState { FriendCode = other.FriendCode, Ready = true, StartedBy = room.StartedBy });
         }
 
         /// <summary>
@@ -447,10 +450,12 @@ namespace GameServer
                 if (open.Count == 0)
                     return Error(State.ErrorCode("room_not_found"));
                 room = open[State.Random.Next(open.Count)];
-                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, Ready = true });
+                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, Ready = true, StartedBy = State.Int("battle_in_progress.started_by.roulette") });
                 State.Player.RoomId = room.Id;
             }
-            return new BattleStartRouletteResponse { Value = new BattleStartRouletteResponseData { BattleStartInfo = StartInfoOf(room) } };
+            BattleStartInfo info = StartInfoOf(room);
+            info.AutoLockInAt = PlayerState.Now() + ROULETTE_LOCK_IN_SECONDS;
+            return new BattleStartRouletteResponse { Value = new BattleStartRouletteResponseData { BattleStartInfo = info } };
         }
 
         /// <summary>
@@ -469,7 +474,7 @@ namespace GameServer
                 room = State.OpenRooms().FirstOrDefault(r => r.OwnerFriendCode != State.Player.FriendCode);
                 if (room == null)
                     return Error(State.ErrorCode("room_not_found"));
-                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, Ready = true });
+                room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, Ready = true, StartedBy = State.Int("battle_in_progress.started_by.roulette") });
                 State.Player.RoomId = room.Id;
                 changed = true;
             }

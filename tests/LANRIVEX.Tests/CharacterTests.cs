@@ -27,6 +27,8 @@ public class CharacterTests
     static GameFixture.Dialogs OpenMenu(GameFixture game)
     {
         GameFixture.Dialogs dialogs = game.AddDialogs();
+        // The header and footer, as the title adds them.
+        G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
         int lists = 0;
         using (G.rpCharactersEquipmentInfo.Subscribe(characters => lists++))
         {
@@ -77,8 +79,13 @@ public class CharacterTests
     /// <summary>The equipment screen, as the menu's equip button opens it, once it has loaded.</summary>
     static GameFixture.Dialogs OpenEquipment(GameFixture game)
     {
+        // A player past the tutorial: the area info (read as the lobby reads it) opens the menu's basic buttons.
+        game.Server.State.Player.StageClears[game.Server.State.Int("tutorial.master_stage_id")] = 1;
+        bool read = false;
+        new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => read = true);
+        GameFixture.Pump(() => read);
         GameFixture.Dialogs dialogs = OpenMenu(game);
-        G.taskScheduler.PostMessage(TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_GotoEquip);
+        GameFixture.Tap(MENU + "Btn_equip");
         GameFixture.Pump(() => G.taskScheduler.IsTask(TaskType.CharacterEquipTask) && !LoadTaskManager.IsLoading());
         return dialogs;
     }
@@ -282,9 +289,7 @@ public class CharacterTests
         using (GameFixture game = new GameFixture())
         {
             OpenEquipment(game);
-            LoadTask.LoadSetting setting = new LoadTask.LoadSetting(G.taskScheduler.GetTask(TaskType.CharacterEquipTask), new CharacterEditTask(eCLASS.KNIGHT));
-            setting.isFadeOut = false;
-            LoadTaskManager.Load(setting);
+            GameFixture.Tap(EQUIP + "Tab_main/Btn_edit");
             GameFixture.Pump(() => G.taskScheduler.IsTask(TaskType.CharacterEditTask) && !LoadTaskManager.IsLoading());
             ChangeSwipeCharacterView swipe = Find(EDIT + "Grp_characters").GetComponent<ChangeSwipeCharacterView>();
             GameFixture.Pump(() => swipe.IsModelLinkEnd);
