@@ -192,8 +192,16 @@ namespace Host
                 m_out.WriteLine("type: no UIInput at " + parts[0]);
                 return;
             }
-            input.GetType().GetProperty("value").SetValue(input, parts.Length > 1 ? parts[1] : "");
-            input.GetType().GetMethod("Submit", Type.EmptyTypes).Invoke(input, null);
+            try
+            {
+                input.GetType().GetProperty("value").SetValue(input, parts.Length > 1 ? parts[1] : "");
+                input.GetType().GetMethod("Submit", Type.EmptyTypes).Invoke(input, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                // As the engine does with an exception in a callback: logged, and the game goes on.
+                Debug.LogException(e.InnerException ?? e);
+            }
         }
 
         void PrintScreen()
