@@ -104,6 +104,66 @@ public class StartTests : IDisposable
         Assert.Equal(m_server.State.Player.LoginCode, LANRIVEX.C.loginCode);
     }
 
+    /// <summary>Lets frames pass until <paramref name="done"/>, at most 120 s; meanwhile it taps as a player taps through
+    /// talk and guides: the first of <paramref name="taps"/> that is shown (the one on top), each a path or paths
+    /// tapped one after another ("a;b").</summary>
+    void TapUntil(Func<bool> done, params string[] taps)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(watch.ElapsedMilliseconds < 120000, "stuck tapping " + string.Join(", ", taps) + Screen());
+            string tap = Array.Find(taps, t => Shown(t.Split(';')[0]));
+            if (tap != null)
+                Array.ForEach(tap.Split(';'), path => Type("tap " + path));
+            Type("wait 5");
+        }
+    }
+
+    /// <summary>
+    /// A new player's way, typed: the title, the terms, the tutorial battle fought turn by turn from the command input
+    /// to its win, the naming (a one-letter name refused), the town with the name in the header, the guides to the
+    /// characters and back, and to the basic-training stage; a second start logs in with the stored code into the town.
+    /// </summary>
+    [Fact]
+    public void NewPlayer_TutorialBattleAndNamingToTheTown_ThenASecondStartStraightToTheTown()
+    {
+        const string Talk = "pre_Pnl_talk/button0", TapAll = "pre_Pnl_Tutorial_tapAll/button0", Name = "pre_Pnl_nameInput/button1";
+        Start();
+        WaitFor("Pnl_Title/button0");
+        Type("tap Pnl_Title/button0");
+        WaitFor("pre_Pnl_Agreement_Modal/list0/button0");
+        Type("tap pre_Pnl_Agreement_Modal/list0/button0");
+        WaitForTutorial();
+        TutorialBossTask battle = (TutorialBossTask)G.taskScheduler.GetTask(TaskType.StageTask);
+        // The battle's talk is above the loading screen, which takes the taps below it until the boss comes in.
+        TapUntil(() => Shown(Name), Talk, TapAll, "pre_Pnl_Loading/collision", "Pre_Pnl_CommandInput/list0/button0;Pre_Pnl_CommandInput/button0");
+        Assert.True(battle.m_units[battle.m_mainTarget].IsDead());
+        Assert.True(m_server.State.Player.TutorialBattleWon);
+
+        Type("type " + Name + " A");
+        TapUntil(() => Shown("pre_Pnl_CommonUI/common_text modal/list0/button0"), "pre_Pnl_nameInput/button0");
+        Type("tap pre_Pnl_CommonUI/common_text modal/list0/button0");
+        Type("type " + Name + " Aria");
+        Type("tap pre_Pnl_nameInput/button0");
+        TapUntil(() => Shown("pre_Pnl_LobbyScreen/tutorial0") && Screen().Contains("Lbl_name  \"Aria\""), Talk);
+        Assert.Equal("Aria", m_server.State.Player.Name);
+        // The guides: characters, then home; quest, free play, the training area, its stage, start.
+        foreach (string clip in new[] { "1_01", "3_04", "5_01", "5_02", "5_03", "5_04", "5_05" })
+        {
+            string button = "pre_Pnl_Tutorial-ClipModel_4_0" + clip + "/button0";
+            TapUntil(() => Shown(button), Talk, TapAll);
+            TapUntil(() => !Shown(button), button);
+        }
+        TapUntil(() => G.g_stageTask != null && G.g_stageTask.m_stageid == Constants.BASIC_TRAINING_MASTER_STAGE_ID, Talk);
+
+        Start();
+        WaitFor("Pnl_Title/button0");
+        Type("tap Pnl_Title/button0");
+        TapUntil(() => Shown("pre_Pnl_LobbyScreen/list0/button0") && Screen().Contains("Lbl_name  \"Aria\""));
+        Assert.Contains("stone  \"" + m_server.State.Count(m_server.State.Int("stacked_item.master_id.free_stone")) + "\"", Screen());
+    }
+
     public void Dispose()
     {
         EngineLoop.Reset();
