@@ -146,6 +146,6 @@ public class EnhanceJewelPanelJewelDetailComponent : GameObjectListComponentBase
 		// The notice node is hidden when the campaign text is null or empty. The label is still
 		// assigned either way.
 		probabilityNode.SetActive(!string.IsNullOrEmpty(text));
-		probabilityNode.GetComponentInChildren<UILabel>().text = text;
+		probabilityNode.GetComponentInChildren<UILabel>(true).text = text;
 	}
 }

@@ -16,8 +16,17 @@ public class JewelEffectViewComponent : MonoBehaviour
         effectParam = param;
     }
 
+    /// <summary>
+    /// Shows the jewel's effect of that option; with no jewel or no such option the view is hidden.
+    /// </summary>
     public void SetJewel(JewelInfo jewel, JewelTypeInfo.eOptionType optionType)
     {
+        bool isShow = jewel != null && jewel.HasJewelOption(optionType);
+        SetActive(isShow);
+        if (!isShow)
+        {
+            return;
+        }
         effectIcon.spriteName = string.Format(EffectSpriteNameFormat, (byte)jewel.GetOptionType(optionType));
         effectParam.text = "+" + jewel.GetJewelBonusPower(optionType);
     }
