@@ -50,6 +50,9 @@ public class ItemEnhanceTaskView
         resultPanel = AddPanel<EnhanceResultPanelComponent>(EnhanceResultPanelComponent.PrefabPath);
 
         animationPanel.Initialize(AddPanel<UICompositionResultController>(COMPOSITION_RESULT_PANEL_PATH));
+        // 演出の最後のタップで結果画面へ、スキップでは結果の演出も飛ばして結果画面へ
+        animationPanel.OnEndAnimation = () => G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ShowResultPanel, null);
+        animationPanel.OnSkipAnimation = () => G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SkipResultAnimationAndShowResultPanel, null);
         resultPanel.Initialize();
 
         panels.Add((int)ItemEnhanceTask.UIStateType.BaseSelect, mixBaseItemSelectPanel);

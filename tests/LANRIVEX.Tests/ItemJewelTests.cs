@@ -215,6 +215,130 @@ public class ItemJewelTests : IDisposable
         Assert.False(G.JewelInventory.Inventory.GetItemInfoById(ruby.Id).IsEquip);
     }
 
+    const string MENU = "pre_Pnl_Chatacter-Top/";
+
+    static UnityEngine.GameObject Find(string path)
+    {
+        UnityEngine.Transform found = UnityEngine.GameObject.Find(UIManager.UI_ROOT_NAME).transform.Find(path);
+        return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+    }
+
+    /// <summary>
+    /// The character menu as the footer opens it for a player past the tutorial (its item and jewel buttons
+    /// open), with the tables and campaigns the lobby has read.
+    /// </summary>
+    GameFixture.Dialogs OpenMenu()
+    {
+        GameFixture.LoadTables("JewelInventoryUtilTable");
+        G.CampaignModel.InitializeCampaignTable();
+        m_game.Player.StageClears[m_game.Server.State.Int("tutorial.master_stage_id")] = 1;
+        bool read = false;
+        new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => read = true);
+        GameFixture.Pump(() => read);
+        GameFixture.Dialogs dialogs = m_game.AddDialogs();
+        G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+        int lists = 0;
+        using (UniRx.ObservableExtensions.Subscribe(G.rpCharactersEquipmentInfo, characters => lists++))
+        {
+            G.taskScheduler.AddTask(new CharacterMenuTask(G.UserInfo.leaderJobCode));
+            GameFixture.Pump(() => lists > 1);
+        }
+        // The models are in the swipe view once their parts are loaded.
+        ChangeSwipeCharacterView swipe = Find(MENU + "Grp_characters").GetComponent<ChangeSwipeCharacterView>();
+        GameFixture.Pump(() => swipe.IsModelLinkEnd && !swipe.IsMoving);
+        return dialogs;
+    }
+
+    [Fact]
+    public void Jewels_FromTheMenu_SetARubyInTheSword_ThenEnhanceIt()
+    {
+        OpenMenu();
+        GameFixture.Tap(MENU + "Btn_gem");
+        const string ICON = "grid/ItemIcon_000/";
+        GameFixture.Pump(() => Find("pre_Pnl_Mix_baseSelect/" + ICON) != null && !LoadTaskManager.IsLoading());
+        GameFixture.Tap("pre_Pnl_Mix_baseSelect/" + ICON + "pre_Btn_ItemIcon_Equip(Clone)");
+        GameFixture.Frames(5);
+        Assert.Equal(Owned(BRONZE_SWORD).Master.name_str_id, Find("pre_Pnl_GemTop/list0/node0/pre_Grp_itemGemDetail(Clone)/list0/text0").GetComponent<UILabel>().text);
+
+        // The ruby series, its one jewel, set, and the change confirmed.
+        GameFixture.Tap("pre_Pnl_GemTop/list1/scrollview/grid/pre_Btn_gemType(Clone)(01)");
+        GameFixture.Frames(10);
+        GameFixture.Tap("pre_Pnl_GemSet/" + ICON + "pre_Btn_ItemIcon_GemParam(Clone)");
+        GameFixture.Tap("pre_Pnl_GemSet/button4");
+        GameFixture.Tap("pre_Pnl_GemChange/button1");
+        ulong sword = Owned(BRONZE_SWORD).Id;
+        JewelInfo ruby = OwnedJewel(RUBY);
+        GameFixture.Pump(() => m_game.Player.Items[sword].Jewels.ContainsValue(ruby.Id) && Owned(BRONZE_SWORD).JewelIds[0] == ruby.Id);
+
+        // Back on the top by the socket row, the ruby in socket 1 is enhanced: its cost is paid either way.
+        GameFixture.Tap("pre_Pnl_GemSet/node0/pre_Grp_GemSocket(Clone)/button0");
+        GameFixture.Frames(10);
+        Assert.Equal(ruby.Master.name, Find("pre_Pnl_GemTop/list0/list0/text0").GetComponent<UILabel>().text);
+        uint gold = G.UserInfo.gold - G.JewelInventory.Util.EnhanceModel.CalcJewelEnhancePrice(ruby);
+        GameFixture.Tap("pre_Pnl_GemTop/list0/list0/button0");
+        GameFixture.Tap("pre_Pnl_GemPowerUp/button1");
+        GameFixture.Pump(() => G.UserInfo.gold == gold);
+        int level = m_game.Player.Jewels[ruby.Id].Level;
+        GameFixture.Pump(() => OwnedJewel(RUBY).Level == level && Find("pre_Pnl_GemPowerUp/button0").GetComponent<UIButton>().isEnabled);
+        Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
+        Assert.Equal(level.ToString(), Find("pre_Pnl_GemPowerUp/list0/node0/pre_Btn_ItemIcon_Gem(Clone)/label0").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void JewelRelease_IsRefusedWithoutAFreeJewelSlot_OrWithoutItsCost()
+    {
+        ItemInfo sword = Owned(BRONZE_SWORD);
+        JewelInfo ruby = OwnedJewel(RUBY);
+        bool done = false;
+        new JewelSetContoller().AttachJewelEquipmentItemApi(sword.Id, ruby, () => done = true);
+        GameFixture.Pump(() => done);
+        GameFixture.Dialogs dialogs = OpenMenu();
+        G.taskScheduler.AddTask(new JewelEnhanceTask(Owned(BRONZE_SWORD)));
+        GameFixture.Pump(() => Find("pre_Pnl_GemTop/list0/list0/text0") != null && Find("pre_Pnl_GemTop/list0/list0/text0").GetComponent<UILabel>().text == ruby.Master.name);
+
+        // 99 gold, under the N releasing cost: the confirmation, then the lack of gold; nothing is sent.
+        G.UserInfo.gold = (uint)Constants.JEWEL_RELEASING_COST_N - 1;
+        GameFixture.Tap("pre_Pnl_GemTop/list0/list0/button1");
+        Assert.Equal(Constants.JEWEL_RELEASING_COST_N + LANRIVEX.Tables.String.ConvertString(394322), dialogs.Shown[0].text);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+        Assert.Equal(LANRIVEX.Tables.String.ConvertString(394321), dialogs.Shown[1].text);
+
+        // The unset jewels fill the inventory: the release is refused before its cost is asked.
+        G.UserInfo.gold = (uint)m_game.Server.State.Gold;
+        int free = G.JewelInventory.InventoryMaxCount() - G.JewelInventory.DisplayInventoryCount();
+        G.JewelInventory.AddInventory(Enumerable.Range(1, free).Select(i => new JewelInfo(900000UL + (ulong)i, DIAMOND, 1, 0)).ToList());
+        GameFixture.Tap("pre_Pnl_GemTop/list0/list0/button1");
+        Assert.Equal(3, dialogs.Shown.Count);
+        Assert.Equal(LANRIVEX.Tables.String.ConvertString(394320), dialogs.Shown[2].text);
+        GameFixture.Frames(5);
+        Assert.Equal(ruby.Id, m_game.Player.Items[sword.Id].Jewels[1]);
+    }
+
+    [Fact]
+    public void Enhance_FromTheMenu_AutoPicksMaterials_AndSkipsToTheResult()
+    {
+        OpenMenu();
+        GameFixture.Tap(MENU + "Grp_menu/Btn_enhance");
+        GameFixture.Pump(() => Find("pre_Pnl_Mix_baseSelect/grid/ItemIcon_000") != null && !LoadTaskManager.IsLoading());
+        GameFixture.Tap("pre_Pnl_Mix_baseSelect/grid/ItemIcon_000/pre_Btn_ItemIcon_Equip(Clone)");
+        GameFixture.Tap("pre_Pnl_PowerUpMix_AddDetail/list3/button0/pre_Btn_ItemIcon_Equip(Clone)");
+        GameFixture.Frames(5);
+        GameFixture.Tap("pre_Pnl_PowerUpMix_materialList/button0");
+        GameFixture.Tap("pre_Pnl_PowerUpMix_materialList/button2");
+        GameFixture.Pump(() => Find("pre_Pnl_PowerUpMix_AddDetail/button0") != null);
+        GameFixture.Tap("pre_Pnl_PowerUpMix_AddDetail/button0");
+        // The skip button shows with the animation, once the server has answered; it ends the animation
+        // and the result shows the level the server keeps.
+        GameFixture.Pump(() => Find("pre_Pnl_PowerUpMix_Animation/button1") != null);
+        ItemEnhanceTask task = (ItemEnhanceTask)G.taskScheduler.GetTask(TaskType.ItemEnhance);
+        Assert.Equal((int)ItemEnhanceTask.UIStateType.EnhanceAnimation, task.CurrentUIState.Value);
+        GameFixture.Tap("pre_Pnl_PowerUpMix_Animation/button1");
+        GameFixture.Pump(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceResult);
+        int level = m_game.Player.Items[task.baseItemId.Value].Level;
+        Assert.True(level > 1);
+        GameFixture.Pump(() => Find("pre_Pnl_PowerUpMix_Result/list0/text3").GetComponent<UILabel>().text == level.ToString());
+    }
+
     [Fact]
     public void JewelSale_ThroughTheConfirmController_PaysItsRarityPrice()
     {
