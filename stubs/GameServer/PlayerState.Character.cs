@@ -88,13 +88,13 @@ namespace GameServer
         /// </summary>
         static readonly int[] s_afterTutorialFeatures = { 1, 2, 5 };
 
-        /// <summary>The features the player has unlocked: those after the tutorial once its stage is cleared.</summary>
+        /// <summary>The features the player has unlocked: those after the tutorial once its stage is cleared (the arena from its level).</summary>
         public List<int> UnlockedFeatures()
         {
             int clears;
             if (!Player.StageClears.TryGetValue(Int("tutorial.master_stage_id"), out clears) || clears == 0)
                 return new List<int>();
-            return s_afterTutorialFeatures.ToList();
+            return s_afterTutorialFeatures.Concat(ArenaFeatures()).ToList();
         }
 
         /// <summary>The name a set has until it is renamed: the job's default name and the group number.</summary>

@@ -38,6 +38,7 @@ namespace GameServer
             RegisterBattle();
             RegisterSocial();
             RegisterGuild();
+            RegisterArena();
         }
 
         /// <summary>destination/info and login (Server.Title.cs).</summary>

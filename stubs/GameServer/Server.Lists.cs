@@ -36,6 +36,7 @@ namespace GameServer
                 ItemLimitCount = player.ItemLimitCount,
                 GuildId = player.GuildId,
                 ArenaRank = player.ArenaRank,
+                ArenaRate = State.ArenaRate(player),
             };
             return new AreaInfoResponse { Value = new AreaInfoResponseData { UserInfo = user, LimitedItems = new List<LimitedItem>(), LoginBonusReceipts = new List<LoginBonusReceipt>(), Features = State.UnlockedFeatures().Select(id => new Feature { Id = id }).ToList() } };
         }

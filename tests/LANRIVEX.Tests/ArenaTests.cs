@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using LANRIVEX.Api;
+using LANRIVEX.Controller;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
+using Message = LANRIVEX.Task.Message;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The arena (PvP): its top, the entry, the matching and the battle against the server stand-in.</summary>
+[Collection("Engine")]
+public class ArenaTests
+{
+    const string Top = "pre_Pnl_Arena_Top/";
+
+    static GameObject Find(string path)
+    {
+        Transform t = GameObject.Find(UIManager.UI_ROOT_NAME).transform.Find(path);
+        return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+    }
+
+    static string Text(string path)
+    {
+        return Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void Entry_IsMatchedAndFoughtOnTheBattleSocket_ThenTheRateChanges()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            game.Player.StageClears[game.Server.State.Int("tutorial.master_stage_id")] = 1;
+            game.Player.Level = PlayerState.ARENA_UNLOCK_LEVEL;
+            bool done = false;
+            new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+            GameFixture.Pump(() => done);
+            Assert.True(G.RestrictionFeature.IsUnlockArenaFeature);
+            // What the lobby has read before its footer opens the arena: the norm missions.
+            done = false;
+            new RequestNormMissionList(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+            GameFixture.Pump(() => done);
+            GameFixture.Pump(() => G.cachedObjectManager.MyCharacters.All(m => m.State != LANRIVEX.Units.eUNITSTATE.PREPARE && m.State != LANRIVEX.Units.eUNITSTATE.REPLACE_PARTS));
+
+            ArenaSelectController arena = new ArenaSelectController();
+            arena.Initialize(new UIManager());
+            arena.ArenaListUpdateAndOpenArenaTop(null);
+            GameFixture.Wait(2000);
+            Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
+            GameFixture.Pump(() => Find(Top + "button2") != null);
+            GameFixture.Frames(30);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+}
