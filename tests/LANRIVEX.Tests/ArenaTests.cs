@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using GameServer;
 using LANRIVEX.Api;
@@ -27,6 +28,21 @@ public class ArenaTests
         return Find(path).GetComponent<UILabel>().text;
     }
 
+    /// <summary>Stands in for the lobby's task: what it is sent when the matched group goes to the battle.</summary>
+    class Lobby : TaskBase
+    {
+        public QueueInfo Started;
+
+        public Lobby() : base(TaskType.QuestTask) { }
+
+        public override object HandleMessage(Message message)
+        {
+            if (message.ID == QuestTask.MessageID_ArenaStart)
+                Started = (QueueInfo)message.param;
+            return null;
+        }
+    }
+
     [Fact]
     public void Entry_IsMatchedAndFoughtOnTheBattleSocket_ThenTheRateChanges()
     {
@@ -51,7 +67,21 @@ public class ArenaTests
             Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
             GameFixture.Pump(() => Find(Top + "button2") != null);
             GameFixture.Frames(30);
-            Assert.Empty(game.Exceptions);
+            Assert.Equal(PlayerState.ARENA_START_RATE.ToString(), Text(Top + "list0/text1"));
+
+            // The entry, the free matching: queued, matched with a team of the others, locked in.
+            Lobby lobby = new Lobby();
+            G.taskScheduler.AddTask(lobby);
+            GameFixture.Tap(Top + "button2");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingTop/button0") != null);
+            GameFixture.Frames(10);
+            GameFixture.Tap("pre_Pnl_Arena_MatchingTop/button0");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingWaiting/list2") != null);
+            Stopwatch watch = Stopwatch.StartNew();
+            while (lobby.Started == null && watch.ElapsedMilliseconds < 20000)
+                GameFixture.Wait(100);
+            Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
+            Assert.True(lobby.Started.LockedIn);
         }
     }
 }
