@@ -4,7 +4,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using LANRIVEX.Api;
+using LANRIVEX.Protocol;
+using LANRIVEX.Tables;
+using LANRIVEX.Units;
 
 namespace GameServer
 {
@@ -236,25 +240,671 @@ namespace GameServer
     }
 }
 
+
 namespace GameServer
 {
-    /// <summary>The battle of an arena group on the battle socket: the player's team against the team of others.</summary>
+    /// <summary>PID.ArenaPushCommandSelectingStart: the target selection is over (it carries nothing).</summary>
+    public class ArenaCommandSelectingStart : ProtocolEmpty
+    {
+        public override ushort PID { get { return LANRIVEX.Protocol.PID.ArenaPushCommandSelectingStart; } }
+    }
+
+    /// <summary>PID.PushRoomError: the battle asked for is not there (its result is read as an unread one).</summary>
+    public class ArenaRoomError : ProtocolEmpty
+    {
+        public override ushort PID { get { return LANRIVEX.Protocol.PID.PushRoomError; } }
+    }
+
+    public partial class Server
+    {
+        /// <summary>The connections playing an arena battle.</summary>
+        readonly Dictionary<BattleConnection, ArenaBattleRoom> m_arenaConnections = new Dictionary<BattleConnection, ArenaBattleRoom>();
+
+        /// <summary>
+        /// An arena message (ids 10 to 39): a join (refused with a room error when the group is not the player's
+        /// battle going on) or a message of the battle the connection plays. False for any other message.
+        /// </summary>
+        bool ArenaMessage(BattleConnection connection, ushort pid, byte[] data)
+        {
+            if (pid < LANRIVEX.Protocol.PID.ArenaRequestJoinRoom || pid > LANRIVEX.Protocol.PID.ArenaPushCommandSelectingStart)
+                return false;
+            if (pid == LANRIVEX.Protocol.PID.ArenaRequestJoinRoom || pid == LANRIVEX.Protocol.PID.ArenaRequestRejoinRoom)
+            {
+                ProtocolArenaRequestJoinRoom join = new ProtocolArenaRequestJoinRoom();
+                join.Unpack(new BinaryUnpacker(data));
+                ArenaQueueState queue = State.ArenaQueue;
+                if (queue == null || queue.Battle == null || queue.Finished || queue.GroupId != join.groupId || join.friendCode != State.Player.FriendCode)
+                {
+                    connection.Send(new ArenaRoomError());
+                    return true;
+                }
+                m_arenaConnections[connection] = queue.Battle;
+                queue.Battle.Join(connection, pid == LANRIVEX.Protocol.PID.ArenaRequestRejoinRoom);
+                return true;
+            }
+            ArenaBattleRoom room;
+            if (m_arenaConnections.TryGetValue(connection, out room))
+                room.Receive(pid, data);
+            return true;
+        }
+
+        /// <summary>The client is gone: the server plays its lane.</summary>
+        void LeaveArena(BattleConnection connection)
+        {
+            ArenaBattleRoom room;
+            if (m_arenaConnections.TryGetValue(connection, out room))
+            {
+                room.Leave(connection);
+                m_arenaConnections.Remove(connection);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The battle of an arena group: two teams of three lanes (three characters each), the player's team (A, the
+    /// player in its center lane) against the team of others (B), each with its obelisk. Each turn every lane
+    /// uses a skill of one of its characters on the obelisk of the other team, computed with the game's own
+    /// Damage rules as the boss room computes its turn; the lanes nobody plays choose for themselves. An obelisk
+    /// down loses its team the battle; at the arena's turn limit the team whose obelisk has kept more of its HP
+    /// wins (the player's team loses a draw).
+    /// </summary>
     public class ArenaBattleRoom
     {
+        const double TARGET_SECONDS = 15;
+        const double COMMAND_SECONDS = 20;
+        const double SYNC_SECONDS = 70;
+        const byte FIRST_COST = 3;
+        const byte COST_PER_TURN = 3;
+        /// <summary>The characters of team B come after those of team A (1 to 9).</summary>
+        const byte TEAM_B_FIRST_ID = 11;
+        /// <summary>The obelisks of team A and B: the arena's npc table has a row for each.</summary>
+        const byte OBELISK_A = Damage.Consts.LOCAL_NPC_ID_BOSS;
+        const byte OBELISK_B = Damage.Consts.LOCAL_NPC_ID_BOSS + 1;
+        /// <summary>configdata rows of the default HP barrier of characters and of enemies</summary>
+        const uint DEFAULT_HP_BARRIER_PARAM_ID = 0x0000EBB9;
+        const uint ENEMY_DEFAULT_HP_BARRIER_PARAM_ID = 0x0000EBBA;
+
+        static readonly eLANETYPE[] s_lanes = { eLANETYPE.CENTER, eLANETYPE.LEFT, eLANETYPE.RIGHT };
+
+        enum ePHASE
+        {
+            FIRST_READY,
+            TARGET,
+            COMMAND,
+            TURN_END,
+            READY,
+            END,
+        }
+
+        class Fighter
+        {
+            public ProtocolCharacter Character = new ProtocolCharacter();
+            public Damage.AttributeInfo Attribute = new Damage.AttributeInfo();
+            public List<ProtocolSkill> Pool = new List<ProtocolSkill>();
+        }
+
+        class Lane
+        {
+            public eLANETYPE Type;
+            public UserState User;
+            public List<Fighter> Fighters = new List<Fighter>();
+            public byte Target;
+            public byte Cost = FIRST_COST;
+            public Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>> Dealt = new Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>>();
+            public Dictionary<byte, Damage.eSKILL_POSITION> Decided = new Dictionary<byte, Damage.eSKILL_POSITION>();
+        }
+
+        /// <summary>A team: its lanes, its obelisk, and the units its skills reach (its characters, the other obelisk).</summary>
+        class Team
+        {
+            public Dictionary<eLANETYPE, Lane> Lanes = new Dictionary<eLANETYPE, Lane>();
+            public Damage.EnemyUnitParameter Obelisk;
+            public Damage.UnitParameterManager Units = new Damage.UnitParameterManager();
+        }
+
         readonly Server m_server;
         readonly ArenaQueueState m_queue;
         readonly Dictionary<string, string> m_arena;
+        readonly Team m_teamA = new Team();
+        readonly Team m_teamB = new Team();
+        readonly Damage.RelapseResistance m_relapseResistance = new Damage.RelapseResistance(0);
+        readonly Timer m_timer;
+        BattleConnection m_connection;
+        ushort m_turn = 1;
+        ePHASE m_phase = ePHASE.FIRST_READY;
+        DateTime m_deadline = DateTime.MaxValue;
+        System.Collections.IDictionary m_lastLog;
 
         public ArenaBattleRoom(Server server, ArenaQueueState queue, Dictionary<string, string> arena)
         {
             m_server = server;
             m_queue = queue;
             m_arena = arena;
+            string name = NyIDParser.StageStringFromID((ushort)queue.MasterArenaId);
+            Dictionary<byte, Npc> npcs = Npc.LoadFromCsv("Arena/" + name + "/nt" + name);
+            m_teamA.Obelisk = ObeliskOf(npcs[OBELISK_A]);
+            m_teamB.Obelisk = ObeliskOf(npcs[OBELISK_B]);
+            m_teamA.Units.Enemies.Add(m_teamB.Obelisk);
+            m_teamB.Units.Enemies.Add(m_teamA.Obelisk);
+            for (int i = 0; i < s_lanes.Length; i++)
+            {
+                AddLane(m_teamA, s_lanes[i], i < queue.Team.Count ? queue.Team[i] : null, (byte)(Damage.Consts.LOCAL_NPC_ID_PLAYER_MIN + i * Damage.Consts.LOCAL_NPC_ID_PLAYER_MAX_PER_LANE), OBELISK_B);
+                AddLane(m_teamB, s_lanes[i], i < queue.Opponents.Count ? queue.Opponents[i] : null, (byte)(TEAM_B_FIRST_ID + i * Damage.Consts.LOCAL_NPC_ID_PLAYER_MAX_PER_LANE), OBELISK_A);
+            }
+            m_lastLog = new Damage.DamageInfo(m_relapseResistance).ToH();
+            m_timer = new Timer(state => { lock (m_server.Lock) { Tick(); } }, null, 250, 250);
         }
 
-        /// <summary>The battle goes no further; its client is let go.</summary>
+        static Damage.EnemyUnitParameter ObeliskOf(Npc npc)
+        {
+            Damage.AttributeInfo attribute = new Damage.AttributeInfo
+            {
+                MaxHp = npc.max_hp, Atk = npc.atk, Def = npc.def, Accuracy = npc.accuracy, Evasion = npc.evasion,
+                Critical = npc.critical, CriticalDamageProbability = npc.critical_damage_probability, Technique = npc.technique,
+            };
+            Damage.EnemyUnitParameter obelisk = new Damage.EnemyUnitParameter(npc.localNpcId, npc.max_hp, attribute, null, null, new Damage.RelapseResistanceManager(), G.configParamHolder.Param<uint>(ENEMY_DEFAULT_HP_BARRIER_PARAM_ID, 1));
+            obelisk.NpcType = (byte)npc.npcType;
+            obelisk.Element = (byte)npc.element;
+            obelisk.Species = (byte)npc.species;
+            obelisk.DamageScale = npc.damageScale;
+            obelisk.DamageSyncRatio = npc.damage_sync_ratio;
+            return obelisk;
+        }
+
+        /// <summary>
+        /// A lane of the team and its three characters (one of each job). The server keeps no gear for the others,
+        /// so each lane's characters wear what the player's wear, with the user's own looks.
+        /// </summary>
+        void AddLane(Team team, eLANETYPE type, UserState user, byte firstId, byte target)
+        {
+            PlayerState state = m_server.State;
+            if (user == null)
+                return;
+            Lane lane = new Lane { Type = type, User = user, Target = target };
+            byte localNpcId = firstId;
+            foreach (string job in new string[] { "job.knight", "job.healer", "job.hunter" })
+            {
+                CharacterState character = state.Player.Characters[state.Int(job)];
+                Fighter fighter = new Fighter();
+                fighter.Character.localNpcId = localNpcId++;
+                fighter.Character.name = user.Name;
+                fighter.Character.classCode = (byte)character.JobCode;
+                fighter.Character.hairCode = (uint)(user == state.Player ? character.HairCode : user.HairCode);
+                fighter.Character.faceCode = (uint)(user == state.Player ? character.FaceCode : user.FaceCode);
+                fighter.Character.voiceCode = (byte)character.VoiceCode;
+                foreach (KeyValuePair<(int Region, int Slot), ulong> equipment in character.Equipment)
+                {
+                    ItemState item;
+                    if (state.Player.Items.TryGetValue(equipment.Value, out item))
+                        Equip(fighter, item, equipment.Key.Region);
+                }
+                fighter.Character.maxHp = fighter.Attribute.MaxHp;
+                fighter.Character.hp = fighter.Attribute.MaxHp;
+                team.Units.Players.Add(new Damage.PlayerUnitParameter(fighter.Character.localNpcId, fighter.Attribute.MaxHp, fighter.Attribute, null, null, new Damage.RelapseResistanceManager(), G.configParamHolder.Param<uint>(DEFAULT_HP_BARRIER_PARAM_ID, 1), fighter.Character.classCode));
+                lane.Fighters.Add(fighter);
+            }
+            team.Lanes[type] = lane;
+            Deal(team, lane);
+        }
+
+        /// <summary>An item's master values add to the character's; a weapon brings its skill and shows in its hand.</summary>
+        void Equip(Fighter fighter, ItemState item, int region)
+        {
+            PlayerState state = m_server.State;
+            Dictionary<string, string> master = state.Rows("itemdata").Find(r => PlayerState.Number(r, "id") == item.MasterId);
+            if (master == null)
+                return;
+            Damage.AttributeInfo a = fighter.Attribute;
+            a.MaxHp += (uint)PlayerState.Number(master, "hp");
+            a.Atk += (uint)PlayerState.Number(master, "atk");
+            a.Def += (uint)PlayerState.Number(master, "def");
+            a.Accuracy += (ushort)PlayerState.Number(master, "accuracy");
+            a.Evasion += (ushort)PlayerState.Number(master, "evasion");
+            a.Critical += (ushort)PlayerState.Number(master, "critical");
+            a.Technique += (ushort)PlayerState.Number(master, "technique");
+            if (region == state.Int("region.weapon"))
+            {
+                fighter.Character.equipment.weaponMasterItemIds.Add((uint)item.MasterId);
+                int skill = PlayerState.Number(master, "skill1");
+                if (skill != 0)
+                    fighter.Pool.Add(new ProtocolSkill { masterSkillId = (ushort)skill, masterItemId = (uint)item.MasterId, itemLevel = (byte)item.Level, evolutionStage = (byte)item.Evolution, skillLevel = (byte)item.SkillLevel });
+            }
+            else if (region == state.Int("region.head"))
+            {
+                fighter.Character.equipment.headMasterItemId = (uint)item.MasterId;
+            }
+            else if (region == state.Int("region.body"))
+            {
+                fighter.Character.equipment.bodyMasterItemId = (uint)item.MasterId;
+            }
+        }
+
+        /// <summary>The skills of the lane for this turn: a left and a right one for each living character.</summary>
+        void Deal(Team team, Lane lane)
+        {
+            lane.Dealt.Clear();
+            foreach (Fighter fighter in lane.Fighters)
+            {
+                if (fighter.Pool.Count == 0 || team.Units.Player(fighter.Character.localNpcId).IsDead())
+                    continue;
+                List<ProtocolSkill> rest = new List<ProtocolSkill>(fighter.Pool);
+                Dictionary<Damage.eSKILL_POSITION, ProtocolSkill> dealt = new Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>();
+                foreach (Damage.eSKILL_POSITION position in new Damage.eSKILL_POSITION[] { Damage.eSKILL_POSITION.LEFT, Damage.eSKILL_POSITION.RIGHT })
+                {
+                    if (rest.Count == 0)
+                        rest.AddRange(fighter.Pool);
+                    int index = m_server.State.Random.Next(rest.Count);
+                    dealt[position] = rest[index];
+                    rest.RemoveAt(index);
+                }
+                lane.Dealt[fighter.Character.localNpcId] = dealt;
+            }
+        }
+
+        Lane PlayerLane
+        {
+            get { return m_teamA.Lanes[eLANETYPE.CENTER]; }
+        }
+
+        // ================================================================================
+        //	Joining
+        // ================================================================================
+
+        /// <summary>The player's client plays the center lane of team A from now on; it gets the battle as it is.</summary>
+        public void Join(BattleConnection connection, bool rejoin)
+        {
+            m_connection = connection;
+            ProtocolArenaResponseJoinRoom response = rejoin ? new ProtocolArenaResponseRejoinRoom() : new ProtocolArenaResponseJoinRoom();
+            response.turn = m_turn;
+            response.skillCost = PlayerLane.Cost;
+            response.teamA = TeamOf(m_teamA);
+            response.teamB = TeamOf(m_teamB);
+            response.commandInfo = CommandInfoOf(PlayerLane);
+            response.damageInfo = new ProtocolDamageInfoArena { damageInfo = new Damage.DamageInfo(m_relapseResistance).ToH() };
+            connection.Send(response);
+        }
+
+        public void Leave(BattleConnection connection)
+        {
+            if (m_connection == connection)
+                m_connection = null;
+        }
+
+        ProtocolTeam TeamOf(Team team)
+        {
+            ProtocolTeam protocol = new ProtocolTeam { obelisk = ObeliskInfoOf(team), front = FrontOf(team) };
+            foreach (Lane lane in team.Lanes.Values)
+            {
+                ProtocolUser user = new ProtocolUser
+                {
+                    friendCode = lane.User.FriendCode, name = lane.User.Name, level = (byte)lane.User.Level, totalPower = (uint)lane.User.TotalPower,
+                    isNpc = IsNpc(lane), leader = (byte)lane.User.LeaderJob, target = lane.Target, cost = lane.Cost, commandInfo = CommandInfoOf(lane),
+                };
+                foreach (Fighter fighter in lane.Fighters)
+                {
+                    Damage.PlayerUnitParameter unit = team.Units.Player(fighter.Character.localNpcId);
+                    fighter.Character.hp = unit.Hp;
+                    fighter.Character.maxHp = unit.MaxHp;
+                    user.characters.Add(fighter.Character);
+                }
+                protocol.users[lane.Type] = user;
+            }
+            return protocol;
+        }
+
+        /// <summary>The lane's first living character stands in front.</summary>
+        ProtocolLaneValue FrontOf(Team team)
+        {
+            ProtocolLaneValue front = new ProtocolLaneValue();
+            foreach (Lane lane in team.Lanes.Values)
+            {
+                Fighter first = lane.Fighters.FirstOrDefault(f => team.Units.Player(f.Character.localNpcId).IsAlive()) ?? lane.Fighters[0];
+                if (lane.Type == eLANETYPE.CENTER)
+                    front.center = first.Character.localNpcId;
+                else if (lane.Type == eLANETYPE.LEFT)
+                    front.left = first.Character.localNpcId;
+                else
+                    front.right = first.Character.localNpcId;
+            }
+            return front;
+        }
+
+        static ProtocolObeliskInfo ObeliskInfoOf(Team team)
+        {
+            Damage.EnemyUnitParameter obelisk = team.Obelisk;
+            ProtocolObeliskInfo info = new ProtocolObeliskInfo { enemy = new ProtocolEnemy { localNpcId = obelisk.LocalNpcId, hp = obelisk.Hp, maxHp = obelisk.MaxHp, weaknessStat = obelisk.WeaknessStat, hpBarrier = obelisk.HpBarrier } };
+            info.enemy.buffs.AddRange(obelisk.Buffs);
+            info.enemy.debuffs.AddRange(obelisk.Debuffs);
+            return info;
+        }
+
+        static ProtocolCommandInfo CommandInfoOf(Lane lane)
+        {
+            return new ProtocolCommandInfo { skills = new Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>>(lane.Dealt) };
+        }
+
+        bool IsNpc(Lane lane)
+        {
+            return lane != PlayerLane || m_connection == null;
+        }
+
+        List<ProtoCharacterForTurnEnd> PartyOf(Team team, Lane lane)
+        {
+            List<ProtoCharacterForTurnEnd> party = new List<ProtoCharacterForTurnEnd>();
+            foreach (Fighter fighter in lane.Fighters)
+            {
+                Damage.PlayerUnitParameter unit = team.Units.Player(fighter.Character.localNpcId);
+                ProtoCharacterForTurnEnd character = new ProtoCharacterForTurnEnd { localNpcId = unit.LocalNpcId, hp = unit.Hp, maxHp = unit.MaxHp, hpBarrier = unit.HpBarrier };
+                character.buffs.AddRange(unit.Buffs);
+                character.debuffs.AddRange(unit.Debuffs);
+                party.Add(character);
+            }
+            return party;
+        }
+
+        ProtocolTeamTurnStart TurnStartOf(Team team)
+        {
+            ProtocolTeamTurnStart start = new ProtocolTeamTurnStart();
+            foreach (Lane lane in team.Lanes.Values)
+            {
+                if (lane.Type == eLANETYPE.CENTER)
+                    start.centerNpc = IsNpc(lane);
+                else if (lane.Type == eLANETYPE.LEFT)
+                    start.leftNpc = IsNpc(lane);
+                else
+                    start.rightNpc = IsNpc(lane);
+                start.characterInfo.characters[lane.Type] = PartyOf(team, lane);
+            }
+            return start;
+        }
+
+        void Send(ProtocolBase protocol)
+        {
+            if (m_connection != null)
+                m_connection.Send(protocol);
+        }
+
+        void Stop()
+        {
+            m_phase = ePHASE.END;
+            m_timer.Dispose();
+        }
+
+        /// <summary>The battle goes no further (retired, the server stopping); its client is let go.</summary>
         public void Close()
         {
+            Stop();
+            if (m_connection != null)
+            {
+                m_connection.Close();
+                m_connection = null;
+            }
+        }
+
+        // ================================================================================
+        //	Turns
+        // ================================================================================
+
+        public void Receive(ushort pid, byte[] data)
+        {
+            BinaryUnpacker unpack = new BinaryUnpacker(data);
+            switch (pid)
+            {
+                case LANRIVEX.Protocol.PID.ArenaSendFirstReady:
+                    if (m_phase == ePHASE.FIRST_READY)
+                        StartTurn(new ProtocolArenaPushFirstTurnStart());
+                    break;
+                case LANRIVEX.Protocol.PID.ArenaSendReservedTarget:
+                case LANRIVEX.Protocol.PID.ArenaSendDecidedTarget:
+                    // The skills reach the other team's obelisk only: the lane keeps it as its target.
+                    ProtocolArenaSendDecidedTarget target = new ProtocolArenaSendDecidedTarget();
+                    target.Unpack(unpack);
+                    if (pid == LANRIVEX.Protocol.PID.ArenaSendDecidedTarget && target.turn == m_turn)
+                        StartCommands();
+                    break;
+                case LANRIVEX.Protocol.PID.ArenaSendReservedCommand:
+                case LANRIVEX.Protocol.PID.ArenaSendDecidedCommand:
+                    ProtocolArenaSendDecidedCommand command = new ProtocolArenaSendDecidedCommand();
+                    command.Unpack(unpack);
+                    ProtocolSkill skill = SkillOf(m_teamA, PlayerLane, command.localNpcId, (Damage.eSKILL_POSITION)command.position);
+                    if (pid != LANRIVEX.Protocol.PID.ArenaSendDecidedCommand || command.turn != m_turn || skill == null || (m_phase != ePHASE.TARGET && m_phase != ePHASE.COMMAND))
+                        break;
+                    if (PlayerLane.Decided.Count == 0 && new Skill(skill.masterSkillId).skill_cost > PlayerLane.Cost)
+                        break;
+                    PlayerLane.Decided[command.localNpcId] = (Damage.eSKILL_POSITION)command.position;
+                    EndTurn();
+                    break;
+                case LANRIVEX.Protocol.PID.ArenaSendFinishTurnEnd:
+                    if (m_phase == ePHASE.TURN_END)
+                        NextTurn();
+                    break;
+                case LANRIVEX.Protocol.PID.ArenaSendReady:
+                    if (m_phase == ePHASE.READY)
+                        StartTurn(new ProtocolArenaPushTurnStart());
+                    break;
+                case LANRIVEX.Protocol.PID.ArenaSendChat:
+                    ProtocolArenaSendChat chat = new ProtocolArenaSendChat();
+                    chat.Unpack(unpack);
+                    Send(new ProtocolArenaPushChat { lane = (byte)eLANETYPE.CENTER, message = chat.message, time = (uint)PlayerState.Now() });
+                    break;
+            }
+        }
+
+        ProtocolSkill SkillOf(Team team, Lane lane, byte localNpcId, Damage.eSKILL_POSITION position)
+        {
+            Dictionary<Damage.eSKILL_POSITION, ProtocolSkill> skills;
+            ProtocolSkill skill;
+            if (!lane.Dealt.TryGetValue(localNpcId, out skills) || !skills.TryGetValue(position, out skill))
+                return null;
+            Damage.PlayerUnitParameter unit = team.Units.Player(localNpcId);
+            return unit != null && unit.IsAlive() ? skill : null;
+        }
+
+        void StartPhase(ePHASE phase, double seconds)
+        {
+            m_phase = phase;
+            m_deadline = DateTime.UtcNow.AddSeconds(seconds);
+        }
+
+        /// <summary>The server's clock: a phase the player has not finished in time goes on without them.</summary>
+        void Tick()
+        {
+            if (m_phase == ePHASE.END || m_phase == ePHASE.FIRST_READY || DateTime.UtcNow < m_deadline)
+                return;
+            switch (m_phase)
+            {
+                case ePHASE.TARGET:
+                    StartCommands();
+                    break;
+                case ePHASE.COMMAND:
+                    EndTurn();
+                    break;
+                case ePHASE.TURN_END:
+                    NextTurn();
+                    break;
+                case ePHASE.READY:
+                    StartTurn(new ProtocolArenaPushTurnStart());
+                    break;
+            }
+        }
+
+        void StartTurn(ProtocolArenaPushFirstTurnStart start)
+        {
+            start.teamA = TurnStartOf(m_teamA);
+            start.teamB = TurnStartOf(m_teamB);
+            StartPhase(ePHASE.TARGET, TARGET_SECONDS);
+            Send(start);
+        }
+
+        void StartCommands()
+        {
+            if (m_phase != ePHASE.TARGET)
+                return;
+            StartPhase(ePHASE.COMMAND, COMMAND_SECONDS);
+            Send(new ArenaCommandSelectingStart());
+        }
+
+        /// <summary>A lane nobody decided for uses the first skill dealt that its cost allows.</summary>
+        static void ChooseFor(Team team, Lane lane)
+        {
+            foreach (KeyValuePair<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>> character in lane.Dealt)
+            {
+                foreach (KeyValuePair<Damage.eSKILL_POSITION, ProtocolSkill> skill in character.Value)
+                {
+                    if (team.Units.Player(character.Key).IsAlive() && new Skill(skill.Value.masterSkillId).skill_cost <= lane.Cost)
+                    {
+                        lane.Decided[character.Key] = skill.Key;
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Every lane has chosen (the server for those nobody plays): the turn is computed. The skills go by scene
+        /// group, team A's before team B's within a group, each on the other team's obelisk. The log goes to the
+        /// client with the commands chosen.
+        /// </summary>
+        void EndTurn()
+        {
+            if (m_phase != ePHASE.TARGET && m_phase != ePHASE.COMMAND)
+                return;
+            List<KeyValuePair<Team, Lane>> lanes = new List<KeyValuePair<Team, Lane>>();
+            foreach (Team team in new Team[] { m_teamA, m_teamB })
+            {
+                foreach (Lane lane in team.Lanes.Values)
+                {
+                    if (lane.Decided.Count == 0)
+                        ChooseFor(team, lane);
+                    lanes.Add(new KeyValuePair<Team, Lane>(team, lane));
+                }
+            }
+            ProtocolArenaPushCommandDecided decided = new ProtocolArenaPushCommandDecided { commands = CommandsOf(lanes) };
+            foreach (KeyValuePair<byte, Damage.eSKILL_POSITION> own in PlayerLane.Decided)
+            {
+                decided.localNpcId = own.Key;
+                decided.position = (byte)own.Value;
+            }
+            Send(decided);
+
+            Damage.DamageInfo log = new Damage.DamageInfo(m_relapseResistance);
+            List<KeyValuePair<KeyValuePair<Team, Lane>, byte>> actions = new List<KeyValuePair<KeyValuePair<Team, Lane>, byte>>();
+            foreach (KeyValuePair<Team, Lane> lane in lanes)
+            {
+                foreach (byte caster in lane.Value.Decided.Keys)
+                    actions.Add(new KeyValuePair<KeyValuePair<Team, Lane>, byte>(lane, caster));
+            }
+            foreach (KeyValuePair<KeyValuePair<Team, Lane>, byte> action in actions.OrderBy(a => BattleRoom.GroupOf(new Skill(a.Key.Value.Dealt[a.Value][a.Key.Value.Decided[a.Value]].masterSkillId).effect_param[0].effect_type)))
+            {
+                Team team = action.Key.Key;
+                Lane lane = action.Key.Value;
+                Damage.PlayerUnitParameter caster = team.Units.Player(action.Value);
+                if (caster.IsDead() || team.Units.Enemies[0].IsDead())
+                    continue;
+                ProtocolSkill skill = lane.Dealt[action.Value][lane.Decided[action.Value]];
+                Skill master = new Skill(skill.masterSkillId);
+                lane.Cost = (byte)Math.Max(0, lane.Cost - master.skill_cost);
+                log.PushCondition(1, caster.LocalNpcId, skill.masterSkillId, (byte)master.effect_param[0].effect_type, (byte)master.effect_param[1].effect_type, (byte)lane.Type, BattleRoom.GroupOf(master.effect_param[0].effect_type));
+                new Damage.DamageCalc(new Damage.DamageCalcArgs(caster, BattleRoom.DamageSkill(master, skill), team.Units, lane.Target, (byte)lane.Type, log, false, 1, false)).Execute();
+                log.PopCondition();
+            }
+            foreach (Team team in new Team[] { m_teamA, m_teamB })
+            {
+                team.Units.UpdateEnemiesBuffsAndDebuffs(log);
+                team.Units.UpdatePlayersBuffsAndDebuffs(log);
+            }
+            m_lastLog = log.ToH();
+            StartPhase(ePHASE.TURN_END, SYNC_SECONDS);
+            Send(TurnEndOf());
+        }
+
+        ProtocolCommands CommandsOf(List<KeyValuePair<Team, Lane>> lanes)
+        {
+            ProtocolCommands commands = new ProtocolCommands();
+            foreach (KeyValuePair<Team, Lane> lane in lanes)
+            {
+                foreach (KeyValuePair<byte, Damage.eSKILL_POSITION> decided in lane.Value.Decided)
+                    commands.characterSkills.Add(new ProtocolCharacterSkill { localNpcId = decided.Key, skill = lane.Value.Dealt[decided.Key][decided.Value] });
+            }
+            return commands;
+        }
+
+        static ProtocolTeamTurnEnd TeamTurnEndOf(Team team)
+        {
+            ProtocolTeamTurnEnd end = new ProtocolTeamTurnEnd();
+            foreach (eLANETYPE type in s_lanes)
+            {
+                end.betInfo.bets[type] = new List<eLANETYPE>();
+                Lane lane;
+                if (!team.Lanes.TryGetValue(type, out lane))
+                    continue;
+                ProtocolTargetAndSkill used = type == eLANETYPE.CENTER ? end.targetAndSkills.center : type == eLANETYPE.LEFT ? end.targetAndSkills.left : end.targetAndSkills.right;
+                used.target = lane.Target;
+                foreach (KeyValuePair<byte, Damage.eSKILL_POSITION> decided in lane.Decided)
+                    used.skill = lane.Dealt[decided.Key][decided.Value];
+            }
+            return end;
+        }
+
+        ProtocolArenaPushTurnEnd TurnEndOf()
+        {
+            return new ProtocolArenaPushTurnEnd { teamA = TeamTurnEndOf(m_teamA), teamB = TeamTurnEndOf(m_teamB), damageInfo = new ProtocolDamageInfoArena { damageInfo = m_lastLog } };
+        }
+
+        /// <summary>
+        /// The client has played the turn (or the time is up). An obelisk down, or the arena's turns used up,
+        /// ends the battle: the player's rate changes and the result goes to the client. Else the next turn.
+        /// </summary>
+        void NextTurn()
+        {
+            if (m_phase != ePHASE.TURN_END)
+                return;
+            float ratioA = (float)m_teamA.Obelisk.Hp / m_teamA.Obelisk.MaxHp;
+            float ratioB = (float)m_teamB.Obelisk.Hp / m_teamB.Obelisk.MaxHp;
+            if (m_teamA.Obelisk.IsDead() || m_teamB.Obelisk.IsDead() || m_turn >= PlayerState.Number(m_arena, "limit_turn"))
+            {
+                bool win = m_teamB.Obelisk.IsDead() || (!m_teamA.Obelisk.IsDead() && ratioA > ratioB);
+                ArenaResultResponse result = m_server.FinishArena(m_queue, win);
+                Send(new ProtocolArenaPushBattleEnd { win = win, Response = result });
+                Stop();
+                return;
+            }
+
+            m_turn++;
+            int maximum = m_server.State.Column("userbasedata", m_server.State.Player.Level, "max_cost");
+            foreach (Team team in new Team[] { m_teamA, m_teamB })
+            {
+                foreach (Lane lane in team.Lanes.Values)
+                {
+                    lane.Cost = (byte)Math.Min(maximum, lane.Cost + COST_PER_TURN);
+                    lane.Decided.Clear();
+                    Deal(team, lane);
+                }
+            }
+            StartPhase(ePHASE.READY, SYNC_SECONDS);
+            Send(new ProtocolArenaPushNextTurn
+            {
+                nextTurn = m_turn,
+                nextSkillCost = PlayerLane.Cost,
+                teamA = NextTurnOf(m_teamA),
+                teamB = NextTurnOf(m_teamB),
+                commandInfo = CommandInfoOf(PlayerLane),
+                damageInfo = new ProtocolDamageInfoArena { damageInfo = new Damage.DamageInfo(m_relapseResistance).ToH() },
+            });
+        }
+
+        ProtocolTeamNextTurn NextTurnOf(Team team)
+        {
+            ProtocolTeamNextTurn next = new ProtocolTeamNextTurn { front = FrontOf(team), obelisk = ObeliskInfoOf(team) };
+            foreach (eLANETYPE type in s_lanes)
+            {
+                Lane lane;
+                if (!team.Lanes.TryGetValue(type, out lane))
+                    continue;
+                next.userSummaries.Add(new ProtocolUserSummary { name = lane.User.Name, targetLocalNpcId = lane.Target, cost = lane.Cost, isNpc = IsNpc(lane) });
+                next.characterInfo.characters[type] = PartyOf(team, lane);
+            }
+            return next;
         }
     }
 }

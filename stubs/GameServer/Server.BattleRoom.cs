@@ -649,7 +649,7 @@ namespace GameServer
         }
 
         /// <summary>Scene group of a player's skill by its first effect (Damage.Consts.GROUP_*): the order of the turn.</summary>
-        static byte GroupOf(eEFFECTTYPE effect)
+        internal static byte GroupOf(eEFFECTTYPE effect)
         {
             switch ((byte)effect)
             {
@@ -689,7 +689,7 @@ namespace GameServer
             return Damage.Consts.GROUP_ATTACK;
         }
 
-        static Damage.Skill DamageSkill(Skill master, ProtocolSkill skill)
+        internal static Damage.Skill DamageSkill(Skill master, ProtocolSkill skill)
         {
             Damage.Skill damageSkill = new Damage.Skill();
             damageSkill.MasterSkill = OfflineBattleController.CreateMasterSkill(master);

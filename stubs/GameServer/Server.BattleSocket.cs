@@ -144,12 +144,15 @@ namespace GameServer
             {
                 if (connection.Room != null)
                     connection.Room.Leave(connection);
+                LeaveArena(connection);
             }
             connection.Close();
         }
 
         void HandleBattleMessage(BattleConnection connection, ushort pid, byte[] data)
         {
+            if (ArenaMessage(connection, pid, data))
+                return;
             switch (pid)
             {
                 case PID.SendCheck:

@@ -82,6 +82,23 @@ public class ArenaTests
                 GameFixture.Wait(100);
             Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
             Assert.True(lobby.Started.LockedIn);
+
+            // The battle, as the lobby starts it with the queue it was sent; it stands its camera on GameMainObject's group
+            // and places its gauges with Host's UI camera.
+            GameObject camera = new GameObject("UICamera");
+            camera.transform.parent = GameObject.Find(UIManager.UI_ROOT_NAME).transform;
+            camera.AddComponent<Camera>();
+            GameObject main = new GameObject("GameMain");
+            main.SetActive(false);
+            main.AddComponent<GameMainObject>().MainCameraGroup = GameObject.Find("cameraGroup(Clone)");
+            typeof(GameMainObject).GetField("Instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, main.GetComponent<GameMainObject>());
+            ArenaTask stage = new ArenaTask((ushort)lobby.Started.MasterArenaId, false, new StageChangeArgs(lobby.Started, false));
+            G.g_stageTask = stage;
+            LoadTaskManager.Load(new LoadTask.LoadSetting(lobby, stage, (ushort)lobby.Started.MasterArenaId, Tips.eSTAGESTATE.PUSH_START));
+            watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 15000 && game.Exceptions.Count == 0)
+                GameFixture.Wait(100);
+            Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
         }
     }
 }
