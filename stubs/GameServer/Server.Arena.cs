@@ -324,6 +324,8 @@ namespace GameServer
         const uint DEFAULT_HP_BARRIER_PARAM_ID = 0x0000EBB9;
         const uint ENEMY_DEFAULT_HP_BARRIER_PARAM_ID = 0x0000EBBA;
 
+        const string NPC_NAME = "NPC";
+
         static readonly eLANETYPE[] s_lanes = { eLANETYPE.CENTER, eLANETYPE.LEFT, eLANETYPE.RIGHT };
 
         enum ePHASE
@@ -412,14 +414,15 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A lane of the team and its three characters (one of each job). The server keeps no gear for the others,
-        /// so each lane's characters wear what the player's wear, with the user's own looks.
+        /// A lane of the team and its three characters (one of each job); a lane no user has matched into is the
+        /// server's own (an NPC, as the matching shows it). The server keeps no gear for the others, so each
+        /// lane's characters wear what the player's wear, with the user's own looks.
         /// </summary>
         void AddLane(Team team, eLANETYPE type, UserState user, byte firstId, byte target)
         {
             PlayerState state = m_server.State;
             if (user == null)
-                return;
+                user = new UserState { FriendCode = string.Empty, Name = NPC_NAME, Level = state.Player.Level };
             Lane lane = new Lane { Type = type, User = user, Target = target };
             byte localNpcId = firstId;
             foreach (string job in new string[] { "job.knight", "job.healer", "job.hunter" })
@@ -499,6 +502,12 @@ namespace GameServer
                 }
                 lane.Dealt[fighter.Character.localNpcId] = dealt;
             }
+        }
+
+        /// <summary>The HP of the obelisk of the player's team, or of the team against it.</summary>
+        public uint ObeliskHp(bool own)
+        {
+            return (own ? m_teamA : m_teamB).Obelisk.Hp;
         }
 
         Lane PlayerLane

@@ -43,6 +43,16 @@ public class ArenaTests
         }
     }
 
+    /// <summary>Runs frames until done (or 60 s), stopping at the first exception.</summary>
+    static void Until(GameFixture game, Func<bool> done)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!done() && watch.ElapsedMilliseconds < 60000 && game.Exceptions.Count == 0)
+            GameFixture.Wait(50);
+        Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
+        Assert.True(done());
+    }
+
     [Fact]
     public void Entry_IsMatchedAndFoughtOnTheBattleSocket_ThenTheRateChanges()
     {
@@ -95,10 +105,16 @@ public class ArenaTests
             ArenaTask stage = new ArenaTask((ushort)lobby.Started.MasterArenaId, false, new StageChangeArgs(lobby.Started, false));
             G.g_stageTask = stage;
             LoadTaskManager.Load(new LoadTask.LoadSetting(lobby, stage, (ushort)lobby.Started.MasterArenaId, Tips.eSTAGESTATE.PUSH_START));
-            watch = Stopwatch.StartNew();
-            while (watch.ElapsedMilliseconds < 15000 && game.Exceptions.Count == 0)
-                GameFixture.Wait(100);
-            Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
+            Until(game, () => stage.m_battle != null && stage.m_battle.IsNowPhase(typeof(LANRIVEX.Phase.ArenaCommandSelect)));
+
+            // The first turn: the target stays the other team's obelisk; a skill is chosen and decided.
+            byte obelisk = stage.GetEnemyObelisk();
+            GameFixture.Tap("Pre_Pnl_CommandInput/list0/button0");
+            GameFixture.Tap("Pre_Pnl_CommandInput/button0");
+            Until(game, () => stage.m_CurrentTurnInfo.m_CurrentTurn == 2);
+            uint hp = stage.m_units[obelisk].Param.Hp;
+            Assert.True(hp < stage.m_units[obelisk].Param.Attributes.max_hp);
+            Assert.Equal(game.Server.State.ArenaQueue.Battle.ObeliskHp(false), hp);
         }
     }
 }

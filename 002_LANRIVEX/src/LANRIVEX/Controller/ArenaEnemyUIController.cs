@@ -49,7 +49,8 @@ namespace LANRIVEX.Controller
                 return;
             }
             TargetSelect.SetButtonActive(button, true);
-            TargetSelect.UpdateButton(button, unit);
+            // The arena's buttons carry the name alone: the parts' status reads the boss's tier.
+            TargetSelect.UpdateButton(button, unit, unit.Param.Name);
         }
 
         /// <summary>

@@ -32,7 +32,8 @@ namespace LANRIVEX.Task
     {
         NONE = 0,
         BATTLE,
-        DAMAGE,
+        // ダメージ表示の親 (アリーナはこの名前で置く) は BATTLE と同じ
+        DAMAGE = BATTLE,
     }
 
     /// <summary>
