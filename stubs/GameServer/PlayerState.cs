@@ -286,6 +286,7 @@ namespace GameServer
             foreach (CharacterState character in player.Characters.Values)
                 StartCharacter(character);
             RegisterItems();
+            RegisterMessages();
             Add(Int("stacked_item.master_id.gold"), START_GOLD);
             Add(Int("stacked_item.master_id.free_stone"), START_FREE_STONES);
             Add(Int("stacked_item.master_id.store_point.hero"), START_HERO_POINTS);

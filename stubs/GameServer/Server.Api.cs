@@ -38,6 +38,7 @@ namespace GameServer
             RegisterBattle();
             RegisterSocial();
             RegisterGuild();
+            RegisterMissions();
         }
 
         /// <summary>destination/info and login (Server.Title.cs).</summary>

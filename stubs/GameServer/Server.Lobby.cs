@@ -31,8 +31,7 @@ namespace GameServer
                 if (body == null || body.MissionTypes == null || !body.MissionTypes.Contains(PlayerState.Number(master, "mission_type")))
                     continue;
                 int id = PlayerState.Number(master, "id");
-                int progress;
-                State.Player.MissionProgress.TryGetValue(id, out progress);
+                int progress = State.MissionProgress(master);
                 ActiveMasterMission.eSTATUS status = State.Player.MissionsReceived.Contains(id) ? ActiveMasterMission.eSTATUS.RECEIVED
                     : progress >= MISSION_TARGET ? ActiveMasterMission.eSTATUS.CLEARED : ActiveMasterMission.eSTATUS.IN_PROGRESS;
                 missions.Add(new ActiveMasterMission
