@@ -366,7 +366,7 @@ public class OptionProfileComponent : GameObjectListComponentBase {
 	private void OnClickCloseButton()
 	{
 		G.audioManager.PlaySE((ushort)SE.PAGE_CLOSE, eSOUNDPRIORITY.SYSTEM_SE);
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.BEHIND, (ushort)10021, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)10021, null);
 	}
 
 	public void Close()

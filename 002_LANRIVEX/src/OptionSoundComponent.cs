@@ -154,11 +154,11 @@ public class OptionSoundComponent : GameObjectListComponentBase
     {
         // The modal background is switched on for the length of the open animation and switched
         // off again in its completion callback.
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenu_ModalBG_onOff, true);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenu_ModalBG_onOff, true);
 
         PlayAnimation(eAnimationType.Open, delegate()
         {
-            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenu_ModalBG_onOff, false);
+            G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenu_ModalBG_onOff, false);
         });
 
         // 戻るキーの処理用にコリジョンをONにする
@@ -169,14 +169,14 @@ public class OptionSoundComponent : GameObjectListComponentBase
     {
         G.audioManager.PlaySE(1001, eSOUNDPRIORITY.SYSTEM_SE);
 
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenu_moveHome);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenu_moveHome);
     }
 
     public void Close()
     {
         // The close message is posted before the animation starts, so listeners react without
         // waiting for the tween.
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenuSound_close);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenuSound_close);
 
         PlayAnimation(eAnimationType.Close, OnCloseAnimationFinished);
     }

@@ -206,16 +206,16 @@ public class OptionTopComponent : GameObjectListComponentBase
         switch (currentMenuState)
         {
             case eCurrentMenuState.Profile:
-                G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenuProfile_moveHome);
+                G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenuProfile_moveHome);
                 break;
             case eCurrentMenuState.Sound:
-                G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenu_moveHome);
+                G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenu_moveHome);
                 break;
             // All three web-page menus share one message to close the web view.
             case eCurrentMenuState.Infomation:
             case eCurrentMenuState.Inquiry:
             case eCurrentMenuState.Help:
-                G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenuInformation_open);
+                G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenuInformation_open);
                 break;
         }
 
@@ -241,7 +241,7 @@ public class OptionTopComponent : GameObjectListComponentBase
 
         currentMenuState = eCurrentMenuState.PresetChat;
 
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenuPreset_moveComment);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenuPreset_moveComment);
     }
 
     // ユーザー情報
@@ -253,7 +253,7 @@ public class OptionTopComponent : GameObjectListComponentBase
 
         currentMenuState = eCurrentMenuState.Profile;
 
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenuProfile_open);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenuProfile_open);
     }
 
     // 引き継ぎ
@@ -265,7 +265,7 @@ public class OptionTopComponent : GameObjectListComponentBase
 
         currentMenuState = eCurrentMenuState.AccountRelation;
 
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenuAccount_open);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenuAccount_open);
     }
 
     // サウンド
@@ -277,7 +277,7 @@ public class OptionTopComponent : GameObjectListComponentBase
 
         currentMenuState = eCurrentMenuState.Sound;
 
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenuSound_open);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenuSound_open);
     }
 
     /// <summary>
@@ -287,7 +287,7 @@ public class OptionTopComponent : GameObjectListComponentBase
     {
         G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
 
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.UI, (ushort)UI_ref.eEvent_Controller.optionMenuInformation_moveProcess);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenuInformation_moveProcess);
     }
 
     // お知らせ

@@ -77,7 +77,7 @@ public class WebRequester : MonoBehaviour
 	}
 
 	/// <summary>
-	/// LANRIVEX_SERVER（例 http://127.0.0.1:8088）に同じパスとクエリを付けた URL。設定が無ければ null
+	/// LANRIVEX_SERVER（例 http://127.0.0.1:8088）に同じパスとクエリを付けた URL（"/api/v1/..." はパスのまま）。設定が無ければ null
 	/// </summary>
 	public static string ServerUrl(string url)
 	{
@@ -87,7 +87,7 @@ public class WebRequester : MonoBehaviour
 			return null;
 		}
 		Uri uri;
-		string path = Uri.TryCreate(url, UriKind.Absolute, out uri) ? uri.PathAndQuery : "/" + url.TrimStart('/');
+		string path = Uri.TryCreate(url, UriKind.Absolute, out uri) && !uri.IsFile ? uri.PathAndQuery : "/" + url.TrimStart('/');
 		return server.TrimEnd('/') + path;
 	}
 

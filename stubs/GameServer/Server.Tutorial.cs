@@ -26,6 +26,7 @@ namespace GameServer
             if (body.Win && !player.TutorialBattleWon)
             {
                 player.TutorialBattleWon = true;
+                player.StageClears[State.Int("tutorial.master_stage_id")] = 1;
                 Dictionary<string, string> stage = State.Rows("stagedata").Find(r => PlayerState.Number(r, "id") == State.Int("tutorial.master_stage_id"));
                 int gold = PlayerState.Number(stage, "gold_boss");
                 State.Add(State.Int("stacked_item.master_id.gold"), gold);

@@ -52,4 +52,79 @@ public class MissionOptionTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    static string Label(string path)
+    {
+        return Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void Options_ProfileNameAndCommentAreCheckedThenSent()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            // A player past the tutorial: the header's menu answers.
+            game.Server.State.Player.StageClears[game.Server.State.Int("tutorial.master_stage_id")] = 1;
+            game.Server.State.Player.Name = "Aria";
+            game.Server.State.Player.Comment = "Hello";
+            bool read = false;
+            new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => read = true);
+            GameFixture.Pump(() => read);
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+            GameFixture.Frames(30);
+            GameFixture.Tap("Pnl_HeaderFooter/Grp_header/menu_btn");
+            GameFixture.Frames(15);
+            Assert.True(G.taskScheduler.IsTask(TaskType.OptionTask));
+            GameFixture.Tap("Pre_Pnl_Menu_top/button1");
+            GameFixture.Frames(15);
+            Assert.NotNull(Find("Pre_Pnl_Menu_profile/button1/Lbl_comment"));
+            GameFixture.Pump(() => Find("Pre_Pnl_Menu_profile/button1/Lbl_comment") != null && Label("Pre_Pnl_Menu_profile/button1/Lbl_comment") == "Hello");
+            Assert.Equal("Aria", Label("Pre_Pnl_Menu_profile/button0/Lbl_name"));
+
+            // A one-letter name and a name with a restricted word are refused with the dialog, and the old name is back.
+            foreach (string refused in new[] { "B", "cheater" })
+            {
+                GameFixture.Type("Pre_Pnl_Menu_profile/button0", refused);
+                Assert.Equal(LANRIVEX.Tables.String.ConvertString(65546u), dialogs.Shown.Last().text);
+                Assert.Equal("Aria", Label("Pre_Pnl_Menu_profile/button0/Lbl_name"));
+            }
+            GameFixture.Type("Pre_Pnl_Menu_profile/button1", "no cheat here");
+            Assert.Equal(3, dialogs.Shown.Count);
+            GameFixture.Frames(10);
+            Assert.Equal("Aria", game.Server.State.Player.Name);
+            Assert.Equal("Hello", game.Server.State.Player.Comment);
+
+            GameFixture.Type("Pre_Pnl_Menu_profile/button0", "Brammy");
+            GameFixture.Pump(() => game.Server.State.Player.Name == "Brammy");
+            GameFixture.Type("Pre_Pnl_Menu_profile/button1", "Good luck everyone\nsee you");
+            GameFixture.Pump(() => G.UserInfo.usercomment != "Hello");
+            // The newline goes, then the cut to 20.
+            Assert.Equal("Good luck everyonese", game.Server.State.Player.Comment);
+            Assert.Equal("Brammy", G.UserInfo.username);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void Ranking_ListsUsersByTotalPowerAndOpensAnothersProfile()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            game.Server.State.Player.TotalPower = 1500;
+            TotalPowerRankingController ranking = new TotalPowerRankingController();
+            ranking.CreateUI();
+            ranking.Open();
+            string grid = "pre_Pnl_TotalPower_Ranking/scrollview/scrollview_grid/";
+            GameFixture.Pump(() => Find(grid + "rank_004/button/text0") != null && Label(grid + "rank_004/button/text0").Length > 0);
+            // Dorn 2200, Cleo 1800, the player 1500, Bram 1400, Aria 1000; the player's own place is third.
+            Assert.Equal(new[] { "Dorn", "Cleo", game.Server.State.Player.Name, "Bram", "Aria" },
+                Enumerable.Range(0, 5).Select(i => Label(grid + "rank_00" + i + "/button/text0")).ToArray());
+            Assert.Equal("3", Label("pre_Pnl_TotalPower_Ranking/list0/list1/text0"));
+
+            GameFixture.Tap(grid + "rank_001/button");
+            GameFixture.Pump(() => Find("pre_Pnl_OtherProfileDialog(Clone)/Lbl_name") != null || Find("pre_Pnl_OtherProfileDialog/Lbl_name") != null);
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }
