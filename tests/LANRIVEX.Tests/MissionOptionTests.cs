@@ -89,7 +89,8 @@ public class MissionOptionTests
                 Assert.Equal(LANRIVEX.Tables.String.ConvertString(65546u), dialogs.Shown.Last().text);
                 Assert.Equal("Aria", Label("Pre_Pnl_Menu_profile/button0/Lbl_name"));
             }
-            GameFixture.Type("Pre_Pnl_Menu_profile/button1", "no cheat here");
+            // The word check sees the whole comment, before the cut to 20 characters.
+            GameFixture.Type("Pre_Pnl_Menu_profile/button1", "Twenty characters in, cheat");
             Assert.Equal(3, dialogs.Shown.Count);
             GameFixture.Frames(10);
             Assert.Equal("Aria", game.Server.State.Player.Name);
@@ -124,6 +125,65 @@ public class MissionOptionTests
 
             GameFixture.Tap(grid + "rank_001/button");
             GameFixture.Pump(() => Find("pre_Pnl_OtherProfileDialog(Clone)/Lbl_name") != null || Find("pre_Pnl_OtherProfileDialog/Lbl_name") != null);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    static ActiveMasterMission Mission(int id, ActiveMasterMission.eSTATUS status)
+    {
+        return new ActiveMasterMission { Id = id, Status = status, Progress = new LANRIVEX.Api.MissionProgress { CurrentNullable = 0, TargetNullable = 1 } };
+    }
+
+    /// <summary>The titles of the banners shown, in order.</summary>
+    static string[] Banners()
+    {
+        UnityEngine.Transform grid = Find(TOP + "scrollview/grid0").transform;
+        List<string> titles = new List<string>();
+        for (int i = 0; i < grid.childCount; i++)
+        {
+            if (grid.GetChild(i).gameObject.activeSelf)
+                titles.Add(grid.GetChild(i).Find("button0/text0").GetComponent<UILabel>().text);
+        }
+        return titles.ToArray();
+    }
+
+    /// <summary>
+    /// The list splits by tab (clear missions on the normal tab, a daily completion target on its own tab, stage norms on
+    /// none) and by received or not; the unreceived put the cleared first, then by id; a mission whose
+    /// condition mission is not received is hidden.
+    /// </summary>
+    [Fact]
+    public void MissionList_SplitsByTabAndFilterAndSortsClearedFirst()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            MissionTopController missions = new MissionTopController();
+            missions.OnInitialize();
+            missions.UpdateMissionList(new List<ActiveMasterMission>
+            {
+                Mission(4, ActiveMasterMission.eSTATUS.CLEARED), Mission(2, ActiveMasterMission.eSTATUS.IN_PROGRESS),
+                Mission(1, ActiveMasterMission.eSTATUS.IN_PROGRESS), Mission(3, ActiveMasterMission.eSTATUS.CLEARED),
+                Mission(5, ActiveMasterMission.eSTATUS.RECEIVED), Mission(6, ActiveMasterMission.eSTATUS.CLEARED),
+            });
+            missions.Open();
+            GameFixture.Pump(() => missions.IsOpend);
+            // Normal: the item enhancing (cleared) before Wolf Den; Dragon Nest waits for Wolf Den's reward.
+            Assert.Equal(new[] { "Enhance an item", "Clear Wolf Den" }, Banners());
+            GameFixture.Tap(TOP + "list0/button3");
+            Assert.Equal(new[] { "Log in today" }, Banners());
+            GameFixture.Tap(TOP + "list0/button2");
+            Assert.Empty(Banners());
+            GameFixture.Tap(TOP + "list0/button0");
+            Assert.Empty(Banners());
+            GameFixture.Tap(TOP + "button0");
+            Assert.Equal(new[] { "Defeat the Ember Dragon" }, Banners());
+            GameFixture.Tap(TOP + "list0/button1");
+            Assert.Empty(Banners());
+
+            missions.UpdateMissionList(new List<ActiveMasterMission> { Mission(1, ActiveMasterMission.eSTATUS.RECEIVED), Mission(2, ActiveMasterMission.eSTATUS.IN_PROGRESS) });
+            Assert.Equal(new[] { "Clear Wolf Den" }, Banners());
+            GameFixture.Tap(TOP + "button0");
+            Assert.Equal(new[] { "Clear Dragon Nest" }, Banners());
             Assert.Empty(game.Exceptions);
         }
     }
