@@ -29,18 +29,7 @@ namespace GameServer
             return progress;
         }
 
-        /// <summary>The item a message holds: free stones, gold, or the item of its master id.</summary>
-        public int MessageItemId(Message message)
-        {
-            switch (message.ItemType)
-            {
-                case Message.MessageItemType.FreeCp: return Int("stacked_item.master_id.free_stone");
-                case Message.MessageItemType.Gold: return Int("stacked_item.master_id.gold");
-                default: return message.MasterId;
-            }
-        }
-
-        /// <summary>A message to the player's inbox.</summary>
+        /// <summary>A message to the player's inbox: its item's master id (the stacked item's for free stones and gold too) and quantity.</summary>
         public Message Send(string title, Message.MessageItemType type, int masterId, int quantity)
         {
             Message message = new Message { Id = NewId(), Title = title, ItemType = type, MasterIdNullable = masterId, Quantity = quantity, CreatedAt = Now(), ExpiresAt = Now() + MESSAGE_LIFETIME };
@@ -51,8 +40,8 @@ namespace GameServer
         /// <summary>A new player's inbox: the welcome gifts.</summary>
         void RegisterMessages()
         {
-            Send("Welcome gift", Message.MessageItemType.FreeCp, 0, 50);
-            Send("Welcome gift", Message.MessageItemType.Gold, 0, 3000);
+            Send("Welcome gift", Message.MessageItemType.FreeCp, Int("stacked_item.master_id.free_stone"), 50);
+            Send("Welcome gift", Message.MessageItemType.Gold, Int("stacked_item.master_id.gold"), 3000);
         }
     }
 }

@@ -67,7 +67,7 @@ namespace GameServer
                 State.Player.Messages.Remove(message);
                 AbstractItem item = new AbstractItem { Items = new List<Item>(), Jewels = new List<Jewel>() };
                 List<StackedItem> stacked = new List<StackedItem>();
-                Give(item.Items, stacked, State.MessageItemId(message), message.Quantity);
+                Give(item.Items, stacked, message.MasterId, message.Quantity);
                 item.Type = State.Strings[stacked.Count > 0 ? "abstract_item.type.stacked_item" : "abstract_item.type.item"];
                 item.StackedItem = stacked.Count > 0 ? stacked[0] : null;
                 results.Add(new MessageReceivedResult { Id = id, AbstractItem = item });
