@@ -39,6 +39,7 @@ namespace GameServer
             RegisterSocial();
             RegisterGuild();
             RegisterMissions();
+            RegisterArena();
         }
 
         /// <summary>destination/info and login (Server.Title.cs).</summary>
