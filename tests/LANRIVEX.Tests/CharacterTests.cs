@@ -170,9 +170,7 @@ public class CharacterTests
             GameFixture.Tap(SetBanner(2).Find("Btn_edit").gameObject);
             GameFixture.Frames(10);
             GameFixture.Type("pre_Pnl_EquipSetDetail/Inp_name", "Raid");
-            GameFixture.Pump(() => player.EquipmentSets[((int)eCLASS.KNIGHT, 2)].Name == "Raid");
-            GameFixture.Frames(2);
-            Assert.Equal("Raid", SetBanner(2).Find("Lbl_name").GetComponent<UILabel>().text);
+            GameFixture.Pump(() => player.EquipmentSets[((int)eCLASS.KNIGHT, 2)].Name == "Raid" && SetBanner(2).Find("Lbl_name").GetComponent<UILabel>().text == "Raid");
             GameFixture.Tap("pre_Pnl_EquipSetDetail/Btn_setToCharacter");
             GameFixture.Frames(10);
             GameFixture.Tap("pre_Pnl_EquipSetConfirm/Btn_yes");
