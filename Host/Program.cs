@@ -1,7 +1,8 @@
 // The start: does the engine's part and no more. It builds the scene's objects ("UI Root(2D)" with its camera
 // and back-key listener, "ArtParams", and the object carrying GameMainObject), runs frames at 30 a simulated
 // second, and stands in for the touch screen and the renderer with commands read from standard input:
-//   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root)
+//   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root; NAME[N] in
+//                    it is the N-th, from 0, of the children named NAME)
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
 //   wait N           runs N frames
 //   screen           prints the objects shown below "UI Root(2D)" with their label texts
@@ -161,11 +162,41 @@ namespace Host
             GameObject root = GameObject.Find(UIRootName);
             if (root != null)
             {
-                Transform t = root.transform.Find(path.Trim('/'));
+                Transform t = path.Contains("]") ? FindIndexed(root.transform, path.Trim('/')) : root.transform.Find(path.Trim('/'));
                 if (t != null)
                     return t.gameObject;
             }
             return GameObject.Find(path);
+        }
+
+        /// <summary>A path whose part NAME[N] is the N-th (from 0) of the children named NAME, as in a list of clones.</summary>
+        static Transform FindIndexed(Transform t, string path)
+        {
+            foreach (string part in path.Split('/'))
+            {
+                int open = part.LastIndexOf('[');
+                int index;
+                if (!part.EndsWith("]") || open < 0 || !int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
+                {
+                    t = t.Find(part);
+                }
+                else
+                {
+                    Transform found = null;
+                    foreach (Transform child in t)
+                    {
+                        if (child != null && child.name == part.Substring(0, open) && index-- == 0)
+                        {
+                            found = child;
+                            break;
+                        }
+                    }
+                    t = found;
+                }
+                if (t == null)
+                    return null;
+            }
+            return t;
         }
 
         void Tap(string path)

@@ -88,11 +88,14 @@ namespace GameServer
         /// </summary>
         static readonly int[] s_afterTutorialFeatures = { 1, 2, 5 };
 
-        /// <summary>The features the player has unlocked: those after the tutorial once its stage is cleared.</summary>
+        /// <summary>
+        /// The features the player has unlocked: those after the tutorial once its battle is won (battle/result) or
+        /// its stage cleared.
+        /// </summary>
         public List<int> UnlockedFeatures()
         {
             int clears;
-            if (!Player.StageClears.TryGetValue(Int("tutorial.master_stage_id"), out clears) || clears == 0)
+            if (!Player.TutorialBattleWon && (!Player.StageClears.TryGetValue(Int("tutorial.master_stage_id"), out clears) || clears == 0))
                 return new List<int>();
             return s_afterTutorialFeatures.ToList();
         }

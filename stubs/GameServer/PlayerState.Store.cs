@@ -16,6 +16,9 @@ namespace GameServer
         /// <summary>The hero points a new player starts with, to spend in the exchange store.</summary>
         const int START_HERO_POINTS = 500;
 
+        /// <summary>The revenge points (of no element) a new player starts with, to spend in the revenge store.</summary>
+        const int START_REVENGE_POINTS = 100;
+
         public int FreeStones
         {
             get { return Count(Int("stacked_item.master_id.free_stone")); }

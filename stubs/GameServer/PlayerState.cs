@@ -289,6 +289,7 @@ namespace GameServer
             Add(Int("stacked_item.master_id.gold"), START_GOLD);
             Add(Int("stacked_item.master_id.free_stone"), START_FREE_STONES);
             Add(Int("stacked_item.master_id.store_point.hero"), START_HERO_POINTS);
+            Add(Int("stacked_item.master_id.store_point.revenge_none"), START_REVENGE_POINTS);
             return player;
         }
 

@@ -191,12 +191,16 @@ namespace LANRIVEX.Task
 		}
 
 		/// <summary>
-		/// 有償の商品は BuyRoutine、交換所の品は BuyExchangeRoutine。成否に関わらずラインナップを取り直して表示し直す。
+		/// 有償の商品は BuyRoutine、交換所の品は BuyExchangeRoutine。買えたら詳細を閉じ、成否に関わらずラインナップを取り直して表示し直す。
 		/// </summary>
 		void Buy(StoreItemData item)
 		{
 			Action<bool> onFinish = succeeded =>
 			{
+				if (succeeded && controller != null)
+				{
+					controller.CloseDetailDialog();
+				}
 				UpdateLineup(() =>
 				{
 					if (controller != null && activeType != eSTORE_TYPE.NONE)
