@@ -237,7 +237,7 @@ namespace GameServer
         }
 
         const int START_GOLD = 10000;
-        const int START_FREE_STONES = 100;
+        const int START_FREE_STONES = 500;
         static readonly string[] s_otherNames = { "Aria", "Bram", "Cleo", "Dorn" };
 
         /// <summary>

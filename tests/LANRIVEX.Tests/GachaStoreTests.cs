@@ -73,9 +73,9 @@ public class GachaStoreTests
             GameFixture.Tap("pre_Pnl_GachsResult/button0");
             GameFixture.Pump(() => Find("pre_Pnl_GachaConfirm") != null && Find("pre_Pnl_uiMovieStart") == null);
 
-            Assert.Equal(50, game.Server.State.FreeStones);
-            Assert.Equal(50, G.UserInfo.stone.free_stone);
-            Assert.Equal("50", Text("pre_Pnl_GachaTop/list2/text0"));
+            Assert.Equal(450, game.Server.State.FreeStones);
+            Assert.Equal(450, G.UserInfo.stone.free_stone);
+            Assert.Equal("450", Text("pre_Pnl_GachaTop/list2/text0"));
             Assert.Equal(items + 1, game.Player.Items.Count);
             ItemState drawn = game.Player.Items.Values.Last();
             Assert.Equal(1, game.Player.GachaDraws[3]);
@@ -181,7 +181,7 @@ public class GachaStoreTests
         using (GameFixture game = StartGame())
         {
             bool pulled = false;
-            new GachaDrawingCheckTransition().StartTransition(Gacha((int)Constants.STACKED_ITEM_MASTER_ID_FREE_STONE, 450), 1, () => pulled = true, () => { });
+            new GachaDrawingCheckTransition().StartTransition(Gacha((int)Constants.STACKED_ITEM_MASTER_ID_FREE_STONE, 600), 1, () => pulled = true, () => { });
             TapWhenShown(Dialog + "/list1/button1");
             GameFixture.Pump(() => Find(Dialog) != null && Text(Dialog + "/text1").Contains(LANRIVEX.Tables.String.ConvertString(95559)));
             GameFixture.Tap(Dialog + "/list1/button1");
@@ -194,7 +194,7 @@ public class GachaStoreTests
             TapWhenShown(Dialog + "/list1/button1");
             GameFixture.Pump(() => Find(Dialog) != null && Text(Dialog + "/text1").Contains(LANRIVEX.Tables.String.ConvertString(393736)));
             Assert.False(pulled);
-            Assert.Equal(100, game.Server.State.FreeStones);
+            Assert.Equal(500, game.Server.State.FreeStones);
         }
     }
 
@@ -214,7 +214,7 @@ public class GachaStoreTests
         {
             try
             {
-                Assert.Equal(3, ListProducts().Count);
+                Assert.Equal(4, ListProducts().Count);
                 LinkPurchase.TestStoreProducts = new[] { "stone_500" };
                 Assert.Equal(new[] { "stone_500" }, ListProducts().Select(product => product.ProductCode));
             }
@@ -239,7 +239,7 @@ public class GachaStoreTests
 
             Assert.False(bought);
             Assert.Equal(0, game.Player.ChargedStones);
-            Assert.Equal(100, game.Server.State.FreeStones);
+            Assert.Equal(500, game.Server.State.FreeStones);
             Assert.Equal(0, G.UserInfo.stone.GetChargedStone());
         }
     }
