@@ -257,6 +257,53 @@ public class GachaStoreTests
         }
     }
 
+    /// <summary>
+    /// The store as the lobby's buttons open it (StoreControlTask): a stone product bought from its detail is
+    /// answered unpaid and gives nothing; an exchange-tab item spends the hero points, gives the item and closes its
+    /// detail; the limited store, which the lobby shows while a pack is for sale, lists the pack's stones.
+    /// </summary>
+    [Fact]
+    public void Store_FromTheLobby_BuyingStaysUnpaid_ExchangeSpendsPointsAndClosesTheDetail()
+    {
+        using (GameFixture game = StartGame())
+        {
+            // The points the exchange's buy button weighs the price against, read as the lobby reads them.
+            G.StackedItemInventory.UpdateInventory((list, type) => { });
+            GameFixture.Pump(() => !G.StackedItemInventory.IsUpdate);
+            bool updated = false;
+            G.taskScheduler.SendMessage(TaskType.StoreControlTask, StoreControlTask.MessageID_UpdateLineup, new Action(() => updated = true));
+            GameFixture.Pump(() => updated);
+            G.taskScheduler.SendMessage(TaskType.StoreControlTask, StoreControlTask.MessageID_OpenNormal, new Action(() => { }));
+            TapWhenShown("pre_Pnl_Store_Top/list0/button1");
+            TapWhenShown("pre_Pnl_Store_Top/scrollview/node0/grid0/pre_Grp_store_banner(Clone)/button0");
+            TapWhenShown("pre_Pnl_Store_Check/button1");
+            GameFixture.Pump(() => Find(SystemDialog) != null);
+            Assert.Contains(LANRIVEX.Tables.String.ConvertString(393822), Text(SystemDialog + "/text1"));
+            GameFixture.Tap(SystemDialog + "/list0/button0");
+            Assert.Equal(0, game.Player.ChargedStones);
+            Assert.Equal(500, game.Server.State.FreeStones);
+
+            GameFixture.Tap("pre_Pnl_Store_Check/button0");
+            GameFixture.Pump(() => Find("pre_Pnl_Store_Check") == null);
+            int hero = (int)Constants.STACKED_ITEM_MASTER_ID_STORE_POINT_HERO;
+            int points = game.Server.State.Count(hero);
+            int items = game.Player.Items.Count;
+            TapWhenShown("pre_Pnl_Store_Top/list0/button2");
+            TapWhenShown("pre_Pnl_Store_Top/scrollview/node1/grid1/pre_Grp_store_banner(Clone)/button0");
+            TapWhenShown("pre_Pnl_Store_Check/button1");
+            GameFixture.Pump(() => game.Server.State.Count(hero) != points);
+            GameFixture.Pump(() => Find("pre_Pnl_Store_Check") == null);
+            Assert.Equal(points - 100, game.Server.State.Count(hero));
+            Assert.Equal(items + 1, game.Player.Items.Count);
+
+            Assert.True((bool)G.taskScheduler.SendMessage(TaskType.StoreControlTask, StoreControlTask.MessageID_HasMerdalForLimited, null));
+            G.taskScheduler.SendMessage(TaskType.StoreControlTask, StoreControlTask.MessageID_OpenLimited, new Action(() => { }));
+            GameFixture.Pump(() => Find("pre_Pnl_Limited_Store/scrollview/grid/pre_Grp_item_list(Clone)/text0") != null);
+            Assert.Contains("300", Text("pre_Pnl_Limited_Store/scrollview/grid/pre_Grp_item_list(Clone)/text0"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
     static List<ExchangeStoreLineup> ListLineups()
     {
         List<ExchangeStoreLineup> lineups = null;
