@@ -237,7 +237,7 @@ namespace GameServer
         }
 
         const int START_GOLD = 10000;
-        const int START_FREE_STONES = 100;
+        const int START_FREE_STONES = 500;
         static readonly string[] s_otherNames = { "Aria", "Bram", "Cleo", "Dorn" };
 
         /// <summary>
@@ -290,6 +290,7 @@ namespace GameServer
             Add(Int("stacked_item.master_id.gold"), START_GOLD);
             Add(Int("stacked_item.master_id.free_stone"), START_FREE_STONES);
             Add(Int("stacked_item.master_id.store_point.hero"), START_HERO_POINTS);
+            Add(Int("stacked_item.master_id.store_point.revenge_none"), START_REVENGE_POINTS);
             return player;
         }
 
