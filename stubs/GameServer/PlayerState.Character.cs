@@ -90,12 +90,13 @@ namespace GameServer
         static readonly int[] s_afterTutorialFeatures = { 1, 2, 4, 5, 7, 8, 12 };
 
         /// <summary>
-        /// The features the player has unlocked: those after the tutorial once its battle is won (battle/result
-        /// reports the win; the arena from its level).
+        /// The features the player has unlocked: those after the tutorial once its stage is cleared (the tutorial
+        /// battle, whose win battle/result reports, is that stage; the arena from its level).
         /// </summary>
         public List<int> UnlockedFeatures()
         {
-            if (!Player.TutorialBattleWon)
+            int clears;
+            if (!Player.StageClears.TryGetValue(Int("tutorial.master_stage_id"), out clears) || clears == 0)
                 return new List<int>();
             return s_afterTutorialFeatures.Concat(ArenaFeatures()).ToList();
         }
