@@ -229,7 +229,7 @@ public class OptionTopComponent : GameObjectListComponentBase
         NGUITools.SetActive(modalBgCollision.gameObject, false);
 
         // Returns control to the town only after the close tween has fully finished.
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.Town, (ushort)UI_ref.eEvent_Controller.menuToTown);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, (ushort)UI_ref.eEvent_Controller.menuToTown);
     }
 
     // 定型文

@@ -19,9 +19,13 @@ public static class UI_ref
         /// </summary>
         optionMenu_ModalBG_onOff = OptionTask.MessageID_ChangeIsAnimatedFlag,
 
+        /// <summary>
+        /// The top menu has closed: the header releases the option task (which saves the volumes).
+        /// </summary>
+        menuToTown = HeaderFooterTask.MessageID_CloseOptionMenu,
+
         // Notices that no task acts on.
         optionMenuInformation_open = 10100,
         optionMenuSound_close,
-        menuToTown,
     }
 }

@@ -187,4 +187,41 @@ public class MissionOptionTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    /// <summary>
+    /// The sound panel's sliders set the volumes; closing the menu releases the option task, which saves them under their
+    /// keys, and the header's menu opens the menu anew.
+    /// </summary>
+    [Fact]
+    public void Options_VolumesAreSavedWhenTheMenuCloses()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            game.Server.State.Player.StageClears[game.Server.State.Int("tutorial.master_stage_id")] = 1;
+            bool read = false;
+            new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => read = true);
+            GameFixture.Pump(() => read);
+            G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+            GameFixture.Frames(30);
+            GameFixture.Tap("Pnl_HeaderFooter/Grp_header/menu_btn");
+            GameFixture.Frames(15);
+            GameFixture.Tap("Pre_Pnl_Menu_top/button3");
+            GameFixture.Frames(15);
+            Find("Pre_Pnl_Menu_sound/BGM_objectList/slider").GetComponent<UISlider>().value = 0.25f;
+            float bgm = G.audioManager.GetVolume(eVOLUME.BGM);
+            Assert.Equal(bgm, G.audioManager.ConvertLinearValueToDecibel(eVOLUME.BGM, 0.25f));
+            GameFixture.Tap("Pre_Pnl_Menu_sound/button0");
+            GameFixture.Frames(15);
+            GameFixture.Tap("Pre_Pnl_Menu_top/button0");
+            GameFixture.Pump(() => !G.taskScheduler.IsTask(TaskType.OptionTask));
+            GameFixture.Frames(2);
+            Assert.Equal(bgm, LANRIVEX.Utils.TerminalStorageParamator.Load("BGMVolume", 0f));
+
+            GameFixture.Tap("Pnl_HeaderFooter/Grp_header/menu_btn");
+            GameFixture.Frames(15);
+            Assert.True(G.taskScheduler.IsTask(TaskType.OptionTask));
+            Assert.NotNull(Find("Pre_Pnl_Menu_top/button1"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }
