@@ -1,9 +1,17 @@
 // Stand-in for the game's servers: the missions' progress and the inbox's messages.
 using System.Collections.Generic;
+using System.Linq;
 using LANRIVEX.Api;
 
 namespace GameServer
 {
+    public partial class Player
+    {
+        /// <summary>Login bonus days received in all, and the day (UTC, in days since 1970) of the last.</summary>
+        public int LoginBonusTimes;
+        public int LoginBonusLastDay = -1;
+    }
+
     public partial class PlayerState
     {
         /// <summary>missiondata's clear_type of "log in" (the others are counted where they happen: stages, arena, ...)</summary>
@@ -42,6 +50,45 @@ namespace GameServer
         {
             Send("Welcome gift", Message.MessageItemType.FreeCp, Int("stacked_item.master_id.free_stone"), 50);
             Send("Welcome gift", Message.MessageItemType.Gold, Int("stacked_item.master_id.gold"), 3000);
+        }
+    
+        /// <summary>
+        /// The regular login bonus (login_bonus_rewards.csv: a reward for each day of seven, round and round): the first
+        /// area info of a day takes the next day's reward to the inbox and tells it, and the daily missions start anew; any
+        /// later one that day tells nothing.
+        /// </summary>
+        public List<LoginBonusReceipt> LoginBonus()
+        {
+            List<LoginBonusReceipt> receipts = new List<LoginBonusReceipt>();
+            if (Player.LoginBonusLastDay == Now() / DAY)
+                return receipts;
+            // A new day: the daily missions start anew.
+            foreach (Dictionary<string, string> mission in Rows("missiondata").FindAll(r => Number(r, "mission_type") == (int)LANRIVEX.Tables.Mission.eTYPE.DAILY))
+            {
+                Player.MissionsReceived.Remove(Number(mission, "id"));
+                Player.MissionProgress.Remove(Number(mission, "id"));
+            }
+            List<Dictionary<string, string>> rows = Rows("login_bonus_rewards");
+            Player.LoginBonusLastDay = Now() / DAY;
+            Player.LoginBonusTimes++;
+            int day = (Player.LoginBonusTimes - 1) % rows.Count + 1;
+            LoginBonusSchedule schedule = new LoginBonusSchedule
+            {
+                Id = 1,
+                Title = "Login bonus",
+                BonusType = LoginBonusSchedule.LoginBonusType.Regular,
+                StartAt = 0,
+                EndAt = int.MaxValue,
+                OrderNumber = 1,
+                LoginBonusRewards = rows.Select(row => new LoginBonusReward { Day = Number(row, "day"), ItemType = Strings[row["item_type"] == "Item" ? "abstract_item.type.item" : "abstract_item.type.stacked_item"], MasterId = Number(row, "master_id"), Amount = Number(row, "amount") }).ToList(),
+            };
+            LoginBonusReward reward = schedule.LoginBonusRewards.Find(r => r.Day == day);
+            Message.MessageItemType type = reward.ItemType == Strings["abstract_item.type.item"] ? Message.MessageItemType.Item
+                : reward.MasterId == Int("stacked_item.master_id.gold") ? Message.MessageItemType.Gold
+                : reward.MasterId == Int("stacked_item.master_id.free_stone") ? Message.MessageItemType.FreeCp : Message.MessageItemType.StackedItem;
+            Send(schedule.Title, type, reward.MasterId, reward.Amount);
+            receipts.Add(new LoginBonusReceipt { LoginBonusSchedule = schedule, ReceivedTimes = Player.LoginBonusTimes, Day = day, ReceivedAt = Now() });
+            return receipts;
         }
     }
 }
