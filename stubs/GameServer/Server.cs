@@ -97,6 +97,8 @@ namespace GameServer
             CloseChat();
             StopBattleSocket();
             m_app.StopAsync().Wait();
+            // Disposed, the app lets go of its configuration's file watcher (a process starting many servers ran out of them).
+            m_app.DisposeAsync().AsTask().Wait();
         }
 
         void Add(string endpoint, Func<ApiRequest, ApiResponseBase> handler)
