@@ -9,7 +9,8 @@ namespace GameServer
     {
         /// <summary>The stacked item (etcitemdata) that evolution patterns ask for.</summary>
         public const int EVOLUTION_CRYSTAL_ID = 13111328;
-        const int START_TRAINING_STONES = 20;
+        /// <summary>Enough to bring the R sword to the cap of its first stage (about 13 for it, the rest for others).</summary>
+        const int START_TRAINING_STONES = 24;
         const int START_EVOLUTION_CRYSTALS = 3;
 
         /// <summary>The level caps of each evolution stage, by item rarity (as the client has them).</summary>

@@ -105,13 +105,25 @@ namespace LANRIVEX.Task
 			switch (message.ID)
 			{
 				case (ushort)TaskEventId.SELECT_ITEM:
-					detailComponent.Open((ulong)message.param);
+					if (CanEvolveFurther((ulong)message.param))
+					{
+						detailComponent.Open((ulong)message.param);
+					}
 					break;
 				case MessageID_ExecEvolve:
 					RequestEvolve((ulong)message.param);
 					break;
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// 進化の上限にない装備か (上限の装備は一覧で無効表示、詳細は開かない)
+		/// </summary>
+		bool CanEvolveFurther(ulong itemId)
+		{
+			ItemInfo item = G.ItemInventory.Inventory.GetItemInfoById(itemId);
+			return item != null && !item.IsEvolveLimit();
 		}
 
 		/// <summary>
@@ -138,7 +150,15 @@ namespace LANRIVEX.Task
 					{
 						isRequesting = false;
 						baseSelectPanel.UpdateItemList(GetBaseItems());
-						detailComponent.Open(itemId);
+						// 上限まで進化したら一覧に戻る
+						if (CanEvolveFurther(itemId))
+						{
+							detailComponent.Open(itemId);
+						}
+						else
+						{
+							detailComponent.Close();
+						}
 					});
 				});
 			}, (data, action) =>
