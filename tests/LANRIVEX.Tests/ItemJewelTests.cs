@@ -111,8 +111,15 @@ public class ItemJewelTests : IDisposable
         m_game.Player.Items[sword.Id].Level = 30;
         Refresh();
         uint gold = G.UserInfo.gold - Owned(IRON_SWORD).CalcEvolvePrice();
-        G.taskScheduler.AddTask(new ItemEvolveTask(sword.Id));
+        G.taskScheduler.AddTask(new ItemEvolveTask(0));
         GameFixture.Frames(5);
+        // An N item is at its evolution limit: its detail does not open; the R sword's does.
+        G.taskScheduler.PostMessage(TaskType.ItemEvolve, TaskEventId.SELECT_ITEM, Owned(BRONZE_SWORD).Id);
+        GameFixture.Frames(2);
+        Assert.Null(Find("pre_Pnl_EvolveMix"));
+        G.taskScheduler.PostMessage(TaskType.ItemEvolve, TaskEventId.SELECT_ITEM, sword.Id);
+        GameFixture.Frames(2);
+        Assert.NotNull(Find("pre_Pnl_EvolveMix"));
         G.taskScheduler.PostMessage(TaskType.ItemEvolve, ItemEvolveTask.MessageID_ExecEvolve, sword.Id);
         // The task takes both inventories again after the reply.
         GameFixture.Pump(() => G.UserInfo.gold == gold && Owned(IRON_SWORD).Evolution == 1 && !G.StackedItemInventory.IsUpdate);
@@ -121,8 +128,10 @@ public class ItemJewelTests : IDisposable
         Assert.Equal(1, m_game.Player.Items[sword.Id].Evolution);
         Assert.Equal(m_game.Server.State.Gold, (int)G.UserInfo.gold);
         Assert.Equal(0, m_game.Server.State.Count(PlayerState.EVOLUTION_CRYSTAL_ID));
-        // The next stage's cap: 50 for R.
+        // The next stage's cap: 50 for R, its last: the detail closes to the list.
         Assert.Equal(50, Owned(IRON_SWORD).GetMaxLevelCurrentEvolve());
+        GameFixture.Frames(10);
+        Assert.Null(Find("pre_Pnl_EvolveMix"));
     }
 
     [Fact]
