@@ -38,6 +38,7 @@ namespace GameServer
             RegisterBattle();
             RegisterSocial();
             RegisterGuild();
+            RegisterMissions();
             RegisterArena();
         }
 
