@@ -1,7 +1,8 @@
 // The start: does the engine's part and no more. It builds the scene's objects ("UI Root(2D)" with its camera
 // and back-key listener, "ArtParams", and the object carrying GameMainObject), runs frames at 30 a simulated
 // second, and stands in for the touch screen and the renderer with commands read from standard input:
-//   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root)
+//   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root; a part
+//                    "name#2" is the second child of that name)
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
 //   wait N           runs N frames
 //   screen           prints the objects shown below "UI Root(2D)" with their label texts
@@ -161,11 +162,34 @@ namespace Host
             GameObject root = GameObject.Find(UIRootName);
             if (root != null)
             {
-                Transform t = root.transform.Find(path.Trim('/'));
+                Transform t = path.Contains("#") ? FindNth(root.transform, path.Trim('/')) : root.transform.Find(path.Trim('/'));
                 if (t != null)
                     return t.gameObject;
             }
             return GameObject.Find(path);
+        }
+
+        /// <summary>A path whose parts may say which of children of one name they mean: "banner#2" is the
+        /// second child named "banner", in the order `screen` prints them.</summary>
+        static Transform FindNth(Transform t, string path)
+        {
+            foreach (string part in path.Split('/'))
+            {
+                int hash = part.LastIndexOf('#');
+                int n = hash < 0 ? 1 : int.Parse(part.Substring(hash + 1));
+                string name = hash < 0 ? part : part.Substring(0, hash);
+                Transform next = null;
+                for (int i = 0; i < t.childCount && next == null; i++)
+                {
+                    Transform child = t.GetChild(i);
+                    if (child != null && child.name == name && --n == 0)
+                        next = child;
+                }
+                if (next == null)
+                    return null;
+                t = next;
+            }
+            return t;
         }
 
         void Tap(string path)

@@ -103,9 +103,12 @@ namespace GameServer
             return new StageListResponse { Value = new StageListResponseData { ActiveMasterAreas = areas } };
         }
 
+        /// <summary>The stamina now, and when its next point comes (the time the game's header counts down to).</summary>
         Stamina StaminaNow()
         {
-            return new Stamina { Value = State.Stamina(), UpdatedAt = PlayerState.Now() };
+            int interval = State.Int("stamina.interval");
+            int next = State.Player.StaminaUpdatedAt + ((PlayerState.Now() - State.Player.StaminaUpdatedAt) / interval + 1) * interval;
+            return new Stamina { Value = State.Stamina(), UpdatedAt = next };
         }
 
         /// <summary>Stones (configdata 4098) for a full stamina more; refused at full stamina or with too few stones.</summary>

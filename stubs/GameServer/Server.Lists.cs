@@ -31,7 +31,7 @@ namespace GameServer
                 Exp = player.Exp,
                 Gold = State.Gold,
                 Stones = StonesOf(player),
-                Stamina = new Stamina { Value = State.Stamina(), UpdatedAt = PlayerState.Now() },
+                Stamina = StaminaNow(),
                 LeaderJobCode = player.LeaderJob,
                 ItemLimitCount = player.ItemLimitCount,
                 GuildId = player.GuildId,

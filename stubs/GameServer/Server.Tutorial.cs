@@ -33,7 +33,7 @@ namespace GameServer
                 player.Exp += PlayerState.Number(stage, "experiencepoint_boss");
             }
             reward.LevelAndExp = new LevelAndExp { Level = player.Level, Exp = player.Exp };
-            reward.Stamina = new Stamina { Value = State.Stamina(), UpdatedAt = PlayerState.Now() };
+            reward.Stamina = StaminaNow();
             return new BattleResultResponse { Value = new BattleResultResponseData { Reward = reward, MissionRewards = new List<MissionReward>(), MissionProgresses = new List<ActiveMasterMission>() } };
         }
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using LANRIVEX.Task;
 using LANRIVEX.Units;
@@ -17,7 +18,8 @@ namespace LANRIVEX.Phase
 			G.g_stageTask.m_CurrentTurnInfo.m_NowPhase = ePHASE.TARGET_SELECT;
 
 			var ts = new TargetSelector();
-			byte target = ts.Select(G.g_stageTask.m_enemies.GetBossNpcidList(), G.g_stageTask.m_enemies.GetZakoNpcidList());
+			// 雑魚戦の対象はボタンでなく、並んだ雑魚から選ぶ
+			byte target = ts.Select(new List<byte>(), G.g_stageTask.m_enemyGroupList.ConvertAll(e => e.LocalNpcID));
 			G.g_stageTask.OnChangeTarget(target);
 			G.g_stageTask.OnDecidedTarget();
 

@@ -86,6 +86,14 @@ namespace LANRIVEX.Task
 		{
 			string stageId = NyIDParser.StageStringFromID(m_stage.boss_stage_id);
 			m_dbNpcTable = Npc.LoadFromCsv("Stages/" + stageId + "/nt" + stageId);
+			// ボスとその部位はボス戦で出す
+			foreach (byte npcId in new List<byte>(m_dbNpcTable.Keys))
+			{
+				if (m_dbNpcTable[npcId].npcType != eNPCTYPE.LESSER)
+				{
+					m_dbNpcTable.Remove(npcId);
+				}
+			}
 			LoadCameraGroup(m_stage.lesser_camera);
 
 			Art_GParams artparams = GameObject.Find("ArtParams").GetComponent<Art_GParams>();
@@ -139,7 +147,7 @@ namespace LANRIVEX.Task
 			record.HairItemId = equip.HairCode;
 			record.FaceItemId = equip.FaceCode;
 			record.VoiceCode = (byte)equip.VoiceCode;
-			record.Equipment.WeaponItemIds.AddRange(equip.MainEquipment);
+			record.Equipment.WeaponItemIds.AddRange(equip.Equipment.WeaponItemIds);
 			record.Attributes.max_hp = status.hp;
 			record.Attributes.atk = status.atk;
 			record.Attributes.def = status.def;
@@ -401,6 +409,13 @@ namespace LANRIVEX.Task
 			}
 			FillOfflineBattle();
 			PlayerHpBuffGauge.UpdatePlayerStatus(m_players);
+		}
+
+		/// <summary>
+		/// この端末だけの計算なので、ターンの終わりを伝える相手はない
+		/// </summary>
+		public override void FinishTurnEnd()
+		{
 		}
 
 		public override void UpdateNextTurnReady()
