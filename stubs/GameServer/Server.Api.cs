@@ -38,6 +38,8 @@ namespace GameServer
             RegisterBattle();
             RegisterSocial();
             RegisterGuild();
+            RegisterMissions();
+            RegisterArena();
         }
 
         /// <summary>destination/info and login (Server.Title.cs).</summary>

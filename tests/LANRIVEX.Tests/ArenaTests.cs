@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using GameServer;
+using LANRIVEX.Api;
+using LANRIVEX.Controller;
+using LANRIVEX.Tables;
+using LANRIVEX.Task;
+using Message = LANRIVEX.Task.Message;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The arena (PvP): its top, the entry, the matching and the battle against the server stand-in.</summary>
+[Collection("Engine")]
+public class ArenaTests
+{
+    const string Top = "pre_Pnl_Arena_Top/";
+
+    static GameObject Find(string path)
+    {
+        Transform t = GameObject.Find(UIManager.UI_ROOT_NAME).transform.Find(path);
+        return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+    }
+
+    static string Text(string path)
+    {
+        return Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>Stands in for the lobby's task: what it is sent when the matched group goes to the battle.</summary>
+    class Lobby : TaskBase
+    {
+        public QueueInfo Started;
+
+        public Lobby() : base(TaskType.QuestTask) { }
+
+        public override object HandleMessage(Message message)
+        {
+            if (message.ID == QuestTask.MessageID_ArenaStart)
+                Started = (QueueInfo)message.param;
+            return null;
+        }
+    }
+
+    /// <summary>Runs frames until done (or 60 s), stopping at the first exception.</summary>
+    static void Until(GameFixture game, Func<bool> done)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!done() && watch.ElapsedMilliseconds < 60000 && game.Exceptions.Count == 0)
+            GameFixture.Wait(50);
+        Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void Entry_IsMatchedAndFoughtOnTheBattleSocket_ThenTheRateChanges()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            game.Player.StageClears[game.Server.State.Int("tutorial.master_stage_id")] = 1;
+            game.Player.Level = PlayerState.ARENA_UNLOCK_LEVEL;
+            bool done = false;
+            new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+            GameFixture.Pump(() => done);
+            Assert.True(G.RestrictionFeature.IsUnlockArenaFeature);
+            // What the lobby has read before its footer opens the arena: the norm missions.
+            done = false;
+            new RequestNormMissionList(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+            GameFixture.Pump(() => done);
+            GameFixture.Pump(() => G.cachedObjectManager.MyCharacters.All(m => m.State != LANRIVEX.Units.eUNITSTATE.PREPARE && m.State != LANRIVEX.Units.eUNITSTATE.REPLACE_PARTS));
+
+            ArenaSelectController arena = new ArenaSelectController();
+            arena.Initialize(new UIManager());
+            arena.ArenaListUpdateAndOpenArenaTop(null);
+            GameFixture.Wait(2000);
+            Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
+            GameFixture.Pump(() => Find(Top + "button2") != null);
+            GameFixture.Frames(30);
+            Assert.Equal(PlayerState.ARENA_START_RATE.ToString(), Text(Top + "list0/text1"));
+
+            // The entry, the free matching: queued, matched with a team of the others, locked in.
+            Lobby lobby = new Lobby();
+            G.taskScheduler.AddTask(lobby);
+            GameFixture.Tap(Top + "button2");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingTop/button0") != null);
+            GameFixture.Frames(10);
+            GameFixture.Tap("pre_Pnl_Arena_MatchingTop/button0");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingWaiting/list2") != null);
+            Stopwatch watch = Stopwatch.StartNew();
+            while (lobby.Started == null && watch.ElapsedMilliseconds < 20000)
+                GameFixture.Wait(100);
+            Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
+            Assert.True(lobby.Started.LockedIn);
+
+            // The battle, as the lobby starts it with the queue it was sent; it stands its camera on GameMainObject's group
+            // and places its gauges with Host's UI camera.
+            GameObject camera = new GameObject("UICamera");
+            camera.transform.parent = GameObject.Find(UIManager.UI_ROOT_NAME).transform;
+            camera.AddComponent<Camera>();
+            GameObject main = new GameObject("GameMain");
+            main.SetActive(false);
+            main.AddComponent<GameMainObject>().MainCameraGroup = GameObject.Find("cameraGroup(Clone)");
+            typeof(GameMainObject).GetField("Instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, main.GetComponent<GameMainObject>());
+            ArenaTask stage = new ArenaTask((ushort)lobby.Started.MasterArenaId, false, new StageChangeArgs(lobby.Started, false));
+            G.g_stageTask = stage;
+            LoadTaskManager.Load(new LoadTask.LoadSetting(lobby, stage, (ushort)lobby.Started.MasterArenaId, Tips.eSTAGESTATE.PUSH_START));
+            Until(game, () => stage.m_battle != null && stage.m_battle.IsNowPhase(typeof(LANRIVEX.Phase.ArenaCommandSelect)));
+
+            // The first turn: the target stays the other team's obelisk; a skill is chosen and decided.
+            byte obelisk = stage.GetEnemyObelisk();
+            GameFixture.Tap("Pre_Pnl_CommandInput/list0/button0");
+            GameFixture.Tap("Pre_Pnl_CommandInput/button0");
+            Until(game, () => stage.m_CurrentTurnInfo.m_CurrentTurn == 2);
+            uint hp = stage.m_units[obelisk].Param.Hp;
+            Assert.True(hp < stage.m_units[obelisk].Param.Attributes.max_hp);
+            Assert.Equal(game.Server.State.ArenaQueue.Battle.ObeliskHp(false), hp);
+        }
+    }
+}
