@@ -123,7 +123,7 @@ public class StartTests : IDisposable
     /// <summary>
     /// A new player's way, typed: the title, the terms, the tutorial battle fought turn by turn from the command input
     /// to its win, the naming (a one-letter name refused), the town with the name in the header, the guides to the
-    /// characters and back, and to the basic-training stage; a second start logs in with the stored code into the town.
+    /// characters and back, and to the basic-training stage's first turn; a second start logs in with the stored code into the town.
     /// </summary>
     [Fact]
     public void NewPlayer_TutorialBattleAndNamingToTheTown_ThenASecondStartStraightToTheTown()
@@ -156,6 +156,7 @@ public class StartTests : IDisposable
             TapUntil(() => !Shown(button), button);
         }
         TapUntil(() => G.g_stageTask != null && G.g_stageTask.m_stageid == Constants.BASIC_TRAINING_MASTER_STAGE_ID, Talk);
+        TapUntil(() => Shown("Pre_Pnl_CommandInput/button0"));
 
         Start();
         WaitFor("Pnl_Title/button0");
