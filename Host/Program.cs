@@ -2,6 +2,7 @@
 // and back-key listener, "ArtParams", and the object carrying GameMainObject), runs frames at 30 a simulated
 // second, and stands in for the touch screen and the renderer with commands read from standard input:
 //   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root)
+//   hold PATH        presses it for a second and a half (a long press), then lifts: the click follows
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
 //   wait N           runs N frames
 //   screen           prints the objects shown below "UI Root(2D)" with their label texts
@@ -142,6 +143,9 @@ namespace Host
                 case "tap":
                     Tap(arg);
                     break;
+                case "hold":
+                    Hold(arg);
+                    break;
                 case "type":
                     TypeText(arg);
                     break;
@@ -149,7 +153,7 @@ namespace Host
                     PrintScreen();
                     break;
                 default:
-                    m_out.WriteLine("commands: tap PATH | type PATH TEXT | wait N | screen | quit");
+                    m_out.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | wait N | screen | quit");
                     break;
             }
             m_out.Flush();
@@ -178,6 +182,28 @@ namespace Host
             }
             // What the touch screen does through NGUI's UICamera: press, release, click.
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>
+        /// A long press: the finger on the object (over its collider's centre, as the event camera sees it) for
+        /// a second and a half, then lifted; NGUI then sends the click too.
+        /// </summary>
+        void Hold(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null || !go.activeInHierarchy)
+            {
+                m_out.WriteLine("hold: no active object at " + path);
+                return;
+            }
+            Collider collider = go.GetComponent<Collider>();
+            if (collider != null && UICamera.currentCamera != null)
+                Input.SetMousePosition(UICamera.currentCamera.WorldToScreenPoint(collider.bounds.center));
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            for (int i = 0; i < 45 && !Application.isQuitting; i++)
+                Frame();
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
