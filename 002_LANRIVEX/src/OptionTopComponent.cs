@@ -228,7 +228,7 @@ public class OptionTopComponent : GameObjectListComponentBase
 
         NGUITools.SetActive(modalBgCollision.gameObject, false);
 
-        // Returns control to the town only after the close tween has fully finished.
+        // Hands the menu back to the header (which releases the option task) only after the close tween has finished.
         G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, (ushort)UI_ref.eEvent_Controller.menuToTown);
     }
 
