@@ -37,6 +37,16 @@ namespace GameServer
             return progress;
         }
 
+        /// <summary>The missions an instant mission clears: those whose link leads to it (account linkage, store, board).</summary>
+        public void CompleteInstantMissions(int conditionType)
+        {
+            LANRIVEX.Tables.Mission.eLINK link = conditionType == Int("master_mission.condition_type.instant_missions.account_linkage") ? LANRIVEX.Tables.Mission.eLINK.ACCOUNT_LINKAGE
+                : conditionType == Int("master_mission.condition_type.instant_missions.store_review") ? LANRIVEX.Tables.Mission.eLINK.STORE
+                : conditionType == Int("master_mission.condition_type.instant_missions.lobi_entry") ? LANRIVEX.Tables.Mission.eLINK.LOBI : LANRIVEX.Tables.Mission.eLINK.NONE;
+            foreach (Dictionary<string, string> mission in Rows("missiondata").FindAll(r => link != LANRIVEX.Tables.Mission.eLINK.NONE && Number(r, "link_type") == (int)link))
+                Player.MissionProgress[Number(mission, "id")] = 1;
+        }
+
         /// <summary>A message to the player's inbox: its item's master id (the stacked item's for free stones and gold too) and quantity.</summary>
         public Message Send(string title, Message.MessageItemType type, int masterId, int quantity)
         {

@@ -192,14 +192,17 @@ namespace GameServer
             return new JewelEnhanceResponse { Value = new JewelEnhanceResponseData { Result = success, Cost = cost, Gold = State.Gold } };
         }
 
-        /// <summary>The missions the client itself reports done (store review, account linkage, ...): once each.</summary>
+        /// <summary>
+        /// The missions the client itself reports done (store review, account linkage, ...): the missions linked to it are
+        /// cleared; a report made again changes nothing (the client reports the store review at each visit).
+        /// </summary>
         ApiResponseBase CompleteInstantMission(ApiRequest request)
         {
             MissionCompleteRequest body = request.Read<MissionCompleteRequest>();
             if (body == null || !State.Integers.Where(c => c.Key.StartsWith("master_mission.condition_type.instant_missions.")).Any(c => c.Value == body.ConditionType))
                 return Error(State.ErrorCode("invalid_parameters"));
-            if (!State.Player.CompletedConditions.Add(body.ConditionType))
-                return Error(State.ErrorCode("already_distributed"));
+            if (State.Player.CompletedConditions.Add(body.ConditionType))
+                State.CompleteInstantMissions(body.ConditionType);
             return new MissionCompleteResponse { Value = new MissionCompleteResponseData() };
         }
     }
