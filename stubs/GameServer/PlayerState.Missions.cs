@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the missions' progress and the inbox's messages.
+// Stand-in for the game's servers: the missions' progress, the inbox's messages and the login bonus.
 using System.Collections.Generic;
 using System.Linq;
 using LANRIVEX.Api;
@@ -45,6 +45,16 @@ namespace GameServer
                 : conditionType == Int("master_mission.condition_type.instant_missions.lobi_entry") ? LANRIVEX.Tables.Mission.eLINK.LOBI : LANRIVEX.Tables.Mission.eLINK.NONE;
             foreach (Dictionary<string, string> mission in Rows("missiondata").FindAll(r => link != LANRIVEX.Tables.Mission.eLINK.NONE && Number(r, "link_type") == (int)link))
                 Player.MissionProgress[Number(mission, "id")] = 1;
+        }
+
+        /// <summary>Whether the message's item would not fit: the item box, or the stack's maximum.</summary>
+        public bool Full(Message message)
+        {
+            if (message.ItemType == Message.MessageItemType.Item)
+                return Player.Items.Count + message.Quantity > Player.ItemLimitCount;
+            int maximum = message.MasterId == Int("stacked_item.master_id.gold") ? Int("stacked_item.maximum.gold")
+                : message.MasterId == Int("stacked_item.master_id.free_stone") ? Int("stacked_item.maximum.free_stone") : Int("stacked_item.maximum.default");
+            return Count(message.MasterId) + message.Quantity > maximum;
         }
 
         /// <summary>A message to the player's inbox: its item's master id (the stacked item's for free stones and gold too) and quantity.</summary>

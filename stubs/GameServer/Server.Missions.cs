@@ -49,7 +49,10 @@ namespace GameServer
             return new MissionReceiveRewardResponse { Value = new MissionReceiveRewardResponseData { AbstractItem = item } };
         }
 
-        /// <summary>Each message's item goes to the player and the message leaves the inbox; one gone or expired fails alone.</summary>
+        /// <summary>
+        /// Each message's item goes to the player and the message leaves the inbox; one gone or expired fails alone
+        /// ("expired"), as does one whose item the player's box or stack cannot hold ("limited"), which stays.
+        /// </summary>
         ApiResponseBase ReceiveMessages(ApiRequest request)
         {
             MessageReceiveRequest body = request.Read<MessageReceiveRequest>();
@@ -61,7 +64,12 @@ namespace GameServer
                 Message message = State.Player.Messages.Find(m => m.Id == id);
                 if (message == null || (message.ExpiresAt != 0 && message.ExpiresAt <= PlayerState.Now()))
                 {
-                    results.Add(new MessageReceivedResult { Id = id, ErrorNullable = "reward_not_found" });
+                    results.Add(new MessageReceivedResult { Id = id, ErrorNullable = "expired" });
+                    continue;
+                }
+                if (State.Full(message))
+                {
+                    results.Add(new MessageReceivedResult { Id = id, ErrorNullable = "limited" });
                     continue;
                 }
                 State.Player.Messages.Remove(message);

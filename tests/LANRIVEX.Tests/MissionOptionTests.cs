@@ -5,6 +5,7 @@ using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
+using Message = LANRIVEX.Api.Message;
 using Xunit;
 
 /// <summary>The missions, the options' profile and the total-power ranking against the server stand-in.</summary>
@@ -221,6 +222,41 @@ public class MissionOptionTests
             GameFixture.Frames(15);
             Assert.True(G.taskScheduler.IsTask(TaskType.OptionTask));
             Assert.NotNull(Find("Pre_Pnl_Menu_top/button1"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    /// <summary>
+    /// Receiving all messages gives what fits; a message that expired since the list was read and one whose item the
+    /// player holds the maximum of are told apart in the dialog, and the latter stays in the inbox.
+    /// </summary>
+    [Fact]
+    public void Inbox_ReceiveAll_GivesWhatFitsAndTellsTheExpiredAndTheFull()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            PlayerState state = game.Server.State;
+            state.Send("Ticket", Message.MessageItemType.StackedItem, state.Int("stacked_item.master_id.ticket.mix"), 1);
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            ServiceMessageController inbox = new ServiceMessageController();
+            inbox.MakeUI();
+            inbox.Open();
+            // The welcome gifts, the login bonus (gold) and the ticket.
+            GameFixture.Pump(() => Find("Pre_Pnl_Menu_message/scroll_view/grid") != null && Find("Pre_Pnl_Menu_message/scroll_view/grid").transform.childCount == 4);
+
+            // The welcome stones expire meanwhile; the gold is at its maximum, so both gold messages stay.
+            game.Server.State.Player.Messages.Find(m => m.ItemType == Message.MessageItemType.FreeCp).ExpiresAt = PlayerState.Now() - 1;
+            state.Add(state.Int("stacked_item.master_id.gold"), state.Int("stacked_item.maximum.gold"));
+            GameFixture.Tap("Pre_Pnl_Menu_message/Btn_acceptAll");
+            GameFixture.Pump(() => dialogs.Shown.Count == 1);
+            string text = dialogs.Shown[0].text;
+            Assert.Contains("Gacha Ticket x1", text);
+            Assert.DoesNotContain("Gold", text);
+            Assert.DoesNotContain("Star Stone", text);
+            Assert.Contains(LANRIVEX.Tables.String.ConvertString(2031634u), text);
+            Assert.Contains(LANRIVEX.Tables.String.ConvertString(2031635u), text);
+            Assert.Equal(1, state.Count(state.Int("stacked_item.master_id.ticket.mix")));
+            Assert.Equal(new[] { Message.MessageItemType.Gold, Message.MessageItemType.Gold }, state.Player.Messages.Where(m => m.ExpiresAt > PlayerState.Now()).Select(m => m.ItemType).ToArray());
             Assert.Empty(game.Exceptions);
         }
     }
