@@ -510,6 +510,12 @@ namespace GameServer
             return (own ? m_teamA : m_teamB).Obelisk.Hp;
         }
 
+        /// <summary>A test's own arrangement: the obelisk of the team against the player is left with this HP.</summary>
+        public void SetOpponentObeliskHp(uint hp)
+        {
+            m_teamB.Obelisk.Damaged(m_teamB.Obelisk.Hp - Math.Min(hp, m_teamB.Obelisk.Hp), false);
+        }
+
         Lane PlayerLane
         {
             get { return m_teamA.Lanes[eLANETYPE.CENTER]; }

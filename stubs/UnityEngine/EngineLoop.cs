@@ -227,6 +227,11 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException ?? e);
             }
+            catch (ArgumentException e)
+            {
+                // A value the method does not take (a float for an int): Unity logs the failed call and goes on.
+                Debug.LogError("Failed to call function " + method + " of class " + c.GetType().Name + ": " + e.Message);
+            }
             return true;
         }
 

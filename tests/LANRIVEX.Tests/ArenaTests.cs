@@ -93,6 +93,9 @@ public class ArenaTests
             Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
             Assert.True(lobby.Started.LockedIn);
 
+            // The other team's obelisk is left with 1 HP, so that the first hit decides the battle.
+            game.Server.State.ArenaQueue.Battle.SetOpponentObeliskHp(1);
+
             // The battle, as the lobby starts it with the queue it was sent; it stands its camera on GameMainObject's group
             // and places its gauges with Host's UI camera.
             GameObject camera = new GameObject("UICamera");
@@ -111,10 +114,17 @@ public class ArenaTests
             byte obelisk = stage.GetEnemyObelisk();
             GameFixture.Tap("Pre_Pnl_CommandInput/list0/button0");
             GameFixture.Tap("Pre_Pnl_CommandInput/button0");
-            Until(game, () => stage.m_CurrentTurnInfo.m_CurrentTurn == 2);
-            uint hp = stage.m_units[obelisk].Param.Hp;
-            Assert.True(hp < stage.m_units[obelisk].Param.Attributes.max_hp);
-            Assert.Equal(game.Server.State.ArenaQueue.Battle.ObeliskHp(false), hp);
+            Until(game, () => Find("Pre_Pnl_arenaResult_Rate/text2") != null);
+            Assert.Equal(0u, stage.m_units[obelisk].Param.Hp);
+            Assert.Equal(0u, game.Server.State.ArenaQueue.Battle.ObeliskHp(false));
+
+            // The result: a win, the rate up by the server's change, and a play of the day used.
+            int after = game.Server.State.ArenaRate(game.Player);
+            Assert.True(after > PlayerState.ARENA_START_RATE);
+            Assert.Equal(LANRIVEX.Task.eSTAGERESULT.WIN, stage.m_stageResult);
+            Assert.Equal(1, game.Server.State.ArenaRecords[1].Win);
+            Until(game, () => Text("Pre_Pnl_arenaResult_Rate/text2") == after.ToString("#,0"));
+            G.g_stageTask = null;
         }
     }
 }
