@@ -34,8 +34,6 @@ namespace GameServer
 
     public partial class PlayerState
     {
-        /// <summary>The player's level from which the arena opens (the footer's cover says so).</summary>
-        public const int ARENA_UNLOCK_LEVEL = 4;
         /// <summary>RestrictionFeatureModel.eFEATURE.ARENA</summary>
         const int ARENA_FEATURE = 6;
         /// <summary>The rate of a user who has not fought; the others' rise with their power.</summary>
@@ -49,10 +47,10 @@ namespace GameServer
         public ArenaQueueState ArenaQueue;
         int m_lastGroupId;
 
-        /// <summary>The arena's feature once the player has reached its level.</summary>
+        /// <summary>The arena's feature: open to every player (arena/list says when each arena runs).</summary>
         public IEnumerable<int> ArenaFeatures()
         {
-            return Player != null && Player.Level >= ARENA_UNLOCK_LEVEL ? new int[] { ARENA_FEATURE } : new int[0];
+            return new int[] { ARENA_FEATURE };
         }
 
         public int ArenaRate(UserState user)

@@ -73,16 +73,14 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A free queue for the arena. Refused while the arena is locked for the player, for an arena not open, and
-        /// (but for a mock battle) when the plays of the day are used up.
+        /// A free queue for the arena. Refused for an arena not open, (but for a mock battle) when the plays of the
+        /// day are used up, and while a battle of the player's goes on.
         /// </summary>
         ApiResponseBase ArenaQueue(ApiRequest request)
         {
             ArenaQueueRequest body = request.Read<ArenaQueueRequest>();
             if (body == null)
                 return Error(State.ErrorCode("invalid_parameters"));
-            if (!State.ArenaFeatures().Any())
-                return Error(State.ErrorCode("feature_not_released"));
             if (ArenaRow(body.MasterArenaId) == null)
                 return Error(State.ErrorCode("arena_not_started"));
             if (!body.Custom && ArenaPlaysToday() >= ARENA_PLAY_LIMIT)

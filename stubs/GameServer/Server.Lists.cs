@@ -38,7 +38,7 @@ namespace GameServer
                 ArenaRank = player.ArenaRank,
                 ArenaRate = State.ArenaRate(player),
             };
-            return new AreaInfoResponse { Value = new AreaInfoResponseData { UserInfo = user, LimitedItems = new List<LimitedItem>(), LoginBonusReceipts = new List<LoginBonusReceipt>(), Features = State.UnlockedFeatures().Select(id => new Feature { Id = id }).ToList() } };
+            return new AreaInfoResponse { Value = new AreaInfoResponseData { UserInfo = user, LimitedItems = new List<LimitedItem>(), LoginBonusReceipts = new List<LoginBonusReceipt>(), Features = State.UnlockedFeatures().Concat(State.ArenaFeatures()).Select(id => new Feature { Id = id }).ToList() } };
         }
 
         Stones StonesOf(Player player)

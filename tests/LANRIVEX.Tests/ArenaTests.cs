@@ -53,30 +53,38 @@ public class ArenaTests
         Assert.True(done());
     }
 
+    /// <summary>
+    /// The lobby's state when its footer opens the arena (area info, norm missions, the player's models loaded),
+    /// then the arena top as the footer's message opens it.
+    /// </summary>
+    static ArenaSelectController OpenTop(GameFixture game)
+    {
+        bool done = false;
+        new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+        GameFixture.Pump(() => done);
+        Assert.True(G.RestrictionFeature.IsUnlockArenaFeature);
+        // What the lobby has read before its footer opens the arena: the norm missions.
+        done = false;
+        new RequestNormMissionList(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+        GameFixture.Pump(() => done);
+        GameFixture.Pump(() => G.cachedObjectManager.MyCharacters.All(m => m.State != LANRIVEX.Units.eUNITSTATE.PREPARE && m.State != LANRIVEX.Units.eUNITSTATE.REPLACE_PARTS));
+
+        ArenaSelectController arena = new ArenaSelectController();
+        arena.Initialize(new UIManager());
+        arena.ArenaListUpdateAndOpenArenaTop(null);
+        GameFixture.Wait(2000);
+        Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
+        GameFixture.Pump(() => Find(Top + "button2") != null);
+        GameFixture.Frames(30);
+        return arena;
+    }
+
     [Fact]
     public void Entry_IsMatchedAndFoughtOnTheBattleSocket_ThenTheRateChanges()
     {
         using (GameFixture game = new GameFixture())
         {
-            game.Player.StageClears[game.Server.State.Int("tutorial.master_stage_id")] = 1;
-            game.Player.Level = PlayerState.ARENA_UNLOCK_LEVEL;
-            bool done = false;
-            new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
-            GameFixture.Pump(() => done);
-            Assert.True(G.RestrictionFeature.IsUnlockArenaFeature);
-            // What the lobby has read before its footer opens the arena: the norm missions.
-            done = false;
-            new RequestNormMissionList(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
-            GameFixture.Pump(() => done);
-            GameFixture.Pump(() => G.cachedObjectManager.MyCharacters.All(m => m.State != LANRIVEX.Units.eUNITSTATE.PREPARE && m.State != LANRIVEX.Units.eUNITSTATE.REPLACE_PARTS));
-
-            ArenaSelectController arena = new ArenaSelectController();
-            arena.Initialize(new UIManager());
-            arena.ArenaListUpdateAndOpenArenaTop(null);
-            GameFixture.Wait(2000);
-            Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
-            GameFixture.Pump(() => Find(Top + "button2") != null);
-            GameFixture.Frames(30);
+            OpenTop(game);
             Assert.Equal(PlayerState.ARENA_START_RATE.ToString(), Text(Top + "list0/text1"));
 
             // The entry, the free matching: queued, matched with a team of the others, locked in.
@@ -98,6 +106,7 @@ public class ArenaTests
 
             // The battle, as the lobby starts it with the queue it was sent; it stands its camera on GameMainObject's group
             // and places its gauges with Host's UI camera.
+            GameFixture.LoadBundles("cameras.unity3d");
             GameObject camera = new GameObject("UICamera");
             camera.transform.parent = GameObject.Find(UIManager.UI_ROOT_NAME).transform;
             camera.AddComponent<Camera>();
