@@ -244,6 +244,38 @@ public class GachaStoreTests
         }
     }
 
+    /// <summary>
+    /// With the free stones at their maximum the server refuses the bonus product before the platform store is
+    /// asked (one that would take the payment): the stone-full message, and nothing bought.
+    /// </summary>
+    [Fact]
+    public void Purchase_WithStonesAtTheirMaximum_IsRefusedWithTheStoneFullMessage()
+    {
+        using (GameFixture game = StartGame())
+        {
+            PlayerState state = game.Server.State;
+            int freeStone = state.Int("stacked_item.master_id.free_stone");
+            state.Add(freeStone, state.Int("stacked_item.maximum.free_stone") - state.Count(freeStone));
+            Product product = ListProducts().Find(p => p.ProductCode == "stone_1200_bonus");
+            try
+            {
+                LinkPurchase.TestBuyResult = LinkErrorHandle.ResultCode.SUCCESS;
+                bool? bought = null;
+                new BuyRoutine(product, succeeded => bought = succeeded).Run();
+                GameFixture.Pump(() => Find(SystemDialog) != null);
+                Assert.Contains(LANRIVEX.Tables.String.ConvertString(393720), Text(SystemDialog + "/text1"));
+                GameFixture.Tap(SystemDialog + "/list0/button0");
+                GameFixture.Pump(() => bought != null);
+                Assert.False(bought);
+                Assert.Equal(0, game.Player.ChargedStones);
+            }
+            finally
+            {
+                LinkPurchase.TestBuyResult = LinkErrorHandle.ResultCode.CANCELED;
+            }
+        }
+    }
+
     /// <summary>Nothing was ever paid for, so a restore has nothing to restore.</summary>
     [Fact]
     public void Restore_WithNothingBought_SaysThereIsNothingToRestore()
