@@ -96,7 +96,7 @@ namespace GameServer
         public List<int> UnlockedFeatures()
         {
             int clears;
-            if (!Player.TutorialBattleWon && (!Player.StageClears.TryGetValue(Int("tutorial.master_stage_id"), out clears) || clears == 0))
+            if (!Player.StageClears.TryGetValue(Int("tutorial.master_stage_id"), out clears) || clears == 0)
                 return new List<int>();
             return s_afterTutorialFeatures.Concat(ArenaFeatures()).ToList();
         }

@@ -31,14 +31,14 @@ namespace GameServer
                 Exp = player.Exp,
                 Gold = State.Gold,
                 Stones = StonesOf(player),
-                Stamina = new Stamina { Value = State.Stamina(), UpdatedAt = PlayerState.Now() },
+                Stamina = StaminaNow(),
                 LeaderJobCode = player.LeaderJob,
                 ItemLimitCount = player.ItemLimitCount,
                 GuildId = player.GuildId,
                 ArenaRank = player.ArenaRank,
                 ArenaRate = State.ArenaRate(player),
             };
-            return new AreaInfoResponse { Value = new AreaInfoResponseData { UserInfo = user, LimitedItems = new List<LimitedItem>(), LoginBonusReceipts = new List<LoginBonusReceipt>(), Features = State.UnlockedFeatures().Select(id => new Feature { Id = id }).ToList() } };
+            return new AreaInfoResponse { Value = new AreaInfoResponseData { UserInfo = user, LimitedItems = new List<LimitedItem>(), LoginBonusReceipts = State.LoginBonus(), Features = State.UnlockedFeatures().Select(id => new Feature { Id = id }).ToList() } };
         }
 
         Stones StonesOf(Player player)
