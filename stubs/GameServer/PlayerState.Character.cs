@@ -91,14 +91,14 @@ namespace GameServer
 
         /// <summary>
         /// The features the player has unlocked: those after the tutorial once its stage is cleared (the tutorial
-        /// battle, whose win battle/result reports, is that stage; the arena from its level).
+        /// battle, whose win battle/result reports, is that stage).
         /// </summary>
         public List<int> UnlockedFeatures()
         {
             int clears;
             if (!Player.StageClears.TryGetValue(Int("tutorial.master_stage_id"), out clears) || clears == 0)
                 return new List<int>();
-            return s_afterTutorialFeatures.Concat(ArenaFeatures()).ToList();
+            return s_afterTutorialFeatures.ToList();
         }
 
         /// <summary>The name a set has until it is renamed: the job's default name and the group number.</summary>
