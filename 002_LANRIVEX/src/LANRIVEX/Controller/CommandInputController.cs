@@ -282,10 +282,7 @@ namespace LANRIVEX.Controller
         public void SetCommandButtonAllEnable(bool flag)
         {
             m_allEnable = flag;
-            foreach (CommandButton button in m_buttons)
-            {
-                button.SetEnable(flag && button.Skill.m_skillid != 0 && !button.IsDecided);
-            }
+            UpdateButtonState(m_player);
             m_GameObjectList.FindByName("button0").GetComponent<UIButton>().isEnabled = flag;
         }
 
@@ -551,7 +548,7 @@ namespace LANRIVEX.Controller
         #region 入力時間
 
         /// <summary>
-        /// 入力時間のゲージ (オートならゲージは出さない)
+        /// 入力の始まり: ボタンを押せるようにして、入力時間のゲージを満たす (オートならゲージは出さない)
         /// </summary>
         public void SetCommandInputTime(bool isAuto, float inputTime)
         {
@@ -559,6 +556,7 @@ namespace LANRIVEX.Controller
             GameObject gauge = m_GameObjectList.FindByName("spr0");
             gauge.SetActive(!isAuto);
             gauge.GetComponent<UISprite>().fillAmount = 1.0f;
+            SetCommandButtonAllEnable(true);
         }
 
         public void UpdateGauge(float leftTime)
