@@ -200,13 +200,6 @@ namespace Host
                 m_out.WriteLine("tap: no active object at " + path);
                 return;
             }
-            // NGUI's UICamera reaches only objects whose collider is on (a button switched off takes no touch).
-            Collider collider = go.GetComponent<Collider>();
-            if (collider != null && !collider.enabled)
-            {
-                m_out.WriteLine("tap: " + path + " takes no touch (its collider is off)");
-                return;
-            }
             // What the touch screen does through NGUI's UICamera: press, release, click.
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);

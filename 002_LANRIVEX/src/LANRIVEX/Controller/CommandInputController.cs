@@ -187,6 +187,12 @@ namespace LANRIVEX.Controller
             {
                 return;
             }
+            // 押せなくしたボタン (コストが足りない、確定済み) は押されない
+            CommandButton button = m_buttons.Find(b => b.LocalNpcID == localNpcID && b.Position == position);
+            if (button == null || !button.Button.isEnabled)
+            {
+                return;
+            }
             m_onPushCommand(localNpcID, position);
         }
 
