@@ -1,8 +1,9 @@
 // The start: does the engine's part and no more. It builds the scene's objects ("UI Root(2D)" with its camera
 // and back-key listener, "ArtParams", and the object carrying GameMainObject), runs frames at 30 a simulated
 // second, and stands in for the touch screen and the renderer with commands read from standard input:
-//   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root; a part
-//                    "name#2" is the second child of that name)
+//   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root; NAME[N] in
+//                    it is the N-th, from 0, of the children named NAME)
+//   hold PATH        presses it for a second and a half (a long press), then lifts: the click follows
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
 //   wait N           runs N frames
 //   screen           prints the objects shown below "UI Root(2D)" with their label texts
@@ -143,6 +144,9 @@ namespace Host
                 case "tap":
                     Tap(arg);
                     break;
+                case "hold":
+                    Hold(arg);
+                    break;
                 case "type":
                     TypeText(arg);
                     break;
@@ -150,7 +154,7 @@ namespace Host
                     PrintScreen();
                     break;
                 default:
-                    m_out.WriteLine("commands: tap PATH | type PATH TEXT | wait N | screen | quit");
+                    m_out.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | wait N | screen | quit");
                     break;
             }
             m_out.Flush();
@@ -162,32 +166,39 @@ namespace Host
             GameObject root = GameObject.Find(UIRootName);
             if (root != null)
             {
-                Transform t = path.Contains("#") ? FindNth(root.transform, path.Trim('/')) : root.transform.Find(path.Trim('/'));
+                Transform t = path.Contains("]") ? FindIndexed(root.transform, path.Trim('/')) : root.transform.Find(path.Trim('/'));
                 if (t != null)
                     return t.gameObject;
             }
             return GameObject.Find(path);
         }
 
-        /// <summary>A path whose parts may say which of children of one name they mean: "banner#2" is the
-        /// second child named "banner", in the order `screen` prints them.</summary>
-        static Transform FindNth(Transform t, string path)
+        /// <summary>A path whose part NAME[N] is the N-th (from 0) of the children named NAME, as in a list of clones.</summary>
+        static Transform FindIndexed(Transform t, string path)
         {
             foreach (string part in path.Split('/'))
             {
-                int hash = part.LastIndexOf('#');
-                int n = hash < 0 ? 1 : int.Parse(part.Substring(hash + 1));
-                string name = hash < 0 ? part : part.Substring(0, hash);
-                Transform next = null;
-                for (int i = 0; i < t.childCount && next == null; i++)
+                int open = part.LastIndexOf('[');
+                int index;
+                if (!part.EndsWith("]") || open < 0 || !int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
                 {
-                    Transform child = t.GetChild(i);
-                    if (child != null && child.name == name && --n == 0)
-                        next = child;
+                    t = t.Find(part);
                 }
-                if (next == null)
+                else
+                {
+                    Transform found = null;
+                    foreach (Transform child in t)
+                    {
+                        if (child != null && child.name == part.Substring(0, open) && index-- == 0)
+                        {
+                            found = child;
+                            break;
+                        }
+                    }
+                    t = found;
+                }
+                if (t == null)
                     return null;
-                t = next;
             }
             return t;
         }
@@ -202,6 +213,28 @@ namespace Host
             }
             // What the touch screen does through NGUI's UICamera: press, release, click.
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>
+        /// A long press: the finger on the object (over its collider's centre, as the event camera sees it) for
+        /// a second and a half, then lifted; NGUI then sends the click too.
+        /// </summary>
+        void Hold(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null || !go.activeInHierarchy)
+            {
+                m_out.WriteLine("hold: no active object at " + path);
+                return;
+            }
+            Collider collider = go.GetComponent<Collider>();
+            if (collider != null && UICamera.currentCamera != null)
+                Input.SetMousePosition(UICamera.currentCamera.WorldToScreenPoint(collider.bounds.center));
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            for (int i = 0; i < 45 && !Application.isQuitting; i++)
+                Frame();
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }

@@ -5,6 +5,7 @@ using LANRIVEX;
 using LANRIVEX.Api;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
+using Message = LANRIVEX.Api.Message;
 using Xunit;
 
 /// <summary>The missions, the options' profile and the total-power ranking against the server stand-in.</summary>
@@ -184,6 +185,78 @@ public class MissionOptionTests
             Assert.Equal(new[] { "Clear Wolf Den" }, Banners());
             GameFixture.Tap(TOP + "button0");
             Assert.Equal(new[] { "Clear Dragon Nest" }, Banners());
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    /// <summary>
+    /// The sound panel's sliders set the volumes; closing the menu releases the option task, which saves them under their
+    /// keys, and the header's menu opens the menu anew.
+    /// </summary>
+    [Fact]
+    public void Options_VolumesAreSavedWhenTheMenuCloses()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            game.Server.State.Player.StageClears[game.Server.State.Int("tutorial.master_stage_id")] = 1;
+            bool read = false;
+            new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => read = true);
+            GameFixture.Pump(() => read);
+            G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
+            GameFixture.Frames(30);
+            GameFixture.Tap("Pnl_HeaderFooter/Grp_header/menu_btn");
+            GameFixture.Frames(15);
+            GameFixture.Tap("Pre_Pnl_Menu_top/button3");
+            GameFixture.Frames(15);
+            Find("Pre_Pnl_Menu_sound/BGM_objectList/slider").GetComponent<UISlider>().value = 0.25f;
+            float bgm = G.audioManager.GetVolume(eVOLUME.BGM);
+            Assert.Equal(bgm, G.audioManager.ConvertLinearValueToDecibel(eVOLUME.BGM, 0.25f));
+            GameFixture.Tap("Pre_Pnl_Menu_sound/button0");
+            GameFixture.Frames(15);
+            GameFixture.Tap("Pre_Pnl_Menu_top/button0");
+            GameFixture.Pump(() => !G.taskScheduler.IsTask(TaskType.OptionTask));
+            GameFixture.Frames(2);
+            Assert.Equal(bgm, LANRIVEX.Utils.TerminalStorageParamator.Load("BGMVolume", 0f));
+
+            GameFixture.Tap("Pnl_HeaderFooter/Grp_header/menu_btn");
+            GameFixture.Frames(15);
+            Assert.True(G.taskScheduler.IsTask(TaskType.OptionTask));
+            Assert.NotNull(Find("Pre_Pnl_Menu_top/button1"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    /// <summary>
+    /// Receiving all messages gives what fits; a message that expired since the list was read and one whose item the
+    /// player holds the maximum of are told apart in the dialog, and the latter stays in the inbox.
+    /// </summary>
+    [Fact]
+    public void Inbox_ReceiveAll_GivesWhatFitsAndTellsTheExpiredAndTheFull()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            PlayerState state = game.Server.State;
+            state.Send("Ticket", Message.MessageItemType.StackedItem, state.Int("stacked_item.master_id.ticket.mix"), 1);
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            ServiceMessageController inbox = new ServiceMessageController();
+            inbox.MakeUI();
+            inbox.Open();
+            // The welcome gifts, the login bonus (gold) and the ticket.
+            GameFixture.Pump(() => Find("Pre_Pnl_Menu_message/scroll_view/grid") != null && Find("Pre_Pnl_Menu_message/scroll_view/grid").transform.childCount == 4);
+
+            // The welcome stones expire meanwhile; the gold is at its maximum, so both gold messages stay.
+            game.Server.State.Player.Messages.Find(m => m.ItemType == Message.MessageItemType.FreeCp).ExpiresAt = PlayerState.Now() - 1;
+            state.Add(state.Int("stacked_item.master_id.gold"), state.Int("stacked_item.maximum.gold"));
+            GameFixture.Tap("Pre_Pnl_Menu_message/Btn_acceptAll");
+            GameFixture.Pump(() => dialogs.Shown.Count == 1);
+            string text = dialogs.Shown[0].text;
+            Assert.Contains("Gacha Ticket x1", text);
+            Assert.DoesNotContain("Gold", text);
+            Assert.DoesNotContain("Star Stone", text);
+            Assert.Contains(LANRIVEX.Tables.String.ConvertString(2031634u), text);
+            Assert.Contains(LANRIVEX.Tables.String.ConvertString(2031635u), text);
+            Assert.Equal(1, state.Count(state.Int("stacked_item.master_id.ticket.mix")));
+            Assert.Equal(new[] { Message.MessageItemType.Gold, Message.MessageItemType.Gold }, state.Player.Messages.Where(m => m.ExpiresAt > PlayerState.Now()).Select(m => m.ItemType).ToArray());
             Assert.Empty(game.Exceptions);
         }
     }
