@@ -173,7 +173,7 @@ public class GachaStoreTests
 
     /// <summary>
     /// Before a pull: stones short for it show the stone-short dialog, whose shop button opens the stone store;
-    /// a full item box shows the overflow dialog. Neither pulls.
+    /// a full item box shows the overflow dialog, whose release buys item slots with stones. Neither pulls.
     /// </summary>
     [Fact]
     public void PreDrawChecks_StonesShortOpenTheStoneStore_FullItemBoxShowsTheOverflowDialog()
@@ -195,6 +195,15 @@ public class GachaStoreTests
             GameFixture.Pump(() => Find(Dialog) != null && Text(Dialog + "/text1").Contains(LANRIVEX.Tables.String.ConvertString(393736)));
             Assert.False(pulled);
             Assert.Equal(500, game.Server.State.FreeStones);
+
+            // Its release button (the right one of three), once confirmed, buys item slots with stones.
+            GameFixture.Tap(Dialog + "/list2/button2");
+            GameFixture.Pump(() => Find(Dialog) != null && Text(Dialog + "/text1").Contains(LANRIVEX.Tables.String.Format(393737, Constants.ITEM_LIMIT_STONE_USED_QUANTITY, Constants.ITEM_LIMIT_RELEASE_QUANTITY)));
+            GameFixture.Tap(Dialog + "/list1/button1");
+            GameFixture.Pump(() => Find(Dialog) != null && Text(Dialog + "/text1").Contains(LANRIVEX.Tables.String.Format(393739, Constants.ITEM_LIMIT_RELEASE_QUANTITY)));
+            Assert.Equal(500 - (int)Constants.ITEM_LIMIT_STONE_USED_QUANTITY, game.Server.State.FreeStones);
+            Assert.Equal(game.Server.State.Int("item.inventory.initial_size") + (int)Constants.ITEM_LIMIT_RELEASE_QUANTITY, game.Player.ItemLimitCount);
+            Assert.Equal(game.Player.ItemLimitCount, (int)G.UserInfo.ItemLimits.Item);
         }
     }
 
