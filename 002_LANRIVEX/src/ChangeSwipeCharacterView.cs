@@ -229,7 +229,7 @@ public class ChangeSwipeCharacterView : ObservableMonoBehaviour
         for (var i = 0; i < characterModels.Count; ++i)
         {
             var classModel = characterModels[i];
-            if (classModel == null || classModel.State == eUNITSTATE.PREPARE || classModel.State == eUNITSTATE.REPLACE_PARTS || classModel.UnitObject == null)
+            if (classModel == null || classModel.State == eUNITSTATE.IDLING || classModel.State == eUNITSTATE.REPLACE_PARTS || classModel.UnitObject == null)
             {
                 return false;
             }

@@ -118,6 +118,8 @@ public class CommonModalWindowComponent : GameObjectListComponentBase
 					return LANRIVEX.Tables.String.ConvertString(720902U);
 				case LANRIVEX.Task.CommonModalWindowData.eBUTTONCAPTION.appStore:
 					return LANRIVEX.Tables.String.ConvertString(720915U);
+				case LANRIVEX.Task.CommonModalWindowData.eBUTTONCAPTION.cancel:
+					return LANRIVEX.Tables.String.ConvertString(720912U);
 
 				default:
 					return string.Empty;

@@ -37,7 +37,7 @@ public class CompanyTaskView
 		this.topPanel = topTransform.gameObject.AddComponent<CompanyTopPanelComponent>();
 		// The parameter sent here is the int 2, not a Friend, so if it reached this task's handler
 		// the cast there would throw.
-		G.taskScheduler.SendMessage(TaskType.CompanyTask, CompanyTask.MessageId_OpenFriendProfileUI, 2);
+		G.taskScheduler.SendMessage(TaskType.FriendMessage, CompanyTask.MessageId_OpenFriendProfileUI, 2);
 
 		if (this.uiControllers.ContainsKey(CompanyTaskModel.UIStateType.Friend))
 		{

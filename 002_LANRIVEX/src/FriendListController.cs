@@ -417,7 +417,7 @@ public class FriendListController : ICompanyUIController
                     });
             });
         var buttonSettingCancel = new CommonModalWindowData.ButtonSetting(
-            CommonModalWindowData.eBUTTONCAPTION.back,
+            CommonModalWindowData.eBUTTONCAPTION.cancel,
             () =>
             {
                 CommonUITask.CloseModalDialog();

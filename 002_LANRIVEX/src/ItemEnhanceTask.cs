@@ -134,7 +134,7 @@ public class ItemEnhanceTask : TaskBase
             }
             else
             {
-                G.taskScheduler.SendMessage(TaskType.BATTLE, BattleTask.MessageID_LoadBackground, 2);
+                G.taskScheduler.SendMessage(TaskType.BATTLE, BattleTask.MessageID_LoadMypageBackground, 2);
             }
         });
         // Forces a notification even for 0 so the view is built once for the starting id.
@@ -144,7 +144,7 @@ public class ItemEnhanceTask : TaskBase
     // 背景ロード
     public override void LoadBackground()
     {
-        G.taskScheduler.SendMessage(TaskType.BATTLE, BattleTask.MessageID_LoadBackground, 2);
+        G.taskScheduler.SendMessage(TaskType.BATTLE, BattleTask.MessageID_LoadMypageBackground, 2);
     }
 
 	public override void OnAddTask ()
@@ -337,7 +337,7 @@ public class ItemEnhanceTask : TaskBase
         switch (CurrentUIState.Value)
         {
             case (int)UIStateType.BaseSelect:
-                G.taskScheduler.PostMessage(TaskType.ItemEnhance, SceneTask.MessageID_TaskFinish, null);
+                G.taskScheduler.PostMessage(TaskType.Scene, SceneTask.MessageID_TaskFinish, null);
                 break;
             case (int)UIStateType.EnhanceDetail:
                 CurrentUIState.Value = (int)UIStateType.BaseSelect;
@@ -381,7 +381,7 @@ public class ItemEnhanceTask : TaskBase
 
         // Runs on success: charges gold, removes consumed materials and their gems, swaps in the
         // upgraded base, then starts the animation.
-        G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemListCountGaugeTask.MessageID_EnableItemListCountGauge, true);
+        G.taskScheduler.PostMessage(TaskType.Scene, ItemListCountGaugeTask.MessageID_EnableItemListCountGauge, true);
         G.taskScheduler.PostMessage(TaskType.CurrencyInfo, CurrencyInfoTask.MessageID_Visible, false);
         // Price comes from the base item as it was before replacement, so it must be computed
         // before Replace.
@@ -478,14 +478,14 @@ public class ItemEnhanceTask : TaskBase
     // UIをセットアップ
     private void settingUI()
     {
-        G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
+        G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
 
         HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, () =>
         {
             SceneBack();
         }));
 
-        G.taskScheduler.PostMessage(TaskType.ItemEnhance, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
+        G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
 
         // Set before CreateUI so a callback that fires at once is not overwritten back to
         // WAITING_ITEMLIST.

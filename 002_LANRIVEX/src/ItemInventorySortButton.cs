@@ -21,9 +21,16 @@ public class ItemInventorySortButton : MonoBehaviour
     RarityPriority,
     ItemLevelPriority,
     None,
-    // HP and MP have no caption in IdAndStringTable, so the popup does not offer them.
+    // The orders below have no caption in IdAndStringTable, so the popup does not offer them.
     HP,
     MP,
+    AcquisitionAndTEquipmentAndSortOrder,
+    Rarity_and_Elemental,
+    Rarity_and_Weapontype,
+    LV,
+    ATK,
+    Recently,
+    Acquisition,
   }
 
   Dictionary<eItemSortOrderType, uint> IdAndStringTable = new Dictionary<eItemSortOrderType, uint>();

@@ -121,7 +121,7 @@ public class LobbyChatComponent : GameObjectListComponentBase
                             // 未解放のステージならば出さない.
                             return;
                         }
-                        else if (G.UserInfo.ActiveStages[inviteData.MasterStageId] == eSTAGE_USERSTATUS.NEW)
+                        else if (G.UserInfo.ActiveStages[inviteData.MasterStageId] == eSTAGE_USERSTATUS.NO_INSTALL)
                         {
                             // 未開放ならば出さない.
                             return;

@@ -329,6 +329,14 @@ public class ItemJewelTests : IDisposable
         OpenMenu();
         GameFixture.Tap(MENU + "Grp_menu/Btn_enhance");
         GameFixture.Pump(() => Find("pre_Pnl_Mix_baseSelect/grid/ItemIcon_000") != null && !LoadTaskManager.IsLoading());
+        // The header's back on the base selection goes back to the character menu.
+        GameFixture.Tap("Pnl_HeaderFooter/Grp_header/button1");
+        GameFixture.Pump(() => Find(MENU + "Grp_characters") != null && !LoadTaskManager.IsLoading());
+        ChangeSwipeCharacterView swipe = Find(MENU + "Grp_characters").GetComponent<ChangeSwipeCharacterView>();
+        GameFixture.Pump(() => swipe.IsModelLinkEnd && !swipe.IsMoving);
+        Assert.False(G.taskScheduler.IsTask(TaskType.ItemEnhance));
+        GameFixture.Tap(MENU + "Grp_menu/Btn_enhance");
+        GameFixture.Pump(() => Find("pre_Pnl_Mix_baseSelect/grid/ItemIcon_000") != null && !LoadTaskManager.IsLoading());
         GameFixture.Tap("pre_Pnl_Mix_baseSelect/grid/ItemIcon_000/pre_Btn_ItemIcon_Equip(Clone)");
         GameFixture.Tap("pre_Pnl_PowerUpMix_AddDetail/list3/button0/pre_Btn_ItemIcon_Equip(Clone)");
         GameFixture.Frames(5);

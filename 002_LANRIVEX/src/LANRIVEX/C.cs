@@ -58,6 +58,8 @@ namespace LANRIVEX
             TerminalStorageParamator.DeleteKey(LOGIN_CODE_KEY);
             TerminalStorageParamator.DeleteKey(PASSWORD_KEY);
             Registry.SetConfirmationCode_(string.Empty);
+            // 読み込み時に付けたログインコードのヘッダーも消す
+            WebRequestManager.ClearHeaders();
         }
     }
 }

@@ -40,7 +40,6 @@ namespace LANRIVEX.Task
 		public const ushort MessageID_ChangeCharacter = 10040;
 		public const ushort MessageID_ShowCharacter = 10041;
 		public const ushort MessageID_ClearCache_EquipmentList = 10042;
-		public const ushort MessageID_OpenEditPanel = 10043;
 
 		public enum eCHARACTER_LAYER : byte
 		{

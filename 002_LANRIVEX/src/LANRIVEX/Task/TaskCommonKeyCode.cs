@@ -123,6 +123,7 @@ namespace LANRIVEX.Task
 		Io,
 		CurrencyInfo,
 		GAME_SKIP,
+		FriendMessage,
 
 		// StageApiTask の応答の宛先: ステージを操作しているタスク (雑魚戦なら ZakoTask)
 		OperationTask = StageTask,
@@ -132,6 +133,9 @@ namespace LANRIVEX.Task
 
 		// キャラクター一覧の別名 (チュートリアルのホームへ戻る案内の宛先)
 		QUEST = CharacterMenuTask,
+
+		// 強化画面などのシーンの宛先: 終了してキャラクター一覧へ戻すヘッダー・フッター
+		Scene = HeaderFooterTask,
 	}
 
 	/// <summary>

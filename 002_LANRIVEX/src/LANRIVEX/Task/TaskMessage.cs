@@ -71,21 +71,22 @@ namespace LANRIVEX.Task
         public const ushort MessageID_Visible = 10000;
     }
 
-    // The next three are posted to the item enhance task, which has no handler for them.
+    // The next three go to TaskType.Scene (the header and footer): the scene's finish is its
+    // way back to the character top; the other two have no handler there.
 
     public static class SceneTask
     {
-        public const ushort MessageID_TaskFinish = 20000;
+        public const ushort MessageID_TaskFinish = HeaderFooterTask.MessageID_GoToAreaCharacter;
     }
 
     public static class ItemListCountGaugeTask
     {
-        public const ushort MessageID_EnableItemListCountGauge = 20001;
+        public const ushort MessageID_EnableItemListCountGauge = 30001;
     }
 
     public static class ItemEnhanceMenuTask
     {
-        public const ushort MessageID_DispBackSideButton = 20002;
+        public const ushort MessageID_DispBackSideButton = 30002;
     }
 
     public static class ReservedUITask

@@ -560,7 +560,7 @@ namespace LANRIVEX.Task
 
                 CommonUITask.ShowOkDialog(String.ConvertString(19));
             });
-            CommonModalWindowData.ButtonSetting noButton = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, delegate ()
+            CommonModalWindowData.ButtonSetting noButton = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, delegate ()
             {
                 CommonUITask.CloseModalDialog();
             });
@@ -1333,8 +1333,6 @@ namespace LANRIVEX.Task
         /// </summary>
         void NewLogin()
         {
-            // A new user sends no login code (one read before, e.g. the code the server did not know, is dropped).
-            WebRequestManager.ClearHeaders();
             Api.ApiLogin api = new Api.ApiLogin();
             api.Initialize
             (

@@ -54,7 +54,7 @@ namespace LANRIVEX.Task
                     {
                     });
 
-                    CommonModalWindowData.ButtonSetting noButton = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.back, () =>
+                    CommonModalWindowData.ButtonSetting noButton = new CommonModalWindowData.ButtonSetting(CommonModalWindowData.eBUTTONCAPTION.cancel, () =>
                     {
                     });
 

@@ -97,7 +97,6 @@ namespace LANRIVEX.Units
 		WAITING,			// モデル準備完了待ち
 		SPAWN,				// 出現中
 		IDLE,				// 待機
-		IDLING,
 		GUARDIN,
 		RAIDGUARDIN,
 		RAIDGUARDOUT,
@@ -112,6 +111,9 @@ namespace LANRIVEX.Units
 		DEAD,				// 死亡完了
 		ERASE,
 		EXPIRE,				// 期限切れ
+
+		// データロード中の別名 (着せ替えのスワイプはこの間待つ)
+		IDLING = PREPARE,
 	}
 
 	/// <summary>
