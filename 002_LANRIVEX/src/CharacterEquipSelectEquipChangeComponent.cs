@@ -90,15 +90,15 @@ public class CharacterEquipSelectEquipChangeComponent : GameObjectListComponentB
 		// Sort orders offered in the popup for this screen.
 		var useSortType = new List<ItemInventorySortButton.eItemSortOrderType>() // 古い順に戻しちゃいけないところを全部書いて戻せるようにしておくリスト
 		{
-			ItemInventorySortButton.eItemSortOrderType.AcquisitionAndTEquipmentAndSortOrder,
-			ItemInventorySortButton.eItemSortOrderType.Rarity_and_Elemental,
-			ItemInventorySortButton.eItemSortOrderType.Rarity_and_Weapontype,
-			ItemInventorySortButton.eItemSortOrderType.LV,
-			ItemInventorySortButton.eItemSortOrderType.ATK,
+			ItemInventorySortButton.eItemSortOrderType.NewItemPriority,
+			ItemInventorySortButton.eItemSortOrderType.RarityPriority,
+			ItemInventorySortButton.eItemSortOrderType.WeaponPriority,
+			ItemInventorySortButton.eItemSortOrderType.ItemLevelPriority,
+			ItemInventorySortButton.eItemSortOrderType.AttackPriority,
 			ItemInventorySortButton.eItemSortOrderType.HP,
 			ItemInventorySortButton.eItemSortOrderType.MP,
-			ItemInventorySortButton.eItemSortOrderType.Recently,
-			ItemInventorySortButton.eItemSortOrderType.Acquisition,
+			ItemInventorySortButton.eItemSortOrderType.NewItemPriority,
+			ItemInventorySortButton.eItemSortOrderType.NewItemPriority,
 		};
 
 		inventorySortButton.Initialize(uiPopupList, CurrentGameObjectList.FindByName("popup_title").GetComponent<UISprite>(), uigrid, useSortType);

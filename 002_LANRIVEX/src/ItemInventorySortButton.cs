@@ -21,16 +21,9 @@ public class ItemInventorySortButton : MonoBehaviour
     RarityPriority,
     ItemLevelPriority,
     None,
-    // The orders below have no caption in IdAndStringTable, so the popup does not offer them.
+    // HP and MP have no caption in IdAndStringTable, so the popup does not offer them.
     HP,
     MP,
-    AcquisitionAndTEquipmentAndSortOrder,
-    Rarity_and_Elemental,
-    Rarity_and_Weapontype,
-    LV,
-    ATK,
-    Recently,
-    Acquisition,
   }
 
   Dictionary<eItemSortOrderType, uint> IdAndStringTable = new Dictionary<eItemSortOrderType, uint>();

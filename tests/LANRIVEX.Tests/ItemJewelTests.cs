@@ -327,6 +327,8 @@ public class ItemJewelTests : IDisposable
     public void Enhance_FromTheMenu_AutoPicksMaterials_AndSkipsToTheResult()
     {
         OpenMenu();
+        // The lobby leaves the header's back locked; the enhancement unlocks it.
+        HeaderFooterTask.SetEnableReturnButton(false);
         GameFixture.Tap(MENU + "Grp_menu/Btn_enhance");
         GameFixture.Pump(() => Find("pre_Pnl_Mix_baseSelect/grid/ItemIcon_000") != null && !LoadTaskManager.IsLoading());
         // The header's back on the base selection goes back to the character menu.

@@ -72,7 +72,8 @@ namespace LANRIVEX.Task
     }
 
     // The next three go to TaskType.Scene (the header and footer): the scene's finish is its
-    // way back to the character top; the other two have no handler there.
+    // way back to the character top, showing the back button unlocks it (the lobby locks it);
+    // the gauge has no handler there.
 
     public static class SceneTask
     {
@@ -86,7 +87,7 @@ namespace LANRIVEX.Task
 
     public static class ItemEnhanceMenuTask
     {
-        public const ushort MessageID_DispBackSideButton = 30002;
+        public const ushort MessageID_DispBackSideButton = HeaderFooterTask.MessageID_UnlockFooterButtonAll;
     }
 
     public static class ReservedUITask
