@@ -35,6 +35,8 @@ public class StartTests : IDisposable
     void Start()
     {
         EngineLoop.Reset();
+        // A start is a new process: no request headers are left from an earlier one.
+        WebRequestManager.ClearHeaders();
         m_host = new Host.Program(m_output, 1);
         m_host.Start();
     }
