@@ -327,6 +327,16 @@ public class ItemJewelTests : IDisposable
     public void Enhance_FromTheMenu_AutoPicksMaterials_AndSkipsToTheResult()
     {
         OpenMenu();
+        // The lobby leaves the header's back locked; the enhancement unlocks it.
+        HeaderFooterTask.SetEnableReturnButton(false);
+        GameFixture.Tap(MENU + "Grp_menu/Btn_enhance");
+        GameFixture.Pump(() => Find("pre_Pnl_Mix_baseSelect/grid/ItemIcon_000") != null && !LoadTaskManager.IsLoading());
+        // The header's back on the base selection goes back to the character menu.
+        GameFixture.Tap("Pnl_HeaderFooter/Grp_header/button1");
+        GameFixture.Pump(() => Find(MENU + "Grp_characters") != null && !LoadTaskManager.IsLoading());
+        ChangeSwipeCharacterView swipe = Find(MENU + "Grp_characters").GetComponent<ChangeSwipeCharacterView>();
+        GameFixture.Pump(() => swipe.IsModelLinkEnd && !swipe.IsMoving);
+        Assert.False(G.taskScheduler.IsTask(TaskType.ItemEnhance));
         GameFixture.Tap(MENU + "Grp_menu/Btn_enhance");
         GameFixture.Pump(() => Find("pre_Pnl_Mix_baseSelect/grid/ItemIcon_000") != null && !LoadTaskManager.IsLoading());
         GameFixture.Tap("pre_Pnl_Mix_baseSelect/grid/ItemIcon_000/pre_Btn_ItemIcon_Equip(Clone)");
