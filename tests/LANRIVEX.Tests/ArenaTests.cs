@@ -136,4 +136,35 @@ public class ArenaTests
             G.g_stageTask = null;
         }
     }
+
+    /// <summary>
+    /// Arena points held past the item's caution amount: a normal entry first asks (going back stays on the top), a
+    /// mock entry goes straight on to the matching.
+    /// </summary>
+    [Fact]
+    public void Entry_WarnsOfArenaPointsHeld_TheMockEntryDoesNot()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            game.Server.State.Add(game.Server.State.Int("stacked_item.master_id.store_point.pvp"), 100);
+            bool read = false;
+            G.StackedItemInventory.IsUpdate = true;
+            G.StackedItemInventory.UpdateInventory((items, type) => read = true);
+            GameFixture.Pump(() => read);
+            OpenTop(game);
+
+            GameFixture.Tap(Top + "button2");
+            CommonBackOkWindowData warning = Assert.IsType<CommonBackOkWindowData>(Assert.Single(dialogs.Shown));
+            Assert.Equal(LANRIVEX.Tables.String.ConvertString((uint)Config.CommonText.ARENA_POINT_ENTRY_WARNING_MESSAGE), warning.text);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.back);
+            GameFixture.Frames(10);
+            Assert.Null(Find("pre_Pnl_Arena_MatchingTop"));
+
+            GameFixture.Tap(Top + "button3");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingTop/button0") != null);
+            Assert.Single(dialogs.Shown);
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }
