@@ -137,6 +137,33 @@ public class ArenaTests
         }
     }
 
+    /// <summary>The top's ranking button: the rows near the player are the server's ranking, name and rate, the player's own row marked.</summary>
+    [Fact]
+    public void Ranking_ShowsTheServersRankersNearThePlayer()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenTop(game);
+            GameFixture.Tap(Top + "button0");
+            const string Grid = "pre_Pnl_Arena_Ranking/scrollview/scrollview_grid";
+            GameFixture.Pump(() => Find(Grid) != null && Find(Grid).transform.childCount > 0);
+            GameFixture.Frames(5);
+            Assert.Empty(game.Exceptions);
+
+            List<UserState> ranking = game.Server.State.ArenaRanking();
+            Transform grid = Find(Grid).transform;
+            Assert.Equal(ranking.Count, grid.childCount);
+            for (int i = 0; i < ranking.Count; i++)
+            {
+                Transform row = grid.GetChild(i).Find("button");
+                Assert.Equal(ranking[i].Name ?? "", row.Find("text0").GetComponent<UILabel>().text ?? "");
+                Assert.Equal(game.Server.State.ArenaRate(ranking[i]).ToString("#,0"), row.Find("text2").GetComponent<UILabel>().text);
+                Assert.Equal((i + 1).ToString(), row.Find("list0/text0").GetComponent<UILabel>().text);
+                Assert.Equal(ranking[i] == game.Server.State.Player, row.Find("node1").gameObject.activeSelf);
+            }
+        }
+    }
+
     /// <summary>
     /// Arena points held past the item's caution amount: a normal entry first asks (going back stays on the top), a
     /// mock entry goes straight on to the matching.
