@@ -585,12 +585,12 @@ namespace GameServer
             return rows.Count > 0 ? PlayerState.Number(rows[State.Random.Next(rows.Count)], "item_id") : 0;
         }
 
-        /// <summary>Equipment comes as new items, anything else as stacked items.</summary>
+        /// <summary>What itemdata holds (equipment, materials) comes as new items, anything else (etcitemdata) as stacked items.</summary>
         void Give(List<Item> items, List<StackedItem> stackedItems, int masterId, int count)
         {
             if (masterId == 0 || count <= 0)
                 return;
-            if (State.Column("itemdata", masterId, "item_type") == State.Int("item.main_category.equipment"))
+            if (State.Column("itemdata", masterId, "item_type") != 0)
             {
                 for (int i = 0; i < count; i++)
                     items.Add(ItemOf(State.NewItem(masterId)));
