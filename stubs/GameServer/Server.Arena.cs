@@ -9,6 +9,7 @@ using LANRIVEX.Api;
 using LANRIVEX.Protocol;
 using LANRIVEX.Tables;
 using LANRIVEX.Units;
+using Fighter = GameServer.BattleRoom.Fighter;
 
 namespace GameServer
 {
@@ -336,13 +337,6 @@ namespace GameServer
             END,
         }
 
-        class Fighter
-        {
-            public ProtocolCharacter Character = new ProtocolCharacter();
-            public Damage.AttributeInfo Attribute = new Damage.AttributeInfo();
-            public List<ProtocolSkill> Pool = new List<ProtocolSkill>();
-        }
-
         class Lane
         {
             public eLANETYPE Type;
@@ -445,7 +439,7 @@ namespace GameServer
                 lane.Fighters.Add(fighter);
             }
             team.Lanes[type] = lane;
-            Deal(team, lane);
+            BattleRoom.Deal(lane.Fighters, lane.Dealt, team.Units, m_server.State.Random);
         }
 
         /// <summary>An item's master values add to the character's; a weapon brings its skill and shows in its hand.</summary>
@@ -477,28 +471,6 @@ namespace GameServer
             else if (region == state.Int("region.body"))
             {
                 fighter.Character.equipment.bodyMasterItemId = (uint)item.MasterId;
-            }
-        }
-
-        /// <summary>The skills of the lane for this turn: a left and a right one for each living character.</summary>
-        void Deal(Team team, Lane lane)
-        {
-            lane.Dealt.Clear();
-            foreach (Fighter fighter in lane.Fighters)
-            {
-                if (fighter.Pool.Count == 0 || team.Units.Player(fighter.Character.localNpcId).IsDead())
-                    continue;
-                List<ProtocolSkill> rest = new List<ProtocolSkill>(fighter.Pool);
-                Dictionary<Damage.eSKILL_POSITION, ProtocolSkill> dealt = new Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>();
-                foreach (Damage.eSKILL_POSITION position in new Damage.eSKILL_POSITION[] { Damage.eSKILL_POSITION.LEFT, Damage.eSKILL_POSITION.RIGHT })
-                {
-                    if (rest.Count == 0)
-                        rest.AddRange(fighter.Pool);
-                    int index = m_server.State.Random.Next(rest.Count);
-                    dealt[position] = rest[index];
-                    rest.RemoveAt(index);
-                }
-                lane.Dealt[fighter.Character.localNpcId] = dealt;
             }
         }
 
@@ -679,7 +651,7 @@ namespace GameServer
                 case LANRIVEX.Protocol.PID.ArenaSendDecidedCommand:
                     ProtocolArenaSendDecidedCommand command = new ProtocolArenaSendDecidedCommand();
                     command.Unpack(unpack);
-                    ProtocolSkill skill = SkillOf(m_teamA, PlayerLane, command.localNpcId, (Damage.eSKILL_POSITION)command.position);
+                    ProtocolSkill skill = BattleRoom.SkillOf(PlayerLane.Dealt, m_teamA.Units, command.localNpcId, (Damage.eSKILL_POSITION)command.position);
                     if (pid != LANRIVEX.Protocol.PID.ArenaSendDecidedCommand || command.turn != m_turn || skill == null || (m_phase != ePHASE.TARGET && m_phase != ePHASE.COMMAND))
                         break;
                     if (PlayerLane.Decided.Count == 0 && new Skill(skill.masterSkillId).skill_cost > PlayerLane.Cost)
@@ -701,16 +673,6 @@ namespace GameServer
                     Send(new ProtocolArenaPushChat { lane = (byte)eLANETYPE.CENTER, message = chat.message, time = (uint)PlayerState.Now() });
                     break;
             }
-        }
-
-        ProtocolSkill SkillOf(Team team, Lane lane, byte localNpcId, Damage.eSKILL_POSITION position)
-        {
-            Dictionary<Damage.eSKILL_POSITION, ProtocolSkill> skills;
-            ProtocolSkill skill;
-            if (!lane.Dealt.TryGetValue(localNpcId, out skills) || !skills.TryGetValue(position, out skill))
-                return null;
-            Damage.PlayerUnitParameter unit = team.Units.Player(localNpcId);
-            return unit != null && unit.IsAlive() ? skill : null;
         }
 
         void StartPhase(ePHASE phase, double seconds)
@@ -891,7 +853,7 @@ namespace GameServer
                 {
                     lane.Cost = (byte)Math.Min(maximum, lane.Cost + COST_PER_TURN);
                     lane.Decided.Clear();
-                    Deal(team, lane);
+                    BattleRoom.Deal(lane.Fighters, lane.Dealt, team.Units, m_server.State.Random);
                 }
             }
             StartPhase(ePHASE.READY, SYNC_SECONDS);

@@ -45,8 +45,8 @@ namespace GameServer
             END,
         }
 
-        /// <summary>A character of a lane: its look and the skills of its weapons.</summary>
-        class Fighter
+        /// <summary>A character of a lane (of the boss room or of the arena room): its look and the skills of its weapons.</summary>
+        internal class Fighter
         {
             public ProtocolCharacter Character = new ProtocolCharacter();
             public Damage.AttributeInfo Attribute = new Damage.AttributeInfo();
@@ -149,7 +149,7 @@ namespace GameServer
                     allies.RemoveAt(0);
                 }
                 AddFighters(lane, index);
-                Deal(lane);
+                Deal(lane.Fighters, lane.Dealt, m_units, m_server.State.Random);
                 m_lanes[type] = lane;
             }
 
@@ -301,7 +301,7 @@ namespace GameServer
                 if (inheritance != null)
                 {
                     Inherit(lane, inheritance);
-                    Deal(lane);
+                    Deal(lane.Fighters, lane.Dealt, m_units, m_server.State.Random);
                 }
             }
 
@@ -488,7 +488,7 @@ namespace GameServer
                 case PID.SendDecidedCommand:
                     ProtocolSendCommand command = pid == PID.SendReservedCommand ? (ProtocolSendCommand)new ProtocolSendReservedCommand() : new ProtocolSendDecidedCommand();
                     command.Unpack(unpack);
-                    ProtocolSkill skill = SkillOf(lane, command.localNpcId, (Damage.eSKILL_POSITION)command.position);
+                    ProtocolSkill skill = SkillOf(lane.Dealt, m_units, command.localNpcId, (Damage.eSKILL_POSITION)command.position);
                     if (command.turn != m_turn || skill == null || (m_phase != ePHASE.TARGET && m_phase != ePHASE.COMMAND))
                         break;
                     ProtocolCommands commands = new ProtocolCommands();
@@ -550,13 +550,13 @@ namespace GameServer
             }
         }
 
-        ProtocolSkill SkillOf(Lane lane, byte localNpcId, Damage.eSKILL_POSITION position)
+        internal static ProtocolSkill SkillOf(Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>> dealt, Damage.UnitParameterManager units, byte localNpcId, Damage.eSKILL_POSITION position)
         {
             Dictionary<Damage.eSKILL_POSITION, ProtocolSkill> skills;
             ProtocolSkill skill;
-            if (!lane.Dealt.TryGetValue(localNpcId, out skills) || !skills.TryGetValue(position, out skill))
+            if (!dealt.TryGetValue(localNpcId, out skills) || !skills.TryGetValue(position, out skill))
                 return null;
-            Damage.PlayerUnitParameter unit = m_units.Player(localNpcId);
+            Damage.PlayerUnitParameter unit = units.Player(localNpcId);
             return unit != null && unit.IsAlive() ? skill : null;
         }
 
@@ -589,12 +589,12 @@ namespace GameServer
         }
 
         /// <summary>The skills of the lane for this turn: a left and a right one for each living character, drawn from its weapons' skills.</summary>
-        void Deal(Lane lane)
+        internal static void Deal(List<Fighter> fighters, Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>> dealtSkills, Damage.UnitParameterManager units, Random random)
         {
-            lane.Dealt.Clear();
-            foreach (Fighter fighter in lane.Fighters)
+            dealtSkills.Clear();
+            foreach (Fighter fighter in fighters)
             {
-                if (fighter.Pool.Count == 0 || m_units.Player(fighter.Character.localNpcId).IsDead())
+                if (fighter.Pool.Count == 0 || units.Player(fighter.Character.localNpcId).IsDead())
                     continue;
                 List<ProtocolSkill> rest = new List<ProtocolSkill>(fighter.Pool);
                 Dictionary<Damage.eSKILL_POSITION, ProtocolSkill> dealt = new Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>();
@@ -602,11 +602,11 @@ namespace GameServer
                 {
                     if (rest.Count == 0)
                         rest.AddRange(fighter.Pool);
-                    int index = m_server.State.Random.Next(rest.Count);
+                    int index = random.Next(rest.Count);
                     dealt[position] = rest[index];
                     rest.RemoveAt(index);
                 }
-                lane.Dealt[fighter.Character.localNpcId] = dealt;
+                dealtSkills[fighter.Character.localNpcId] = dealt;
             }
         }
 
@@ -817,7 +817,7 @@ namespace GameServer
                 lane.TargetDecided = false;
                 lane.Decided.Clear();
                 lane.Ready = false;
-                Deal(lane);
+                Deal(lane.Fighters, lane.Dealt, m_units, m_server.State.Random);
             }
             StartPhase(ePHASE.READY, SYNC_SECONDS);
             SendAll(NextTurnOf);
