@@ -41,6 +41,17 @@ public class StartTests : IDisposable
         m_host.Start();
     }
 
+    /// <summary>A first start: the title and the terms tapped, then the new player's tutorial battle.</summary>
+    void StartAsNewPlayer()
+    {
+        Start();
+        WaitFor("Pnl_Title/button0");
+        Type("tap Pnl_Title/button0");
+        WaitFor("pre_Pnl_Agreement_Modal/list0/button0");
+        Type("tap pre_Pnl_Agreement_Modal/list0/button0");
+        WaitForTutorial();
+    }
+
     void Type(string command)
     {
         Assert.True(m_host.Execute(command));
@@ -85,12 +96,7 @@ public class StartTests : IDisposable
     [Fact]
     public void StoredCodeTheServerDoesNotKnow_OffersNewPlay_WhichRegistersAnew()
     {
-        Start();
-        WaitFor("Pnl_Title/button0");
-        Type("tap Pnl_Title/button0");
-        WaitFor("pre_Pnl_Agreement_Modal/list0/button0");
-        Type("tap pre_Pnl_Agreement_Modal/list0/button0");
-        WaitForTutorial();
+        StartAsNewPlayer();
         string lost = m_server.State.Player.LoginCode;
 
         // The server forgets the account (a stand-in restarted): the stored code is unknown (user_not_found).
@@ -131,12 +137,7 @@ public class StartTests : IDisposable
     public void NewPlayer_TutorialBattleAndNamingToTheTown_ThenASecondStartStraightToTheTown()
     {
         const string Talk = "pre_Pnl_talk/button0", TapAll = "pre_Pnl_Tutorial_tapAll/button0", Name = "pre_Pnl_nameInput/button1";
-        Start();
-        WaitFor("Pnl_Title/button0");
-        Type("tap Pnl_Title/button0");
-        WaitFor("pre_Pnl_Agreement_Modal/list0/button0");
-        Type("tap pre_Pnl_Agreement_Modal/list0/button0");
-        WaitForTutorial();
+        StartAsNewPlayer();
         TutorialBossTask battle = (TutorialBossTask)G.taskScheduler.GetTask(TaskType.StageTask);
         // The battle's talk is above the loading screen, which takes the taps below it until the boss comes in.
         TapUntil(() => Shown(Name), Talk, TapAll, "pre_Pnl_Loading/collision", "Pre_Pnl_CommandInput/list0/button0;Pre_Pnl_CommandInput/button0");
