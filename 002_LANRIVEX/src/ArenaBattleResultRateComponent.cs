@@ -171,9 +171,9 @@ public class ArenaBattleResultRateComponent : ArenaBattleResultProgressComponent
     /// <summary>
     /// レート表示を更新.
     /// </summary>
-    private void UpdateRateDisplay(int rate)
+    private void UpdateRateDisplay(float rate)
     {
-        this.nowRate.text = rate.ToString("#,0");
+        this.nowRate.text = ((int)rate).ToString("#,0");
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ public class ArenaRecord
             }
             byte rank = (byte)history.Rank;
             RankingHonorCount[ rank ] = RankingHonorCount.ContainsKey( rank ) ? RankingHonorCount[ rank ] + 1 : 1;
-            if ( HiestHistory == null || history.Rank > HiestHistory.Rank || ( history.Rank == HiestHistory.Rank && history.Rate > HiestHistory.Rate ) )
+            if ( HiestHistory == null || history.Rank < HiestHistory.Rank || ( history.Rank == HiestHistory.Rank && history.Rate > HiestHistory.Rate ) )
             {
                 HiestHistory = history;
             }
@@ -48,7 +48,7 @@ public class ArenaRecord
     public ArenaHistory LastHistory { get; private set; }
 
     /// <summary>
-    /// 終わった開催のうち最もランク(同じならレート)が高かった成績。無ければnull。
+    /// 終わった開催のうち最もランク(小さいIDほど上。同じならレート)が高かった成績。無ければnull。
     /// </summary>
     public ArenaHistory HiestHistory { get; private set; }
 
