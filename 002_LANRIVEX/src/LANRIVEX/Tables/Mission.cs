@@ -62,8 +62,8 @@ namespace LANRIVEX.Tables
 			STORE,
 			ARENA_TOP,
 			LOBI,
-			/// <summary>アリーナから戻った</summary>
-			FROM_ARENA,
+			/// <summary>アリーナから戻った: the lobby opens the arena top again, as ARENA_TOP does</summary>
+			FROM_ARENA = ARENA_TOP,
 		}
 
 		/// <summary>
