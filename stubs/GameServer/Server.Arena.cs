@@ -46,6 +46,7 @@ namespace GameServer
             return new ArenaHistory
             {
                 OrderNumber = orderNumber,
+                IsAssisted = record.Total > 0,
                 Rank = State.ArenaRankOf(rate),
                 Ranking = State.ArenaRanking().IndexOf(State.Player) + 1,
                 Rate = rate,
