@@ -653,12 +653,15 @@ namespace GameServer
                     ProtocolArenaSendDecidedCommand command = new ProtocolArenaSendDecidedCommand();
                     command.Unpack(unpack);
                     ProtocolSkill skill = BattleRoom.SkillOf(PlayerLane.Dealt, m_teamA.Units, command.localNpcId, (Damage.eSKILL_POSITION)command.position);
-                    if (pid != LANRIVEX.Protocol.PID.ArenaSendDecidedCommand || command.turn != m_turn || skill == null || (m_phase != ePHASE.TARGET && m_phase != ePHASE.COMMAND))
+                    if (pid != LANRIVEX.Protocol.PID.ArenaSendDecidedCommand || command.turn != m_turn || skill == null || m_phase == ePHASE.TURN_END || m_phase == ePHASE.END)
                         break;
                     if (PlayerLane.Decided.Count == 0 && new Skill(skill.masterSkillId).skill_cost > PlayerLane.Cost)
                         break;
                     PlayerLane.Decided[command.localNpcId] = (Damage.eSKILL_POSITION)command.position;
-                    EndTurn();
+                    // A choice made before the turn has started (the command input takes one while its scene plays) is
+                    // kept for it.
+                    if (m_phase == ePHASE.TARGET || m_phase == ePHASE.COMMAND)
+                        EndTurn();
                     break;
                 case LANRIVEX.Protocol.PID.ArenaSendFinishTurnEnd:
                     if (m_phase == ePHASE.TURN_END)
@@ -718,6 +721,8 @@ namespace GameServer
                 return;
             StartPhase(ePHASE.COMMAND, COMMAND_SECONDS);
             Send(new ArenaCommandSelectingStart());
+            if (PlayerLane.Decided.Count > 0)
+                EndTurn();
         }
 
         /// <summary>A lane nobody decided for uses the first skill dealt that its cost allows.</summary>
