@@ -93,7 +93,7 @@ namespace GameServer
         IDictionary m_lastLog = new Hashtable();
 
         /// <summary>
-        /// The skill and config tables the Damage rules read, and the npc and tier tables of every stage, read once
+        /// The skill and config tables the Damage rules read (and the item table the total power reads), and the npc and tier tables of every stage, read once
         /// before any fight.
         /// </summary>
         public static void LoadTables(PlayerState state)
@@ -109,6 +109,12 @@ namespace GameServer
                 ParamHolder<uint> config = new ParamHolder<uint>();
                 config.LoadFromCSV("configdata");
                 G.configParamHolder = config;
+            }
+            if (G.itemParamHolder == null)
+            {
+                ParamHolder<uint> items = new ParamHolder<uint>();
+                items.LoadFromCSV("itemdata");
+                G.itemParamHolder = items;
             }
             lock (s_npcs)
             {

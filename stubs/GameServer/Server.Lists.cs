@@ -35,8 +35,9 @@ namespace GameServer
                 LeaderJobCode = player.LeaderJob,
                 ItemLimitCount = player.ItemLimitCount,
                 GuildId = player.GuildId,
-                ArenaRank = player.ArenaRank,
+                ArenaRank = State.ArenaRankOf(State.ArenaRate(player)),
                 ArenaRate = State.ArenaRate(player),
+                ArenaRankingNullable = State.ArenaRanking().IndexOf(player) + 1,
             };
             return new AreaInfoResponse { Value = new AreaInfoResponseData { UserInfo = user, LimitedItems = new List<LimitedItem>(), LoginBonusReceipts = State.LoginBonus(), Features = State.UnlockedFeatures().Concat(State.ArenaFeatures()).Select(id => new Feature { Id = id }).ToList() } };
         }
@@ -148,6 +149,16 @@ namespace GameServer
         Friend FriendOf(UserState user, int receivedAt)
         {
             return new Friend { FriendCode = user.FriendCode, Name = user.Name, Level = user.Level, TotalPower = user.TotalPower, ArenaRank = user.ArenaRank, LatestLoggedInAt = user.LastLoginAt, ReceivedAt = receivedAt, Leader = new CharacterFace { JobCode = user.LeaderJob, HairCode = user.HairCode, FaceCode = user.FaceCode } };
+        }
+
+        /// <summary>
+        /// The player's total power by the game's own rule (UserInfo.CalculateTotalBattlePower): what each character
+        /// wears, at its level, the sub equipment by its ratio. The jewels' effects are left out.
+        /// </summary>
+        int TotalPowerOf(Player player)
+        {
+            List<ItemInfo> inventory = player.Items.Values.Select(item => new ItemInfo(ItemOf(item))).ToList();
+            return (int)player.Characters.Values.Sum(character => new LANRIVEX.Utils.Equipment(character.Equipment.Select(e => new Equipment { Region = e.Key.Region, Slot = e.Key.Slot, ItemId = e.Value }).ToList(), inventory).GetDefaultStatus().TotalBattlePower);
         }
 
         Item ItemOf(ItemState item)

@@ -123,6 +123,9 @@ namespace GameServer
             ApiResponseBase response;
             lock (m_lock)
             {
+                // The player's total power as its equipment now gives it, for whatever the answer shows of it.
+                if (State.Player != null)
+                    State.Player.TotalPower = TotalPowerOf(State.Player);
                 response = Authenticated(request) ? handler(request) : Error(State.ErrorCode("authenticate_failed"));
             }
             byte[] bytes = new MsgPackSerializer().Serialize(response);
