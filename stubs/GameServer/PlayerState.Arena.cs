@@ -7,10 +7,19 @@ using LANRIVEX.Api;
 
 namespace GameServer
 {
-    /// <summary>The player's waiting place for an arena battle, and the group it was matched into.</summary>
+    /// <summary>
+    /// A waiting place for an arena battle (the player's free queue, or a party room that others find by its code), and
+    /// the group it was matched into.
+    /// </summary>
     public class ArenaQueueState
     {
         public string Code;
+        /// <summary>Who opened it (the first of the team).</summary>
+        public UserState Owner;
+        /// <summary>A party room open to members; its owner closes it to be matched.</summary>
+        public bool Joinable;
+        /// <summary>The members who have marked themselves ready (the owner is always).</summary>
+        public readonly HashSet<UserState> Ready = new HashSet<UserState>();
         public int MasterArenaId;
         /// <summary>A mock battle: the rate does not change.</summary>
         public bool Custom;
@@ -45,6 +54,8 @@ namespace GameServer
         public readonly Dictionary<int, ArenaRecordState> ArenaRecords = new Dictionary<int, ArenaRecordState>();
         /// <summary>The player's queue (null when not queued).</summary>
         public ArenaQueueState ArenaQueue;
+        /// <summary>The party rooms the others have opened.</summary>
+        public readonly List<ArenaQueueState> ArenaRooms = new List<ArenaQueueState>();
         int m_lastGroupId;
 
         /// <summary>The arena's feature: open to every player (arena/list says when each arena runs).</summary>
@@ -98,23 +109,29 @@ namespace GameServer
             };
         }
 
-        public ArenaQueueState NewArenaQueue(int masterArenaId, bool custom, int lockInSeconds)
+        /// <summary>A queue of the owner: a free one locks in after the seconds, a party room waits for its owner to close it.</summary>
+        public ArenaQueueState NewArenaQueue(UserState owner, int masterArenaId, bool custom, bool joinable, int lockInSeconds)
         {
-            ArenaQueue = new ArenaQueueState { Code = Digits(5), MasterArenaId = masterArenaId, Custom = custom, AutoLockInAt = Now() + lockInSeconds };
-            ArenaQueue.Team.Add(Player);
-            return ArenaQueue;
+            string code;
+            do
+            {
+                code = Digits(5);
+            } while (ArenaRooms.Exists(r => r.Code == code));
+            ArenaQueueState queue = new ArenaQueueState { Code = code, Owner = owner, Joinable = joinable, MasterArenaId = masterArenaId, Custom = custom, AutoLockInAt = joinable ? 0 : Now() + lockInSeconds };
+            queue.Team.Add(owner);
+            return queue;
         }
 
         /// <summary>
-        /// The queue meets a group: the team against the player is the others nearest to the player's rate (as many
-        /// as a team has), the others left join the player's team.
+        /// The queue meets a group: the team against the player is the others (not in the player's team) nearest to the
+        /// player's rate (as many as a team has), the others left fill the player's team up to its size.
         /// </summary>
         public void MatchArenaQueue(int teamSize)
         {
             int rate = ArenaRate(Player);
-            List<UserState> others = Users.Values.Where(u => u != Player).OrderBy(u => Math.Abs(ArenaRate(u) - rate)).ThenBy(u => u.FriendCode).ToList();
+            List<UserState> others = Users.Values.Where(u => !ArenaQueue.Team.Contains(u)).OrderBy(u => Math.Abs(ArenaRate(u) - rate)).ThenBy(u => u.FriendCode).ToList();
             ArenaQueue.Opponents.AddRange(others.Take(teamSize));
-            ArenaQueue.Team.AddRange(others.Skip(teamSize).Take(teamSize - 1));
+            ArenaQueue.Team.AddRange(others.Skip(teamSize).Take(teamSize - ArenaQueue.Team.Count));
             ArenaQueue.GroupId = ++m_lastGroupId;
         }
     }

@@ -23,6 +23,11 @@ namespace GameServer
             Add("arena/history", ArenaHistoryOf);
             Add("arena/queue", ArenaQueue);
             Add("arena/dequeue", ArenaDequeue);
+            Add("arena/find_queue", ArenaFindQueue);
+            Add("arena/join_queue", ArenaJoinQueue);
+            Add("arena/ready", ArenaReady);
+            Add("arena/change_queue_state", ArenaChangeQueueState);
+            Add("arena/dismiss", ArenaDismiss);
             Add("arena/match", request => ArenaMatching(request, true));
             Add("arena/matching_state", request => ArenaMatching(request, false));
             Add("arena/force_retire", ArenaForceRetire);
@@ -31,9 +36,10 @@ namespace GameServer
             Add("ranking/arena_rate/top_rankers/previous", request => TopRankers(request, false));
         }
 
-        /// <summary>The player's record of each arena fought, by order number.</summary>
+        /// <summary>The player's record of each arena fought, by order number. (One of the others has a party room open.)</summary>
         ApiResponseBase ArenaHistoryOf(ApiRequest request)
         {
+            OpenOthersArenaRoom();
             List<ArenaHistory> histories = new List<ArenaHistory>();
             foreach (KeyValuePair<int, ArenaRecordState> record in State.ArenaRecords.OrderBy(r => r.Key))
                 histories.Add(HistoryOf(record.Key, record.Value));
@@ -75,8 +81,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A free queue for the arena. Refused for an arena not open, (but for a mock battle) when the plays of the
-        /// day are used up, and while a battle of the player's goes on.
+        /// A free queue for the arena, or a party room (type Portal) that the player owns. Refused for an arena not open,
+        /// (but for a mock battle) when the plays of the day are used up, and while a battle of the player's goes on.
         /// </summary>
         ApiResponseBase ArenaQueue(ApiRequest request)
         {
@@ -89,20 +95,26 @@ namespace GameServer
                 return Error(State.ErrorCode("exceeded_arena_playable_limit_of_day"));
             if (State.ArenaQueue != null && State.ArenaQueue.LockedIn && !State.ArenaQueue.Finished)
                 return Error(State.ErrorCode("recoverable_arena_existing"));
-            State.NewArenaQueue(body.MasterArenaId, body.Custom, ARENA_LOCK_IN_SECONDS);
+            State.ArenaQueue = State.NewArenaQueue(State.Player, body.MasterArenaId, body.Custom, body.Type == LANRIVEX.Api.Arena.MatchingType.Portal, ARENA_LOCK_IN_SECONDS);
             return new ArenaQueueResponse { Value = new ArenaQueueResponseData { QueueInfo = QueueInfoOf(State.ArenaQueue) } };
         }
 
+        /// <summary>The player leaves the queue (or another's room) before it is locked in.</summary>
         ApiResponseBase ArenaDequeue(ApiRequest request)
         {
             if (State.ArenaQueue != null && !State.ArenaQueue.LockedIn)
+            {
+                State.ArenaQueue.Team.Remove(State.Player);
+                State.ArenaQueue.Ready.Remove(State.Player);
                 State.ArenaQueue = null;
+            }
             return new ArenaDequeueResponse { Value = new ArenaDequeueResponseData() };
         }
 
         /// <summary>
-        /// The queue's state. arena/match looks for a group first: a team of the others against the player. The
-        /// group is locked in (and its battle opened) once the queue's lock-in time has come.
+        /// The queue's state. arena/match looks for a group first: a team of the others against the player. In another's
+        /// room its owner closes it once every member is ready, and the room is matched as its members poll. The group
+        /// is locked in (and its battle opened) once the queue's lock-in time has come.
         /// </summary>
         ApiResponseBase ArenaMatching(ApiRequest request, bool match)
         {
@@ -110,7 +122,10 @@ namespace GameServer
             if (queue == null || queue.Finished)
                 return Error(State.ErrorCode("arena_queue_broken"));
             int teamSize = State.Int("arena.queue.member_limit");
-            if (match && queue.GroupId == 0)
+            bool others = queue.Owner != State.Player;
+            if (others && queue.Joinable && queue.Team.TrueForAll(u => u == queue.Owner || queue.Ready.Contains(u)))
+                CloseArenaRoom(queue, false);
+            if ((match || others) && !queue.Joinable && queue.GroupId == 0)
                 State.MatchArenaQueue(teamSize);
             if (queue.GroupId != 0 && !queue.LockedIn && PlayerState.Now() >= queue.AutoLockInAt)
             {
@@ -129,27 +144,126 @@ namespace GameServer
             {
                 Code = queue.Code,
                 MasterArenaId = queue.MasterArenaId,
-                OwnerFriendCode = State.Player.FriendCode,
+                OwnerFriendCode = queue.Owner.FriendCode,
                 GroupId = queue.GroupId,
-                Joinable = false,
+                Joinable = queue.Joinable,
                 LockedIn = queue.LockedIn,
                 AutoLockInAt = queue.AutoLockInAt,
                 TotalMember = queue.Team.Count + queue.Opponents.Count,
-                Members = queue.Team.Select(u => MemberOf(u, 1)).ToList(),
-                Others = queue.Opponents.Select(u => MemberOf(u, 2)).ToList(),
+                Members = queue.Team.Select(u => MemberOf(u, 1, u == queue.Owner || queue.Ready.Contains(u) || queue.GroupId != 0)).ToList(),
+                Others = queue.Opponents.Select(u => MemberOf(u, 2, true)).ToList(),
                 IpAddress = "127.0.0.1",
                 Port = BattlePort,
             };
         }
 
-        ArenaMember MemberOf(UserState user, int team)
+        ArenaMember MemberOf(UserState user, int team, bool ready)
         {
             int rate = State.ArenaRate(user);
             return new ArenaMember
             {
                 FriendCode = user.FriendCode, Name = user.Name, Level = user.Level, TotalPower = user.TotalPower, ArenaRank = State.ArenaRankOf(rate), ArenaRate = rate,
-                Team = team, Ready = true, Leader = new CharacterFace { JobCode = user.LeaderJob, HairCode = user.HairCode, FaceCode = user.FaceCode },
+                Team = team, Ready = ready, Leader = new CharacterFace { JobCode = user.LeaderJob, HairCode = user.HairCode, FaceCode = user.FaceCode },
             };
+        }
+
+        /// <summary>
+        /// One of the others (the first) holds a party room of the arena open while none of theirs is: the console tells
+        /// its code, as its owner would tell it to the player.
+        /// </summary>
+        void OpenOthersArenaRoom()
+        {
+            if (State.ArenaRooms.Exists(r => r.Joinable))
+                return;
+            UserState owner = State.Users.Values.First(u => u != State.Player);
+            ArenaQueueState room = State.NewArenaQueue(owner, PlayerState.Number(State.Rows("arenadata")[0], "id"), false, true, ARENA_LOCK_IN_SECONDS);
+            State.ArenaRooms.Add(room);
+            Console.WriteLine("GameServer: " + owner.Name + " holds the arena party room " + room.Code);
+        }
+
+        /// <summary>An open party room of the others with the code (a mock one for a mock battle), or null.</summary>
+        ArenaQueueState ArenaRoomOf(string code, bool custom)
+        {
+            return State.ArenaRooms.Find(r => r.Joinable && r.Code == code && r.Custom == custom);
+        }
+
+        /// <summary>A party room of the others, by its code: refused when there is none open.</summary>
+        ApiResponseBase ArenaFindQueue(ApiRequest request)
+        {
+            ArenaFindQueueRequest body = request.Read<ArenaFindQueueRequest>();
+            ArenaQueueState room = body == null ? null : ArenaRoomOf(body.QueueCode, body.Custom);
+            if (room == null)
+                return Error(State.ErrorCode("room_not_found"));
+            return new ArenaFindQueueResponse { Value = new ArenaFindQueueResponseData { QueueInfo = QueueInfoOf(room) } };
+        }
+
+        /// <summary>The player joins a party room of the others: refused when it is not open or full, or while a battle of the player's goes on.</summary>
+        ApiResponseBase ArenaJoinQueue(ApiRequest request)
+        {
+            ArenaJoinQueueRequest body = request.Read<ArenaJoinQueueRequest>();
+            ArenaQueueState room = body == null ? null : ArenaRoomOf(body.QueueCode, body.Custom);
+            if (room == null)
+                return Error(State.ErrorCode("room_not_found"));
+            if (State.ArenaQueue != null && State.ArenaQueue.LockedIn && !State.ArenaQueue.Finished)
+                return Error(State.ErrorCode("recoverable_arena_existing"));
+            if (!room.Team.Contains(State.Player))
+            {
+                if (room.Team.Count >= State.Int("arena.queue.member_limit"))
+                    return Error(State.ErrorCode("queue_is_full"));
+                room.Team.Add(State.Player);
+            }
+            State.ArenaQueue = room;
+            return new ArenaJoinQueueResponse { Value = new ArenaJoinQueueResponseData { QueueInfo = QueueInfoOf(room) } };
+        }
+
+        /// <summary>The player, a member of another's room, is ready (or not).</summary>
+        ApiResponseBase ArenaReady(ApiRequest request)
+        {
+            ArenaReadyRequest body = request.Read<ArenaReadyRequest>();
+            ArenaQueueState queue = State.ArenaQueue;
+            if (body == null || queue == null || queue.Finished)
+                return Error(State.ErrorCode("arena_queue_broken"));
+            if (body.Ready)
+                queue.Ready.Add(State.Player);
+            else
+                queue.Ready.Remove(State.Player);
+            return new ArenaReadyResponse { Value = new ArenaReadyResponseData { QueueInfo = QueueInfoOf(queue) } };
+        }
+
+        /// <summary>
+        /// A party room is closed to members (it is matched once its lock-in time has come), or opened again: the group
+        /// it was matched into, if any, is let go.
+        /// </summary>
+        void CloseArenaRoom(ArenaQueueState queue, bool joinable)
+        {
+            queue.Joinable = joinable;
+            queue.AutoLockInAt = joinable ? 0 : PlayerState.Now() + ARENA_LOCK_IN_SECONDS;
+            if (!joinable)
+                return;
+            queue.GroupId = 0;
+            queue.Opponents.Clear();
+            queue.Team.RemoveAll(u => u != queue.Owner && !queue.Ready.Contains(u));
+        }
+
+        /// <summary>The owner closes the player's party room or opens it again; refused once it is locked in.</summary>
+        ApiResponseBase ArenaChangeQueueState(ApiRequest request)
+        {
+            ArenaChangeQueueStateRequest body = request.Read<ArenaChangeQueueStateRequest>();
+            ArenaQueueState queue = State.ArenaQueue;
+            if (body == null || queue == null || queue.Finished || queue.Owner != State.Player)
+                return Error(State.ErrorCode("arena_queue_broken"));
+            if (queue.LockedIn)
+                return Error(State.ErrorCode("invalid_api"));
+            CloseArenaRoom(queue, body.Joinable);
+            return new ArenaChangeQueueStateResponse { Value = new ArenaChangeQueueStateResponseData { QueueInfo = QueueInfoOf(queue) } };
+        }
+
+        /// <summary>The owner breaks up the player's party room.</summary>
+        ApiResponseBase ArenaDismiss(ApiRequest request)
+        {
+            if (State.ArenaQueue != null && State.ArenaQueue.Owner == State.Player && !State.ArenaQueue.LockedIn)
+                State.ArenaQueue = null;
+            return new ArenaDismissResponse { Value = new ArenaDismissResponseData() };
         }
 
         /// <summary>The player leaves the battle: it is lost.</summary>
@@ -302,7 +416,7 @@ namespace GameServer
 
     /// <summary>
     /// The battle of an arena group: two teams of three lanes (three characters each), the player's team (A, the
-    /// player in its center lane) against the team of others (B), each with its obelisk. Each turn every lane
+    /// player in one of its lanes) against the team of others (B), each with its obelisk. Each turn every lane
     /// uses a skill of one of its characters on the obelisk of the other team, computed with the game's own
     /// Damage rules as the boss room computes its turn; the lanes nobody plays choose for themselves. An obelisk
     /// down loses its team the battle; at the arena's turn limit the team whose obelisk has kept more of its HP
@@ -487,16 +601,17 @@ namespace GameServer
             m_teamB.Obelisk.Damaged(m_teamB.Obelisk.Hp - Math.Min(hp, m_teamB.Obelisk.Hp), false);
         }
 
+        /// <summary>The player's lane: the center in the player's own queue, the one after the owner's in another's room.</summary>
         Lane PlayerLane
         {
-            get { return m_teamA.Lanes[eLANETYPE.CENTER]; }
+            get { return m_teamA.Lanes.Values.First(l => l.User == m_server.State.Player); }
         }
 
         // ================================================================================
         //	Joining
         // ================================================================================
 
-        /// <summary>The player's client plays the center lane of team A from now on; it gets the battle as it is.</summary>
+        /// <summary>The player's client plays its lane of team A from now on; it gets the battle as it is.</summary>
         public void Join(BattleConnection connection, bool rejoin)
         {
             m_connection = connection;

@@ -194,4 +194,80 @@ public class ArenaTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    /// <summary>Opens the entry from the top and taps one of its buttons.</summary>
+    static void Entry(string button)
+    {
+        GameFixture.Tap(Top + "button2");
+        GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingTop/" + button) != null);
+        GameFixture.Frames(10);
+        GameFixture.Tap("pre_Pnl_Arena_MatchingTop/" + button);
+    }
+
+    /// <summary>
+    /// The entry's party room: opened with the player its only member, started after the confirm for fewer than three
+    /// members; the waiting screen has it matched with the others and locked in.
+    /// </summary>
+    [Fact]
+    public void PartyRoom_OpenedAndStartedAfterTheConfirm_IsMatchedAndLockedIn()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            OpenTop(game);
+            Lobby lobby = new Lobby();
+            G.taskScheduler.AddTask(lobby);
+            Entry("button2");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingDetail/button1") != null);
+            GameFixture.Frames(10);
+            Assert.Equal(game.Server.State.ArenaQueue.Code, Text("pre_Pnl_Arena_MatchingDetail/text0"));
+
+            GameFixture.Tap("pre_Pnl_Arena_MatchingDetail/button1");
+            Assert.Equal(G.stringsParamHolder.Param<string>(86540u), Assert.IsType<CommonBackOkWindowData>(dialogs.Shown.Last()).text);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+            Until(game, () => lobby.Started != null);
+            Assert.True(lobby.Started.LockedIn);
+            Assert.Equal(game.Player.FriendCode, lobby.Started.OwnerFriendCode);
+            Assert.Equal(3, lobby.Started.Others.Count);
+        }
+    }
+
+    /// <summary>
+    /// The entry's code: a wrong one is refused with its text and the code dialog stays; the code of the room one of the
+    /// others holds finds it, the player joins it and marks ready, and its owner starts it: matched and locked in.
+    /// </summary>
+    [Fact]
+    public void PartyRoom_JoinedByItsCode_IsStartedOnceReady()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            OpenTop(game);
+            ArenaQueueState room = Assert.Single(game.Server.State.ArenaRooms);
+            Lobby lobby = new Lobby();
+            G.taskScheduler.AddTask(lobby);
+            Entry("button3");
+            GameFixture.Pump(() => Find("pre_Pnl_RoomcodeDialog/button0") != null);
+
+            GameFixture.Type("pre_Pnl_RoomcodeDialog/input0", room.Code == "99999" ? "99998" : "99999");
+            GameFixture.Tap("pre_Pnl_RoomcodeDialog/button0");
+            GameFixture.Pump(() => dialogs.Shown.Count > 0);
+            Assert.Equal(LANRIVEX.Tables.String.ConvertString(86549u), dialogs.Shown.Last().text);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.close);
+            GameFixture.Frames(10);
+            Assert.NotNull(Find("pre_Pnl_RoomcodeDialog/button0"));
+
+            GameFixture.Type("pre_Pnl_RoomcodeDialog/input0", room.Code);
+            GameFixture.Tap("pre_Pnl_RoomcodeDialog/button0");
+            GameFixture.Pump(() => Text("pre_Pnl_Arena_MatchingFound/list0/list0/text0") == room.Owner.Name);
+            GameFixture.Tap("pre_Pnl_Arena_MatchingFound/button0");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingDetail/button1") != null);
+            GameFixture.Frames(10);
+            GameFixture.Tap("pre_Pnl_Arena_MatchingDetail/button1");
+            Until(game, () => lobby.Started != null);
+            Assert.True(lobby.Started.LockedIn);
+            Assert.Equal(room.Owner.FriendCode, lobby.Started.OwnerFriendCode);
+            Assert.Contains(lobby.Started.Members, m => m.FriendCode == game.Player.FriendCode);
+        }
+    }
 }

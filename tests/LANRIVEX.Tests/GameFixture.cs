@@ -211,7 +211,7 @@ public class GameFixture : IDisposable
     }
 
     /// <summary>
-    /// Stands in for the common UI task's modal dialogs: keeps what each dialog shows, and closing one
+    /// Stands in for the common UI task's modal (and system) dialogs: keeps what each dialog shows, and closing one
     /// runs the caller's callback at once, as the dialog does after its close animation.
     /// </summary>
     public class Dialogs : TaskBase
@@ -222,9 +222,9 @@ public class GameFixture : IDisposable
 
         public override object HandleMessage(Message message)
         {
-            if (message.ID == CommonUITask.MessageID_ShowModalDialog)
+            if (message.ID == CommonUITask.MessageID_ShowModalDialog || message.ID == CommonUITask.MessageID_ShowSystemDialog)
                 Shown.Add((CommonModalWindowData)message.param);
-            else if (message.ID == CommonUITask.MessageID_CloseModalDialog && message.param != null)
+            else if ((message.ID == CommonUITask.MessageID_CloseModalDialog || message.ID == CommonUITask.MessageID_CloseSystemDialog) && message.param != null)
                 ((Action)message.param)();
             return null;
         }
