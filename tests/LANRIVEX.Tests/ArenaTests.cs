@@ -270,4 +270,34 @@ public class ArenaTests
             Assert.Contains(lobby.Started.Members, m => m.FriendCode == game.Player.FriendCode);
         }
     }
+
+    /// <summary>
+    /// The rate screen of a loss that takes the rate below its rank's lowest: it counts down step by step from the rate
+    /// before to the rate after (never up, as a rank-up would), and ends on it.
+    /// </summary>
+    [Fact]
+    public void RateScreen_OfALossBelowTheRank_CountsDownToTheNewRate()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            PlayerState state = game.Server.State;
+            ArenaResultData result = new ArenaResultData(new ArenaResultResponseData { ArenaRateBefore = 1000, ArenaRateAfter = 988, ArenaRankBefore = state.ArenaRankOf(1000), ArenaRankAfter = state.ArenaRankOf(988) }, null, null);
+            result.Info.Set(false);
+            GameObject panel = UnityEngine.Object.Instantiate(Resources.Load("UI/Battle/Component/Pre_Pnl_arenaResult_Rate") as GameObject);
+            ArenaBattleResultRateComponent rate = panel.AddComponent<ArenaBattleResultRateComponent>();
+            rate.Open(new UIArenaBattleResultData(result));
+            List<int> shown = new List<int>();
+            for (int i = 0; i < 300 && !rate.IsDone; i++)
+            {
+                GameFixture.Frames(1);
+                shown.Add(int.Parse(panel.transform.Find("text2").GetComponent<UILabel>().text, System.Globalization.NumberStyles.AllowThousands));
+            }
+            Assert.True(rate.IsDone);
+            Assert.Equal(988, shown.Last());
+            Assert.All(shown, value => Assert.InRange(value, 988, 1000));
+            Assert.Contains(shown, value => value > 988 && value < 1000);
+            for (int i = 1; i < shown.Count; i++)
+                Assert.True(shown[i] <= shown[i - 1]);
+        }
+    }
 }
