@@ -25,10 +25,10 @@ public class BattleSocketTests
         public readonly ServerPear Pear = new ServerPear();
         readonly Queue<KeyValuePair<ushort, byte[]>> m_received = new Queue<KeyValuePair<ushort, byte[]>>();
 
-        public Client(BattleStartBoss boss)
+        public Client(string ipAddress, int port)
         {
             Pear.OnRecvProtocol = (id, data) => m_received.Enqueue(new KeyValuePair<ushort, byte[]>(id, data));
-            Assert.True(Pear.Conenct(boss.IpAddress, boss.Port, 2000));
+            Assert.True(Pear.Conenct(ipAddress, port, 2000));
         }
 
         /// <summary>The next message of this id (others on the way are passed over).</summary>
@@ -126,7 +126,7 @@ public class BattleSocketTests
             BattleStartBoss boss = StartBoss(server, player);
             Assert.Equal((int)eLANETYPE.CENTER, boss.Lane);
 
-            using (Client client = new Client(boss))
+            using (Client client = new Client(boss.IpAddress, boss.Port))
             {
                 client.Pear.Send(new ProtocolRequestJoinRoom { friendCode = player.FriendCode, roomId = (uint)boss.RoomId });
                 ProtocolResponseJoinRoom join = new ProtocolResponseJoinRoom(client.Next(PID.ResponseJoinRoom));
@@ -195,7 +195,7 @@ public class BattleSocketTests
             Player player = game.Player;
             BattleStartBoss boss = StartBoss(server, player);
             int gold = server.State.Gold;
-            using (Client client = new Client(boss))
+            using (Client client = new Client(boss.IpAddress, boss.Port))
             {
                 client.Pear.Send(new ProtocolRequestJoinRoom { friendCode = player.FriendCode, roomId = (uint)boss.RoomId });
                 byte knight = new ProtocolResponseJoinRoom(client.Next(PID.ResponseJoinRoom)).users[eLANETYPE.CENTER].characters.Find(c => c.classCode == server.State.Int("job.knight")).localNpcId;
@@ -229,6 +229,40 @@ public class BattleSocketTests
             Assert.True(unread.Win);
             GameFixture.Call(new ApiBattleReadStageResult());
             Assert.Null(((ApiBattleResultUnreadList)GameFixture.Call(new ApiBattleResultUnreadList())).ApiResponse.Value.ResponseCacheNullable);
+        }
+    }
+
+    /// <summary>
+    /// A free arena queue, matched and locked in; the player's client decides its command before the first turn has
+    /// started (the command input takes it while the turn's scene plays): the first turn is computed with it as soon
+    /// as the target is decided.
+    /// </summary>
+    [Fact]
+    public void ArenaCommandDecidedBeforeTheFirstTurn_IsUsedInIt()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            Server server = game.Server;
+            GameFixture.Call(new ApiArenaQueue(new ArenaQueueRequest { MasterArenaId = PlayerState.Number(server.State.Rows("arenadata")[0], "id") }));
+            GameFixture.Call(new ApiArenaMatch(new ArenaMatchRequest { MatchStage = new MatchStage() }));
+            server.State.ArenaQueue.AutoLockInAt = 0;
+            QueueInfo queue = ((ApiArenaMatchingState)GameFixture.Call(new ApiArenaMatchingState())).ApiResponse.Value.QueueInfo;
+            Assert.True(queue.LockedIn);
+            using (Client client = new Client(queue.IpAddress, queue.Port))
+            {
+                client.Pear.Send(new ProtocolArenaRequestJoinRoom { friendCode = game.Player.FriendCode, groupId = (uint)queue.GroupId });
+                ProtocolArenaResponseJoinRoom join = new ProtocolArenaResponseJoinRoom(client.Next(PID.ArenaResponseJoinRoom));
+                // The last dealt skill the cost allows (the server would choose the first for a lane left undecided).
+                KeyValuePair<byte, Damage.eSKILL_POSITION> chosen = join.commandInfo.skills.SelectMany(c => c.Value.Select(s => new KeyValuePair<byte, Damage.eSKILL_POSITION>(c.Key, s.Key)))
+                    .Last(c => new LANRIVEX.Tables.Skill(join.commandInfo.skills[c.Key][c.Value].masterSkillId).skill_cost <= join.skillCost);
+                client.Pear.Send(new ProtocolArenaSendDecidedCommand { turn = join.turn, localNpcId = chosen.Key, position = (byte)chosen.Value });
+                client.Pear.Send(new ProtocolArenaSendFirstReady());
+                client.Next(PID.ArenaPushFirstTurnStart);
+                client.Pear.Send(new ProtocolArenaSendDecidedTarget { turn = join.turn });
+                ProtocolArenaPushCommandDecided decided = new ProtocolArenaPushCommandDecided(client.Next(PID.ArenaPushCommandDecided));
+                Assert.Equal(chosen.Key, decided.localNpcId);
+                Assert.Equal((byte)chosen.Value, decided.position);
+            }
         }
     }
 }
