@@ -300,4 +300,37 @@ public class ArenaTests
                 Assert.True(shown[i] <= shown[i - 1]);
         }
     }
+
+    /// <summary>
+    /// Before any battle the top shows the player's place in the rate ranking, and the total-power ranking counts the
+    /// player's power from what its characters wear.
+    /// </summary>
+    [Fact]
+    public void Top_ShowsThePlayersRanking_AndThePowerRankingItsPower()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenTop(game);
+            Assert.Equal((game.Server.State.ArenaRanking().IndexOf(game.Player) + 1).ToString(), Text(Top + "list0/text0"));
+            Assert.Equal(game.Server.State.ArenaRankOf(PlayerState.ARENA_START_RATE), G.UserInfo.ArenaRank);
+            ApiRankingUserTotalPower power = (ApiRankingUserTotalPower)GameFixture.Call(new ApiRankingUserTotalPower(new RankingUserTotalPowerRequest { TopLimit = 10 }));
+            Assert.True(power.ApiResponse.Value.Own.TotalPower > 0);
+        }
+    }
+
+    /// <summary>The record shows the battles played in the arena now open: its wins and battles, and its win rate.</summary>
+    [Fact]
+    public void Record_CountsTheBattlesPlayed()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            game.Server.State.ArenaRecords[1] = new ArenaRecordState { Win = 1, Total = 2 };
+            OpenTop(game);
+            GameFixture.Tap(Top + "list0/button0");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_Record/scrollview/list0/text3") != null);
+            GameFixture.Frames(5);
+            Assert.Equal(LANRIVEX.Tables.String.Format(331690u, 1, 2), Text("pre_Pnl_Arena_Record/scrollview/list0/text3"));
+            Assert.Equal(LANRIVEX.Tables.String.Format(331701u, 50), Text("pre_Pnl_Arena_Record/scrollview/list0/text2"));
+        }
+    }
 }
