@@ -2,7 +2,8 @@
 // frame loop (EngineLoop.RunOnMainThread), as BestHTTP runs them on Unity's main thread. It connects only
 // to this machine: a URI of 127.0.0.1/localhost is used as it is; any other host is sent to the host:port of
 // the LANRIVEX_SERVER setting, and fails with OnError when that is unset or not on this machine. The local
-// stand-in speaks plain WebSocket, so wss becomes ws.
+// stand-in speaks plain WebSocket, so wss becomes ws. A connection opened while another closes opens once that
+// close is reported, as the shorter closing handshake ends first on a network.
 using System;
 using System.Net;
 using System.Net.WebSockets;
@@ -62,6 +63,11 @@ namespace BestHTTP.WebSocket
         Task m_sending = Task.CompletedTask;
         readonly object m_sendLock = new object();
         bool m_closeReported;
+        readonly TaskCompletionSource<bool> m_closed = new TaskCompletionSource<bool>();
+
+        /// <summary>Ends once the closes asked for so far are reported (or a second after each was asked).</summary>
+        static Task s_closing = Task.CompletedTask;
+        static readonly object s_closingLock = new object();
 
         public WebSocket(Uri uri)
         {
@@ -134,10 +140,14 @@ namespace BestHTTP.WebSocket
             m_socket = socket;
             m_cancel = new CancellationTokenSource();
             CancellationToken token = m_cancel.Token;
+            Task closing;
+            lock (s_closingLock)
+                closing = s_closing;
             Task.Run(async () =>
             {
                 try
                 {
+                    await closing;
                     await socket.ConnectAsync(target, token);
                 }
                 catch (Exception e)
@@ -235,6 +245,7 @@ namespace BestHTTP.WebSocket
                 if (OnClosed != null)
                     OnClosed(this, code, text);
             });
+            m_closed.TrySetResult(true);
         }
 
         void Report(Action callback)
@@ -280,6 +291,8 @@ namespace BestHTTP.WebSocket
             lock (m_sendLock)
                 sending = m_sending;
             CancellationTokenSource cancel = m_cancel;
+            lock (s_closingLock)
+                s_closing = Task.WhenAll(s_closing, Task.WhenAny(m_closed.Task, Task.Delay(1000)));
             Task.Run(async () =>
             {
                 try

@@ -225,6 +225,28 @@ public class SocialTests
     }
 
     [Fact]
+    public void ChannelChange_ShowsTheNewChannelsLinesOnceAndNoneOfTheOld()
+    {
+        using (GameFixture game = new GameFixture())
+        using (OtherMember aria = new OtherMember(game, Other(game, "Aria").FriendCode, 1))
+        using (OtherMember cleo = new OtherMember(game, Other(game, "Cleo").FriendCode, 2))
+        {
+            aria.Send(new JsonObject { ["id"] = 2, ["msg"] = new JsonArray("one", "Aria", 1, 1, Other(game, "Aria").FriendCode, (int)eCHAT_MESSAGE_TYPE.CHANNEL, new JsonArray()) });
+            cleo.Send(new JsonObject { ["id"] = 2, ["msg"] = new JsonArray("two", "Cleo", 1, 1, Other(game, "Cleo").FriendCode, (int)eCHAT_MESSAGE_TYPE.CHANNEL, new JsonArray()) });
+            StartLobbyChat(game);
+            GameFixture.Pump(() => LogTexts("Grd_log_channel(Clone)").Contains("one"));
+            GameFixture.Wait(1100);
+
+            GameFixture.Type(LobbyTabs + "Inp_channel", "2");
+            GameFixture.Pump(() => LogTexts("Grd_log_channel(Clone)").Contains("two"));
+            // Past the 10 s after which a close taken for a lost connection would have it join again.
+            GameFixture.Frames(400);
+            GameFixture.Wait(500);
+            Assert.Equal(new[] { "two" }, LogTexts("Grd_log_channel(Clone)"));
+        }
+    }
+
+    [Fact]
     public void FriendRequest_FromANameSearch_AndTheApprovalOfOneReceived()
     {
         using (GameFixture game = new GameFixture())

@@ -294,7 +294,7 @@ namespace LANRIVEX.Task
             // A new dictionary is used instead of Clear, so any enumeration of the old one is left
             // untouched.
             this.m_exteriors = new Dictionary<string, Exterior>();
-            this.m_View.CleanLogs();
+            this.m_View.CleanLog(eCHAT_MESSAGE_TYPE.CHANNEL);
 
             var api = (LANRIVEX.Api.ApiChatJoinChannel)data;
             var connectionArgument = new ChatConnectionArgument(api.ApiResponse.Value.ChatChannel.Host, api.ApiResponse.Value.ChatChannel.Port, (UInt32)api.ApiResponse.Value.ChatChannel.ChannelId);
