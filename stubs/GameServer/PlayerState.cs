@@ -294,6 +294,23 @@ namespace GameServer
             return player;
         }
 
+        /// <summary>
+        /// A request of the player: the player is logged in now, as a live server keeps the last login, and the
+        /// others the player meets log in with the player, each as long before it as they did before.
+        /// </summary>
+        public void LogIn()
+        {
+            if (Player == null)
+                return;
+            int now = Now();
+            foreach (UserState user in Users.Values)
+            {
+                if (user != Player)
+                    user.LastLoginAt += now - Player.LastLoginAt;
+            }
+            Player.LastLoginAt = now;
+        }
+
         public static int Now()
         {
             return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();

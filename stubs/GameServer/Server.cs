@@ -123,7 +123,10 @@ namespace GameServer
             ApiResponseBase response;
             lock (m_lock)
             {
-                response = Authenticated(request) ? handler(request) : Error(State.ErrorCode("authenticate_failed"));
+                bool authenticated = Authenticated(request);
+                if (authenticated)
+                    State.LogIn();
+                response = authenticated ? handler(request) : Error(State.ErrorCode("authenticate_failed"));
             }
             byte[] bytes = new MsgPackSerializer().Serialize(response);
             context.Response.ContentType = "application/x-msgpack";

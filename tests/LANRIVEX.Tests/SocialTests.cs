@@ -171,6 +171,8 @@ public class SocialTests
         using (OtherMember cleo = new OtherMember(game, Other(game, "Cleo").FriendCode, 1))
         {
             game.Player.Friends[Other(game, "Aria").FriendCode] = PlayerState.Now();
+            // Five minutes after the login: Aria, who logs in with the player, is still online.
+            Other(game, "Aria").LastLoginAt = game.Player.LastLoginAt -= 300;
             StartLobbyChat(game);
             GameFixture.Pump(() => aria.SawMember(game.Player.FriendCode));
             GameFixture.Wait(1100);
