@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the player loop that the engine runs frame after frame (Start,
-// FixedUpdate, Update, coroutines, Invoke, LateUpdate, end of frame, Destroy), driven by the Host one
+// FixedUpdate, Update, coroutines, Invoke, LateUpdate, OnGUI, end of frame, Destroy), driven by the Host one
 // Step() a frame. Not Unity API: the host program calls it where Unity's own player would run.
 using System;
 using System.Collections;
@@ -54,6 +54,7 @@ namespace UnityEngine
             ResumeCoroutines(Phase.Update);
             RunInvokes();
             CallAll("LateUpdate");
+            CallAll("OnGUI");
             ResumeCoroutines(Phase.EndOfFrame);
             RunDestroys(false);
             Input.EndFrame();

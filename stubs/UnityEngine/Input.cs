@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Input (mouse, keys and axes), with nothing pressed unless a test or the
-// host sets it, and the immediate-mode GUI, which draws nothing and is never clicked.
+// host sets it, and the immediate-mode GUI, which draws nothing: a GUI.Button is clicked when button 0 is
+// released over it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -118,9 +119,10 @@ namespace UnityEngine
 
     public static class GUI
     {
+        /// <summary>True in the frame button 0 is released with the pointer in the button (GUI space: y from the top).</summary>
         public static bool Button(Rect position, string text)
         {
-            return false;
+            return Input.GetMouseButtonUp(0) && position.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
         }
     }
 

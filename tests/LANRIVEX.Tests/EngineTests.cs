@@ -53,6 +53,49 @@ public class EngineTests
     }
 
     [Fact]
+    public void ForTestLinkSDK_AButtonAnswersATapAtThePointer()
+    {
+        EngineLoop.Reset();
+        System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+        Application.LogCallback onLog = (condition, stackTrace, type) => log.Add(condition);
+        Application.logMessageReceived += onLog;
+        new GameObject("ForTestLinkSDK").AddComponent<ForTestLinkSDK>();
+        Frames(1);
+
+        // "Purchase:BuyItem1", the second column's fifth button: x 340 to 640, y 500 to 600 from the top.
+        Input.SetMousePosition(new Vector3(490f, Screen.height - 550f, 0f));
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        Input.SetMouseButton(0, false);
+        Frames(2);
+        Application.logMessageReceived -= onLog;
+        EngineLoop.Reset();
+        Assert.Contains(log, l => l.StartsWith("[Link] result =CANCELED, gameInfo ={\"cp\":100,"));
+    }
+
+    [Fact]
+    public void SROptions_SetsTheLoggerAndTheTutorialFlags()
+    {
+        int saved = LANRIVEX.Utils.TerminalStorageParamator.Load("tutorial", 0);
+        string shown = null;
+        SROptionsPropertyChanged onChanged = (sender, name) => shown = SROptions.Current.Flags;
+        SROptions.Current.PropertyChanged += onChanged;
+        SROptions.Current.UseUnityLogger = false;
+        bool logger = TriLogger.IsUnityLogger;
+        SROptions.Current.UseUnityLogger = true;
+        SROptions.Current.EnableTutorialFlags();
+        string enabled = shown;
+        SROptions.Current.ResetTutorialFlags();
+        SROptions.Current.PropertyChanged -= onChanged;
+        LANRIVEX.Utils.TerminalStorageParamator.Save("tutorial", saved);
+
+        Assert.False(logger);
+        // FINISHED is TRAINING_FINISH under another name: its bit is listed twice.
+        Assert.Equal("[0, 1, 2, 3, 4, 5, 5, ]", enabled);
+        Assert.Equal("[]", shown);
+    }
+
+    [Fact]
     public void WWW_ReachesOnlyTheLocalServer()
     {
         string saved = Environment.GetEnvironmentVariable("LANRIVEX_SERVER");
