@@ -123,6 +123,24 @@ public class BattleTests : IDisposable
         Assert.Equal(1500u - expected, Hp(battle, 100));
     }
 
+    /// <summary>Fire Breath's impact shakes the battle camera: the camera group's MainCamera carries the
+    /// shaker, which moves it about its place for the short time (0.2 s) and puts it back.</summary>
+    [Fact]
+    public void FireBreath_ShakesTheMainCamera()
+    {
+        TutorialBossTask stage;
+        NewBattle(out stage, new byte[] { 1 }, new byte[] { 100 });
+        stage.m_shakeData = new ShakeData[13];
+        Transform camera = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("System/Cameras/cameraGroup"))).transform.Find("MainCameraPosition/MainCamera");
+        Vector3 place = camera.localPosition;
+
+        stage.CameraShake(new Skill(45057).shake_type_impact);
+        EngineLoop.Step();
+        Assert.NotEqual(place, camera.localPosition);
+        EngineLoop.Run(0.3f);
+        Assert.Equal(place, camera.localPosition);
+    }
+
     /// <summary>The critical rate is clamped to [0.01, 0.99]. Flame Slash's critical ratio (5) makes
     /// the raw rate negative, and a critical of 9999 against the dragon's 5 makes it far above 1: still
     /// about one hit in a hundred is critical in the first case, and one in a hundred is not in the
