@@ -166,6 +166,13 @@ public class StartTests : IDisposable
         Type("tap Pnl_Title/button0");
         TapUntil(() => Shown("pre_Pnl_LobbyScreen/list0/button0") && Screen().Contains("Lbl_name  \"Aria\""));
         Assert.Contains("stone  \"" + m_server.State.Count(m_server.State.Int("stacked_item.master_id.free_stone")) + "\"", Screen());
+
+        // The town's walker: its model plays the walk of the route's x scale (1) until the route ends (20 s), then the
+        // set's next walker comes.
+        LobbyWalkNpcComponent walker = UnityEngine.Object.FindObjectOfType<LobbyWalkNpcComponent>();
+        Assert.Equal("to_mob_001_000(Clone)", walker.name);
+        Assert.True(walker.transform.Find("model").GetComponent<Animation>().IsPlaying("walk"));
+        TapUntil(() => UnityEngine.Object.FindObjectOfType<LobbyWalkNpcComponent>().name == "to_mob_001_001(Clone)");
     }
 
     public void Dispose()
