@@ -126,7 +126,10 @@ namespace GameServer
                 // The player's total power as its equipment now gives it, for whatever the answer shows of it.
                 if (State.Player != null)
                     State.Player.TotalPower = TotalPowerOf(State.Player);
-                response = Authenticated(request) ? handler(request) : Error(State.ErrorCode("authenticate_failed"));
+                bool authenticated = Authenticated(request);
+                if (authenticated)
+                    State.LogIn();
+                response = authenticated ? handler(request) : Error(State.ErrorCode("authenticate_failed"));
             }
             byte[] bytes = new MsgPackSerializer().Serialize(response);
             context.Response.ContentType = "application/x-msgpack";
