@@ -113,16 +113,16 @@ public class MissionOptionTests
     {
         using (GameFixture game = new GameFixture())
         {
-            game.Server.State.Player.TotalPower = 1500;
             TotalPowerRankingController ranking = new TotalPowerRankingController();
             ranking.CreateUI();
             ranking.Open();
             string grid = "pre_Pnl_TotalPower_Ranking/scrollview/scrollview_grid/";
-            GameFixture.Pump(() => Find(grid + "rank_004/button/text0") != null && Label(grid + "rank_004/button/text0").Length > 0);
-            // Dorn 2200, Cleo 1800, the player 1500, Bram 1400, Aria 1000; the player's own place is third.
-            Assert.Equal(new[] { "Dorn", "Cleo", game.Server.State.Player.Name, "Bram", "Aria" },
-                Enumerable.Range(0, 5).Select(i => Label(grid + "rank_00" + i + "/button/text0")).ToArray());
-            Assert.Equal("3", Label("pre_Pnl_TotalPower_Ranking/list0/list1/text0"));
+            GameFixture.Pump(() => Find(grid + "rank_004/button/text0") != null && Label(grid + "rank_000/button/text0").Length > 0);
+            // Dorn 2200, Cleo 1800, Bram 1400, Aria 1000 and the player by the power of what its characters wear.
+            List<UserState> users = game.Server.State.Users.Values.OrderByDescending(u => u.TotalPower).ThenBy(u => u.FriendCode).ToList();
+            Assert.True(game.Server.State.Player.TotalPower > 0);
+            Assert.Equal(users.Select(u => u.Name).ToArray(), Enumerable.Range(0, 5).Select(i => Label(grid + "rank_00" + i + "/button/text0")).ToArray());
+            Assert.Equal((users.IndexOf(game.Server.State.Player) + 1).ToString(), Label("pre_Pnl_TotalPower_Ranking/list0/list1/text0"));
 
             GameFixture.Tap(grid + "rank_001/button");
             GameFixture.Pump(() => Find("pre_Pnl_OtherProfileDialog(Clone)/Lbl_name") != null || Find("pre_Pnl_OtherProfileDialog/Lbl_name") != null);
