@@ -55,6 +55,7 @@ public class CharacterMenuTask : LANRIVEX.Task.TaskBase
 	public override void OnAddTask()
 	{
 		base.OnAddTask();
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.Scene, LANRIVEX.Task.ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
 		LANRIVEX.Task.HeaderFooterTask.SetTask(
 			new LANRIVEX.Task.HeaderFooterTask.HeaderFooterSetting(
 				this,

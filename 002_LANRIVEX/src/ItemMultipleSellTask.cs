@@ -32,6 +32,11 @@ public class ItemMultipleSellTask : TaskBase
             {
                 view.Controller.UpdateList( G.ItemInventory.Inventory );
                 LoadingUITask.Hide( loadingFlag );
+                G.taskScheduler.PostMessage( TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null );
+                HeaderFooterTask.SetTask( new HeaderFooterTask.HeaderFooterSetting( this, true, true, () =>
+                {
+                    G.taskScheduler.PostMessage( TaskType.Scene, SceneTask.MessageID_TaskFinish, null );
+                } ) );
             } );
         } );
     }

@@ -53,6 +53,7 @@ public class JewelEnhanceTask : TaskBase
 		//デフォルトで「キャラクター」ボタンを光らせる
 		G.taskScheduler.SendMessage(TaskType.BaseMenuTask, (ushort)BaseMenuTask.eMessage.BaseFooterButtonRedraw, null);
 		//ヘッダにGenericHeaderを使う奴
+		G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
 		HeaderFooterTask.SetTask (new HeaderFooterTask.HeaderFooterSetting ( this, true, true, Back ) );
 	}
 

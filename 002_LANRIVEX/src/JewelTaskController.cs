@@ -232,6 +232,8 @@ public class JewelTaskController {
 	{
 		baseSelect.Close ();
 		G.taskScheduler.SendMessage (TaskType.BaseMenuTask, (ushort)CharacterListTask.eMessage.SelectBack, null);
+		// BaseMenuTask はこのゲームにないので、キャラクタートップへはシーンの終了で戻る
+		G.taskScheduler.PostMessage (TaskType.Scene, SceneTask.MessageID_TaskFinish, null);
 	}
 	
 	void GotoJewewSellConfirmFromSingle(JewelInfo sellJewel)

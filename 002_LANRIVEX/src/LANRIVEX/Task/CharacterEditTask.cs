@@ -21,6 +21,7 @@ namespace LANRIVEX.Task
 		public override void OnInitialize()
 		{
 			base.OnInitialize();
+			G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
 			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, OnClickBackButton));
 
 			// Open runs after the header and footer are set, and it needs the Setup done during

@@ -296,6 +296,7 @@ namespace LANRIVEX.Task
         public void UpdateUI()
         {
 			// フッターとヘッダーの表示.
+			G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
 			HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, OnClickBackButton));
 
 			//キャラクター表示.

@@ -50,6 +50,8 @@ namespace LANRIVEX.Task
 					MakeUI(() =>
 					{
 						LoadingUITask.Hide(loadingFlag);
+						G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
+						HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, Back));
 						if (firstItemId != 0)
 						{
 							detailComponent.Open(firstItemId);
@@ -85,6 +87,25 @@ namespace LANRIVEX.Task
 				baseSelectPanel.Open(null);
 				onComplete();
 			});
+		}
+
+		/// <summary>
+		/// 戻る: 開いている素材一覧か詳細を閉じ、一覧からはキャラクタートップへ
+		/// </summary>
+		void Back()
+		{
+			if (materialInventory.gameObject.activeSelf)
+			{
+				materialInventory.Close();
+			}
+			else if (detailComponent.gameObject.activeSelf)
+			{
+				detailComponent.Close();
+			}
+			else
+			{
+				G.taskScheduler.PostMessage(TaskType.Scene, SceneTask.MessageID_TaskFinish, null);
+			}
 		}
 
 		/// <summary>
