@@ -31,6 +31,7 @@ public class ItemMultipleSellTask : TaskBase
             view.initialize( () =>
             {
                 view.Controller.UpdateList( G.ItemInventory.Inventory );
+                view.Controller.ItemIconllList.Open();
                 LoadingUITask.Hide( loadingFlag );
                 G.taskScheduler.PostMessage( TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null );
                 HeaderFooterTask.SetTask( new HeaderFooterTask.HeaderFooterSetting( this, true, true, () =>
@@ -63,6 +64,9 @@ public class ItemMultipleSellTask : TaskBase
             case (ushort)eTaskEventID.ITEM_TAP:
                 ToggleSelect( (ItemInfo)message.param );
                 break;
+            case (ushort)eTaskEventID.ITEM_ENHANCE_SELL_UPDATE_SELECT:
+                UpdateSelect( (ItemInfo)message.param );
+                break;
             case (ushort)eTaskEventID.ITEM_ENHANCE_SELL_RESET_SELECT:
                 selectedItems.Clear();
                 view.Controller.SetSelectedItems( selectedItems );
@@ -92,6 +96,27 @@ public class ItemMultipleSellTask : TaskBase
         else if ( selectedItems.Count < Constants.ITEM_SELL_MAXIMUM )
         {
             selectedItems.Add( item );
+        }
+        view.Controller.SetSelectedItems( selectedItems );
+    }
+
+    /// <summary>
+    /// 入れ替わったアイテム(ロックなど)を選択にも映す。売れなくなった物は選択から外す。
+    /// </summary>
+    void UpdateSelect( ItemInfo item )
+    {
+        int index = selectedItems.FindIndex( selected => selected.Id == item.Id );
+        if ( index < 0 )
+        {
+            return;
+        }
+        if ( item.IsItemGuarded || item.IsEquiped() )
+        {
+            selectedItems.RemoveAt( index );
+        }
+        else
+        {
+            selectedItems[index] = item;
         }
         view.Controller.SetSelectedItems( selectedItems );
     }

@@ -1,5 +1,5 @@
 // Stand-in for NGUI 3.x: UIGrid, which lays its children out in cells of cellWidth by cellHeight,
-// maxPerLine to a line, in the order the sorting gives. It repositions at Start and when asked.
+// maxPerLine to a line, in the order the sorting gives. It repositions at Start, at the Update after it is enabled, and when asked.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -55,10 +55,10 @@ public class UIGrid : MonoBehaviour
         enabled = false;
     }
 
+    /// <summary>Runs while enabled: enabling the grid (or repositionNow) lays it out again at the next Update.</summary>
     protected virtual void Update()
     {
-        if (m_reposition)
-            Reposition();
+        Reposition();
         enabled = false;
     }
 

@@ -52,7 +52,7 @@ namespace LANRIVEX.Task
 						LoadingUITask.Hide(loadingFlag);
 						G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
 						HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, Back));
-						if (firstItemId != 0)
+						if (firstItemId != 0 && CanEvolveFurther(firstItemId))
 						{
 							detailComponent.Open(firstItemId);
 						}
@@ -109,11 +109,11 @@ namespace LANRIVEX.Task
 		}
 
 		/// <summary>
-		/// 素材を除いた所持アイテム
+		/// 素材と、進化の上限でないのに進化パターンのない装備を除いた所持アイテム
 		/// </summary>
 		List<ItemInfo> GetBaseItems()
 		{
-			return G.ItemInventory.Inventory.FindAll(info => !info.Master.IsMaterial);
+			return G.ItemInventory.Inventory.FindAll(info => !info.Master.IsMaterial && (info.IsEvolveLimit() || info.GetRequiredEvolveItem() != null));
 		}
 
 		public override object HandleMessage(Message message)
@@ -139,12 +139,12 @@ namespace LANRIVEX.Task
 		}
 
 		/// <summary>
-		/// 進化の上限にない装備か (上限の装備は一覧で無効表示、詳細は開かない)
+		/// 進化の上限になく、次の進化パターンのある装備か (上限の装備は一覧で無効表示、詳細は開かない)
 		/// </summary>
 		bool CanEvolveFurther(ulong itemId)
 		{
 			ItemInfo item = G.ItemInventory.Inventory.GetItemInfoById(itemId);
-			return item != null && !item.IsEvolveLimit();
+			return item != null && !item.IsEvolveLimit() && item.GetRequiredEvolveItem() != null;
 		}
 
 		/// <summary>
