@@ -38,6 +38,9 @@ public class EnhanceMaterialSelectItemIconComponent : RecyclableItemIconComponen
 
     protected override void OnReplaceItemIcon()
     {
+        // The icon turns its button off for rarity 0 (and a reused icon keeps that); every material
+        // can be tapped here, so the button and its collider are turned on again first.
+        Icon.SetActiveButton(true);
         Icon.IsEnabled = true;
         // Items that cannot be used as material are always covered.
         Icon.SetCoverSprite(!currentItemInfo.IsSelectableEnhanceMaterial());

@@ -87,6 +87,21 @@ public class JewelEnhanceTask : TaskBase
 
 
 
+	/// <summary>
+	/// タスクの独自データ読込: 宝石はロビーのチャット接続でしか取られないので、画面の前に取る
+	/// </summary>
+	public override System.Collections.IEnumerator LoadTaskData()
+	{
+		yield return G.dataloadManager.StartCoroutine(base.LoadTaskData());
+
+		bool isLoaded = false;
+		G.JewelInventory.UpdateInventory((jewels, response) => { isLoaded = true; });
+		while (!isLoaded)
+		{
+			yield return null;
+		}
+	}
+
 	public override void LoadBackground()
 	{
 		//どこのフォルダに飛ぶか直接指定あるのみ

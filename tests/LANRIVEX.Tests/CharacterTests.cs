@@ -267,13 +267,14 @@ public class CharacterTests
             GameFixture.Tap(EQUIP + "Tab_main/Slot_weapon0/pre_Btn_ItemIcon_EquipSkill(Clone)");
             GameFixture.Frames(10);
             UIGrid grid = Find(CHANGE + "ScrollView/Grid_items").GetComponent<UIGrid>();
-            // The order of these five among whatever else the knight may wear in that slot.
+            // The order of these five, as the grid lays them out, among whatever else the knight may wear in that slot.
             ulong[] mine = { worn.Id, rare.Id, second.Id, third.Id, newest.Id };
-            List<ulong> Shown() { return grid.GetChildList().Select(t => t.GetComponent<ItemOutlineBannerComponent>().currentItemInfo.Id).Where(id => mine.Contains(id)).ToList(); }
+            List<ulong> Shown() { return grid.transform.Cast<UnityEngine.Transform>().OrderBy(t => -t.localPosition.y).ThenBy(t => t.localPosition.x).Select(t => t.GetComponent<ItemOutlineBannerComponent>().currentItemInfo.Id).Where(id => mine.Contains(id)).ToList(); }
             Assert.Equal(new[] { newest.Id, worn.Id, rare.Id, second.Id, third.Id }, Shown());
 
             GameFixture.Tap(CHANGE + "Pop_sort");
             GameFixture.Tap(CHANGE + "Pop_sort/Drop-down List/" + String.ConvertString(85549u));
+            GameFixture.Frames(2);
             Assert.Equal(new[] { worn.Id, rare.Id, second.Id, third.Id, newest.Id }, Shown());
         }
     }
@@ -295,8 +296,11 @@ public class CharacterTests
             List<int> hairs = game.Server.State.Rows("avatar_hair").Where(row => PlayerState.Number(row, "exclusive_flag") == 0).Select(row => PlayerState.Number(row, "id")).ToList();
             List<int> faces = game.Server.State.Rows("avatar_face").Where(row => PlayerState.Number(row, "exclusive_flag") == 0).Select(row => PlayerState.Number(row, "id")).ToList();
 
-            // The hair tab opens first: the second style, in the colour worn.
-            int style = hairs.First(hair => (hair & 0xFFFF0000) != (knight.HairCode & 0xFFFF0000));
+            // The hair tab opens first: the worn style's second colour, then the second style in that colour.
+            GameFixture.Tap(Find(EDIT + "ScrollView_sub/Grid_icons").transform.GetChild(1).Find("Btn_select").gameObject);
+            GameFixture.Pump(() => knight.HairCode == hairs[1]);
+            GameFixture.Frames(30);
+            int style = hairs.Last(hair => (hair & 0xFFFF0000) != (knight.HairCode & 0xFFFF0000));
             GameFixture.Tap(Find(EDIT + "ScrollView_main/Grid_icons").transform.GetChild(1).Find("Btn_select").gameObject);
             GameFixture.Pump(() => knight.HairCode == style);
             GameFixture.Frames(30);

@@ -222,9 +222,9 @@ public class GameFixture : IDisposable
 
         public override object HandleMessage(Message message)
         {
-            if (message.ID == CommonUITask.MessageID_ShowModalDialog)
+            if (message.ID == CommonUITask.MessageID_ShowModalDialog || message.ID == CommonUITask.MessageID_ShowSystemDialog)
                 Shown.Add((CommonModalWindowData)message.param);
-            else if (message.ID == CommonUITask.MessageID_CloseModalDialog && message.param != null)
+            else if ((message.ID == CommonUITask.MessageID_CloseModalDialog || message.ID == CommonUITask.MessageID_CloseSystemDialog) && message.param != null)
                 ((Action)message.param)();
             return null;
         }

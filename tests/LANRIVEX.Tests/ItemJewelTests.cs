@@ -14,6 +14,7 @@ public class ItemJewelTests : IDisposable
 {
     const uint BRONZE_SWORD = 65792;
     const uint IRON_SWORD = 131328;
+    const uint STEEL_SWORD = 196864;
     const uint COPPER_RING = 302055680;
     const uint LEATHER_HELM = 201392384;
     const uint TRAINING_STONE = 352387328;
@@ -109,12 +110,15 @@ public class ItemJewelTests : IDisposable
     {
         ItemInfo sword = Owned(IRON_SWORD);
         m_game.Player.Items[sword.Id].Level = 30;
+        ulong steel = m_game.Server.State.NewItem((int)STEEL_SWORD).Id;
         Refresh();
         uint gold = G.UserInfo.gold - Owned(IRON_SWORD).CalcEvolvePrice();
         G.taskScheduler.AddTask(new ItemEvolveTask(0));
         GameFixture.Frames(5);
-        // An N item is at its evolution limit: its detail does not open; the R sword's does.
+        // An N item is at its evolution limit, the SR steel sword has no evolve pattern: their detail does not
+        // open; the R sword's does.
         G.taskScheduler.PostMessage(TaskType.ItemEvolve, TaskEventId.SELECT_ITEM, Owned(BRONZE_SWORD).Id);
+        G.taskScheduler.PostMessage(TaskType.ItemEvolve, TaskEventId.SELECT_ITEM, steel);
         GameFixture.Frames(2);
         Assert.Null(Find("pre_Pnl_EvolveMix"));
         G.taskScheduler.PostMessage(TaskType.ItemEvolve, TaskEventId.SELECT_ITEM, sword.Id);
@@ -262,11 +266,15 @@ public class ItemJewelTests : IDisposable
     public void Jewels_FromTheMenu_SetARubyInTheSword_ThenEnhanceIt()
     {
         OpenMenu();
+        // As after the login: no jewels read yet (only the lobby's chat would read them).
+        G.JewelInventory = new JewelInventory();
         GameFixture.Tap(MENU + "Btn_gem");
         const string ICON = "grid/ItemIcon_000/";
         GameFixture.Pump(() => Find("pre_Pnl_Mix_baseSelect/" + ICON) != null && !LoadTaskManager.IsLoading());
         GameFixture.Tap("pre_Pnl_Mix_baseSelect/" + ICON + "pre_Btn_ItemIcon_Equip(Clone)");
         GameFixture.Frames(5);
+        // The jewels are read before the screen.
+        Assert.Equal(m_game.Player.Jewels.Count.ToString(), Find("pre_Pnl_GemTop/list1/list0/text0").GetComponent<UILabel>().text);
         Assert.Equal(Owned(BRONZE_SWORD).Master.name_str_id, Find("pre_Pnl_GemTop/list0/node0/pre_Grp_itemGemDetail(Clone)/list0/text0").GetComponent<UILabel>().text);
 
         // The ruby series, its one jewel, set, and the change confirmed.
@@ -342,6 +350,11 @@ public class ItemJewelTests : IDisposable
         GameFixture.Tap("pre_Pnl_Mix_baseSelect/grid/ItemIcon_000/pre_Btn_ItemIcon_Equip(Clone)");
         GameFixture.Tap("pre_Pnl_PowerUpMix_AddDetail/list3/button0/pre_Btn_ItemIcon_Equip(Clone)");
         GameFixture.Frames(5);
+        ItemEnhanceTask task = (ItemEnhanceTask)G.taskScheduler.GetTask(TaskType.ItemEnhance);
+        // An N material picked by hand, then the list cleared and picked by itself.
+        GameFixture.Tap("pre_Pnl_PowerUpMix_materialList/grid/ItemIcon_001/pre_Btn_ItemIcon_Equip(Clone)");
+        Assert.Equal(0, G.ItemInventory.Inventory.GetItemInfoById(Assert.Single(task.materialIds)).EvolveRarity());
+        GameFixture.Tap("pre_Pnl_PowerUpMix_materialList/button1");
         GameFixture.Tap("pre_Pnl_PowerUpMix_materialList/button0");
         GameFixture.Tap("pre_Pnl_PowerUpMix_materialList/button2");
         GameFixture.Pump(() => Find("pre_Pnl_PowerUpMix_AddDetail/button0") != null);
@@ -349,13 +362,51 @@ public class ItemJewelTests : IDisposable
         // The skip button shows with the animation, once the server has answered; it ends the animation
         // and the result shows the level the server keeps.
         GameFixture.Pump(() => Find("pre_Pnl_PowerUpMix_Animation/button1") != null);
-        ItemEnhanceTask task = (ItemEnhanceTask)G.taskScheduler.GetTask(TaskType.ItemEnhance);
         Assert.Equal((int)ItemEnhanceTask.UIStateType.EnhanceAnimation, task.CurrentUIState.Value);
         GameFixture.Tap("pre_Pnl_PowerUpMix_Animation/button1");
         GameFixture.Pump(() => task.CurrentUIState.Value == (int)ItemEnhanceTask.UIStateType.EnhanceResult);
         int level = m_game.Player.Items[task.baseItemId.Value].Level;
         Assert.True(level > 1);
         GameFixture.Pump(() => Find("pre_Pnl_PowerUpMix_Result/list0/text3").GetComponent<UILabel>().text == level.ToString());
+    }
+
+    [Fact]
+    public void Sale_FromTheMenu_DropsAnItemLockedWhileChosen_StaysOnARefusal_AndGoesBack()
+    {
+        GameFixture.Dialogs dialogs = OpenMenu();
+        // The lobby leaves the header's back locked; the sale unlocks it.
+        HeaderFooterTask.SetEnableReturnButton(false);
+        GameFixture.Tap(MENU + "Grp_menu/Btn_sell");
+        GameFixture.Pump(() => Find("pre_Pnl_ItemSaleList/grid/ItemIcon_000") != null && !LoadTaskManager.IsLoading());
+        UIButton sell = Find("pre_Pnl_ItemSaleList/button2").GetComponent<UIButton>();
+        ItemInfo ring = Owned(COPPER_RING);
+        G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_TAP, ring);
+        GameFixture.Frames(2);
+        Assert.True(sell.isEnabled);
+        bool locked = false;
+        G.ItemInventory.ItemApi.ApiItemGuard(ring.Id, true, info => locked = true);
+        GameFixture.Pump(() => locked);
+        Assert.False(sell.isEnabled);
+
+        // Locked elsewhere (the server knows, the list not): the refusal says so and the sale stays.
+        ItemInfo helm = Owned(LEATHER_HELM);
+        m_game.Player.Items[helm.Id].Guard = true;
+        G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_TAP, helm);
+        G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_ENHANCE_SELL_CONFIRM, null);
+        GameFixture.Frames(2);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+        GameFixture.Pump(() => dialogs.Shown.Count == 2);
+        Assert.Equal(LANRIVEX.Tables.String.ConvertString(394323), dialogs.Shown[1].text);
+        dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.close);
+        GameFixture.Frames(5);
+        Assert.False(WebRequestManager.IsEmergenceFatalApiError);
+        Assert.NotNull(Find("pre_Pnl_ItemSaleList/grid/ItemIcon_000"));
+
+        // The header's back goes to the menu, and the list goes with the sale.
+        GameFixture.Tap("Pnl_HeaderFooter/Grp_header/button1");
+        GameFixture.Pump(() => Find(MENU + "Grp_characters") != null && !LoadTaskManager.IsLoading());
+        Assert.False(G.taskScheduler.IsTask(TaskType.ItemSell));
+        Assert.Null(UnityEngine.GameObject.Find(UIManager.UI_ROOT_NAME).transform.Find("pre_Pnl_ItemSaleList"));
     }
 
     [Fact]
