@@ -171,6 +171,8 @@ public class SocialTests
         using (OtherMember cleo = new OtherMember(game, Other(game, "Cleo").FriendCode, 1))
         {
             game.Player.Friends[Other(game, "Aria").FriendCode] = PlayerState.Now();
+            // Five minutes after the login: Aria, who logs in with the player, is still online.
+            Other(game, "Aria").LastLoginAt = game.Player.LastLoginAt -= 300;
             StartLobbyChat(game);
             GameFixture.Pump(() => aria.SawMember(game.Player.FriendCode));
             GameFixture.Wait(1100);
@@ -221,6 +223,28 @@ public class SocialTests
             Assert.DoesNotContain(game.Player.FriendCode, aria.Received.Last(p => (int)p["id"] == 2)["params"].AsArray().Select(code => (string)code));
             GameFixture.Type(LobbyTabs + "Inp_channel", "0");
             Assert.Equal("123", channel.value);
+        }
+    }
+
+    [Fact]
+    public void ChannelChange_ShowsTheNewChannelsLinesOnceAndNoneOfTheOld()
+    {
+        using (GameFixture game = new GameFixture())
+        using (OtherMember aria = new OtherMember(game, Other(game, "Aria").FriendCode, 1))
+        using (OtherMember cleo = new OtherMember(game, Other(game, "Cleo").FriendCode, 2))
+        {
+            aria.Send(new JsonObject { ["id"] = 2, ["msg"] = new JsonArray("one", "Aria", 1, 1, Other(game, "Aria").FriendCode, (int)eCHAT_MESSAGE_TYPE.CHANNEL, new JsonArray()) });
+            cleo.Send(new JsonObject { ["id"] = 2, ["msg"] = new JsonArray("two", "Cleo", 1, 1, Other(game, "Cleo").FriendCode, (int)eCHAT_MESSAGE_TYPE.CHANNEL, new JsonArray()) });
+            StartLobbyChat(game);
+            GameFixture.Pump(() => LogTexts("Grd_log_channel(Clone)").Contains("one"));
+            GameFixture.Wait(1100);
+
+            GameFixture.Type(LobbyTabs + "Inp_channel", "2");
+            GameFixture.Pump(() => LogTexts("Grd_log_channel(Clone)").Contains("two"));
+            // Past the 10 s after which a close taken for a lost connection would have it join again.
+            GameFixture.Frames(400);
+            GameFixture.Wait(500);
+            Assert.Equal(new[] { "two" }, LogTexts("Grd_log_channel(Clone)"));
         }
     }
 
