@@ -53,10 +53,7 @@ namespace Host
             GameObject camera = new GameObject("UICamera");
             camera.layer = UILayer;
             camera.transform.parent = root.transform;
-            // NGUI's camera is orthographic; the widgets here are in pixels (the root is not scaled), so it sees half the screen's height either way.
-            Camera uiCamera = camera.AddComponent<Camera>();
-            uiCamera.orthographic = true;
-            uiCamera.orthographicSize = Screen.height / 2f;
+            camera.AddComponent<Camera>();
             camera.AddComponent<UICamera>();
             GameObject backListener = new GameObject("HiddenBackEventListener");
             backListener.layer = UILayer;
