@@ -117,7 +117,9 @@ namespace GameServer
             ExchangeStoreLineup lineup = LineupOf(row);
             if (lineup.IsSoldOut)
                 return Error(State.ErrorCode("reached_exchangable_amount_limit"));
-            if (lineup.Item.IsItem && State.Player.Items.Count >= State.Player.ItemLimitCount)
+            // The item's kind by the server's own type names: the game's Constants are set only by its constant/list handling.
+            bool isItem = lineup.Item.Type == State.Strings["abstract_item.type.item"];
+            if (isItem && State.Player.Items.Count >= State.Player.ItemLimitCount)
                 return Error(State.ErrorCode("inventory_item_full"));
 
             int currency = lineup.CurrencyItem.Id;
@@ -137,12 +139,12 @@ namespace GameServer
 
             for (int i = 0; i < lineup.Item.Count; i++)
             {
-                if (lineup.Item.IsItem)
+                if (isItem)
                     State.NewItem(lineup.Item.Id);
-                else if (lineup.Item.IsJewelItem)
+                else if (lineup.Item.Type == State.Strings["abstract_item.type.jewel"])
                     State.NewJewel(lineup.Item.Id);
             }
-            if (lineup.Item.IsStackedItem)
+            if (lineup.Item.Type == State.Strings["abstract_item.type.stacked_item"])
                 State.Add(lineup.Item.Id, lineup.Item.Count);
 
             return new ExchangeResponse

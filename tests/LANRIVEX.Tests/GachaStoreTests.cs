@@ -354,8 +354,8 @@ public class GachaStoreTests
     }
 
     /// <summary>
-    /// An exchange spends its price in hero points (the game's count too) and gives the item; a lineup of a
-    /// total limit, once sold out, is no longer listed.
+    /// An exchange spends its price in hero points (the game's count too) and gives the item, which the game's
+    /// list then shows; a lineup of a total limit, once sold out, is no longer listed.
     /// </summary>
     [Fact]
     public void Exchange_SpendsHeroPointsAndGivesTheItem_SoldOutLineupIsNoLongerListed()
@@ -377,6 +377,10 @@ public class GachaStoreTests
             Assert.Equal(points - 300, G.StackedItemInventory.GetCount((uint)hero));
             Assert.Equal((int)points - 300, game.Server.State.Count(hero));
             Assert.Equal(crystals + 1, game.Server.State.Count(crystal.Item.Id));
+            // The game's own list takes the item in at once, as the item box reads it.
+            G.StackedItemInventory.UpdateInventory((list, type) => { });
+            GameFixture.Pump(() => !G.StackedItemInventory.IsUpdate);
+            Assert.Equal((uint)crystals + 1, G.StackedItemInventory.GetCount((uint)crystal.Item.Id));
             Assert.DoesNotContain(ListLineups(), lineup => lineup.LineupId == 3);
         }
     }

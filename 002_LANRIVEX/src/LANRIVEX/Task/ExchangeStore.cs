@@ -47,6 +47,11 @@ namespace LANRIVEX.Task
             // 魔法石所持数
             G.UserInfo.stone = new UserInfo.StoneInfo(apiExchange.ApiResponse.Value.Stones);
 
+            // 交換したアイテムはサーバーで付与済みなので、インベントリは次に開くときに取り直させる
+            G.ItemInventory.IsUpdate = true;
+            G.StackedItemInventory.IsUpdate = true;
+            G.JewelInventory.IsUpdate = true;
+
             // Success is reported only after the player data has been updated.
             onFinish(true);
         }
