@@ -253,6 +253,7 @@ public class OptionProfileComponent : GameObjectListComponentBase {
 	private void OnApiUserNameComplete(LANRIVEX.Api.ApiBase data, string newName)
 	{
 		G.UserInfo.username = newName;
+		this.oldUserName = newName;
 		// Profile gets the new name queued while Option is notified at once.
 		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, (ushort)20002, newName);
 		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (ushort)20002, null);
@@ -327,6 +328,7 @@ public class OptionProfileComponent : GameObjectListComponentBase {
 		// Reads the input rather than the sent value, so an edit made while waiting would be
 		// stored instead.
 		G.UserInfo.usercomment = this.commentInput.value;
+		this.oldUserComment = G.UserInfo.usercomment;
 		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (ushort)20003, null);
 	}
 

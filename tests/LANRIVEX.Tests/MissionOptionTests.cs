@@ -104,6 +104,11 @@ public class MissionOptionTests
             // The newline goes, then the cut to 20.
             Assert.Equal("Good luck everyonese", game.Server.State.Player.Comment);
             Assert.Equal("Brammy", G.UserInfo.username);
+            // A refusal after them puts back the new name and comment, not those the profile opened with.
+            GameFixture.Type("Pre_Pnl_Menu_profile/button0", "B");
+            Assert.Equal("Brammy", Label("Pre_Pnl_Menu_profile/button0/Lbl_name"));
+            GameFixture.Type("Pre_Pnl_Menu_profile/button1", "cheat");
+            Assert.Equal("Good luck everyonese", Label("Pre_Pnl_Menu_profile/button1/Lbl_comment"));
             Assert.Empty(game.Exceptions);
         }
     }
