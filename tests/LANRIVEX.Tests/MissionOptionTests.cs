@@ -248,6 +248,8 @@ public class MissionOptionTests
             inbox.Open();
             // The welcome gifts, the login bonus (gold) and the ticket.
             GameFixture.Pump(() => Find("Pre_Pnl_Menu_message/scroll_view/grid") != null && Find("Pre_Pnl_Menu_message/scroll_view/grid").transform.childCount == 4);
+            // The warning that there is nothing to receive does not show while messages are listed.
+            Assert.DoesNotContain(Find("Pre_Pnl_Menu_message").GetComponentsInChildren<UILabel>(), label => label.text == G.stringsParamHolder.Param<string>(85563u, 1));
 
             // The welcome stones expire meanwhile; the gold is at its maximum, so both gold messages stay.
             game.Server.State.Player.Messages.Find(m => m.ItemType == Message.MessageItemType.FreeCp).ExpiresAt = PlayerState.Now() - 1;
