@@ -84,10 +84,10 @@ namespace GameServer
 
         /// <summary>
         /// The features whose covers read "Unlocks after the tutorial" (the character screens' basic buttons, the
-        /// lobby menu, the gacha), the fellows and the header menu (one cover text), others' profiles and the
-        /// inbox: by RestrictionFeatureModel's ids.
+        /// lobby menu, the gacha), the fellows and the header menu (one cover text), others' profiles, the board and
+        /// the inbox: by RestrictionFeatureModel's ids.
         /// </summary>
-        static readonly int[] s_afterTutorialFeatures = { 1, 2, 4, 5, 7, 8, 12 };
+        static readonly int[] s_afterTutorialFeatures = { 1, 2, 4, 5, 7, 8, 11, 12 };
 
         /// <summary>
         /// The features the player has unlocked: those after the tutorial once its stage is cleared (the tutorial

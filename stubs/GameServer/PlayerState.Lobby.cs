@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the lobby's state (the missions' progress, the arena plays, the campaigns and event banners
+// Stand-in for the game's servers: the lobby's state (the missions' progress, the arena plays, the campaigns
 // running).
 using System.Collections.Generic;
 using LANRIVEX.Api;
@@ -24,7 +24,5 @@ namespace GameServer
     {
         /// <summary>The campaigns running now (none unless a test starts one).</summary>
         public readonly List<ActiveCampaign> Campaigns = new List<ActiveCampaign>();
-        /// <summary>The event banners shown now (none unless a test puts one up).</summary>
-        public readonly List<EventBanner> EventBanners = new List<EventBanner>();
     }
 }

@@ -18,7 +18,25 @@ namespace GameServer
             Add("mission/list", MissionList);
             Add("campaign/list", request => new CampaignListResponse { Value = new CampaignListResponseData { Campaigns = State.Campaigns } });
             Add("arena/list", ArenaList);
-            Add("event_banner/info", request => new EventBannerResponse { Value = new EventBannerResponseData { EventBanners = State.EventBanners } });
+            Add("event_banner/info", EventBannerInfo);
+        }
+
+        /// <summary>The event banners of its own event_banners.csv (one, current until 2038), each opening its page on the web host.</summary>
+        ApiResponseBase EventBannerInfo(ApiRequest request)
+        {
+            List<EventBanner> banners = new List<EventBanner>();
+            foreach (Dictionary<string, string> row in State.Rows("event_banners"))
+            {
+                banners.Add(new EventBanner
+                {
+                    BannerCode = row["banner_code"],
+                    StartAt = PlayerState.Number(row, "start_at"),
+                    EndAt = PlayerState.Number(row, "end_at"),
+                    ViewLocation = PlayerState.Number(row, "view_location"),
+                    TransitionUrl = WebHost + row["transition_path"],
+                });
+            }
+            return new EventBannerResponse { Value = new EventBannerResponseData { EventBanners = banners } };
         }
 
         /// <summary>The missions of the master table of the types asked for, with the player's progress.</summary>

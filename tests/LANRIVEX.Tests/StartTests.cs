@@ -131,7 +131,8 @@ public class StartTests : IDisposable
     /// <summary>
     /// A new player's way, typed: the title, the terms, the tutorial battle fought turn by turn from the command input
     /// to its win, the naming (a one-letter name refused), the town with the name in the header, the guides to the
-    /// characters and back, and to the basic-training stage's first turn; a second start logs in with the stored code into the town.
+    /// characters and back, and to the basic-training stage's first turn; a second start logs in with the stored code into the
+    /// town, whose board and event banner answer.
     /// </summary>
     [Fact]
     public void NewPlayer_TutorialBattleAndNamingToTheTown_ThenASecondStartStraightToTheTown()
@@ -166,6 +167,10 @@ public class StartTests : IDisposable
         Type("tap Pnl_Title/button0");
         TapUntil(() => Shown("pre_Pnl_LobbyScreen/list0/button0") && Screen().Contains("Lbl_name  \"Aria\""));
         Assert.Contains("stone  \"" + m_server.State.Count(m_server.State.Int("stacked_item.master_id.free_stone")) + "\"", Screen());
+        // The board clears its mission; the event banner opens its page.
+        int board = PlayerState.Number(m_server.State.Rows("missiondata").Find(r => PlayerState.Number(r, "link_type") == (int)LANRIVEX.Tables.Mission.eLINK.LOBI), "id");
+        TapUntil(() => m_server.State.Player.MissionProgress.ContainsKey(board), "pre_Pnl_LobbyScreen/button2");
+        TapUntil(() => Shown("pre_Pnl_CommonUI/webviewNormal modal/button0"), "pre_Pnl_LobbyScreen/button4");
     }
 
     public void Dispose()
