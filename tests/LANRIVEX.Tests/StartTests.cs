@@ -170,14 +170,16 @@ public class StartTests : IDisposable
 
         // The town's walker: its model plays the walk of the route's x scale (1) until the route ends (20 s), then the
         // set's next walker comes.
+        // (The set's first walker is drawn at random.)
         LobbyWalkNpcComponent walker = UnityEngine.Object.FindObjectOfType<LobbyWalkNpcComponent>();
-        Assert.Equal("to_mob_001_000(Clone)", walker.name);
+        string first = walker.name;
         Assert.True(walker.transform.Find("model").GetComponent<Animation>().IsPlaying("walk"));
-        TapUntil(() => UnityEngine.Object.FindObjectOfType<LobbyWalkNpcComponent>().name == "to_mob_001_001(Clone)");
-        // The board clears its mission; the event banner opens its page.
+        TapUntil(() => UnityEngine.Object.FindObjectOfType<LobbyWalkNpcComponent>().name != first);
+        // The board clears its mission; the event banner opens its page (the day's news page closed first).
+        const string Page = "pre_Pnl_CommonUI/webviewNormal modal/button0";
         int board = PlayerState.Number(m_server.State.Rows("missiondata").Find(r => PlayerState.Number(r, "link_type") == (int)LANRIVEX.Tables.Mission.eLINK.LOBI), "id");
-        TapUntil(() => m_server.State.Player.MissionProgress.ContainsKey(board), "pre_Pnl_LobbyScreen/button2");
-        TapUntil(() => Shown("pre_Pnl_CommonUI/webviewNormal modal/button0"), "pre_Pnl_LobbyScreen/button4");
+        TapUntil(() => m_server.State.Player.MissionProgress.ContainsKey(board) && !Shown(Page), Page, "pre_Pnl_LobbyScreen/button2");
+        TapUntil(() => Shown(Page), "pre_Pnl_LobbyScreen/button4");
     }
 
     public void Dispose()
