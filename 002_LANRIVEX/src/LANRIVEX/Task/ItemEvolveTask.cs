@@ -50,7 +50,9 @@ namespace LANRIVEX.Task
 					MakeUI(() =>
 					{
 						LoadingUITask.Hide(loadingFlag);
-						if (firstItemId != 0)
+						G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
+						HeaderFooterTask.SetTask(new HeaderFooterTask.HeaderFooterSetting(this, true, true, Back));
+						if (firstItemId != 0 && CanEvolveFurther(firstItemId))
 						{
 							detailComponent.Open(firstItemId);
 						}
@@ -88,11 +90,30 @@ namespace LANRIVEX.Task
 		}
 
 		/// <summary>
-		/// 素材を除いた所持アイテム
+		/// 戻る: 開いている素材一覧か詳細を閉じ、一覧からはキャラクタートップへ
+		/// </summary>
+		void Back()
+		{
+			if (materialInventory.gameObject.activeSelf)
+			{
+				materialInventory.Close();
+			}
+			else if (detailComponent.gameObject.activeSelf)
+			{
+				detailComponent.Close();
+			}
+			else
+			{
+				G.taskScheduler.PostMessage(TaskType.Scene, SceneTask.MessageID_TaskFinish, null);
+			}
+		}
+
+		/// <summary>
+		/// 素材と、進化の上限でないのに進化パターンのない装備を除いた所持アイテム
 		/// </summary>
 		List<ItemInfo> GetBaseItems()
 		{
-			return G.ItemInventory.Inventory.FindAll(info => !info.Master.IsMaterial);
+			return G.ItemInventory.Inventory.FindAll(info => !info.Master.IsMaterial && (info.IsEvolveLimit() || info.GetRequiredEvolveItem() != null));
 		}
 
 		public override object HandleMessage(Message message)
@@ -118,12 +139,12 @@ namespace LANRIVEX.Task
 		}
 
 		/// <summary>
-		/// 進化の上限にない装備か (上限の装備は一覧で無効表示、詳細は開かない)
+		/// 進化の上限になく、次の進化パターンのある装備か (上限の装備は一覧で無効表示、詳細は開かない)
 		/// </summary>
 		bool CanEvolveFurther(ulong itemId)
 		{
 			ItemInfo item = G.ItemInventory.Inventory.GetItemInfoById(itemId);
-			return item != null && !item.IsEvolveLimit();
+			return item != null && !item.IsEvolveLimit() && item.GetRequiredEvolveItem() != null;
 		}
 
 		/// <summary>
