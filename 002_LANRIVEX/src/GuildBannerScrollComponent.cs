@@ -43,7 +43,7 @@ public class GuildBannerScrollComponent : MonoBehaviour
             GrpGuildBannerComponent banner = NGUITools.AddChild(grid.gameObject, prefab).AddComponent<GrpGuildBannerComponent>();
             banner.SetGuildSummary(summary);
             LANRIVEX.Api.GuildSummary target = summary;
-            banner.OnPushDetail = () => controller.OpenOtherGuild(target);
+            banner.OnPushDetail = () => controller.OpenOtherGuild(target.Id);
         }
 
         grid.DelayReposition();

@@ -1,5 +1,5 @@
 // Stand-in for the game's servers: the guilds (create, show, search, settings, leave, members), the
-// applications to a guild and a guild's invitations.
+// applications to a guild, a guild's invitations and the guild rankings.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +35,47 @@ namespace GameServer
             Add("guild_membership_invitation/list", request => new GuildMembershipInvitationListResponse { Value = new GuildMembershipInvitationListResponseData { GuildSummaries = State.Guilds.Values.Where(guild => guild.Invitations.ContainsKey(State.Player.FriendCode)).Select(SummaryOf).ToList() } });
             Add("guild_membership_invitation/accept", AcceptInvitation);
             Add("guild_membership_invitation/reject", RejectInvitation);
+
+            Add("ranking/guild_hero_point/top_rankers", request =>
+            {
+                GuildPointRanker own;
+                GuildPointRanking current = GuildRanking(HeroPointsOf, request.Read<RankingGuildHeroPointTopRankersRequest>()?.Limit ?? 0, out own);
+                return new RankingGuildHeroPointTopRankersResponse { Value = new RankingGuildHeroPointTopRankersResponseData { Current = current, Previous = PreviousGuildRanking(), Own = own } };
+            });
+            Add("ranking/guild_arena_point/top_rankers", request =>
+            {
+                GuildPointRanker own;
+                GuildPointRanking current = GuildRanking(State.ArenaRate, request.Read<RankingGuildArenaPointTopRankersRequest>()?.Limit ?? 0, out own);
+                return new RankingGuildArenaPointTopRankersResponse { Value = new RankingGuildArenaPointTopRankersResponseData { Current = current, Previous = PreviousGuildRanking(), Own = own } };
+            });
+        }
+
+        /// <summary>A member's hero points: what the player holds of them; another user, a hundred a level.</summary>
+        int HeroPointsOf(UserState user)
+        {
+            return user == State.Player ? State.Count(State.Int("stacked_item.master_id.store_point.hero")) : user.Level * 100;
+        }
+
+        /// <summary>
+        /// This week's guilds by the points of their members, the highest first (the lower id first among
+        /// equals), up to the limit; own is the player's guild (null: none).
+        /// </summary>
+        GuildPointRanking GuildRanking(Func<UserState, int> points, int limit, out GuildPointRanker own)
+        {
+            int today = PlayerState.Now() / DAY * DAY;
+            List<GuildPointRanker> rankers = State.Guilds.Values.Select(guild => new GuildPointRanker { Id = guild.Id, Name = guild.Name, Point = guild.Members.Sum(code => points(State.Users[code])) })
+                .OrderByDescending(ranker => ranker.Point).ThenBy(ranker => ranker.Id).ToList();
+            for (int i = 0; i < rankers.Count; i++)
+                rankers[i].RankingNullable = i + 1;
+            own = rankers.FirstOrDefault(ranker => ranker.Id == State.Player.GuildId);
+            return new GuildPointRanking { StartAtNullable = today, EndAtNullable = today + 7 * DAY, Rankers = rankers.Take(limit).ToList() };
+        }
+
+        /// <summary>The week before had no points.</summary>
+        GuildPointRanking PreviousGuildRanking()
+        {
+            int today = PlayerState.Now() / DAY * DAY;
+            return new GuildPointRanking { StartAtNullable = today - 7 * DAY, EndAtNullable = today, Rankers = new List<GuildPointRanker>() };
         }
 
         Guild GuildOf(GuildState guild)

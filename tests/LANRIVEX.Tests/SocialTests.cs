@@ -381,6 +381,147 @@ public class SocialTests
         }
     }
 
+    const string GuildTab = "pre_Pnl_CompanyTop/Grp_guild/pre_Grp_company_guild(Clone)/";
+    const string GuildUser = GuildTab + "Grp_master/Grd_users/pre_Grp_guild_user(Clone)";
+
+    /// <summary>The fellows screen turned to its guild tab, the recommended guilds shown.</summary>
+    static void OpenGuildTab(GameFixture game)
+    {
+        OpenFellows(game);
+        GameFixture.Tap("pre_Pnl_CompanyTop/Grp_tabs/Tgl_guild");
+        GameFixture.Pump(() => Find(GuildTab + "Scr_list/Grd_list/pre_Grp_guild_banner(Clone)") != null);
+    }
+
+    [Fact]
+    public void GuildTab_CreatesAGuild_AnEmptyNameRefused_AndItsOwnerChangesItsInformation()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            OpenGuildTab(game);
+            GameFixture.Tap(GuildTab + "Grp_create/Btn_create");
+            GameFixture.Pump(() => dialogs.Shown.Count == 1);
+            Assert.Equal("Enter a guild name.", dialogs.Shown[0].text);
+            Assert.False(G.UserInfo.IsGuild);
+
+            GameFixture.Type(GuildTab + "Grp_create/Inp_guildName", "Lanterns of the North");
+            GameFixture.Tap(GuildTab + "Grp_create/Btn_create");
+            GameFixture.Pump(() => Find(GuildTab + "Grp_master/Btn_status") != null);
+            Assert.Equal("Lanterns o", Text(GuildTab + "Grp_myGuild/Lbl_name"));
+            Assert.Equal(game.Player.FriendCode, game.Server.State.Guilds[G.UserInfo.GuildID].OwnerFriendCode);
+
+            GameFixture.Type(GuildTab + "Grp_master/Inp_information", "Quests at nine");
+            GameFixture.Tap(GuildTab + "Grp_master/Btn_status");
+            GameFixture.Pump(() => Text(GuildTab + "Grp_member/Lbl_information") == "Quests at nine");
+            Assert.Equal("Quests at nine", game.Server.State.Guilds[G.UserInfo.GuildID].Information);
+        }
+    }
+
+    [Fact]
+    public void GuildInvitation_IsAcceptedFromTheInvitingGuild_ThenTheGuildIsLeft()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenGuildTab(game);
+            GameFixture.Tap(GuildTab + "Scr_list/Grd_list/pre_Grp_guild_banner(Clone)[1]/Btn_detail");
+            GameFixture.Pump(() => Find("pre_Pnl_GuildOtherGuild/Btn_accept") != null);
+            GameFixture.Tap("pre_Pnl_GuildOtherGuild/Btn_accept");
+            GameFixture.Pump(() => Find(GuildTab + "Grp_member/Btn_leave") != null);
+            Assert.Equal("Ironhold", Text(GuildTab + "Grp_myGuild/Lbl_name"));
+            Assert.Contains(game.Player.FriendCode, game.Server.State.Guilds[G.UserInfo.GuildID].Members);
+
+            GameFixture.Tap(GuildTab + "Grp_member/Btn_leave");
+            GameFixture.Pump(() => Find(GuildTab + "Grp_create/Btn_create") != null);
+            Assert.Equal(0, game.Player.GuildId);
+            Assert.False(G.UserInfo.IsGuild);
+        }
+    }
+
+    [Fact]
+    public void GuildOwner_InvitesAndCancels_AcceptsAnApplicant_AndHandsTheOwnershipOver()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            string aria = Other(game, "Aria").FriendCode;
+            game.Player.Friends[aria] = PlayerState.Now();
+            OpenGuildTab(game);
+            GameFixture.Type(GuildTab + "Grp_create/Inp_guildName", "Lanterns");
+            GameFixture.Tap(GuildTab + "Grp_create/Btn_create");
+            GameFixture.Pump(() => UserNames().Length == 2);
+            // Aria, a friend without a guild, has applied to the new guild: she is listed as applicant and as friend.
+            Assert.Equal(new[] { "Aria", "Aria" }, UserNames());
+            GameFixture.Tap(GuildUser + "[1]/Btn_0");
+            GameFixture.Pump(() => UserNames("Lbl_state").SequenceEqual(new[] { "Applicant", "Invited" }));
+            Assert.True(game.Server.State.Guilds[G.UserInfo.GuildID].Invitations.ContainsKey(aria));
+            GameFixture.Tap(GuildUser + "[1]/Btn_0");
+            GameFixture.Pump(() => UserNames("Lbl_state").SequenceEqual(new[] { "Applicant", "Friend" }));
+            Assert.Empty(game.Server.State.Guilds[G.UserInfo.GuildID].Invitations);
+
+            GameFixture.Tap(GuildUser + "[0]/Btn_0");
+            GameFixture.Pump(() => UserNames("Lbl_state").SequenceEqual(new[] { "Member" }));
+            Assert.Equal(new[] { game.Player.FriendCode, aria }, game.Server.State.Guilds[G.UserInfo.GuildID].Members);
+            GameFixture.Tap(GuildUser + "/Btn_1");
+            GameFixture.Pump(() => Find(GuildTab + "Grp_master") == null && Find(GuildTab + "Grp_member/Btn_leave") != null);
+            Assert.Equal(aria, game.Server.State.Guilds[G.UserInfo.GuildID].OwnerFriendCode);
+        }
+    }
+
+    [Fact]
+    public void GuildOwner_RefusesAnApplicant_AndRemovesAMember()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenGuildTab(game);
+            GameFixture.Type(GuildTab + "Grp_create/Inp_guildName", "Lanterns");
+            GameFixture.Tap(GuildTab + "Grp_create/Btn_create");
+            GameFixture.Pump(() => Find(GuildUser + "/Btn_1") != null);
+            // Cleo leaves her guild and applies too; the owner's status button reads the tab again.
+            GuildState guild = game.Server.State.Guilds[G.UserInfo.GuildID];
+            string cleo = Other(game, "Cleo").FriendCode;
+            game.Server.State.Leave(game.Server.State.GuildOf(cleo), cleo);
+            guild.Requests[cleo] = PlayerState.Now();
+            GameFixture.Tap(GuildTab + "Grp_master/Btn_status");
+            GameFixture.Pump(() => UserNames().Length == 2);
+
+            GameFixture.Tap(GuildUser + "[0]/Btn_1");
+            GameFixture.Pump(() => UserNames().SequenceEqual(new[] { "Cleo" }));
+            Assert.Equal(new[] { cleo }, guild.Requests.Keys);
+            GameFixture.Tap(GuildUser + "/Btn_0");
+            GameFixture.Pump(() => Text(GuildUser + "/Lbl_state") == "Member");
+            GameFixture.Tap(GuildUser + "/Btn_0");
+            GameFixture.Pump(() => UserNames().Length == 0);
+            Assert.Equal(new[] { game.Player.FriendCode }, guild.Members);
+        }
+    }
+
+    [Fact]
+    public void GuildRankings_ShowTheServersGuildsByHeroAndArenaPoints()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenGuildTab(game);
+            GameFixture.Tap(GuildTab + "Btn_ranking");
+            const string Banners = "pre_Pnl_Guild_Ranking/scrollview/scrollview_grid/";
+            GameFixture.Pump(() => Find(Banners + "banner_000/button/text2") != null && Text(Banners + "banner_000/button/text2") != string.Empty);
+            // Hero points: Bram (15) and Cleo (20) make Starfall 3,500, Dorn (25) Ironhold 2,500.
+            Assert.Equal(new[] { "Starfall", "Ironhold" }, new[] { Text(Banners + "banner_000/button/text2"), Text(Banners + "banner_001/button/text2") });
+            Assert.Equal("3,500", Text(Banners + "banner_000/button/list1/text0"));
+            Assert.Null(Find(Banners + "banner_002"));
+
+            GameFixture.Tap("pre_Pnl_Guild_Ranking/list0/button1");
+            int starfall = game.Server.State.Guilds.Values.Single(guild => guild.Name == "Starfall").Members.Sum(code => game.Server.State.ArenaRate(game.Server.State.Users[code]));
+            GameFixture.Pump(() => Find(Banners + "banner_000/button/list0/text0") != null);
+            Assert.Equal(starfall.ToString("#,0"), Text(Banners + "banner_000/button/list0/text0"));
+        }
+    }
+
+    /// <summary>The names (or another label) of the owner's list of users.</summary>
+    static string[] UserNames(string label = "Lbl_name")
+    {
+        Transform grid = G.g_uiCamera.transform.Find(GuildTab + "Grp_master/Grd_users");
+        return grid.GetComponentsInChildren<UILabel>().Where(found => found.name == label).Select(found => found.text).ToArray();
+    }
+
     static string[] Names(string searchPanel)
     {
         return G.g_uiCamera.transform.Find(searchPanel + "Scr_list/Grd_list").GetComponentsInChildren<UILabel>().Where(label => label.name == "Lbl_name").Select(label => label.text).ToArray();

@@ -78,6 +78,10 @@ namespace LANRIVEX.Tables
 			GUILD_SEARCH_BY_FRIEND_CODES,
 			OPTION_PROFILE_TOP,
 			OPTION_MESSAGE,
+			/// <summary>
+			/// ギルドタブ（作成・加入・運営）：断りは呼び出し側が扱う
+			/// </summary>
+			GUILD,
 		}
 
 		/// <summary>
