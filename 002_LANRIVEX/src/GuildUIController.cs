@@ -6,8 +6,8 @@ using LANRIVEX.Task;
 using LANRIVEX.Tables;
 
 /// <summary>
-/// The guild tab of the fellows screen. A member sees the own guild, its members, its information
-/// and the leave button; the owner also edits the information and handles the members, the
+/// The guild tab of the fellows screen. A member sees the own guild, its members, its owner, its
+/// information and the leave button; the owner also edits the information and handles the members, the
 /// applicants, the invited users and the friends to invite. A player without a guild sees the
 /// recommended guilds and creates one. From there the guild search and the guild rankings open,
 /// and a guild of the lists opens with its members and the buttons to apply to it or cancel the
@@ -40,6 +40,7 @@ public class GuildUIController : ICompanyUIController
     private UIInput nameInput;
     private UIInput informationInput;
     private UILabel informationLabel;
+    private UILabel ownerLabel;
     private UIGrid userGrid;
     private GameObject acceptButton;
     private GameObject rejectButton;
@@ -91,6 +92,7 @@ public class GuildUIController : ICompanyUIController
         this.nameInput.characterLimit = GuildNameLimit;
         this.informationInput = objList.FindByName("input1").GetComponent<UIInput>();
         this.informationLabel = objList.FindByName("text0").GetComponent<UILabel>();
+        this.ownerLabel = objList.FindByName("text1").GetComponent<UILabel>();
         this.userGrid = objList.FindByName("grid1").GetComponent<UIGrid>();
 
         ushort searchId = this.uimanager.addPanel(SearchPanelPath);
@@ -130,6 +132,7 @@ public class GuildUIController : ICompanyUIController
                 this.createNode.SetActive(false);
                 this.memberNode.SetActive(true);
                 this.informationLabel.text = G.GuildModel.Guild.Information;
+                this.ownerLabel.text = G.GuildModel.Guild.Members.Where(member => G.GuildModel.IsMaster(member.FriendCode)).Select(member => member.Name).FirstOrDefault();
                 this.masterNode.SetActive(G.GuildModel.IsGuildMaster);
                 if (G.GuildModel.IsGuildMaster)
                 {

@@ -408,6 +408,7 @@ public class SocialTests
             GameFixture.Tap(GuildTab + "Grp_create/Btn_create");
             GameFixture.Pump(() => Find(GuildTab + "Grp_master/Btn_status") != null);
             Assert.Equal("Lanterns o", Text(GuildTab + "Grp_myGuild/Lbl_name"));
+            Assert.Equal(game.Player.Name, Text(GuildTab + "Grp_member/Lbl_owner"));
             Assert.Equal(game.Player.FriendCode, game.Server.State.Guilds[G.UserInfo.GuildID].OwnerFriendCode);
 
             GameFixture.Type(GuildTab + "Grp_master/Inp_information", "Quests at nine");
@@ -463,6 +464,7 @@ public class SocialTests
             GameFixture.Tap(GuildUser + "/Btn_1");
             GameFixture.Pump(() => Find(GuildTab + "Grp_master") == null && Find(GuildTab + "Grp_member/Btn_leave") != null);
             Assert.Equal(aria, game.Server.State.Guilds[G.UserInfo.GuildID].OwnerFriendCode);
+            Assert.Equal("Aria", Text(GuildTab + "Grp_member/Lbl_owner"));
         }
     }
 
