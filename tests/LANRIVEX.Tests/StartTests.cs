@@ -131,7 +131,8 @@ public class StartTests : IDisposable
     /// <summary>
     /// A new player's way, typed: the title, the terms, the tutorial battle fought turn by turn from the command input
     /// to its win, the naming (a one-letter name refused), the town with the name in the header, the guides to the
-    /// characters and back, and to the basic-training stage's first turn; a second start logs in with the stored code into the town.
+    /// characters and back, and to the basic-training stage's first turn; a second start logs in with the stored code into the
+    /// town, whose board and event banner answer.
     /// </summary>
     [Fact]
     public void NewPlayer_TutorialBattleAndNamingToTheTown_ThenASecondStartStraightToTheTown()
@@ -169,10 +170,16 @@ public class StartTests : IDisposable
 
         // The town's walker: its model plays the walk of the route's x scale (1) until the route ends (20 s), then the
         // set's next walker comes.
+        // (The set's first walker is drawn at random.)
         LobbyWalkNpcComponent walker = UnityEngine.Object.FindObjectOfType<LobbyWalkNpcComponent>();
-        Assert.Equal("to_mob_001_000(Clone)", walker.name);
+        string first = walker.name;
         Assert.True(walker.transform.Find("model").GetComponent<Animation>().IsPlaying("walk"));
-        TapUntil(() => UnityEngine.Object.FindObjectOfType<LobbyWalkNpcComponent>().name == "to_mob_001_001(Clone)");
+        TapUntil(() => UnityEngine.Object.FindObjectOfType<LobbyWalkNpcComponent>().name != first);
+        // The board clears its mission; the event banner opens its page (the day's news page closed first).
+        const string Page = "pre_Pnl_CommonUI/webviewNormal modal/button0";
+        int board = PlayerState.Number(m_server.State.Rows("missiondata").Find(r => PlayerState.Number(r, "link_type") == (int)LANRIVEX.Tables.Mission.eLINK.LOBI), "id");
+        TapUntil(() => m_server.State.Player.MissionProgress.ContainsKey(board) && !Shown(Page), Page, "pre_Pnl_LobbyScreen/button2");
+        TapUntil(() => Shown(Page), "pre_Pnl_LobbyScreen/button4");
     }
 
     public void Dispose()
