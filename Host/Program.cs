@@ -2,7 +2,8 @@
 // and back-key listener, "ArtParams", and the object carrying GameMainObject), runs frames at 30 a simulated
 // second, and stands in for the touch screen and the renderer with commands read from standard input:
 //   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root; NAME[N] in
-//                    it is the N-th, from 0, of the children named NAME)
+//                    it is the N-th, from 0, of the children named NAME); an object of the world with a collider
+//                    is touched (the pointer at its screen point, button 0 down for a frame)
 //   hold PATH        presses it for a second and a half (a long press), then lifts: the click follows
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
 //   wait N           runs N frames
@@ -53,7 +54,11 @@ namespace Host
             GameObject camera = new GameObject("UICamera");
             camera.layer = UILayer;
             camera.transform.parent = root.transform;
-            camera.AddComponent<Camera>();
+            // NGUI's camera: orthographic, one unit a pixel (UIRoot's scale), seeing the UI layer alone.
+            Camera uiCamera = camera.AddComponent<Camera>();
+            uiCamera.orthographic = true;
+            uiCamera.orthographicSize = Screen.height / 2f;
+            uiCamera.cullingMask = 1 << UILayer;
             camera.AddComponent<UICamera>();
             GameObject backListener = new GameObject("HiddenBackEventListener");
             backListener.layer = UILayer;
@@ -211,10 +216,41 @@ namespace Host
                 m_out.WriteLine("tap: no active object at " + path);
                 return;
             }
+            Collider collider = go.GetComponent<Collider>();
+            GameObject root = GameObject.Find(UIRootName);
+            if (collider != null && (root == null || !go.transform.IsChildOf(root.transform)))
+            {
+                Touch(path, collider);
+                return;
+            }
             // What the touch screen does through NGUI's UICamera: press, release, click.
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>A touch of an object of the world (outside the UI root): the pointer at its screen point through
+        /// the first camera that sees its layer, button 0 down for a frame, then up.</summary>
+        void Touch(string path, Collider collider)
+        {
+            foreach (Camera camera in Camera.allCameras)
+            {
+                if ((camera.cullingMask & (1 << collider.gameObject.layer)) == 0)
+                    continue;
+                Vector3 point = camera.WorldToScreenPoint(collider.bounds.center);
+                if (point.z <= 0f || point.x < 0f || point.x > Screen.width || point.y < 0f || point.y > Screen.height)
+                {
+                    m_out.WriteLine("tap: " + path + " is off the screen");
+                    return;
+                }
+                Input.SetMousePosition(point);
+                Input.SetMouseButton(0, true);
+                Frame();
+                Input.SetMouseButton(0, false);
+                Frame();
+                return;
+            }
+            m_out.WriteLine("tap: no camera sees " + path);
         }
 
         /// <summary>

@@ -1,24 +1,28 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves the camera group to a camera position, looking at a target, over a time.
+/// Moves the group's camera (its "MainCameraPosition") to a camera position, looking at a target (its
+/// "MainCameraTarget"), over a time.
 /// </summary>
 public class Art_CameraControll : MonoBehaviour
 {
     public void setTimeCamera(Vector3 cameraPosition, Vector3 targetPosition, float moveTime, iTween.EaseType easeType)
     {
+        Transform position = transform.Find("MainCameraPosition");
+        Transform target = transform.Find("MainCameraTarget");
         Vector3 direction = targetPosition - cameraPosition;
-        Quaternion rotation = direction == Vector3.zero ? transform.localRotation : Quaternion.LookRotation(direction);
+        Quaternion rotation = direction == Vector3.zero ? position.localRotation : Quaternion.LookRotation(direction);
 
-        iTween.Stop(gameObject);
+        iTween.Stop(position.gameObject);
+        target.localPosition = targetPosition;
         if (moveTime <= 0f)
         {
-            transform.localPosition = cameraPosition;
-            transform.localRotation = rotation;
+            position.localPosition = cameraPosition;
+            position.localRotation = rotation;
             return;
         }
 
-        iTween.MoveTo(gameObject, iTween.Hash("position", cameraPosition, "time", moveTime, "easetype", easeType, "islocal", true));
-        iTween.RotateTo(gameObject, iTween.Hash("rotation", rotation.eulerAngles, "time", moveTime, "easetype", easeType, "islocal", true));
+        iTween.MoveTo(position.gameObject, iTween.Hash("position", cameraPosition, "time", moveTime, "easetype", easeType, "islocal", true));
+        iTween.RotateTo(position.gameObject, iTween.Hash("rotation", rotation.eulerAngles, "time", moveTime, "easetype", easeType, "islocal", true));
     }
 }

@@ -35,8 +35,9 @@ public class StartTests : IDisposable
     void Start()
     {
         EngineLoop.Reset();
-        // A start is a new process: no request headers are left from an earlier one.
+        // A start is a new process: no request headers and no chat task are left from an earlier one.
         WebRequestManager.ClearHeaders();
+        ChatTask.g_theInstance = null;
         m_host = new Host.Program(m_output, 1);
         m_host.Start();
     }
@@ -166,6 +167,26 @@ public class StartTests : IDisposable
         Type("tap Pnl_Title/button0");
         TapUntil(() => Shown("pre_Pnl_LobbyScreen/list0/button0") && Screen().Contains("Lbl_name  \"Aria\""));
         Assert.Contains("stone  \"" + m_server.State.Count(m_server.State.Int("stacked_item.master_id.free_stone")) + "\"", Screen());
+
+        // A third start takes the player over by the data transfer, the tutorial done: in the town, a touch on the
+        // player's own model opens its profile, whose button1 shows the total-power ranking.
+        Start();
+        WaitFor("Pnl_Title/button3");
+        Type("tap Pnl_Title/button3");
+        WaitFor("pre_Pnl_CommonUI/common_text modal/list0/button0");
+        Type("tap pre_Pnl_CommonUI/common_text modal/list0/button0");
+        const string News = "pre_Pnl_CommonUI/webviewNormal modal/button0";
+        TapUntil(() => Shown("pre_Pnl_LobbyScreen/button1") && !Shown(News) && !Shown("pre_Pnl_HomeLoading"), "Pnl_Title/button0", News);
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!Shown("pre_Pnl_LobbyPlayerProfile/list0/button1"))
+        {
+            Assert.True(watch.ElapsedMilliseconds < 30000, "no profile" + Screen());
+            Type("tap WorldRoot/Characters/npc");
+            Type("wait 5");
+        }
+        Assert.Contains("text1  \"Aria\"", Screen());
+        Type("tap pre_Pnl_LobbyPlayerProfile/list0/button1");
+        WaitFor("pre_Pnl_TotalPower_Ranking/scrollview/scrollview_grid/rank_004/button");
     }
 
     public void Dispose()
