@@ -6,11 +6,13 @@
 //                    is touched (the pointer at its screen point, button 0 down for a frame)
 //   hold PATH        presses it for a second and a half (a long press), then lifts: the click follows
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
+//   slide PATH VALUE puts the finger down on the slider at PATH, VALUE (0 to 1) of the way across it, and lifts it
 //   wait N           runs N frames
-//   screen           prints the objects shown below "UI Root(2D)" with their label texts
+//   screen           prints the objects shown below "UI Root(2D)" with their label texts (and sliders' values)
 //   quit             ends the program
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -155,11 +157,14 @@ namespace Host
                 case "type":
                     TypeText(arg);
                     break;
+                case "slide":
+                    Slide(arg);
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
                 default:
-                    m_out.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | wait N | screen | quit");
+                    m_out.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | slide PATH VALUE | wait N | screen | quit");
                     break;
             }
             m_out.Flush();
@@ -275,6 +280,27 @@ namespace Host
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
 
+        /// <summary>A finger put down on a slider at VALUE (0 to 1) of the way across it, from its bottom left to its top
+        /// right corner, and lifted: NGUI's slider takes the value there.</summary>
+        void Slide(string arg)
+        {
+            int space = arg.LastIndexOf(' ');
+            string path = space < 0 ? arg : arg.Substring(0, space);
+            GameObject go = Find(path);
+            UIWidget widget = go == null ? null : go.GetComponent<UIWidget>();
+            float value;
+            if (widget == null || !go.activeInHierarchy || UICamera.currentCamera == null
+                || !float.TryParse(arg.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                m_out.WriteLine("slide: no active slider at " + path + " or no VALUE");
+                return;
+            }
+            Vector3[] corners = widget.worldCorners;
+            Input.SetMousePosition(UICamera.currentCamera.WorldToScreenPoint(Vector3.Lerp(corners[0], corners[2], value)));
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        }
+
         void TypeText(string arg)
         {
             string[] parts = arg.Split(new[] { ' ' }, 2);
@@ -325,6 +351,9 @@ namespace Host
             Component input = t.gameObject.GetComponent("UIInput");
             if (input != null)
                 line.Append("  [input: \"").Append(input.GetType().GetProperty("value").GetValue(input)).Append("\"]");
+            UISlider slider = t.gameObject.GetComponent<UISlider>();
+            if (slider != null)
+                line.Append("  [slider: ").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture)).Append(']');
             m_out.WriteLine(line.ToString());
             foreach (Transform child in t)
                 Print(child, indent + "  ");

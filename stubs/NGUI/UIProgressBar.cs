@@ -1,5 +1,6 @@
 // Stand-in for NGUI 3.x: UIProgressBar and its kinds UISlider and UIScrollBar. The value (0..1) is kept;
-// a change fires onChange with UIProgressBar.current set (Start reports the first value once).
+// a change fires onChange with UIProgressBar.current set (Start reports the first value once); a slider takes
+// the value from the pointer when pressed or dragged.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -83,10 +84,38 @@ public class UIProgressBar : MonoBehaviour
     {
         Notify();
     }
+
+    /// <summary>The value at a screen point: where it lies along the foreground widget (without one, the bar's own
+    /// widget) as the event camera sees it, in the fill's direction.</summary>
+    protected float ScreenToValue(Vector2 screenPos)
+    {
+        UIWidget widget = m_fg != null ? m_fg : GetComponent<UIWidget>();
+        Camera cam = UICamera.currentCamera;
+        if (widget == null || cam == null)
+            return value;
+        Vector3[] corners = widget.worldCorners;
+        Vector3 min = cam.WorldToScreenPoint(corners[0]), max = cam.WorldToScreenPoint(corners[2]);
+        bool horizontal = m_fill == FillDirection.LeftToRight || m_fill == FillDirection.RightToLeft;
+        float diff = horizontal ? (screenPos.x - min.x) / (max.x - min.x) : (screenPos.y - min.y) / (max.y - min.y);
+        return m_fill == FillDirection.RightToLeft || m_fill == FillDirection.TopToBottom ? 1f - diff : diff;
+    }
 }
 
+/// <summary>A press or a drag on the slider's collider sets the value where the pointer is (Input.mousePosition, the
+/// position of NGUI's last event), and onChange fires.</summary>
 public class UISlider : UIProgressBar
 {
+    void OnPress(bool isPressed)
+    {
+        Collider c = GetComponent<Collider>();
+        if (c != null && c.enabled)
+            value = ScreenToValue(Input.mousePosition);
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        OnPress(true);
+    }
 }
 
 public class UIScrollBar : UISlider

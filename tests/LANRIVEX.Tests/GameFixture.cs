@@ -264,6 +264,12 @@ public class GameFixture : IDisposable
         Host("type " + path + " " + text);
     }
 
+    /// <summary>Host's slide: the finger on the slider at the path, VALUE of the way across it.</summary>
+    public static void Slide(string path, string value)
+    {
+        Host("slide " + path + " " + value);
+    }
+
     static void Host(string command)
     {
         System.IO.StringWriter output = new System.IO.StringWriter();

@@ -190,7 +190,7 @@ public class MissionOptionTests
     }
 
     /// <summary>
-    /// The sound panel's sliders set the volumes; closing the menu releases the option task, which saves them under their
+    /// The sound panel's sliders, moved by a finger, set the volumes; closing the menu releases the option task, which saves them under their
     /// keys, and the header's menu opens the menu anew.
     /// </summary>
     [Fact]
@@ -208,9 +208,15 @@ public class MissionOptionTests
             GameFixture.Frames(15);
             GameFixture.Tap("Pre_Pnl_Menu_top/button3");
             GameFixture.Frames(15);
-            Find("Pre_Pnl_Menu_sound/BGM_objectList/slider").GetComponent<UISlider>().value = 0.25f;
+            // Host's event camera, through which the finger's point is taken.
+            UnityEngine.GameObject camera = new UnityEngine.GameObject("UICamera");
+            camera.AddComponent<UnityEngine.Camera>().orthographic = true;
+            camera.AddComponent<UICamera>();
+            GameFixture.Slide("Pre_Pnl_Menu_sound/BGM_objectList/slider", "0.25");
+            float slid = Find("Pre_Pnl_Menu_sound/BGM_objectList/slider").GetComponent<UISlider>().value;
+            Assert.Equal(0.25f, slid, 3);
             float bgm = G.audioManager.GetVolume(eVOLUME.BGM);
-            Assert.Equal(bgm, G.audioManager.ConvertLinearValueToDecibel(eVOLUME.BGM, 0.25f));
+            Assert.Equal(bgm, G.audioManager.ConvertLinearValueToDecibel(eVOLUME.BGM, slid));
             GameFixture.Tap("Pre_Pnl_Menu_sound/button0");
             GameFixture.Frames(15);
             GameFixture.Tap("Pre_Pnl_Menu_top/button0");
