@@ -8,6 +8,7 @@
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
 //   slide PATH VALUE puts the finger down on the slider at PATH, VALUE (0 to 1) of the way across it, and lifts it
 //   wait N           runs N frames
+//   pause, resume    the home button: the game is paused (OnApplicationPause(true), no frames run) and resumed
 //   screen           prints the objects shown below "UI Root(2D)" with their label texts (and sliders' values)
 //   quit             ends the program
 using System;
@@ -29,6 +30,7 @@ namespace Host
 
         readonly TextWriter m_out;
         readonly int m_frameMillis;
+        bool m_paused;
 
         public static int Main(string[] args)
         {
@@ -124,7 +126,8 @@ namespace Host
         void Frame()
         {
             DateTime start = DateTime.UtcNow;
-            EngineLoop.Step();
+            if (!m_paused)
+                EngineLoop.Step();
             int rest = m_frameMillis - (int)(DateTime.UtcNow - start).TotalMilliseconds;
             if (rest > 0)
                 Thread.Sleep(rest);
@@ -163,8 +166,13 @@ namespace Host
                 case "screen":
                     PrintScreen();
                     break;
+                case "pause":
+                case "resume":
+                    m_paused = parts[0] == "pause";
+                    EngineLoop.SendApplicationPause(m_paused);
+                    break;
                 default:
-                    m_out.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | slide PATH VALUE | wait N | screen | quit");
+                    m_out.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | slide PATH VALUE | wait N | pause | resume | screen | quit");
                     break;
             }
             m_out.Flush();

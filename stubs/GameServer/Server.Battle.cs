@@ -25,6 +25,7 @@ namespace GameServer
         {
             Add("stage/list", StageList);
             Add("stamina/heal", StaminaHeal);
+            Add("stamina/current", request => new StaminaCurrentResponse { Value = new StaminaCurrentResponseData { Stamina = StaminaNow() } });
             Add("battle/start", BattleStart);
             Add("battle/start_training", BattleStartTraining);
             Add("battle/info", BattleInfo);

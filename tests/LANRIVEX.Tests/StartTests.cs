@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using Assets.Scripts.Managers.AssetBundleFeature;
 using GameServer;
 using LANRIVEX.Task;
@@ -35,9 +36,12 @@ public class StartTests : IDisposable
     void Start()
     {
         EngineLoop.Reset();
-        // A start is a new process: no request headers and no chat task are left from an earlier one.
+        // A start is a new process: no request headers, no chat task and no sync waiting for its answer are left from
+        // an earlier one.
         WebRequestManager.ClearHeaders();
         ChatTask.g_theInstance = null;
+        foreach (Type sync in new[] { typeof(RequestSyncServerTime), typeof(RequestSyncStaminaCurrent) })
+            sync.GetField("updateRequest", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         m_host = new Host.Program(m_output, 1);
         m_host.Start();
     }
@@ -187,6 +191,16 @@ public class StartTests : IDisposable
         Assert.Contains("text1  \"Aria\"", Screen());
         Type("tap pre_Pnl_LobbyPlayerProfile/list0/button1");
         WaitFor("pre_Pnl_TotalPower_Ranking/scrollview/scrollview_grid/rank_004/button");
+
+        // The stamina spent elsewhere meanwhile, its next point due in a minute: the home button and back, and the
+        // header shows the server's stamina and counts down to its next point.
+        m_server.State.Player.Stamina = 7;
+        m_server.State.Player.StaminaUpdatedAt = PlayerState.Now() - 120;
+        Type("pause");
+        Type("resume");
+        TapUntil(() => Screen().Contains("text3  \"7/21\""));
+        Type("wait 35");
+        Assert.Matches("text4  \"(0:5.|1:00)\"", Screen());
     }
 
     public void Dispose()

@@ -115,7 +115,6 @@ namespace LANRIVEX.Task
 		BaseMenuTask,
 		MyProfileHeaderTask,
 		BEHIND,
-		COMMON,
 		Title,
 		TRANSITION,
 		TASK,
@@ -136,6 +135,9 @@ namespace LANRIVEX.Task
 
 		// 強化画面などのシーンの宛先: 終了してキャラクター一覧へ戻すヘッダー・フッター
 		Scene = HeaderFooterTask,
+
+		// 常駐する共通タスクの宛先: ユーザーデータ (スタミナなど) の変化を表示し直すヘッダー・フッター
+		COMMON = HeaderFooterTask,
 	}
 
 	/// <summary>
