@@ -2,8 +2,9 @@
 // and back-key listener, "ArtParams", and the object carrying GameMainObject), runs frames at 30 a simulated
 // second, and stands in for the touch screen and the renderer with commands read from standard input:
 //   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root; NAME[N] in
-//                    it is the N-th, from 0, of the children named NAME); an object of the world with a collider
-//                    is touched (the pointer at its screen point, button 0 down for a frame)
+//                    it is the N-th, from 0, of the children named NAME, and a plain NAME the shown one of them); an
+//                    object of the world with a collider is touched (the pointer at its screen point, button 0 down
+//                    for a frame)
 //   hold PATH        presses it for a second and a half (a long press), then lifts: the click follows
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
 //   slide PATH VALUE puts the finger down on the slider at PATH, VALUE (0 to 1) of the way across it, and lifts it
@@ -184,14 +185,15 @@ namespace Host
             GameObject root = GameObject.Find(UIRootName);
             if (root != null)
             {
-                Transform t = path.Contains("]") ? FindIndexed(root.transform, path.Trim('/')) : root.transform.Find(path.Trim('/'));
+                Transform t = FindIndexed(root.transform, path.Trim('/'));
                 if (t != null)
                     return t.gameObject;
             }
             return GameObject.Find(path);
         }
 
-        /// <summary>A path whose part NAME[N] is the N-th (from 0) of the children named NAME, as in a list of clones.</summary>
+        /// <summary>A path whose part NAME[N] is the N-th (from 0) of the children named NAME, as in a list of clones; of
+        /// several children of a plain NAME, the shown one (as a finger finds it), else the first.</summary>
         static Transform FindIndexed(Transform t, string path)
         {
             foreach (string part in path.Split('/'))
@@ -200,7 +202,16 @@ namespace Host
                 int index;
                 if (!part.EndsWith("]") || open < 0 || !int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
                 {
-                    t = t.Find(part);
+                    Transform found = t.Find(part);
+                    foreach (Transform child in t)
+                    {
+                        if (child != null && child.name == part && child.gameObject.activeInHierarchy)
+                        {
+                            found = child;
+                            break;
+                        }
+                    }
+                    t = found;
                 }
                 else
                 {

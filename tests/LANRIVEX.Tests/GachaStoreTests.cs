@@ -345,6 +345,29 @@ public class GachaStoreTests
         }
     }
 
+    /// <summary>
+    /// After the gacha's "Shop" (the stone store StoreTask opens, with a store's panels of its own), the lobby's store
+    /// answers the taps of its paths: a path takes the shown one of the panels of a name.
+    /// </summary>
+    [Fact]
+    public void Store_FromTheLobbyAfterTheGachasShop_AnswersTheTapsOfItsPaths()
+    {
+        using (GameFixture game = StartGame())
+        {
+            G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_OpenSpecialStore, new CommonSpecialStoreData(eSTORE_TYPE.STONE, null));
+            GameFixture.Pump(() => Find("pre_Pnl_Store_Top_NoTab") != null);
+            bool updated = false;
+            G.taskScheduler.SendMessage(TaskType.StoreControlTask, StoreControlTask.MessageID_UpdateLineup, new Action(() => updated = true));
+            GameFixture.Pump(() => updated);
+            G.taskScheduler.SendMessage(TaskType.StoreControlTask, StoreControlTask.MessageID_OpenNormal, new Action(() => { }));
+            GameFixture.Frames(30);
+            GameFixture.Tap("pre_Pnl_Store_Top/list0/button1");
+            GameFixture.Frames(30);
+            GameFixture.Tap("pre_Pnl_Store_Top/scrollview/node0/grid0/pre_Grp_store_banner(Clone)/button0");
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
     static List<ExchangeStoreLineup> ListLineups()
     {
         List<ExchangeStoreLineup> lineups = null;
