@@ -90,6 +90,27 @@ public class GachaStoreTests
         }
     }
 
+    /// <summary>A ten-draw's result: a long press on any of its icons (the last here) opens that item's detail.</summary>
+    [Fact]
+    public void GachaTenDraw_HoldOnAnyResultIconOpensItsDetail()
+    {
+        using (GameFixture game = StartGame())
+        {
+            GameFixture.AddEventCamera();
+            OpenGacha();
+            TapWhenShown("pre_Pnl_GachaTop/node0/pre_Grp_gachaImage(Clone)/button0");
+            TapWhenShown("pre_Pnl_GachaConfirm/node1/pre_Grp_gachaBuyButton(Clone)/button0");
+            TapWhenShown(Dialog + "/list1/button1");
+            TapWhenShown("pre_Pnl_uiMovieStart/button0");
+            TapWhenShown("pre_Pnl_uiMovieStart/button1");
+            GameFixture.Pump(() => Find("pre_Pnl_GachsResult/node0") != null && Find("pre_Pnl_GachsResult/node0").transform.GetChild(9).gameObject.activeSelf);
+            GameFixture.Frames(5);
+            GameFixture.Hold("pre_Pnl_GachsResult/node0/pre_Btn_ItemIcon_Equip(Clone)[9]");
+            GameFixture.Pump(() => Find("pre_Pnl_CommonUI/item_detail/button5") != null);
+            Assert.Empty(game.Exceptions.Where(e => !e.Contains("PlayerModel")));
+        }
+    }
+
     /// <summary>
     /// gacha/list answers the groups out of order, one group wholly sold out and the knight's ten-draw sold out
     /// (total limits): the tabs follow the order numbers without the empty group, and the knight tab (lowest

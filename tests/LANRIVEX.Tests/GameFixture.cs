@@ -264,6 +264,22 @@ public class GameFixture : IDisposable
         Host("type " + path + " " + text);
     }
 
+    /// <summary>Host's hold: a long press on the object at the path.</summary>
+    public static void Hold(string path)
+    {
+        Host("hold " + path);
+    }
+
+    /// <summary>The event camera of Host's scene (orthographic, a unit a pixel), through which a finger's point is taken.</summary>
+    public static void AddEventCamera()
+    {
+        GameObject camera = new GameObject("UICamera");
+        Camera cam = camera.AddComponent<Camera>();
+        cam.orthographic = true;
+        cam.orthographicSize = Screen.height / 2f;
+        camera.AddComponent<UICamera>();
+    }
+
     /// <summary>Host's slide: the finger on the slider at the path, VALUE of the way across it.</summary>
     public static void Slide(string path, string value)
     {

@@ -208,10 +208,7 @@ public class MissionOptionTests
             GameFixture.Frames(15);
             GameFixture.Tap("Pre_Pnl_Menu_top/button3");
             GameFixture.Frames(15);
-            // Host's event camera, through which the finger's point is taken.
-            UnityEngine.GameObject camera = new UnityEngine.GameObject("UICamera");
-            camera.AddComponent<UnityEngine.Camera>().orthographic = true;
-            camera.AddComponent<UICamera>();
+            GameFixture.AddEventCamera();
             GameFixture.Slide("Pre_Pnl_Menu_sound/BGM_objectList/slider", "0.25");
             float slid = Find("Pre_Pnl_Menu_sound/BGM_objectList/slider").GetComponent<UISlider>().value;
             Assert.Equal(0.25f, slid, 3);
