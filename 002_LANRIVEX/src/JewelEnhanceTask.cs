@@ -53,6 +53,7 @@ public class JewelEnhanceTask : TaskBase
 		//デフォルトで「キャラクター」ボタンを光らせる
 		G.taskScheduler.SendMessage(TaskType.BaseMenuTask, (ushort)BaseMenuTask.eMessage.BaseFooterButtonRedraw, null);
 		//ヘッダにGenericHeaderを使う奴
+		G.taskScheduler.PostMessage(TaskType.Scene, ItemEnhanceMenuTask.MessageID_DispBackSideButton, null);
 		HeaderFooterTask.SetTask (new HeaderFooterTask.HeaderFooterSetting ( this, true, true, Back ) );
 	}
 
@@ -85,6 +86,21 @@ public class JewelEnhanceTask : TaskBase
 	}
 
 
+
+	/// <summary>
+	/// タスクの独自データ読込: 宝石はロビーのチャット接続でしか取られないので、画面の前に取る
+	/// </summary>
+	public override System.Collections.IEnumerator LoadTaskData()
+	{
+		yield return G.dataloadManager.StartCoroutine(base.LoadTaskData());
+
+		bool isLoaded = false;
+		G.JewelInventory.UpdateInventory((jewels, response) => { isLoaded = true; });
+		while (!isLoaded)
+		{
+			yield return null;
+		}
+	}
 
 	public override void LoadBackground()
 	{
