@@ -2,14 +2,19 @@
 // and back-key listener, "ArtParams", and the object carrying GameMainObject), runs frames at 30 a simulated
 // second, and stands in for the touch screen and the renderer with commands read from standard input:
 //   tap PATH         clicks the object at PATH (below "UI Root(2D)", or a full path from a scene root; NAME[N] in
-//                    it is the N-th, from 0, of the children named NAME)
+//                    it is the N-th, from 0, of the children named NAME, and a plain NAME the shown one of them); an
+//                    object of the world with a collider is touched (the pointer at its screen point, button 0 down
+//                    for a frame)
 //   hold PATH        presses it for a second and a half (a long press), then lifts: the click follows
 //   type PATH TEXT   fills the UIInput at PATH with TEXT and submits it
+//   slide PATH VALUE puts the finger down on the slider at PATH, VALUE (0 to 1) of the way across it, and lifts it
 //   wait N           runs N frames
-//   screen           prints the objects shown below "UI Root(2D)" with their label texts
+//   pause, resume    the home button: the game is paused (OnApplicationPause(true), no frames run) and resumed
+//   screen           prints the objects shown below "UI Root(2D)" with their label texts (and sliders' values)
 //   quit             ends the program
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -26,6 +31,7 @@ namespace Host
 
         readonly TextWriter m_out;
         readonly int m_frameMillis;
+        bool m_paused;
 
         public static int Main(string[] args)
         {
@@ -53,7 +59,11 @@ namespace Host
             GameObject camera = new GameObject("UICamera");
             camera.layer = UILayer;
             camera.transform.parent = root.transform;
-            camera.AddComponent<Camera>();
+            // NGUI's camera: orthographic, one unit a pixel (UIRoot's scale), seeing the UI layer alone.
+            Camera uiCamera = camera.AddComponent<Camera>();
+            uiCamera.orthographic = true;
+            uiCamera.orthographicSize = Screen.height / 2f;
+            uiCamera.cullingMask = 1 << UILayer;
             camera.AddComponent<UICamera>();
             GameObject backListener = new GameObject("HiddenBackEventListener");
             backListener.layer = UILayer;
@@ -117,7 +127,8 @@ namespace Host
         void Frame()
         {
             DateTime start = DateTime.UtcNow;
-            EngineLoop.Step();
+            if (!m_paused)
+                EngineLoop.Step();
             int rest = m_frameMillis - (int)(DateTime.UtcNow - start).TotalMilliseconds;
             if (rest > 0)
                 Thread.Sleep(rest);
@@ -150,11 +161,19 @@ namespace Host
                 case "type":
                     TypeText(arg);
                     break;
+                case "slide":
+                    Slide(arg);
+                    break;
                 case "screen":
                     PrintScreen();
                     break;
+                case "pause":
+                case "resume":
+                    m_paused = parts[0] == "pause";
+                    EngineLoop.SendApplicationPause(m_paused);
+                    break;
                 default:
-                    m_out.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | wait N | screen | quit");
+                    m_out.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | slide PATH VALUE | wait N | pause | resume | screen | quit");
                     break;
             }
             m_out.Flush();
@@ -166,14 +185,15 @@ namespace Host
             GameObject root = GameObject.Find(UIRootName);
             if (root != null)
             {
-                Transform t = path.Contains("]") ? FindIndexed(root.transform, path.Trim('/')) : root.transform.Find(path.Trim('/'));
+                Transform t = FindIndexed(root.transform, path.Trim('/'));
                 if (t != null)
                     return t.gameObject;
             }
             return GameObject.Find(path);
         }
 
-        /// <summary>A path whose part NAME[N] is the N-th (from 0) of the children named NAME, as in a list of clones.</summary>
+        /// <summary>A path whose part NAME[N] is the N-th (from 0) of the children named NAME, as in a list of clones; of
+        /// several children of a plain NAME, the shown one (as a finger finds it), else the first.</summary>
         static Transform FindIndexed(Transform t, string path)
         {
             foreach (string part in path.Split('/'))
@@ -182,7 +202,16 @@ namespace Host
                 int index;
                 if (!part.EndsWith("]") || open < 0 || !int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
                 {
-                    t = t.Find(part);
+                    Transform found = t.Find(part);
+                    foreach (Transform child in t)
+                    {
+                        if (child != null && child.name == part && child.gameObject.activeInHierarchy)
+                        {
+                            found = child;
+                            break;
+                        }
+                    }
+                    t = found;
                 }
                 else
                 {
@@ -211,10 +240,41 @@ namespace Host
                 m_out.WriteLine("tap: no active object at " + path);
                 return;
             }
+            Collider collider = go.GetComponent<Collider>();
+            GameObject root = GameObject.Find(UIRootName);
+            if (collider != null && (root == null || !go.transform.IsChildOf(root.transform)))
+            {
+                Touch(path, collider);
+                return;
+            }
             // What the touch screen does through NGUI's UICamera: press, release, click.
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>A touch of an object of the world (outside the UI root): the pointer at its screen point through
+        /// the first camera that sees its layer, button 0 down for a frame, then up.</summary>
+        void Touch(string path, Collider collider)
+        {
+            foreach (Camera camera in Camera.allCameras)
+            {
+                if ((camera.cullingMask & (1 << collider.gameObject.layer)) == 0)
+                    continue;
+                Vector3 point = camera.WorldToScreenPoint(collider.bounds.center);
+                if (point.z <= 0f || point.x < 0f || point.x > Screen.width || point.y < 0f || point.y > Screen.height)
+                {
+                    m_out.WriteLine("tap: " + path + " is off the screen");
+                    return;
+                }
+                Input.SetMousePosition(point);
+                Input.SetMouseButton(0, true);
+                Frame();
+                Input.SetMouseButton(0, false);
+                Frame();
+                return;
+            }
+            m_out.WriteLine("tap: no camera sees " + path);
         }
 
         /// <summary>
@@ -237,6 +297,27 @@ namespace Host
                 Frame();
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>A finger put down on a slider at VALUE (0 to 1) of the way across it, from its bottom left to its top
+        /// right corner, and lifted: NGUI's slider takes the value there.</summary>
+        void Slide(string arg)
+        {
+            int space = arg.LastIndexOf(' ');
+            string path = space < 0 ? arg : arg.Substring(0, space);
+            GameObject go = Find(path);
+            UIWidget widget = go == null ? null : go.GetComponent<UIWidget>();
+            float value;
+            if (widget == null || !go.activeInHierarchy || UICamera.currentCamera == null
+                || !float.TryParse(arg.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                m_out.WriteLine("slide: no active slider at " + path + " or no VALUE");
+                return;
+            }
+            Vector3[] corners = widget.worldCorners;
+            Input.SetMousePosition(UICamera.currentCamera.WorldToScreenPoint(Vector3.Lerp(corners[0], corners[2], value)));
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         }
 
         void TypeText(string arg)
@@ -289,6 +370,9 @@ namespace Host
             Component input = t.gameObject.GetComponent("UIInput");
             if (input != null)
                 line.Append("  [input: \"").Append(input.GetType().GetProperty("value").GetValue(input)).Append("\"]");
+            UISlider slider = t.gameObject.GetComponent<UISlider>();
+            if (slider != null)
+                line.Append("  [slider: ").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture)).Append(']');
             m_out.WriteLine(line.ToString());
             foreach (Transform child in t)
                 Print(child, indent + "  ");

@@ -90,6 +90,27 @@ public class GachaStoreTests
         }
     }
 
+    /// <summary>A ten-draw's result: a long press on any of its icons (the last here) opens that item's detail.</summary>
+    [Fact]
+    public void GachaTenDraw_HoldOnAnyResultIconOpensItsDetail()
+    {
+        using (GameFixture game = StartGame())
+        {
+            GameFixture.AddEventCamera();
+            OpenGacha();
+            TapWhenShown("pre_Pnl_GachaTop/node0/pre_Grp_gachaImage(Clone)/button0");
+            TapWhenShown("pre_Pnl_GachaConfirm/node1/pre_Grp_gachaBuyButton(Clone)/button0");
+            TapWhenShown(Dialog + "/list1/button1");
+            TapWhenShown("pre_Pnl_uiMovieStart/button0");
+            TapWhenShown("pre_Pnl_uiMovieStart/button1");
+            GameFixture.Pump(() => Find("pre_Pnl_GachsResult/node0") != null && Find("pre_Pnl_GachsResult/node0").transform.GetChild(9).gameObject.activeSelf);
+            GameFixture.Frames(5);
+            GameFixture.Hold("pre_Pnl_GachsResult/node0/pre_Btn_ItemIcon_Equip(Clone)[9]");
+            GameFixture.Pump(() => Find("pre_Pnl_CommonUI/item_detail/button5") != null);
+            Assert.Empty(game.Exceptions.Where(e => !e.Contains("PlayerModel")));
+        }
+    }
+
     /// <summary>
     /// gacha/list answers the groups out of order, one group wholly sold out and the knight's ten-draw sold out
     /// (total limits): the tabs follow the order numbers without the empty group, and the knight tab (lowest
@@ -341,6 +362,29 @@ public class GachaStoreTests
             G.taskScheduler.SendMessage(TaskType.StoreControlTask, StoreControlTask.MessageID_OpenLimited, new Action(() => { }));
             GameFixture.Pump(() => Find("pre_Pnl_Limited_Store/scrollview/grid/pre_Grp_item_list(Clone)/text0") != null);
             Assert.Contains("300", Text("pre_Pnl_Limited_Store/scrollview/grid/pre_Grp_item_list(Clone)/text0"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    /// <summary>
+    /// After the gacha's "Shop" (the stone store StoreTask opens, with a store's panels of its own), the lobby's store
+    /// answers the taps of its paths: a path takes the shown one of the panels of a name.
+    /// </summary>
+    [Fact]
+    public void Store_FromTheLobbyAfterTheGachasShop_AnswersTheTapsOfItsPaths()
+    {
+        using (GameFixture game = StartGame())
+        {
+            G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_OpenSpecialStore, new CommonSpecialStoreData(eSTORE_TYPE.STONE, null));
+            GameFixture.Pump(() => Find("pre_Pnl_Store_Top_NoTab") != null);
+            bool updated = false;
+            G.taskScheduler.SendMessage(TaskType.StoreControlTask, StoreControlTask.MessageID_UpdateLineup, new Action(() => updated = true));
+            GameFixture.Pump(() => updated);
+            G.taskScheduler.SendMessage(TaskType.StoreControlTask, StoreControlTask.MessageID_OpenNormal, new Action(() => { }));
+            GameFixture.Frames(30);
+            GameFixture.Tap("pre_Pnl_Store_Top/list0/button1");
+            GameFixture.Frames(30);
+            GameFixture.Tap("pre_Pnl_Store_Top/scrollview/node0/grid0/pre_Grp_store_banner(Clone)/button0");
             Assert.Empty(game.Exceptions);
         }
     }

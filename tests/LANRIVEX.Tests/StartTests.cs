@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using Assets.Scripts.Managers.AssetBundleFeature;
 using GameServer;
 using LANRIVEX.Task;
@@ -35,8 +36,12 @@ public class StartTests : IDisposable
     void Start()
     {
         EngineLoop.Reset();
-        // A start is a new process: no request headers are left from an earlier one.
+        // A start is a new process: no request headers, no chat task and no sync waiting for its answer are left from
+        // an earlier one.
         WebRequestManager.ClearHeaders();
+        ChatTask.g_theInstance = null;
+        foreach (Type sync in new[] { typeof(RequestSyncServerTime), typeof(RequestSyncStaminaCurrent) })
+            sync.GetField("updateRequest", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         m_host = new Host.Program(m_output, 1);
         m_host.Start();
     }
@@ -180,6 +185,36 @@ public class StartTests : IDisposable
         int board = PlayerState.Number(m_server.State.Rows("missiondata").Find(r => PlayerState.Number(r, "link_type") == (int)LANRIVEX.Tables.Mission.eLINK.LOBI), "id");
         TapUntil(() => m_server.State.Player.MissionProgress.ContainsKey(board) && !Shown(Page), Page, "pre_Pnl_LobbyScreen/button2");
         TapUntil(() => Shown(Page), "pre_Pnl_LobbyScreen/button4");
+
+        // A third start takes the player over by the data transfer, the tutorial done: in the town, a touch on the
+        // player's own model opens its profile, whose button1 shows the total-power ranking.
+        Start();
+        WaitFor("Pnl_Title/button3");
+        Type("tap Pnl_Title/button3");
+        WaitFor("pre_Pnl_CommonUI/common_text modal/list0/button0");
+        Type("tap pre_Pnl_CommonUI/common_text modal/list0/button0");
+        const string News = "pre_Pnl_CommonUI/webviewNormal modal/button0";
+        TapUntil(() => Shown("pre_Pnl_LobbyScreen/button1") && !Shown(News) && !Shown("pre_Pnl_HomeLoading"), "Pnl_Title/button0", News);
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!Shown("pre_Pnl_LobbyPlayerProfile/list0/button1"))
+        {
+            Assert.True(watch.ElapsedMilliseconds < 30000, "no profile" + Screen());
+            Type("tap WorldRoot/Characters/npc");
+            Type("wait 5");
+        }
+        Assert.Contains("text1  \"Aria\"", Screen());
+        Type("tap pre_Pnl_LobbyPlayerProfile/list0/button1");
+        WaitFor("pre_Pnl_TotalPower_Ranking/scrollview/scrollview_grid/rank_004/button");
+
+        // The stamina spent elsewhere meanwhile, its next point due in a minute: the home button and back, and the
+        // header shows the server's stamina and counts down to its next point.
+        m_server.State.Player.Stamina = 7;
+        m_server.State.Player.StaminaUpdatedAt = PlayerState.Now() - 120;
+        Type("pause");
+        Type("resume");
+        TapUntil(() => Screen().Contains("text3  \"7/21\""));
+        Type("wait 35");
+        Assert.Matches("text4  \"(0:5.|1:00)\"", Screen());
     }
 
     public void Dispose()
