@@ -194,4 +194,143 @@ public class ArenaTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    /// <summary>Opens the entry from the top and taps one of its buttons.</summary>
+    static void Entry(string button)
+    {
+        GameFixture.Tap(Top + "button2");
+        GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingTop/" + button) != null);
+        GameFixture.Frames(10);
+        GameFixture.Tap("pre_Pnl_Arena_MatchingTop/" + button);
+    }
+
+    /// <summary>
+    /// The entry's party room: opened with the player its only member, started after the confirm for fewer than three
+    /// members; the waiting screen has it matched with the others and locked in.
+    /// </summary>
+    [Fact]
+    public void PartyRoom_OpenedAndStartedAfterTheConfirm_IsMatchedAndLockedIn()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            OpenTop(game);
+            Lobby lobby = new Lobby();
+            G.taskScheduler.AddTask(lobby);
+            Entry("button2");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingDetail/button1") != null);
+            GameFixture.Frames(10);
+            Assert.Equal(game.Server.State.ArenaQueue.Code, Text("pre_Pnl_Arena_MatchingDetail/text0"));
+
+            GameFixture.Tap("pre_Pnl_Arena_MatchingDetail/button1");
+            Assert.Equal(G.stringsParamHolder.Param<string>(86540u), Assert.IsType<CommonBackOkWindowData>(dialogs.Shown.Last()).text);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+            Until(game, () => lobby.Started != null);
+            Assert.True(lobby.Started.LockedIn);
+            Assert.Equal(game.Player.FriendCode, lobby.Started.OwnerFriendCode);
+            Assert.Equal(3, lobby.Started.Others.Count);
+        }
+    }
+
+    /// <summary>
+    /// The entry's code: a wrong one is refused with its text and the code dialog stays; the code of the room one of the
+    /// others holds finds it, the player joins it and marks ready, and its owner starts it: matched and locked in.
+    /// </summary>
+    [Fact]
+    public void PartyRoom_JoinedByItsCode_IsStartedOnceReady()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            OpenTop(game);
+            ArenaQueueState room = Assert.Single(game.Server.State.ArenaRooms);
+            Lobby lobby = new Lobby();
+            G.taskScheduler.AddTask(lobby);
+            Entry("button3");
+            GameFixture.Pump(() => Find("pre_Pnl_RoomcodeDialog/button0") != null);
+
+            GameFixture.Type("pre_Pnl_RoomcodeDialog/input0", room.Code == "99999" ? "99998" : "99999");
+            GameFixture.Tap("pre_Pnl_RoomcodeDialog/button0");
+            GameFixture.Pump(() => dialogs.Shown.Count > 0);
+            Assert.Equal(LANRIVEX.Tables.String.ConvertString(86549u), dialogs.Shown.Last().text);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.close);
+            GameFixture.Frames(10);
+            Assert.NotNull(Find("pre_Pnl_RoomcodeDialog/button0"));
+
+            GameFixture.Type("pre_Pnl_RoomcodeDialog/input0", room.Code);
+            GameFixture.Tap("pre_Pnl_RoomcodeDialog/button0");
+            GameFixture.Pump(() => Text("pre_Pnl_Arena_MatchingFound/list0/list0/text0") == room.Owner.Name);
+            GameFixture.Tap("pre_Pnl_Arena_MatchingFound/button0");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingDetail/button1") != null);
+            GameFixture.Frames(10);
+            GameFixture.Tap("pre_Pnl_Arena_MatchingDetail/button1");
+            Until(game, () => lobby.Started != null);
+            Assert.True(lobby.Started.LockedIn);
+            Assert.Equal(room.Owner.FriendCode, lobby.Started.OwnerFriendCode);
+            Assert.Contains(lobby.Started.Members, m => m.FriendCode == game.Player.FriendCode);
+        }
+    }
+
+    /// <summary>
+    /// The rate screen of a loss that takes the rate below its rank's lowest: it counts down step by step from the rate
+    /// before to the rate after (never up, as a rank-up would), and ends on it.
+    /// </summary>
+    [Fact]
+    public void RateScreen_OfALossBelowTheRank_CountsDownToTheNewRate()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            PlayerState state = game.Server.State;
+            ArenaResultData result = new ArenaResultData(new ArenaResultResponseData { ArenaRateBefore = 1000, ArenaRateAfter = 988, ArenaRankBefore = state.ArenaRankOf(1000), ArenaRankAfter = state.ArenaRankOf(988) }, null, null);
+            result.Info.Set(false);
+            GameObject panel = UnityEngine.Object.Instantiate(Resources.Load("UI/Battle/Component/Pre_Pnl_arenaResult_Rate") as GameObject);
+            ArenaBattleResultRateComponent rate = panel.AddComponent<ArenaBattleResultRateComponent>();
+            rate.Open(new UIArenaBattleResultData(result));
+            List<int> shown = new List<int>();
+            for (int i = 0; i < 300 && !rate.IsDone; i++)
+            {
+                GameFixture.Frames(1);
+                shown.Add(int.Parse(panel.transform.Find("text2").GetComponent<UILabel>().text, System.Globalization.NumberStyles.AllowThousands));
+            }
+            Assert.True(rate.IsDone);
+            Assert.Equal(988, shown.Last());
+            Assert.All(shown, value => Assert.InRange(value, 988, 1000));
+            Assert.Contains(shown, value => value > 988 && value < 1000);
+            for (int i = 1; i < shown.Count; i++)
+                Assert.True(shown[i] <= shown[i - 1]);
+        }
+    }
+
+    /// <summary>
+    /// Before any battle the top shows the player's place in the rate ranking, and the total-power ranking counts the
+    /// player's power from what its characters wear.
+    /// </summary>
+    [Fact]
+    public void Top_ShowsThePlayersRanking_AndThePowerRankingItsPower()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            OpenTop(game);
+            Assert.Equal((game.Server.State.ArenaRanking().IndexOf(game.Player) + 1).ToString(), Text(Top + "list0/text0"));
+            Assert.Equal(game.Server.State.ArenaRankOf(PlayerState.ARENA_START_RATE), G.UserInfo.ArenaRank);
+            ApiRankingUserTotalPower power = (ApiRankingUserTotalPower)GameFixture.Call(new ApiRankingUserTotalPower(new RankingUserTotalPowerRequest { TopLimit = 10 }));
+            Assert.True(power.ApiResponse.Value.Own.TotalPower > 0);
+        }
+    }
+
+    /// <summary>The record shows the battles played in the arena now open: its wins and battles, and its win rate.</summary>
+    [Fact]
+    public void Record_CountsTheBattlesPlayed()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            game.Server.State.ArenaRecords[1] = new ArenaRecordState { Win = 1, Total = 2 };
+            OpenTop(game);
+            GameFixture.Tap(Top + "list0/button0");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_Record/scrollview/list0/text3") != null);
+            GameFixture.Frames(5);
+            Assert.Equal(LANRIVEX.Tables.String.Format(331690u, 1, 2), Text("pre_Pnl_Arena_Record/scrollview/list0/text3"));
+            Assert.Equal(LANRIVEX.Tables.String.Format(331701u, 50), Text("pre_Pnl_Arena_Record/scrollview/list0/text2"));
+        }
+    }
 }

@@ -211,7 +211,7 @@ public class GameFixture : IDisposable
     }
 
     /// <summary>
-    /// Stands in for the common UI task's modal dialogs: keeps what each dialog shows, and closing one
+    /// Stands in for the common UI task's modal (and system) dialogs: keeps what each dialog shows, and closing one
     /// runs the caller's callback at once, as the dialog does after its close animation.
     /// </summary>
     public class Dialogs : TaskBase
