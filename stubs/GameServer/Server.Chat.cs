@@ -1,7 +1,8 @@
 // Stand-in for the game's chat server: chat/channel, chat/join_channel and chat/guild_channel hand out a
 // channel on this server's WebSocket; a client joins with {"id":1,"friend_code","channel_id","hash"}, and each
 // {"id":2,"msg":[message,name,hair,face,friend_code,type,receivers]} is relayed to the channel's members (to the
-// receivers and the sender alone when it names receivers) as {"id":1,"params":[...,time]} and kept as history.
+// receivers and the sender alone when it names receivers) as {"id":1,"params":[...,time]} and kept as history
+// (a whisper or a feed is not: the game reads the history back as plain lines, never as feeds).
 // Joins and leaves send the members {"id":2,"params":[friend codes]}; a joiner gets {"id":4,"params":[history]}.
 using System;
 using System.Collections.Generic;
@@ -13,6 +14,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using LANRIVEX.Api;
 using Microsoft.AspNetCore.Http;
+using ChatMessageType = LANRIVEX.Task.eCHAT_MESSAGE_TYPE;
 
 namespace GameServer
 {
@@ -159,7 +161,9 @@ namespace GameServer
                     JsonArray receivers = entry.Count > 6 ? entry[6] as JsonArray : null;
                     ChatChannelState channel = Channel(member.ChannelId);
                     bool whisper = receivers != null && receivers.Count > 0;
-                    if (!whisper)
+                    ChatMessageType type = (ChatMessageType)(int)entry[5];
+                    bool feed = type == ChatMessageType.FEED || type == ChatMessageType.CHANNEL_FEED || type == ChatMessageType.GUILD_FEED;
+                    if (!whisper && !feed)
                     {
                         channel.History.Add(entry);
                         if (channel.History.Count > HISTORY_MAX)

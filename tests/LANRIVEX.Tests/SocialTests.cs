@@ -249,6 +249,21 @@ public class SocialTests
     }
 
     [Fact]
+    public void ChannelHistory_WithAnArenaRankFeedSentBeforeTheJoin_ShowsTheLinesAfterIt()
+    {
+        using (GameFixture game = new GameFixture())
+        using (OtherMember aria = new OtherMember(game, Other(game, "Aria").FriendCode, 1))
+        {
+            // The feed as the arena's rate result builds it, then a line: both before the player joins.
+            aria.Send((JsonObject)JsonNode.Parse(new FeedArgument("Aria", new ArenaFeedParameters(21)).ToJson()));
+            aria.Send(new JsonObject { ["id"] = 2, ["msg"] = new JsonArray("one", "Aria", 1, 1, Other(game, "Aria").FriendCode, (int)eCHAT_MESSAGE_TYPE.CHANNEL, new JsonArray()) });
+            GameFixture.Pump(() => aria.Messages().Contains("one"));
+            StartLobbyChat(game);
+            GameFixture.Pump(() => LogTexts("Grd_log_channel(Clone)").Contains("one"));
+        }
+    }
+
+    [Fact]
     public void FriendRequest_FromANameSearch_AndTheApprovalOfOneReceived()
     {
         using (GameFixture game = new GameFixture())
