@@ -285,6 +285,7 @@ public class SocialTests
 
             GameFixture.Tap(Search + "Btn_close");
             GameFixture.Wait(300);
+            Assert.Equal(0f, Find(Search).GetComponent<UIPanel>().alpha);
             GameFixture.Tap(FriendList + "Btn_requests");
             Assert.Equal("Aria", Text(Requests + "Grp_received/" + Banner + "Lbl_name"));
             GameFixture.Tap(Requests + "Grp_received/" + Banner + "Btn_approve");
