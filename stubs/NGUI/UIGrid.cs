@@ -34,18 +34,13 @@ public class UIGrid : MonoBehaviour
     public OnReposition onReposition;
     public Comparison<Transform> onCustomSort;
 
-    [NonSerialized] protected bool m_reposition;
-
     /// <summary>Set to reposition at the next Update.</summary>
     public bool repositionNow
     {
         set
         {
             if (value)
-            {
-                m_reposition = true;
                 enabled = true;
-            }
         }
     }
 
@@ -117,7 +112,6 @@ public class UIGrid : MonoBehaviour
 
     protected virtual void ResetPosition(List<Transform> list)
     {
-        m_reposition = false;
         int x = 0;
         int y = 0;
         foreach (Transform t in list)
