@@ -90,15 +90,21 @@ namespace GameServer
         static readonly int[] s_afterTutorialFeatures = { 1, 2, 4, 5, 7, 8, 11, 12 };
 
         /// <summary>
+        /// The features whose covers name a player level: the play style's rooms ("Unlocks at player level 5") and
+        /// the roulette matching ("... level 2"), by RestrictionFeatureModel's ids -> that level.
+        /// </summary>
+        static readonly Dictionary<int, int> s_levelFeatures = new Dictionary<int, int> { { 3, 5 }, { 14, 2 } };
+
+        /// <summary>
         /// The features the player has unlocked: those after the tutorial once its stage is cleared (the tutorial
-        /// battle, whose win battle/result reports, is that stage).
+        /// battle, whose win battle/result reports, is that stage), and those of the player's level.
         /// </summary>
         public List<int> UnlockedFeatures()
         {
             int clears;
             if (!Player.StageClears.TryGetValue(Int("tutorial.master_stage_id"), out clears) || clears == 0)
                 return new List<int>();
-            return s_afterTutorialFeatures.ToList();
+            return s_afterTutorialFeatures.Concat(s_levelFeatures.Where(f => Player.Level >= f.Value).Select(f => f.Key)).ToList();
         }
 
         /// <summary>The name a set has until it is renamed: the job's default name and the group number.</summary>

@@ -316,7 +316,7 @@ namespace GameServer
 
         /// <summary>
         /// The others the player meets keep a room open each on the boss stages, in turn; the last of them lets only
-        /// those who know its code in.
+        /// those who know its code in: the console tells its code, as its owner would tell it to the player.
         /// </summary>
         void OpenOthersRooms()
         {
@@ -333,6 +333,8 @@ namespace GameServer
                 int stageId = PlayerState.Number(bossStages[(i + State.Rooms.Count) % bossStages.Count], "id");
                 RoomState room = State.NewRoom(stageId, other.FriendCode, State.Int("battle_in_progress.started_by.portal"), i < others.Count - 1);
                 room.Members[0].Ready = true;
+                if (!room.Published)
+                    Console.WriteLine("GameServer: " + other.Name + " holds the room " + room.Code);
             }
         }
 

@@ -131,6 +131,41 @@ public class QuestTests
     }
 
     /// <summary>
+    /// The play style's room buttons open at player level 5, the roulette of the room search at level 2, as their
+    /// covers read: below, the server leaves their features locked and a tap on them does nothing.
+    /// </summary>
+    [Fact]
+    public void RoomsOpenAtLevelFive_TheRouletteAtLevelTwo()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            game.Player.StageClears[game.Server.State.Int("tutorial.master_stage_id")] = 1;
+            foreach (int level in new int[] { 1, 2, 5 })
+            {
+                int found = 0;
+                int roulette = 0;
+                game.Player.Level = level;
+                ReadStagesAndInfo();
+                QuestPlayStyleController style = new QuestPlayStyleController();
+                style.OnInitialize();
+                style.OnFindRoom = () => found++;
+                style.Open(null);
+                QuestRoomSearchMenuController search = new QuestRoomSearchMenuController();
+                search.OnInitialize();
+                search.OnSearchRouletteMatching = () => roulette++;
+                search.Open(null);
+                GameFixture.Frames(10);
+                GameFixture.Tap("pre_Pnl_Quest_Top/button1");
+                GameFixture.Tap("pre_Pnl_RoomSearch/list0/button0");
+                style.OnRelease();
+                search.OnRelease();
+                Assert.Equal(level >= 5 ? 1 : 0, found);
+                Assert.Equal(level >= 2 ? 1 : 0, roulette);
+            }
+        }
+    }
+
+    /// <summary>
     /// A room another player opened for those who know its code: the code typed in the room code dialog finds it,
     /// the player joins it, and once the player is ready the owner starts the boss fight.
     /// </summary>
