@@ -45,15 +45,15 @@ public class PhaseTests
     }
 
     /// <summary>Runs frames until done or 20 s; the player taps on through the talk and the tutorial's
-    /// tap-anywhere guide, as a player reads them.</summary>
-    static void PlayUntil(Func<bool> done)
+    /// tap-anywhere guide, as a player reads them (unless told to leave them be).</summary>
+    static void PlayUntil(Func<bool> done, bool tapOn = true)
     {
         Stopwatch watch = Stopwatch.StartNew();
         for (int frame = 0; !done() && watch.ElapsedMilliseconds < 20000; frame++)
         {
             EngineLoop.Step();
             System.Threading.Thread.Sleep(1);
-            if (frame % 10 == 0)
+            if (tapOn && frame % 10 == 0)
             {
                 TapIfShown("pre_Pnl_talk/button0");
                 TapIfShown("pre_Pnl_Tutorial_tapAll/button0");
@@ -133,10 +133,11 @@ public class PhaseTests
 
     /// <summary>
     /// Naming after the tutorial battle: a one-letter name and a name with a restricted word are refused
-    /// with a dialog and never sent; a good name goes through user/name and the server keeps it.
+    /// with a dialog and never sent; a good name goes through user/name and the server keeps it; the talk
+    /// after it stays up while the download ends behind it, and the town loads once it has played to its end.
     /// </summary>
     [Fact]
-    public void Naming_RefusesOneLetterAndRestrictedWordsAndTakesAGoodName()
+    public void Naming_RefusesOneLetterAndRestrictedWordsAndTakesAGoodName_ThenItsTalkPlaysToItsEnd()
     {
         WithNewPlayer((server, player) =>
         {
@@ -165,6 +166,11 @@ public class PhaseTests
             GameFixture.Type(Input, "Aria");
             GameFixture.Tap("pre_Pnl_nameInput/button0");
             PlayUntil(() => player.Name == "Aria");
+
+            PlayUntil(() => GameObject.Find(UIManager.UI_ROOT_NAME).transform.Find("pre_Pnl_bulkLoading/icon0").GetComponent<UISprite>().spriteName == "txt_assetHint3", false);
+            GameFixture.Frames(30);
+            Assert.NotEmpty(Label("pre_Pnl_talk/list0/text1"));
+            PlayUntil(() => G.taskScheduler.GetTask(TaskType.QuestTask) != null);
         });
     }
 

@@ -245,9 +245,6 @@ namespace LANRIVEX.Task
 
             // 入力の操作終了Tweenアニメ
             m_GameObjectList.FindByName("tween1").GetComponent<Art_UIPlayTweens>().Play(OnFinishedPlayTween);
-            // The name is counted as registered once the server accepts it, even before the
-            // closing tween and scenario finish.
-            isNameInputComplete = true;
 
             m_State = eSTATE.INPUT_CLOSE_TW_WAIT;
         }
@@ -309,6 +306,9 @@ namespace LANRIVEX.Task
             G.dataloadManager.StartCoroutine(PlayScenario(BattleScenarioIds[1], () => {
                 G.taskScheduler.PostMessage(TaskType.BATTLE, BattleTask.MessageID_BlindBattle, false);
                 G.taskScheduler.PostMessage(TaskType.BATTLE, BattleTask.MessageID_FadeOut, null);
+                // The naming counts as complete once its closing scenario has ended, so a download
+                // that ends during the scenario waits for it.
+                isNameInputComplete = true;
                 // OnCheckNextTask moves on only if the download has also finished. Otherwise
                 // OnStartupBundleDownloadComplete moves on later.
                 OnCheckNextTask();
