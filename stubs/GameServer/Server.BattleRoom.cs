@@ -63,6 +63,7 @@ namespace GameServer
             public bool TargetDecided;
             public byte Cost = FIRST_COST;
             public Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>> Dealt = new Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>>();
+            public Dictionary<byte, Damage.eSKILL_POSITION> Reserved = new Dictionary<byte, Damage.eSKILL_POSITION>();
             public Dictionary<byte, Damage.eSKILL_POSITION> Decided = new Dictionary<byte, Damage.eSKILL_POSITION>();
             public bool FirstReady;
             public bool Finished;
@@ -501,6 +502,7 @@ namespace GameServer
                     commands.characterSkills.Add(new ProtocolCharacterSkill { localNpcId = command.localNpcId, skill = skill });
                     if (pid == PID.SendReservedCommand)
                     {
+                        lane.Reserved[command.localNpcId] = (Damage.eSKILL_POSITION)command.position;
                         SendOthers(lane, new ProtocolPushReservedCommands { commands = commands });
                         break;
                     }
@@ -508,7 +510,8 @@ namespace GameServer
                         break;
                     lane.Decided[command.localNpcId] = (Damage.eSKILL_POSITION)command.position;
                     SendOthers(lane, new ProtocolPushDecidedCommands { commands = commands });
-                    if (AllPlayers(l => l.Decided.Count > 0))
+                    // The client decides each skill it reserved, one command a skill: the turn ends when all are in.
+                    if (AllPlayers(l => l.Decided.Count > 0 && l.Reserved.Keys.All(l.Decided.ContainsKey)))
                         EndTurn();
                     break;
                 case PID.SendFinishTurnEnd:
@@ -821,6 +824,7 @@ namespace GameServer
             {
                 lane.Cost = (byte)Math.Min(maximum, lane.Cost + COST_PER_TURN);
                 lane.TargetDecided = false;
+                lane.Reserved.Clear();
                 lane.Decided.Clear();
                 lane.Ready = false;
                 Deal(lane.Fighters, lane.Dealt, m_units, m_server.State.Random);

@@ -182,6 +182,34 @@ public class BattleSocketTests
     }
 
     /// <summary>
+    /// Two characters' skills reserved and decided in one turn (the game sends a decided command for each): the
+    /// turn ends when both are in, and both act in it.
+    /// </summary>
+    [Fact]
+    public void TwoSkillsDecidedInOneTurn_BothAct()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            BattleStartBoss boss = StartBoss(game.Server, game.Player);
+            using (Client client = new Client(boss.IpAddress, boss.Port))
+            {
+                client.Pear.Send(new ProtocolRequestJoinRoom { friendCode = game.Player.FriendCode, roomId = (uint)boss.RoomId });
+                List<byte> casters = new ProtocolResponseJoinRoom(client.Next(PID.ResponseJoinRoom)).users[eLANETYPE.CENTER].commandInfo.skills.Keys.Take(2).ToList();
+                Assert.Equal(2, casters.Count);
+                client.Pear.Send(new ProtocolSendFirstReady());
+                foreach (byte caster in casters)
+                    client.Pear.Send(new ProtocolSendReservedCommand { turn = 1, localNpcId = caster, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                foreach (byte caster in casters)
+                    client.Pear.Send(new ProtocolSendDecidedCommand { turn = 1, localNpcId = caster, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                ProtocolPushTurnEnd turnEnd = new ProtocolPushTurnEnd(client.Next(PID.PushTurnEnd));
+                IEnumerable<byte> acted = ((IList)turnEnd.damageInfo["commands"]).Cast<IDictionary>().Select(c => Convert.ToByte(c["caster"]));
+                Assert.All(casters, caster => Assert.Contains(caster, acted));
+                Assert.All(casters, caster => Assert.True(turnEnd.SelectedCommands.ContainsKey(caster)));
+            }
+        }
+    }
+
+    /// <summary>
     /// Turn after turn the knight strikes until the boss falls: the battle ends with the win and its rewards (the
     /// boss's gold, the stage clear drop), the stage is cleared and its clear mission achieved, and the result
     /// stays unread until the lobby reads it.
