@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using GameServer;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
@@ -80,6 +81,22 @@ public class QuestTests
             Assert.Equal(stamina - stage.stamina, game.Server.State.Stamina());
             Assert.Equal(game.Server.State.Stamina(), G.UserInfo.stamina);
             G.g_stageTask = null;
+        }
+    }
+
+    /// <summary>
+    /// The lesser fights won (no lesser enemy standing): the boss fight's join will carry their count (the Wolf
+    /// Den has one), for which the server gives their gold and experience too.
+    /// </summary>
+    [Fact]
+    public void LesserFightsWon_TheBossFightsJoinCarriesTheirCount()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            ZakoTask zako = new ZakoTask(WOLF_DEN, false, new StageChangeArgs(WOLF_DEN, 0));
+            zako.m_stage = StageData.Get(WOLF_DEN);
+            Assert.True((bool)typeof(ZakoTask).GetMethod("JudgeGameEnd", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zako, null));
+            Assert.Equal(1, zako.m_args.m_encountnum);
         }
     }
 

@@ -298,6 +298,8 @@ namespace LANRIVEX.Task
 				if (!m_isFinishRequested)
 				{
 					m_isFinishRequested = true;
+					// ボス戦の入室で送る雑魚戦の回数 (その金と経験値もサーバーが与える)
+					m_args.m_encountnum = m_stage.lesser_battle_num;
 					G.taskScheduler.SendMessage(TaskType.StageApiTask, StageApiTask.MessageID_CallApiBattleFinishZako, null);
 				}
 				return true;
