@@ -375,7 +375,10 @@ namespace GameServer
             return new BattleRoomListResponse { Value = new BattleRoomListResponseData { Rooms = rooms.Select(RoomOf).ToList() } };
         }
 
-        /// <summary>The player joins a room by its id (and its code, for a room not listed): refused when gone, full or started.</summary>
+        /// <summary>
+        /// The player joins a room by its id (and its code, for a room not listed): refused when gone, full or started.
+        /// A member spends no stamina: the game checks a member's none and hides the stage's stamina from a member.
+        /// </summary>
         ApiResponseBase JoinRoom(ApiRequest request)
         {
             BattleJoinRoomRequest body = request.Read<BattleJoinRoomRequest>();
@@ -495,10 +498,10 @@ namespace GameServer
         /// <summary>
         /// The boss fight of the room has ended. A win clears the stage and gives its rewards: the boss's gold and
         /// experience (and the lesser fights'), one item of each stage clear drop, the first clear bonus the first
-        /// time, and the drops of the parts broken (drawn at the start of the fight). The result stays unread until
-        /// the lobby reads it.
+        /// time, and the drops of the parts broken (drawn at the start of the fight; stagedata boss_id1 and boss_id2 are
+        /// the parts). The result stays unread until the lobby reads it.
         /// </summary>
-        internal BattleResultResponse FinishBattle(RoomState room, bool win, int lesserCount)
+        internal BattleResultResponse FinishBattle(RoomState room, bool win, int lesserCount, ICollection<int> broken)
         {
             Player player = State.Player;
             Dictionary<string, string> stage = StageRow(room.MasterStageId);
@@ -518,9 +521,9 @@ namespace GameServer
                     if (firstClear)
                         Give(reward.Items, reward.StackedItems, PlayerState.Number(stage, "first_clear_bonus" + i), 1);
                 }
-                for (int i = 0; i < room.DropNum1; i++)
+                for (int i = 0; broken.Contains(PlayerState.Number(stage, "boss_id1")) && i < room.DropNum1; i++)
                     Give(reward.BreakingReward.Items, reward.BreakingReward.StackedItems, Drop("drop_region", PlayerState.Number(stage, "drop_id1")), 1);
-                for (int i = 0; i < room.DropNum2; i++)
+                for (int i = 0; broken.Contains(PlayerState.Number(stage, "boss_id2")) && i < room.DropNum2; i++)
                     Give(reward.BreakingReward.Items, reward.BreakingReward.StackedItems, Drop("drop_region", PlayerState.Number(stage, "drop_id2")), 1);
             }
             reward.LevelAndExp = new LevelAndExp { Level = player.Level, Exp = player.Exp };

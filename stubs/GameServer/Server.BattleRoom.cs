@@ -812,7 +812,7 @@ namespace GameServer
             bool lose = !win && (m_units.Players.All(p => p.IsDead()) || m_turn >= PlayerState.Number(m_stage, "limit_turn"));
             if (win || lose)
             {
-                BattleResultResponse result = m_server.FinishBattle(m_room, win, m_lesserCount);
+                BattleResultResponse result = m_server.FinishBattle(m_room, win, m_lesserCount, m_units.Enemies.Where(e => e.IsDead()).Select(e => (int)e.LocalNpcId).ToList());
                 SendAll(l => new ProtocolPushBattleEnd { win = win, Response = result });
                 Stop();
                 return;

@@ -211,8 +211,8 @@ public class BattleSocketTests
 
     /// <summary>
     /// Turn after turn the knight strikes until the boss falls: the battle ends with the win and its rewards (the
-    /// boss's gold, the stage clear drop), the stage is cleared and its clear mission achieved, and the result
-    /// stays unread until the lobby reads it.
+    /// boss's gold, the stage clear drop; no horn-break drop, though one was drawn, as the horn stands), the stage
+    /// is cleared and its clear mission achieved, and the result stays unread until the lobby reads it.
     /// </summary>
     [Fact]
     public void BossDown_EndsTheBattleWithItsRewards_UnreadUntilTheLobbyReadsIt()
@@ -222,6 +222,7 @@ public class BattleSocketTests
             Server server = game.Server;
             Player player = game.Player;
             BattleStartBoss boss = StartBoss(server, player);
+            server.State.PlayerRoom.DropNum1 = 1;
             int gold = server.State.Gold;
             using (Client client = new Client(boss.IpAddress, boss.Port))
             {
@@ -249,6 +250,7 @@ public class BattleSocketTests
                 List<int> given = end.Response.Value.Reward.Items.ConvertAll(i => i.MasterItemId);
                 given.AddRange(end.Response.Value.Reward.StackedItems.ConvertAll(i => i.MasterStackedItemId));
                 Assert.Contains(given, id => drops.Contains(id));
+                Assert.Empty(end.Response.Value.Reward.BreakingReward.Items.Concat<object>(end.Response.Value.Reward.BreakingReward.StackedItems));
                 Assert.Equal(1, player.StageClears[WOLF_DEN]);
                 Assert.Contains(1, end.Response.Notifications.ClearedMasterMissionIds);
             }
