@@ -214,7 +214,8 @@ public class CharacterTests
 
     /// <summary>
     /// A name with a word of the chat NG list is refused at once (dialog 65546) and the old name comes
-    /// back; one the server refuses (112, REFRESH) comes back too. Neither reaches the set.
+    /// back; one the server refuses (112, REFRESH) comes back too; an empty one the server refuses (124) with
+    /// the same text on the screen. None reaches the set.
     /// </summary>
     [Fact]
     public void EquipmentSetName_RefusedNamesRestoreTheOldOne()
@@ -240,6 +241,15 @@ public class CharacterTests
             Assert.Equal("Old", game.Server.State.Player.EquipmentSets[((int)eCLASS.KNIGHT, 1)].Name);
             Assert.Equal("Old", SetBanner(1).Find("Lbl_name").GetComponent<UILabel>().text);
             Assert.True(Find("pre_Pnl_EquipSetDetail").activeSelf);
+
+            // An empty name the server refuses (124) is refused on the screen with its text.
+            GameFixture.Type("pre_Pnl_EquipSetDetail/Inp_name", "");
+            GameFixture.Pump(() => dialogs.Shown.Count == 2);
+            Assert.Equal(String.ConvertString(65546u), dialogs.Shown.Last().text);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.close);
+            GameFixture.Frames(10);
+            Assert.Equal("Old", game.Server.State.Player.EquipmentSets[((int)eCLASS.KNIGHT, 1)].Name);
+            Assert.True(Find("pre_Pnl_EquipSetDetail").activeSelf && !WebRequestManager.IsEmergenceFatalApiError);
         }
     }
 
