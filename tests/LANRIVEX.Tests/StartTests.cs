@@ -98,23 +98,59 @@ public class StartTests : IDisposable
         return m_output.ToString();
     }
 
-    [Fact]
-    public void StoredCodeTheServerDoesNotKnow_OffersNewPlay_WhichRegistersAnew()
+    /// <summary>A start that takes the server's player onto the device by the title's data transfer, the tutorial marked done.</summary>
+    void StartWithDataTransfer()
     {
-        StartAsNewPlayer();
-        string lost = m_server.State.Player.LoginCode;
+        Start();
+        WaitFor("Pnl_Title/button3");
+        Type("tap Pnl_Title/button3");
+        WaitFor("pre_Pnl_CommonUI/common_text modal/list0/button0");
+        Type("tap pre_Pnl_CommonUI/common_text modal/list0/button0");
+    }
 
-        // The server forgets the account (a stand-in restarted): the stored code is unknown (user_not_found).
+    /// <summary>The server forgets the account (a stand-in restarted), and the title is tapped: the stored code is unknown
+    /// (user_not_found), and the dialog offers the data transfer or a new game.</summary>
+    void StartWithTheAccountLost()
+    {
         m_server.State.Player = null;
         Start();
         WaitFor("Pnl_Title/button0");
         Type("tap Pnl_Title/button0");
         WaitFor("pre_Pnl_CommonUI/common_text modal/list1/button1");
         Assert.Contains(LANRIVEX.Tables.String.ConvertString(393319), Screen());
+    }
+
+    /// <summary>A new game on a device that took a data transfer plays the tutorial again: its steps are cleared with the
+    /// account.</summary>
+    [Fact]
+    public void StoredCodeTheServerDoesNotKnow_OffersNewPlay_WhichRegistersAnew()
+    {
+        StartAsNewPlayer();
+        StartWithDataTransfer();
+        Assert.True(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.FINISHED));
+        string lost = m_server.State.Player.LoginCode;
+
+        StartWithTheAccountLost();
         Type("tap pre_Pnl_CommonUI/common_text modal/list1/button1");
         WaitForTutorial();
         Assert.NotEqual(lost, m_server.State.Player.LoginCode);
         Assert.Equal(m_server.State.Player.LoginCode, LANRIVEX.C.loginCode);
+        Assert.False(G.TutorialFlagControl.IsVisited(G.eTUTORIALFLAG.QUEST_TO_CHARACTER));
+    }
+
+    /// <summary>The data transfer with nothing to transfer (link_account_not_found) says so and stays on the title.</summary>
+    [Fact]
+    public void StoredCodeTheServerDoesNotKnow_DataTransferWithNothingToTransfer_FailsOnTheTitle()
+    {
+        StartAsNewPlayer();
+        StartWithTheAccountLost();
+        Type("tap pre_Pnl_CommonUI/common_text modal/list1/button0");
+        WaitFor("pre_Pnl_CommonUI/system_modal/list0/button0");
+        Assert.Contains(LANRIVEX.Tables.String.ConvertString(14), Screen());
+        Type("tap pre_Pnl_CommonUI/system_modal/list0/button0");
+        Type("wait 30");
+        Assert.False(WebRequestManager.IsEmergenceFatalApiError);
+        Assert.True(Shown("Pnl_Title/button0") && !Shown("pre_Pnl_genericLoading"));
     }
 
     /// <summary>Lets frames pass until <paramref name="done"/>, at most 120 s; meanwhile it taps as a player taps through

@@ -58,6 +58,8 @@ namespace LANRIVEX
             TerminalStorageParamator.DeleteKey(LOGIN_CODE_KEY);
             TerminalStorageParamator.DeleteKey(PASSWORD_KEY);
             Registry.SetConfirmationCode_(string.Empty);
+            // チュートリアルの進み (SROptions.ResetTutorialFlags と同じキー) も消す：次の新規登録はチュートリアルから
+            TerminalStorageParamator.DeleteKey("tutorial");
             // 読み込み時に付けたログインコードのヘッダーも消す
             WebRequestManager.ClearHeaders();
         }
