@@ -132,14 +132,15 @@ public class QuestTests
 
     /// <summary>
     /// A room another player opened for those who know its code: the code typed in the room code dialog finds it,
-    /// the player joins it, and once the player is ready the owner starts the boss fight.
+    /// the player joins it, and once the player is ready the owner starts the boss fight; a join then is refused (118)
+    /// with its text, back to the rooms.
     /// </summary>
     [Fact]
     public void RoomByCode_IsFoundJoinedAndStartedOnceReady()
     {
         using (GameFixture game = new GameFixture())
         {
-            AddDialogs();
+            QuestDialogs dialogs = AddDialogs();
             ReadStagesAndInfo();
             G.UserInfo.FriendCode = game.Player.FriendCode;
             GameFixture.Call(new LANRIVEX.Api.ApiBattleRoomList(new LANRIVEX.Api.BattleRoomListRequest()));
@@ -171,6 +172,15 @@ public class QuestTests
             LANRIVEX.Api.ApiBattleMatchingState state = (LANRIVEX.Api.ApiBattleMatchingState)GameFixture.Call(new LANRIVEX.Api.ApiBattleMatchingState());
             Assert.True(state.ApiResponse.Value.Boss);
             Assert.Equal(room.Code, state.ApiResponse.Value.RoomCode);
+
+            bool back = false;
+            join.OnError = () => back = true;
+            join.Start(ApiErrorConfig.eSCREENID.PARTYFIND_BREAKIN_ROOMSELECT, selected);
+            GameFixture.Pump(() => dialogs.Shown.Count == 1);
+            Assert.Equal(Text(86550), dialogs.Shown[0].text);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.close);
+            GameFixture.Pump(() => back);
+            Assert.False(WebRequestManager.IsEmergenceFatalApiError);
             input.OnRelease();
         }
     }
