@@ -8,6 +8,7 @@ public class RequestFreeMatchingStageStart
     TaskBase beforeTask = null;
     System.Action<ApiBase> OnError = null;
     byte loadingFlag = 0;
+    ApiErrorConfig.eSCREENID screenId;
 
     public RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID screenId
                                        , TaskBase beforeTask
@@ -35,6 +36,7 @@ public class RequestFreeMatchingStageStart
         }
 
         this.beforeTask = beforeTask;
+        this.screenId = screenId;
         OnError = onError;
         // Training stages use their own start request and reply type; every other stage type uses
         // the normal battle start.
@@ -77,6 +79,12 @@ public class RequestFreeMatchingStageStart
         LoadingUITask.Hide(loadingFlag);
         G.UserInfo.stamina = (ushort)battleStartInfo.UserBattleInfo.Stamina;
         var stageData = StageData.Get((ushort)battleStartInfo.MasterStageId);
+        // A boss-only stage has no lesser fights: its boss fight starts as a room's does.
+        if (stageData.stage_type == eSTAGETYPE.RAID_ONLY)
+        {
+            new RequestPortalMatchingStageStart(screenId, beforeTask, OnError, battleStartInfo);
+            return;
+        }
         // チュートリアルステージだったら専用タスクで
         if (stageData.stage_type == eSTAGETYPE.TUTORIAL)
         {

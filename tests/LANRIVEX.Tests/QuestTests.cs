@@ -10,6 +10,7 @@ using Xunit;
 public class QuestTests
 {
     const ushort WOLF_DEN = 257;
+    const ushort EMBER_DRAGON = 513;
 
     /// <summary>The dialog stand-in, with the stone dialog of the stamina refill too.</summary>
     class QuestDialogs : GameFixture.Dialogs
@@ -79,6 +80,34 @@ public class QuestTests
             Assert.Equal((uint)room.Id, zako.m_args.m_roomid);
             Assert.Equal(stamina - stage.stamina, game.Server.State.Stamina());
             Assert.Equal(game.Server.State.Stamina(), G.UserInfo.stamina);
+            G.g_stageTask = null;
+        }
+    }
+
+    /// <summary>
+    /// Free play of a boss-only stage (the Ember Dragon): the start spends the stage's stamina once and loads the
+    /// boss fight of the room the server opened, begun as a boss fight, with no lesser fights before it.
+    /// </summary>
+    [Fact]
+    public void FreePlay_BossOnlyStageStartsItsBossFight()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            AddDialogs();
+            ReadStagesAndInfo();
+            int stamina = game.Server.State.Stamina();
+            StageData stage = StageData.Get(EMBER_DRAGON);
+
+            bool errored = false;
+            new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.FREEMATCHING_STAGESELECT, null, api => errored = true, stage);
+            GameFixture.Pump(() => G.g_stageTask != null || errored);
+
+            BossTask boss = Assert.IsType<BossTask>(G.g_stageTask);
+            Assert.Equal(EMBER_DRAGON, boss.m_stageid);
+            RoomState room = game.Server.State.PlayerRoom;
+            Assert.True(room.Boss);
+            Assert.Equal((uint)room.Id, boss.m_args.m_roomid);
+            Assert.Equal(stamina - stage.stamina, game.Server.State.Stamina());
             G.g_stageTask = null;
         }
     }
