@@ -11,6 +11,7 @@ using Xunit;
 public class QuestTests
 {
     const ushort WOLF_DEN = 257;
+    const ushort EMBER_DRAGON = 513;
 
     /// <summary>The dialog stand-in, with the stone dialog of the stamina refill too.</summary>
     class QuestDialogs : GameFixture.Dialogs
@@ -97,6 +98,34 @@ public class QuestTests
             zako.m_stage = StageData.Get(WOLF_DEN);
             Assert.True((bool)typeof(ZakoTask).GetMethod("JudgeGameEnd", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zako, null));
             Assert.Equal(1, zako.m_args.m_encountnum);
+        }
+    }
+
+    /// <summary>
+    /// Free play of a boss-only stage (the Ember Dragon): the start spends the stage's stamina once and loads the
+    /// boss fight of the room the server opened, begun as a boss fight, with no lesser fights before it.
+    /// </summary>
+    [Fact]
+    public void FreePlay_BossOnlyStageStartsItsBossFight()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            AddDialogs();
+            ReadStagesAndInfo();
+            int stamina = game.Server.State.Stamina();
+            StageData stage = StageData.Get(EMBER_DRAGON);
+
+            bool errored = false;
+            new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.FREEMATCHING_STAGESELECT, null, api => errored = true, stage);
+            GameFixture.Pump(() => G.g_stageTask != null || errored);
+
+            BossTask boss = Assert.IsType<BossTask>(G.g_stageTask);
+            Assert.Equal(EMBER_DRAGON, boss.m_stageid);
+            RoomState room = game.Server.State.PlayerRoom;
+            Assert.True(room.Boss);
+            Assert.Equal((uint)room.Id, boss.m_args.m_roomid);
+            Assert.Equal(stamina - stage.stamina, game.Server.State.Stamina());
+            G.g_stageTask = null;
         }
     }
 
