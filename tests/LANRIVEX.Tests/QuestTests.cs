@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using GameServer;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
@@ -10,6 +11,7 @@ using Xunit;
 public class QuestTests
 {
     const ushort WOLF_DEN = 257;
+    const ushort EMBER_DRAGON = 513;
 
     /// <summary>The dialog stand-in, with the stone dialog of the stamina refill too.</summary>
     class QuestDialogs : GameFixture.Dialogs
@@ -84,6 +86,50 @@ public class QuestTests
     }
 
     /// <summary>
+    /// The lesser fights won (no lesser enemy standing): the boss fight's join will carry their count (the Wolf
+    /// Den has one), for which the server gives their gold and experience too.
+    /// </summary>
+    [Fact]
+    public void LesserFightsWon_TheBossFightsJoinCarriesTheirCount()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            ZakoTask zako = new ZakoTask(WOLF_DEN, false, new StageChangeArgs(WOLF_DEN, 0));
+            zako.m_stage = StageData.Get(WOLF_DEN);
+            Assert.True((bool)typeof(ZakoTask).GetMethod("JudgeGameEnd", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zako, null));
+            Assert.Equal(1, zako.m_args.m_encountnum);
+        }
+    }
+
+    /// <summary>
+    /// Free play of a boss-only stage (the Ember Dragon): the start spends the stage's stamina once and loads the
+    /// boss fight of the room the server opened, begun as a boss fight, with no lesser fights before it.
+    /// </summary>
+    [Fact]
+    public void FreePlay_BossOnlyStageStartsItsBossFight()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            AddDialogs();
+            ReadStagesAndInfo();
+            int stamina = game.Server.State.Stamina();
+            StageData stage = StageData.Get(EMBER_DRAGON);
+
+            bool errored = false;
+            new RequestFreeMatchingStageStart(ApiErrorConfig.eSCREENID.FREEMATCHING_STAGESELECT, null, api => errored = true, stage);
+            GameFixture.Pump(() => G.g_stageTask != null || errored);
+
+            BossTask boss = Assert.IsType<BossTask>(G.g_stageTask);
+            Assert.Equal(EMBER_DRAGON, boss.m_stageid);
+            RoomState room = game.Server.State.PlayerRoom;
+            Assert.True(room.Boss);
+            Assert.Equal((uint)room.Id, boss.m_args.m_roomid);
+            Assert.Equal(stamina - stage.stamina, game.Server.State.Stamina());
+            G.g_stageTask = null;
+        }
+    }
+
+    /// <summary>
     /// Stamina short: with the stones a refill costs (configdata 4098), the player is asked, the server refills
     /// for them and the start goes on; without, the stone short dialog offers the shop, and going back cancels.
     /// </summary>
@@ -132,14 +178,15 @@ public class QuestTests
 
     /// <summary>
     /// A room another player opened for those who know its code: the code typed in the room code dialog finds it,
-    /// the player joins it, and once the player is ready the owner starts the boss fight.
+    /// the player joins it, and once the player is ready the owner starts the boss fight; a join then is refused (118)
+    /// with its text, back to the rooms.
     /// </summary>
     [Fact]
     public void RoomByCode_IsFoundJoinedAndStartedOnceReady()
     {
         using (GameFixture game = new GameFixture())
         {
-            AddDialogs();
+            QuestDialogs dialogs = AddDialogs();
             ReadStagesAndInfo();
             G.UserInfo.FriendCode = game.Player.FriendCode;
             GameFixture.Call(new LANRIVEX.Api.ApiBattleRoomList(new LANRIVEX.Api.BattleRoomListRequest()));
@@ -171,6 +218,15 @@ public class QuestTests
             LANRIVEX.Api.ApiBattleMatchingState state = (LANRIVEX.Api.ApiBattleMatchingState)GameFixture.Call(new LANRIVEX.Api.ApiBattleMatchingState());
             Assert.True(state.ApiResponse.Value.Boss);
             Assert.Equal(room.Code, state.ApiResponse.Value.RoomCode);
+
+            bool back = false;
+            join.OnError = () => back = true;
+            join.Start(ApiErrorConfig.eSCREENID.PARTYFIND_BREAKIN_ROOMSELECT, selected);
+            GameFixture.Pump(() => dialogs.Shown.Count == 1);
+            Assert.Equal(Text(86550), dialogs.Shown[0].text);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.close);
+            GameFixture.Pump(() => back);
+            Assert.False(WebRequestManager.IsEmergenceFatalApiError);
             input.OnRelease();
         }
     }
