@@ -182,9 +182,37 @@ public class BattleSocketTests
     }
 
     /// <summary>
+    /// Two characters' skills reserved and decided in one turn (the game sends a decided command for each): the
+    /// turn ends when both are in, and both act in it.
+    /// </summary>
+    [Fact]
+    public void TwoSkillsDecidedInOneTurn_BothAct()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            BattleStartBoss boss = StartBoss(game.Server, game.Player);
+            using (Client client = new Client(boss.IpAddress, boss.Port))
+            {
+                client.Pear.Send(new ProtocolRequestJoinRoom { friendCode = game.Player.FriendCode, roomId = (uint)boss.RoomId });
+                List<byte> casters = new ProtocolResponseJoinRoom(client.Next(PID.ResponseJoinRoom)).users[eLANETYPE.CENTER].commandInfo.skills.Keys.Take(2).ToList();
+                Assert.Equal(2, casters.Count);
+                client.Pear.Send(new ProtocolSendFirstReady());
+                foreach (byte caster in casters)
+                    client.Pear.Send(new ProtocolSendReservedCommand { turn = 1, localNpcId = caster, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                foreach (byte caster in casters)
+                    client.Pear.Send(new ProtocolSendDecidedCommand { turn = 1, localNpcId = caster, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                ProtocolPushTurnEnd turnEnd = new ProtocolPushTurnEnd(client.Next(PID.PushTurnEnd));
+                IEnumerable<byte> acted = ((IList)turnEnd.damageInfo["commands"]).Cast<IDictionary>().Select(c => Convert.ToByte(c["caster"]));
+                Assert.All(casters, caster => Assert.Contains(caster, acted));
+                Assert.All(casters, caster => Assert.True(turnEnd.SelectedCommands.ContainsKey(caster)));
+            }
+        }
+    }
+
+    /// <summary>
     /// Turn after turn the knight strikes until the boss falls: the battle ends with the win and its rewards (the
-    /// boss's gold, the stage clear drop), the stage is cleared and its clear mission achieved, and the result
-    /// stays unread until the lobby reads it.
+    /// boss's gold, the stage clear drop; no horn-break drop, though one was drawn, as the horn stands), the stage
+    /// is cleared and its clear mission achieved, and the result stays unread until the lobby reads it.
     /// </summary>
     [Fact]
     public void BossDown_EndsTheBattleWithItsRewards_UnreadUntilTheLobbyReadsIt()
@@ -194,6 +222,7 @@ public class BattleSocketTests
             Server server = game.Server;
             Player player = game.Player;
             BattleStartBoss boss = StartBoss(server, player);
+            server.State.PlayerRoom.DropNum1 = 1;
             int gold = server.State.Gold;
             using (Client client = new Client(boss.IpAddress, boss.Port))
             {
@@ -221,6 +250,7 @@ public class BattleSocketTests
                 List<int> given = end.Response.Value.Reward.Items.ConvertAll(i => i.MasterItemId);
                 given.AddRange(end.Response.Value.Reward.StackedItems.ConvertAll(i => i.MasterStackedItemId));
                 Assert.Contains(given, id => drops.Contains(id));
+                Assert.Empty(end.Response.Value.Reward.BreakingReward.Items.Concat<object>(end.Response.Value.Reward.BreakingReward.StackedItems));
                 Assert.Equal(1, player.StageClears[WOLF_DEN]);
                 Assert.Contains(1, end.Response.Notifications.ClearedMasterMissionIds);
             }
