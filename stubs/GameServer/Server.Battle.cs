@@ -514,9 +514,7 @@ namespace GameServer
                 player.StageClears[room.MasterStageId] = Clears(room.MasterStageId) + 1;
                 Give(reward.Items, reward.StackedItems, State.Int("stacked_item.master_id.gold"), PlayerState.Number(stage, "gold_boss") + PlayerState.Number(stage, "gold_lesser") * lesserCount);
                 player.Exp += PlayerState.Number(stage, "experiencepoint_boss") + PlayerState.Number(stage, "experiencepoint_lesser") * lesserCount;
-                int next;
-                while ((next = State.Column("userbasedata", player.Level, "user_next_level_exp")) > 0 && player.Exp >= next && State.Column("userbasedata", player.Level + 1, "user_next_level_exp") > 0)
-                    player.Level++;
+                LevelUp(player);
                 for (int i = 1; i <= 3; i++)
                 {
                     Give(reward.Items, reward.StackedItems, Drop("drop_stageclear", PlayerState.Number(stage, "drop_stageclear" + i)), 1);
@@ -538,6 +536,14 @@ namespace GameServer
             player.UnreadStageResult = new UnreadStageResult { MasterStageId = room.MasterStageId, Win = win, Reward = reward, MissionRewards = data.MissionRewards, MissionProgresses = data.MissionProgresses };
             FinishRoom(room);
             return new BattleResultResponse { Value = data, Notifications = notifications };
+        }
+
+        /// <summary>The player rises a level while the experience reaches the level's user_next_level_exp (userbasedata).</summary>
+        void LevelUp(Player player)
+        {
+            int next;
+            while ((next = State.Column("userbasedata", player.Level, "user_next_level_exp")) > 0 && player.Exp >= next && State.Column("userbasedata", player.Level + 1, "user_next_level_exp") > 0)
+                player.Level++;
         }
 
         /// <summary>missiondata.clear_type of the missions a clear of their stage achieves</summary>

@@ -13,8 +13,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The first win gives the tutorial stage's boss gold and experience; the reply tells the player's level,
-        /// experience and stamina with what was given.
+        /// The first win gives the tutorial stage's boss gold and experience (and the levels it reaches); the reply
+        /// tells the player's level, experience and stamina with what was given.
         /// </summary>
         ApiResponseBase BattleResult(ApiRequest request)
         {
@@ -32,6 +32,7 @@ namespace GameServer
                 State.Add(State.Int("stacked_item.master_id.gold"), gold);
                 reward.StackedItems.Add(new StackedItem { MasterStackedItemId = State.Int("stacked_item.master_id.gold"), Count = gold });
                 player.Exp += PlayerState.Number(stage, "experiencepoint_boss");
+                LevelUp(player);
             }
             reward.LevelAndExp = new LevelAndExp { Level = player.Level, Exp = player.Exp };
             reward.Stamina = StaminaNow();

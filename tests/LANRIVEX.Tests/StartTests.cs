@@ -171,9 +171,9 @@ public class StartTests : IDisposable
 
     /// <summary>
     /// A new player's way, typed: the title, the terms, the tutorial battle fought turn by turn from the command input
-    /// to its win, the naming (a one-letter name refused), the town with the name in the header, the guides to the
-    /// characters and back, and to the basic-training stage's first turn; a second start logs in with the stored code into the
-    /// town, whose board and event banner answer.
+    /// to its win (its experience a level up), the naming (a one-letter name refused), the town with the name in the
+    /// header, the guides to the characters and back, and to the basic-training stage's first turn; a second start logs in
+    /// with the stored code into the town, whose board and event banner answer.
     /// </summary>
     [Fact]
     public void NewPlayer_TutorialBattleAndNamingToTheTown_ThenASecondStartStraightToTheTown()
@@ -185,6 +185,7 @@ public class StartTests : IDisposable
         TapUntil(() => Shown(Name), Talk, TapAll, "pre_Pnl_Loading/collision", "Pre_Pnl_CommandInput/list0/button0;Pre_Pnl_CommandInput/button0");
         Assert.True(battle.m_units[battle.m_mainTarget].IsDead());
         Assert.True(m_server.State.Player.TutorialBattleWon);
+        Assert.Equal(2, m_server.State.Player.Level);
 
         Type("type " + Name + " A");
         TapUntil(() => Shown("pre_Pnl_CommonUI/common_text modal/list0/button0"), "pre_Pnl_nameInput/button0");
@@ -248,7 +249,7 @@ public class StartTests : IDisposable
         m_server.State.Player.StaminaUpdatedAt = PlayerState.Now() - 120;
         Type("pause");
         Type("resume");
-        TapUntil(() => Screen().Contains("text3  \"7/21\""));
+        TapUntil(() => Screen().Contains("text3  \"7/22\""));
         Type("wait 35");
         Assert.Matches("text4  \"(0:5.|1:00)\"", Screen());
     }
