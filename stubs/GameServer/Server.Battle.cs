@@ -446,7 +446,7 @@ namespace GameServer
 
         /// <summary>
         /// Roulette matching: the player's boss fight in progress, if there is one; else a place in an open room of
-        /// another, ready.
+        /// another on a stage open to the player (the game reads its status there), ready.
         /// </summary>
         ApiResponseBase StartRoulette(ApiRequest request)
         {
@@ -455,7 +455,7 @@ namespace GameServer
             {
                 LeaveRoom(null);
                 OpenOthersRooms();
-                List<RoomState> open = State.OpenRooms().Where(r => r.OwnerFriendCode != State.Player.FriendCode).ToList();
+                List<RoomState> open = State.OpenRooms().Where(r => r.OwnerFriendCode != State.Player.FriendCode && IsStageOpen(StageRow(r.MasterStageId))).ToList();
                 if (open.Count == 0)
                     return Error(State.ErrorCode("room_not_found"));
                 room = open[State.Random.Next(open.Count)];
@@ -480,7 +480,7 @@ namespace GameServer
             {
                 LeaveRoom(null);
                 OpenOthersRooms();
-                room = State.OpenRooms().FirstOrDefault(r => r.OwnerFriendCode != State.Player.FriendCode);
+                room = State.OpenRooms().FirstOrDefault(r => r.OwnerFriendCode != State.Player.FriendCode && IsStageOpen(StageRow(r.MasterStageId)));
                 if (room == null)
                     return Error(State.ErrorCode("room_not_found"));
                 room.Members.Add(new RoomMemberState { FriendCode = State.Player.FriendCode, Ready = true, StartedBy = State.Int("battle_in_progress.started_by.roulette") });

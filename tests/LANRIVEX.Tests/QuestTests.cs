@@ -265,4 +265,19 @@ public class QuestTests
             input.OnRelease();
         }
     }
+
+    /// <summary>The roulette matches only into the rooms of stages open to the player (the fight reads their status).</summary>
+    [Fact]
+    public void Roulette_MatchesOnlyRoomsOfTheStagesOpenToThePlayer()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            ReadStagesAndInfo();
+            for (int i = 0; i < 20; i++)
+            {
+                GameFixture.Call(new LANRIVEX.Api.ApiBattleStartRoulette());
+                Assert.True(G.UserInfo.ActiveStages.ContainsKey((ushort)game.Server.State.PlayerRoom.MasterStageId));
+            }
+        }
+    }
 }
