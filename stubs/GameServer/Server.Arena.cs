@@ -460,6 +460,7 @@ namespace GameServer
             public byte Target;
             public byte Cost = FIRST_COST;
             public Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>> Dealt = new Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>>();
+            public Dictionary<byte, Damage.eSKILL_POSITION> Reserved = new Dictionary<byte, Damage.eSKILL_POSITION>();
             public Dictionary<byte, Damage.eSKILL_POSITION> Decided = new Dictionary<byte, Damage.eSKILL_POSITION>();
         }
 
@@ -768,14 +769,19 @@ namespace GameServer
                     ProtocolArenaSendDecidedCommand command = new ProtocolArenaSendDecidedCommand();
                     command.Unpack(unpack);
                     ProtocolSkill skill = BattleRoom.SkillOf(PlayerLane.Dealt, m_teamA.Units, command.localNpcId, (Damage.eSKILL_POSITION)command.position);
-                    if (pid != LANRIVEX.Protocol.PID.ArenaSendDecidedCommand || command.turn != m_turn || skill == null || m_phase == ePHASE.TURN_END || m_phase == ePHASE.END)
+                    if (command.turn != m_turn || skill == null || m_phase == ePHASE.TURN_END || m_phase == ePHASE.END)
                         break;
+                    if (pid == LANRIVEX.Protocol.PID.ArenaSendReservedCommand)
+                    {
+                        PlayerLane.Reserved[command.localNpcId] = (Damage.eSKILL_POSITION)command.position;
+                        break;
+                    }
                     if (PlayerLane.Decided.Count == 0 && new Skill(skill.masterSkillId).skill_cost > PlayerLane.Cost)
                         break;
                     PlayerLane.Decided[command.localNpcId] = (Damage.eSKILL_POSITION)command.position;
                     // A choice made before the turn has started (the command input takes one while its scene plays) is
                     // kept for it.
-                    if (m_phase == ePHASE.TARGET || m_phase == ePHASE.COMMAND)
+                    if ((m_phase == ePHASE.TARGET || m_phase == ePHASE.COMMAND) && BattleRoom.AllDecided(PlayerLane.Reserved, PlayerLane.Decided))
                         EndTurn();
                     break;
                 case LANRIVEX.Protocol.PID.ArenaSendFinishTurnEnd:
@@ -836,7 +842,7 @@ namespace GameServer
                 return;
             StartPhase(ePHASE.COMMAND, COMMAND_SECONDS);
             Send(new ArenaCommandSelectingStart());
-            if (PlayerLane.Decided.Count > 0)
+            if (BattleRoom.AllDecided(PlayerLane.Reserved, PlayerLane.Decided))
                 EndTurn();
         }
 
@@ -973,6 +979,7 @@ namespace GameServer
                 foreach (Lane lane in team.Lanes.Values)
                 {
                     lane.Cost = (byte)Math.Min(maximum, lane.Cost + COST_PER_TURN);
+                    lane.Reserved.Clear();
                     lane.Decided.Clear();
                     BattleRoom.Deal(lane.Fighters, lane.Dealt, team.Units, m_server.State.Random);
                 }

@@ -510,8 +510,7 @@ namespace GameServer
                         break;
                     lane.Decided[command.localNpcId] = (Damage.eSKILL_POSITION)command.position;
                     SendOthers(lane, new ProtocolPushDecidedCommands { commands = commands });
-                    // The client decides each skill it reserved, one command a skill: the turn ends when all are in.
-                    if (AllPlayers(l => l.Decided.Count > 0 && l.Reserved.Keys.All(l.Decided.ContainsKey)))
+                    if (AllPlayers(l => AllDecided(l.Reserved, l.Decided)))
                         EndTurn();
                     break;
                 case PID.SendFinishTurnEnd:
@@ -557,6 +556,12 @@ namespace GameServer
                     lane.Connection.Send(NextTurnOf(lane));
                     break;
             }
+        }
+
+        /// <summary>The client decides each skill it reserved, one command a skill: the lane has chosen when all are in.</summary>
+        internal static bool AllDecided(Dictionary<byte, Damage.eSKILL_POSITION> reserved, Dictionary<byte, Damage.eSKILL_POSITION> decided)
+        {
+            return decided.Count > 0 && reserved.Keys.All(decided.ContainsKey);
         }
 
         internal static ProtocolSkill SkillOf(Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>> dealt, Damage.UnitParameterManager units, byte localNpcId, Damage.eSKILL_POSITION position)

@@ -262,6 +262,17 @@ public class BattleSocketTests
         }
     }
 
+    /// <summary>A free arena queue, matched and locked in.</summary>
+    static QueueInfo LockedInArena(Server server)
+    {
+        GameFixture.Call(new ApiArenaQueue(new ArenaQueueRequest { MasterArenaId = PlayerState.Number(server.State.Rows("arenadata")[0], "id") }));
+        GameFixture.Call(new ApiArenaMatch(new ArenaMatchRequest { MatchStage = new MatchStage() }));
+        server.State.ArenaQueue.AutoLockInAt = 0;
+        QueueInfo queue = ((ApiArenaMatchingState)GameFixture.Call(new ApiArenaMatchingState())).ApiResponse.Value.QueueInfo;
+        Assert.True(queue.LockedIn);
+        return queue;
+    }
+
     /// <summary>
     /// A free arena queue, matched and locked in; the player's client decides its command before the first turn has
     /// started (the command input takes it while the turn's scene plays): the first turn is computed with it as soon
@@ -272,12 +283,7 @@ public class BattleSocketTests
     {
         using (GameFixture game = new GameFixture())
         {
-            Server server = game.Server;
-            GameFixture.Call(new ApiArenaQueue(new ArenaQueueRequest { MasterArenaId = PlayerState.Number(server.State.Rows("arenadata")[0], "id") }));
-            GameFixture.Call(new ApiArenaMatch(new ArenaMatchRequest { MatchStage = new MatchStage() }));
-            server.State.ArenaQueue.AutoLockInAt = 0;
-            QueueInfo queue = ((ApiArenaMatchingState)GameFixture.Call(new ApiArenaMatchingState())).ApiResponse.Value.QueueInfo;
-            Assert.True(queue.LockedIn);
+            QueueInfo queue = LockedInArena(game.Server);
             using (Client client = new Client(queue.IpAddress, queue.Port))
             {
                 client.Pear.Send(new ProtocolArenaRequestJoinRoom { friendCode = game.Player.FriendCode, groupId = (uint)queue.GroupId });
@@ -292,6 +298,35 @@ public class BattleSocketTests
                 ProtocolArenaPushCommandDecided decided = new ProtocolArenaPushCommandDecided(client.Next(PID.ArenaPushCommandDecided));
                 Assert.Equal(chosen.Key, decided.localNpcId);
                 Assert.Equal((byte)chosen.Value, decided.position);
+            }
+        }
+    }
+
+    /// <summary>
+    /// In the arena too, two characters' skills reserved and decided in one turn (a decided command a skill): the
+    /// turn ends when both are in, and both are its commands.
+    /// </summary>
+    [Fact]
+    public void ArenaTwoSkillsDecidedInOneTurn_BothAct()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            QueueInfo queue = LockedInArena(game.Server);
+            using (Client client = new Client(queue.IpAddress, queue.Port))
+            {
+                client.Pear.Send(new ProtocolArenaRequestJoinRoom { friendCode = game.Player.FriendCode, groupId = (uint)queue.GroupId });
+                ProtocolArenaResponseJoinRoom join = new ProtocolArenaResponseJoinRoom(client.Next(PID.ArenaResponseJoinRoom));
+                List<byte> casters = join.commandInfo.skills.Keys.Take(2).ToList();
+                Assert.Equal(2, casters.Count);
+                client.Pear.Send(new ProtocolArenaSendFirstReady());
+                client.Next(PID.ArenaPushFirstTurnStart);
+                client.Pear.Send(new ProtocolArenaSendDecidedTarget { turn = join.turn });
+                foreach (byte caster in casters)
+                    client.Pear.Send(new ProtocolArenaSendReservedCommand { turn = join.turn, localNpcId = caster, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                foreach (byte caster in casters)
+                    client.Pear.Send(new ProtocolArenaSendDecidedCommand { turn = join.turn, localNpcId = caster, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                ProtocolArenaPushCommandDecided decided = new ProtocolArenaPushCommandDecided(client.Next(PID.ArenaPushCommandDecided));
+                Assert.All(casters, caster => Assert.Contains(decided.commands.characterSkills, command => command.localNpcId == caster));
             }
         }
     }
