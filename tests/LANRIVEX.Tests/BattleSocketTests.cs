@@ -239,7 +239,12 @@ public class BattleSocketTests
                     if (pid == PID.PushBattleEnd)
                         end = new ProtocolPushBattleEnd(data);
                     else
+                    {
+                        // The knight down (its skills are dealt no more), another character strikes.
+                        Dictionary<byte, Dictionary<Damage.eSKILL_POSITION, ProtocolSkill>> dealt = new ProtocolPushNextTurn(data).commandInfo.skills;
+                        knight = dealt.ContainsKey(knight) ? knight : dealt.Keys.First();
                         client.Pear.Send(new ProtocolSendReady { turn = turn });
+                    }
                 }
                 Assert.True(end.win);
                 StackedItem goldReward = end.Response.Value.Reward.StackedItems.Find(s => s.MasterStackedItemId == server.State.Int("stacked_item.master_id.gold"));
