@@ -331,6 +331,7 @@ public class CharacterTests
             GameFixture.Tap("pre_Pnl_CharacterVoice/Grp_voice/Pop_voice/Drop-down List/" + String.ConvertString(G.voiceDataHolder[2].file_id));
             GameFixture.Tap("pre_Pnl_CharacterVoice/Btn_ok");
             GameFixture.Pump(() => knight.VoiceCode == G.voiceDataHolder[2].id);
+            GameFixture.Pump(() => Find("pre_Pnl_CharacterVoice").GetComponent<UIPanel>().alpha == 0f);
             Assert.Empty(game.Exceptions);
         }
     }
