@@ -127,6 +127,8 @@ public class SocialTests
             StartLobbyChat(game);
             GameFixture.Pump(() => aria.SawMember(game.Player.FriendCode));
             GameFixture.Wait(1100);
+            // Outside the town (no QuestTask) a refresh of the members' looks throws nothing.
+            G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_UpdateExterior);
 
             // The input keeps 20 characters; the NG words of the table are masked.
             GameFixture.Type(LobbyLog + "Inp_freeWord", "no cheat, no scam, badword forever");

@@ -754,7 +754,7 @@ namespace LANRIVEX.Task
         {
             var codes = new List<string>();
             QuestTask questTask = G.taskScheduler.GetTask(TaskType.QuestTask) as QuestTask;
-            var maxNum = questTask.MaxTownStandPosition - 1;
+            var maxNum = (questTask == null ? G.configParamHolder.Param<int>(4099) : questTask.MaxTownStandPosition) - 1;
             if (questTask == null)
             {
                 foreach (var kv in this.m_exteriors)
