@@ -189,7 +189,13 @@ namespace Host
                 if (t != null)
                     return t.gameObject;
             }
-            return GameObject.Find(path);
+            // A full path from a scene root, its NAME[N] parts as below the UI root.
+            string[] parts = path.Trim('/').Split(new char[] { '/' }, 2);
+            GameObject top = GameObject.Find("/" + parts[0]);
+            if (top == null || parts.Length == 1)
+                return top;
+            Transform found = FindIndexed(top.transform, parts[1]);
+            return found != null ? found.gameObject : null;
         }
 
         /// <summary>A path whose part NAME[N] is the N-th (from 0) of the children named NAME, as in a list of clones; of

@@ -3,7 +3,8 @@
 // {"id":2,"msg":[message,name,hair,face,friend_code,type,receivers]} is relayed to the channel's members (to the
 // receivers and the sender alone when it names receivers) as {"id":1,"params":[...,time]} and kept as history
 // (a whisper or a feed is not: the game reads the history back as plain lines, never as feeds).
-// Joins and leaves send the members {"id":2,"params":[friend codes]}; a joiner gets {"id":4,"params":[history]}.
+// Joins and leaves send the members {"id":2,"params":[friend codes]} (in a lobby channel with the other users who
+// are online); a joiner gets {"id":4,"params":[history]}.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +28,7 @@ namespace GameServer
         const int RECV_ERROR = 3;
         const int RECV_HISTORY = 4;
         const int HISTORY_MAX = 50;
+        const int ONLINE_SECONDS = 3 * 60;
 
         class ChatMember
         {
@@ -151,7 +153,7 @@ namespace GameServer
                         ChatChannelState channel = Channel(member.ChannelId);
                         channel.Members.Add(member);
                         sends.Add((member, Packet(RECV_HISTORY, new JsonArray(channel.History.Select(entry => (JsonNode)entry.DeepClone()).ToArray()))));
-                        sends.AddRange(MembersPackets(channel));
+                        sends.AddRange(MembersPackets(member.ChannelId));
                     }
                 }
                 else if (id == SEND_MESSAGE && member.ChannelId != 0 && message["msg"] is JsonArray)
@@ -197,20 +199,28 @@ namespace GameServer
             {
                 if (member.ChannelId == 0)
                     return;
-                ChatChannelState channel = Channel(member.ChannelId);
-                channel.Members.Remove(member);
+                int channelId = member.ChannelId;
+                Channel(channelId).Members.Remove(member);
                 member.ChannelId = 0;
-                sends.AddRange(MembersPackets(channel));
+                sends.AddRange(MembersPackets(channelId));
             }
             foreach ((ChatMember to, JsonObject packet) in sends)
                 _ = Send(to, packet);
         }
 
-        List<(ChatMember, JsonObject)> MembersPackets(ChatChannelState channel)
+        /// <summary>
+        /// The members: the connected ones, and in a lobby channel the others who are online (logged in within the
+        /// minutes the game's whisper list counts as online) not connected.
+        /// </summary>
+        List<(ChatMember, JsonObject)> MembersPackets(int channelId)
         {
+            ChatChannelState channel = Channel(channelId);
+            List<string> codes = channel.Members.Select(m => m.FriendCode).ToList();
+            if (channelId <= State.Int("chat_channel.id_max"))
+                codes.AddRange(State.Users.Values.Where(u => u != State.Player && PlayerState.Now() - u.LastLoginAt < ONLINE_SECONDS && !channel.Members.Any(m => m.FriendCode == u.FriendCode)).Select(u => u.FriendCode).ToList());
             List<(ChatMember, JsonObject)> sends = new List<(ChatMember, JsonObject)>();
             foreach (ChatMember to in channel.Members)
-                sends.Add((to, Packet(RECV_CHANNEL_MEMBERS, new JsonArray(channel.Members.Select(m => (JsonNode)m.FriendCode).ToArray()))));
+                sends.Add((to, Packet(RECV_CHANNEL_MEMBERS, new JsonArray(codes.Select(code => (JsonNode)code).ToArray()))));
             return sends;
         }
 

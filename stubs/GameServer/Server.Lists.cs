@@ -117,17 +117,20 @@ namespace GameServer
             };
         }
 
-        /// <summary>A user's look: the player's from its characters, another user's from what is known of them.</summary>
+        /// <summary>
+        /// A user's look: the player's from its characters; another user's from what is known of them, and as the
+        /// server keeps no gear for the others, the gear the player's character of their job shows (as in the arena).
+        /// </summary>
         Avatar AvatarOf(UserState user, CharacterState character = null)
         {
             Avatar avatar = new Avatar { FriendCode = user.FriendCode, Name = user.Name, ClassCode = user.LeaderJob, HairCode = user.HairCode, FaceCode = user.FaceCode };
-            if (character == null && user == State.Player)
+            if (character == null)
                 State.Player.Characters.TryGetValue(user.LeaderJob, out character);
             if (character != null)
             {
                 avatar.ClassCode = character.JobCode;
-                avatar.HairCode = character.HairCode;
-                avatar.FaceCode = character.FaceCode;
+                avatar.HairCode = user == State.Player ? character.HairCode : user.HairCode;
+                avatar.FaceCode = user == State.Player ? character.FaceCode : user.FaceCode;
                 avatar.VoiceCode = character.VoiceCode;
                 avatar.WeaponMasterItemId = VisibleMaster(character, State.Int("region.weapon"));
                 avatar.HeadMasterItemId = VisibleMaster(character, State.Int("region.head"));

@@ -236,7 +236,13 @@ public class StartTests : IDisposable
         while (!Shown("pre_Pnl_LobbyPlayerProfile/list0/button1"))
         {
             Assert.True(watch.ElapsedMilliseconds < 30000, "no profile" + Screen());
-            Type("tap WorldRoot/Characters/npc");
+            // The player's own model, among those of the other users online.
+            Transform town = GameObject.Find("WorldRoot/Characters").transform;
+            for (int i = 0; i < town.childCount; i++)
+            {
+                if (town.GetChild(i).GetComponent<LobbyNpcComponent>().FriendCode == m_server.State.Player.FriendCode)
+                    Type("tap WorldRoot/Characters/npc[" + i + "]");
+            }
             Type("wait 5");
         }
         Assert.Contains("text1  \"Aria\"", Screen());
