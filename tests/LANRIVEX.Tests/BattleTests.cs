@@ -248,4 +248,23 @@ public class BattleTests : IDisposable
         Assert.Single(DamagesTo(info, 102));
         Assert.Empty(DamagesTo(info, 100));
     }
+
+    /// <summary>A healed unit leaves its tired idle (a looping motion) for the plain one: it is not left
+    /// "acting" for ever, which held the boss fight's heal phase (issue 30).</summary>
+    [Fact]
+    public void SetIdleMotion_LeavesTheLoopingIdleItReplaces()
+    {
+        EngineLoop.Reset();
+        GameObject unit = new GameObject("unit");
+        Animation animation = unit.AddComponent<Animation>();
+        foreach (eUNITMOTION m in new[] { eUNITMOTION.TIRED, eUNITMOTION.WAIT })
+            animation.AddClip(new AnimationClip(), DataPathManager.NpcMotionName(1, 1, m));
+        MonsterMotion motion = new MonsterMotion(unit, 0x01010000);
+        motion.SetIdleMotion(eUNITMOTION.TIRED);
+
+        motion.SetIdleMotion(eUNITMOTION.WAIT);
+
+        Assert.False(motion.IsPlaying());
+        Assert.Equal(eUNITMOTION.WAIT, motion.GetNowMotion());
+    }
 }

@@ -45,12 +45,13 @@ namespace LANRIVEX.Units
 		}
 
 		/// <summary>
-		/// 待機モーションを変える。再生中のモーションがなければすぐ切り替える
+		/// 待機モーションを変える。再生中のモーションがなければ (前の待機モーションのループ中も) すぐ切り替える
 		/// </summary>
 		public void SetIdleMotion(eUNITMOTION motion)
 		{
+			bool playing = IsPlaying();
 			m_idle = motion;
-			if (!IsPlaying())
+			if (!playing)
 			{
 				Idle();
 			}
