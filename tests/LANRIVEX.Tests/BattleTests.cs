@@ -248,4 +248,26 @@ public class BattleTests : IDisposable
         Assert.Single(DamagesTo(info, 102));
         Assert.Empty(DamagesTo(info, 100));
     }
+
+    /// <summary>A unit resting in its looping idle whose idle changes (a heal's target, to WAIT) turns to the new idle
+    /// at once: the arena's heal phase, which waits while a unit plays a motion, is not held by the old idle's loop.</summary>
+    [Fact]
+    public void IdleChangedWhileResting_TurnsToTheNewIdle()
+    {
+        GameObject unit = new GameObject("unit");
+        Animation animation = unit.AddComponent<Animation>();
+        animation.AddClip(new AnimationClip(), "FIGHTING");
+        animation.AddClip(new AnimationClip(), "WAIT");
+        Motion motion = new Motion(unit);
+        motion.SetIdleMotion(eUNITMOTION.FIGHTING);
+        motion.SetIdleMotion(eUNITMOTION.WAIT);
+        Assert.False(motion.IsPlaying());
+        Assert.True(animation.IsPlaying("WAIT"));
+    }
+
+    class Motion : UnitMotion
+    {
+        public Motion(GameObject unit) : base(unit) { }
+        protected override string ClipName(eUNITMOTION motion) { return motion.ToString(); }
+    }
 }

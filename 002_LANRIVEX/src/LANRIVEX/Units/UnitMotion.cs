@@ -49,8 +49,9 @@ namespace LANRIVEX.Units
 		/// </summary>
 		public void SetIdleMotion(eUNITMOTION motion)
 		{
+			bool playing = IsPlaying();
 			m_idle = motion;
-			if (!IsPlaying())
+			if (!playing)
 			{
 				Idle();
 			}
