@@ -501,9 +501,9 @@ namespace GameServer
         /// The boss fight of the room has ended. A win clears the stage and gives its rewards: the boss's gold and
         /// experience (and the lesser fights'), one item of each stage clear drop, the first clear bonus the first
         /// time, and the drops of the parts broken (drawn at the start of the fight; stagedata boss_id1 and boss_id2 are
-        /// the parts). The result stays unread until the lobby reads it.
+        /// the parts). The result stays unread until the lobby reads it. Lost: a character of the player's has been down.
         /// </summary>
-        internal BattleResultResponse FinishBattle(RoomState room, bool win, int lesserCount, ICollection<int> broken)
+        internal BattleResultResponse FinishBattle(RoomState room, bool win, int lesserCount, ICollection<int> broken, bool lost)
         {
             Player player = State.Player;
             Dictionary<string, string> stage = StageRow(room.MasterStageId);
@@ -532,7 +532,7 @@ namespace GameServer
             BattleResultResponseData data = new BattleResultResponseData { Reward = reward, MissionRewards = new List<MissionReward>(), MissionProgresses = new List<ActiveMasterMission>() };
             Notifications notifications = new Notifications { ClearedMasterMissionIds = new List<int>() };
             if (win && room.Member(player.FriendCode) != null)
-                ClearStageMissions(room.MasterStageId, data, notifications);
+                ClearStageMissions(room.MasterStageId, lost, data, notifications);
             player.UnreadStageResult = new UnreadStageResult { MasterStageId = room.MasterStageId, Win = win, Reward = reward, MissionRewards = data.MissionRewards, MissionProgresses = data.MissionProgresses };
             FinishRoom(room);
             return new BattleResultResponse { Value = data, Notifications = notifications };
@@ -546,19 +546,21 @@ namespace GameServer
                 player.Level++;
         }
 
-        /// <summary>missiondata.clear_type of the missions a clear of their stage achieves</summary>
+        /// <summary>missiondata.clear_type of the missions a clear of their stage achieves, and of those a clear without losing does</summary>
         const int MISSION_CLEAR_TYPE_STAGE = 1;
+        const int MISSION_CLEAR_TYPE_WITHOUT_LOSING = 4;
 
         /// <summary>
-        /// The missions the clear of the stage achieves are cleared; the stage's norms (their progress is the
-        /// result's) give their reward at once.
+        /// The missions the clear of the stage achieves (without losing: if none of the player's characters was down)
+        /// are cleared; the stage's norms (their progress is the result's) give their reward at once.
         /// </summary>
-        void ClearStageMissions(int masterStageId, BattleResultResponseData data, Notifications notifications)
+        void ClearStageMissions(int masterStageId, bool lost, BattleResultResponseData data, Notifications notifications)
         {
             Player player = State.Player;
             foreach (Dictionary<string, string> mission in State.Rows("missiondata"))
             {
-                if (PlayerState.Number(mission, "clear_type") != MISSION_CLEAR_TYPE_STAGE || PlayerState.Number(mission, "clear_stage_id") != masterStageId)
+                int clearType = PlayerState.Number(mission, "clear_type");
+                if (clearType != MISSION_CLEAR_TYPE_STAGE && (clearType != MISSION_CLEAR_TYPE_WITHOUT_LOSING || lost) || PlayerState.Number(mission, "clear_stage_id") != masterStageId)
                     continue;
                 int id = PlayerState.Number(mission, "id");
                 int progress;

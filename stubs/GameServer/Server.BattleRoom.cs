@@ -88,6 +88,8 @@ namespace GameServer
         readonly Timer m_timer;
         ushort m_turn = 1;
         byte m_lesserCount;
+        /// <summary>A character of the player's has been down (a norm "without losing" is then not met).</summary>
+        bool m_lost;
         ePHASE m_phase = ePHASE.FIRST_READY;
         DateTime m_deadline = DateTime.MaxValue;
         eLANETYPE m_bossLane = eLANETYPE.CENTER;
@@ -815,9 +817,10 @@ namespace GameServer
             Damage.EnemyUnitParameter boss = m_units.Enemy(BOSS);
             bool win = boss == null || boss.IsDead();
             bool lose = !win && (m_units.Players.All(p => p.IsDead()) || m_turn >= PlayerState.Number(m_stage, "limit_turn"));
+            m_lost = m_lost || m_lanes.Values.Where(l => l.User == m_server.State.Player).SelectMany(l => l.Fighters).Any(f => m_units.Player(f.Character.localNpcId).IsDead());
             if (win || lose)
             {
-                BattleResultResponse result = m_server.FinishBattle(m_room, win, m_lesserCount, m_units.Enemies.Where(e => e.IsDead()).Select(e => (int)e.LocalNpcId).ToList());
+                BattleResultResponse result = m_server.FinishBattle(m_room, win, m_lesserCount, m_units.Enemies.Where(e => e.IsDead()).Select(e => (int)e.LocalNpcId).ToList(), m_lost);
                 SendAll(l => new ProtocolPushBattleEnd { win = win, Response = result });
                 Stop();
                 return;

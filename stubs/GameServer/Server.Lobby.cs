@@ -39,14 +39,19 @@ namespace GameServer
             return new EventBannerResponse { Value = new EventBannerResponseData { EventBanners = banners } };
         }
 
-        /// <summary>The missions of the master table of the types asked for, with the player's progress.</summary>
+        /// <summary>
+        /// The missions of the master table of the types asked for, with the player's progress. The game asks its norm
+        /// list with VISITNORMAL and CLEARNORMAL (RequestNormMissionList): these bring the stages' and arenas' norms too.
+        /// </summary>
         ApiResponseBase MissionList(ApiRequest request)
         {
             MissionListRequest body = request.Read<MissionListRequest>();
             List<ActiveMasterMission> missions = new List<ActiveMasterMission>();
             foreach (Dictionary<string, string> master in State.Rows("missiondata"))
             {
-                if (body == null || body.MissionTypes == null || !body.MissionTypes.Contains(PlayerState.Number(master, "mission_type")))
+                int type = PlayerState.Number(master, "mission_type");
+                bool norm = type == (int)LANRIVEX.Tables.Mission.eTYPE.NORM || type == (int)LANRIVEX.Tables.Mission.eTYPE.ARENA_NORM;
+                if (body == null || body.MissionTypes == null || !body.MissionTypes.Contains(type) && !(norm && body.MissionTypes.Contains((int)LANRIVEX.Tables.Mission.eTYPE.CLEARNORMAL)))
                     continue;
                 int id = PlayerState.Number(master, "id");
                 int progress = State.MissionProgress(master);

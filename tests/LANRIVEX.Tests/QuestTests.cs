@@ -129,6 +129,22 @@ public class QuestTests
         }
     }
 
+    /// <summary>The lobby's norm list (asked with VISITNORMAL and CLEARNORMAL) holds the stage's norms, not yet met.</summary>
+    [Fact]
+    public void NormList_HoldsTheNormsOfTheStage()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            ReadStagesAndInfo();
+            bool done = false;
+            new RequestNormMissionList(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+            GameFixture.Pump(() => done);
+            QuestListController.StageInfo stage = new QuestListController.StageInfo(StageData.Get(WOLF_DEN));
+            Assert.NotEmpty(stage.NormMissions);
+            Assert.All(stage.NormMissions, norm => Assert.False(norm.ActiveMission == null || norm.IsCleared));
+        }
+    }
+
     /// <summary>
     /// Stamina short: with the stones a refill costs (configdata 4098), the player is asked, the server refills
     /// for them and the start goes on; without, the stone short dialog offers the shop, and going back cancels.
