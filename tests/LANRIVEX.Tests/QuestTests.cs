@@ -1,8 +1,10 @@
 using System;
 using System.Reflection;
 using GameServer;
+using LANRIVEX.Controller;
 using LANRIVEX.Tables;
 using LANRIVEX.Task;
+using LANRIVEX.Units;
 using Message = LANRIVEX.Task.Message;
 using Xunit;
 
@@ -98,6 +100,32 @@ public class QuestTests
             zako.m_stage = StageData.Get(WOLF_DEN);
             Assert.True((bool)typeof(ZakoTask).GetMethod("JudgeGameEnd", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zako, null));
             Assert.Equal(1, zako.m_args.m_encountnum);
+        }
+    }
+
+    /// <summary>
+    /// The lesser fight at its turn limit (turn 8 of 8 played, a wolf pup and the party standing): the lesser fights
+    /// are over all the same, finish_zako begins the room's boss fight, with no lesser fight counted.
+    /// </summary>
+    [Fact]
+    public void LesserFightAtItsTurnLimit_GoesOnToTheBossFight()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            G.taskScheduler.AddTask(new StageApiTask());
+            RoomState room = game.Server.State.NewRoom(WOLF_DEN, game.Player.FriendCode, 0, false);
+            game.Player.RoomId = room.Id;
+            ZakoTask zako = new ZakoTask(WOLF_DEN, false, new StageChangeArgs(WOLF_DEN, (uint)room.Id));
+            zako.m_stage = StageData.Get(WOLF_DEN);
+            zako.LimitTurn = 8;
+            zako.m_CurrentTurnInfo.m_CurrentTurn = 9;
+            PlayerController party = new PlayerController();
+            party.characters.Add(1, new PlayerModel(eLANETYPE.CENTER, new CharacterRecord()));
+            zako.m_players[zako.m_myLane = eLANETYPE.CENTER] = party;
+            zako.m_enemyGroupList.Add(new MonsterModel(eLANETYPE.CENTER, 11, Npc.LoadFromCsv("Stages/001_0_01/nt001_0_01")[11]));
+            Assert.True((bool)typeof(ZakoTask).GetMethod("JudgeGameEnd", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zako, null));
+            GameFixture.Pump(() => room.Boss);
+            Assert.Equal(0, zako.m_args.m_encountnum);
         }
     }
 

@@ -10,7 +10,7 @@ namespace LANRIVEX.Task
 	/// <summary>
 	/// 雑魚戦 (ボスの前の、この端末だけで計算する戦い)。
 	/// 自分のパーティ (中央レーン) とステージの雑魚が戦い、ターンはOfflineBattleControllerで計算する。
-	/// 雑魚を全部倒したら battle/finish_zako を送り、ボス戦へ移る
+	/// 雑魚を全部倒すか制限ターンを過ぎたら battle/finish_zako を送り、ボス戦へ移る
 	/// </summary>
 	public class ZakoTask : BossTask
 	{
@@ -288,7 +288,7 @@ namespace LANRIVEX.Task
 		}
 
 		/// <summary>
-		/// 雑魚を全部倒したら勝ち (ボス戦へ)、パーティが全員倒れたか制限ターンを過ぎたら負け
+		/// 雑魚を全部倒したら勝ち、パーティが全員倒れたか制限ターンを過ぎたら負け (どちらもボス戦へ)
 		/// </summary>
 		protected override bool JudgeGameEnd()
 		{
@@ -312,6 +312,12 @@ namespace LANRIVEX.Task
 			if (allDead || m_CurrentTurnInfo.m_CurrentTurn > LimitTurn)
 			{
 				m_stageResult = eSTAGERESULT.LOSE;
+				// 雑魚戦はここまで: 倒した雑魚戦の回数なしでボス戦へ
+				if (!m_isFinishRequested)
+				{
+					m_isFinishRequested = true;
+					G.taskScheduler.SendMessage(TaskType.StageApiTask, StageApiTask.MessageID_CallApiBattleFinishZako, null);
+				}
 				return true;
 			}
 			return false;
