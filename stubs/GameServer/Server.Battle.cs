@@ -316,7 +316,8 @@ namespace GameServer
 
         /// <summary>
         /// The others the player meets keep a room open each on the boss stages, in turn; the last of them lets only
-        /// those who know its code in: the console tells its code, as its owner would tell it to the player.
+        /// those who know its code in, on a stage open to the player (the game finds the room's stage in its list): the
+        /// console tells its code, as its owner would tell it to the player.
         /// </summary>
         void OpenOthersRooms()
         {
@@ -330,7 +331,8 @@ namespace GameServer
                 UserState other = others[i];
                 if (State.Rooms.Values.Any(r => !r.Finished && r.OwnerFriendCode == other.FriendCode && (r.Boss || r.ExpiresAt > PlayerState.Now())))
                     continue;
-                int stageId = PlayerState.Number(bossStages[(i + State.Rooms.Count) % bossStages.Count], "id");
+                List<Dictionary<string, string>> stages = i < others.Count - 1 ? bossStages : bossStages.FindAll(IsStageOpen);
+                int stageId = PlayerState.Number(stages[(i + State.Rooms.Count) % stages.Count], "id");
                 RoomState room = State.NewRoom(stageId, other.FriendCode, State.Int("battle_in_progress.started_by.portal"), i < others.Count - 1);
                 room.Members[0].Ready = true;
                 if (!room.Published)

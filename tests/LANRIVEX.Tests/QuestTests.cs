@@ -31,6 +31,9 @@ public class QuestTests
     {
         G.CampaignModel.InitializeCampaignTable();
         bool done = false;
+        new RequestNormMissionList(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
+        GameFixture.Pump(() => done);
+        done = false;
         new RequestStageList(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => done = true);
         GameFixture.Pump(() => done);
         done = false;
@@ -212,9 +215,9 @@ public class QuestTests
     }
 
     /// <summary>
-    /// A room another player opened for those who know its code: the code typed in the room code dialog finds it,
-    /// the player joins it, and once the player is ready the owner starts the boss fight; a join then is refused (118)
-    /// with its text, back to the rooms.
+    /// A room another player opened for those who know its code, on a stage open to the player: the code typed in the
+    /// room code dialog finds it, the player joins it, and once the player is ready the owner starts the boss fight; a
+    /// join then is refused (118) with its text, back to the rooms.
     /// </summary>
     [Fact]
     public void RoomByCode_IsFoundJoinedAndStartedOnceReady()
@@ -226,6 +229,7 @@ public class QuestTests
             G.UserInfo.FriendCode = game.Player.FriendCode;
             GameFixture.Call(new LANRIVEX.Api.ApiBattleRoomList(new LANRIVEX.Api.BattleRoomListRequest()));
             RoomState room = System.Linq.Enumerable.First(game.Server.State.Rooms.Values, r => !r.Published);
+            Assert.True(G.UserInfo.ActiveStages.ContainsKey((ushort)room.MasterStageId));
 
             LANRIVEX.Api.Room selected = null;
             QuestRoomCodeInputController input = new QuestRoomCodeInputController();
@@ -258,7 +262,7 @@ public class QuestTests
             join.OnError = () => back = true;
             join.Start(ApiErrorConfig.eSCREENID.PARTYFIND_BREAKIN_ROOMSELECT, selected);
             GameFixture.Pump(() => dialogs.Shown.Count == 1);
-            Assert.Equal(Text(86550), dialogs.Shown[0].text);
+            Assert.Equal(Text(86555), dialogs.Shown[0].text);
             dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.close);
             GameFixture.Pump(() => back);
             Assert.False(WebRequestManager.IsEmergenceFatalApiError);
