@@ -292,35 +292,32 @@ namespace LANRIVEX.Task
 		/// </summary>
 		protected override bool JudgeGameEnd()
 		{
-			if (m_enemyGroupList.TrueForAll(e => e.IsDead()))
+			bool win = m_enemyGroupList.TrueForAll(e => e.IsDead());
+			if (!win)
 			{
-				m_stageResult = eSTAGERESULT.WIN;
-				if (!m_isFinishRequested)
+				bool allDead = true;
+				foreach (PlayerModel model in m_players[m_myLane].characters.Values)
 				{
-					m_isFinishRequested = true;
+					allDead &= model.IsDead();
+				}
+				if (!allDead && m_CurrentTurnInfo.m_CurrentTurn <= LimitTurn)
+				{
+					return false;
+				}
+			}
+			// 雑魚戦はここまで: 勝っても負けても battle/finish_zako を送り、ボス戦へ
+			m_stageResult = win ? eSTAGERESULT.WIN : eSTAGERESULT.LOSE;
+			if (!m_isFinishRequested)
+			{
+				m_isFinishRequested = true;
+				if (win)
+				{
 					// ボス戦の入室で送る雑魚戦の回数 (その金と経験値もサーバーが与える)
 					m_args.m_encountnum = m_stage.lesser_battle_num;
-					G.taskScheduler.SendMessage(TaskType.StageApiTask, StageApiTask.MessageID_CallApiBattleFinishZako, null);
 				}
-				return true;
+				G.taskScheduler.SendMessage(TaskType.StageApiTask, StageApiTask.MessageID_CallApiBattleFinishZako, null);
 			}
-			bool allDead = true;
-			foreach (PlayerModel model in m_players[m_myLane].characters.Values)
-			{
-				allDead &= model.IsDead();
-			}
-			if (allDead || m_CurrentTurnInfo.m_CurrentTurn > LimitTurn)
-			{
-				m_stageResult = eSTAGERESULT.LOSE;
-				// 雑魚戦はここまで: 倒した雑魚戦の回数なしでボス戦へ
-				if (!m_isFinishRequested)
-				{
-					m_isFinishRequested = true;
-					G.taskScheduler.SendMessage(TaskType.StageApiTask, StageApiTask.MessageID_CallApiBattleFinishZako, null);
-				}
-				return true;
-			}
-			return false;
+			return true;
 		}
 
 		protected override void StartPlaying()
