@@ -30,7 +30,7 @@ public class CharacterEditVoiceComponent : GameObjectListComponentBase
 		}
 		public void SetFaceSprite(string faceSpriteName)
 		{
-			hairSprite.spriteName = faceSpriteName;
+			faceSprite.spriteName = faceSpriteName;
 		}
 	}
 
@@ -149,7 +149,7 @@ public class CharacterEditVoiceComponent : GameObjectListComponentBase
 	public void SetUp(uint haircode, uint facecode, eCLASS classCode, int voiceId)
 	{
 		faceIcon.SetHairSprite( FaceIconComponent.GetHairSpriteName(haircode) );
-		faceIcon.SetFaceSprite( FaceIconComponent.GetHairSpriteName(haircode) );
+		faceIcon.SetFaceSprite( FaceIconComponent.GetFaceSpriteName(facecode) );
 		classSprite.spriteName = string.Format("txt_job_{0}", (byte)classCode);
 		voicePopupList.SetUp(voiceId);
 	}

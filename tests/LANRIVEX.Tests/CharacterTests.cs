@@ -291,7 +291,7 @@ public class CharacterTests
 
     const string EDIT = "pre_Pnl_CharacterEdit/";
 
-    /// <summary>The looks: a hair style, a face, the head hidden and a voice, each sent and read back.</summary>
+    /// <summary>The looks: a hair style, a face, the head hidden and a voice, each sent and read back; the voice panel shows the hair and face.</summary>
     [Fact]
     public void CharacterEdit_ChangesHairFaceHeadAndVoice()
     {
@@ -327,6 +327,9 @@ public class CharacterTests
 
             GameFixture.Tap(EDIT + "Btn_voice");
             GameFixture.Frames(10);
+            // The voice panel's icon: the hair in icon0, the face in icon1.
+            Assert.Equal(FaceIconComponent.GetHairSpriteName((uint)knight.HairCode), Find("pre_Pnl_CharacterVoice/Grp_face/Spr_hair").GetComponent<UISprite>().spriteName);
+            Assert.Equal(FaceIconComponent.GetFaceSpriteName((uint)knight.FaceCode), Find("pre_Pnl_CharacterVoice/Grp_face/Spr_face").GetComponent<UISprite>().spriteName);
             GameFixture.Tap("pre_Pnl_CharacterVoice/Grp_voice/Pop_voice");
             GameFixture.Tap("pre_Pnl_CharacterVoice/Grp_voice/Pop_voice/Drop-down List/" + String.ConvertString(G.voiceDataHolder[2].file_id));
             GameFixture.Tap("pre_Pnl_CharacterVoice/Btn_ok");
