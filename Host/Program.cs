@@ -10,7 +10,7 @@
 //   slide PATH VALUE puts the finger down on the slider at PATH, VALUE (0 to 1) of the way across it, and lifts it
 //   wait N           runs N frames
 //   pause, resume    the home button: the game is paused (OnApplicationPause(true), no frames run) and resumed
-//   screen           prints the objects shown below "UI Root(2D)" with their label texts (and sliders' values)
+//   screen           prints the objects shown below "UI Root(2D)" with their label texts (and sliders' values, sprites' names)
 //   quit             ends the program
 using System;
 using System.Collections.Concurrent;
@@ -379,6 +379,9 @@ namespace Host
             UISlider slider = t.gameObject.GetComponent<UISlider>();
             if (slider != null)
                 line.Append("  [slider: ").Append(slider.value.ToString("0.00", CultureInfo.InvariantCulture)).Append(']');
+            UISprite sprite = t.gameObject.GetComponent<UISprite>();
+            if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+                line.Append("  [sprite: ").Append(sprite.spriteName).Append(']');
             m_out.WriteLine(line.ToString());
             foreach (Transform child in t)
                 Print(child, indent + "  ");
