@@ -133,6 +133,35 @@ public class QuestTests
     }
 
     /// <summary>
+    /// The lesser fights over with the knight hurt (22 of 80 HP) and its barrier worn down: going on to the boss
+    /// fight, the stage arguments carry the party's HP and barrier by local npc id, for the boss fight's join.
+    /// </summary>
+    [Fact]
+    public void LesserFightsOver_TheBossFightsJoinCarriesThePartysHpAndBarrier()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            ZakoTask zako = new ZakoTask(WOLF_DEN, false, new StageChangeArgs(WOLF_DEN, 0));
+            zako.m_stage = StageData.Get(WOLF_DEN);
+            CharacterRecord record = new CharacterRecord();
+            record.LocalNpcID = 1;
+            record.Attributes.max_hp = 80;
+            PlayerModel knight = new PlayerModel(eLANETYPE.CENTER, record);
+            knight.Param.Hp = 22;
+            knight.Param.HpBarrier.Update(3, 8);
+            PlayerController party = new PlayerController();
+            party.characters.Add(1, knight);
+            zako.m_players[zako.m_myLane = eLANETYPE.CENTER] = party;
+            zako.m_offlineBattleController = new OfflineBattleController();
+            typeof(ZakoTask).GetMethod("HandleMessageEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zako, new object[] { new Message(StageApiTask.MessageID_CallApiBattleFinishZako + 100, null) });
+            LANRIVEX.Protocol.ProtoCharacterForTurnEnd inherited = Assert.Single(zako.m_args.inheritanceInfo.characters);
+            Assert.Equal(1, inherited.localNpcId);
+            Assert.Equal(22u, inherited.hp);
+            Assert.Equal(3u, inherited.hpBarrier.current);
+        }
+    }
+
+    /// <summary>
     /// Free play of a boss-only stage (the Ember Dragon): the start spends the stage's stamina once and loads the
     /// boss fight of the room the server opened, begun as a boss fight, with no lesser fights before it.
     /// </summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using LANRIVEX.Controller;
+using LANRIVEX.Protocol;
 using LANRIVEX.Units;
 using LANRIVEX.Tables;
 
@@ -276,12 +277,24 @@ namespace LANRIVEX.Task
 		}
 
 		/// <summary>
-		/// battle/finish_zako の応答: 成功ならボス戦へ
+		/// battle/finish_zako の応答: 成功ならボス戦へ (パーティのHP・バリア・バフ・デバフをボス戦の入室で引き継ぐ)
 		/// </summary>
 		protected override object HandleMessageEvent(Message message)
 		{
 			if (message.ID == StageApiTask.MessageID_CallApiBattleFinishZako + 100)
 			{
+				m_args.inheritanceInfo = new ProtocolInheritance();
+				foreach (PlayerModel model in m_players[m_myLane].characters.Values)
+				{
+					ProtoCharacterForTurnEnd character = new ProtoCharacterForTurnEnd();
+					character.localNpcId = model.LocalNpcID;
+					character.hp = model.Param.Hp;
+					character.maxHp = model.Param.Attributes.max_hp;
+					character.hpBarrier = model.Param.HpBarrier;
+					character.buffs.AddRange(m_offlineBattleController.GetBuffs(model.LocalNpcID));
+					character.debuffs.AddRange(m_offlineBattleController.GetDebuffs(model.LocalNpcID));
+					m_args.inheritanceInfo.characters.Add(character);
+				}
 				ChangeStageTask(m_args);
 			}
 			return null;
