@@ -291,11 +291,13 @@ namespace GameServer
 
         /// <summary>
         /// The battle has ended: a play of the day, the arena's record, and but for a mock battle the player's new
-        /// rate (within the rate limits) and rank. The queue is over.
+        /// rate (within the rate limits) and rank, and a win clears the arena's missions (its norms give their reward).
+        /// The queue is over.
         /// </summary>
         internal ArenaResultResponse FinishArena(ArenaQueueState queue, bool win)
         {
             Player player = State.Player;
+            Notifications notifications = new Notifications { ClearedMasterMissionIds = new List<int>() };
             queue.Finished = true;
             int before = State.ArenaRate(player);
             int after = before;
@@ -313,9 +315,12 @@ namespace GameServer
                     State.ArenaRecords[order] = record = new ArenaRecordState();
                 record.Total++;
                 if (win)
+                {
                     record.Win++;
+                    ClearStageMissions(queue.MasterArenaId, false, new BattleResultResponseData { MissionRewards = new List<MissionReward>(), MissionProgresses = new List<ActiveMasterMission>() }, notifications);
+                }
             }
-            return new ArenaResultResponse { Value = new ArenaResultResponseData { ArenaRateBefore = before, ArenaRateAfter = after, ArenaRankBefore = State.ArenaRankOf(before), ArenaRankAfter = State.ArenaRankOf(after) } };
+            return new ArenaResultResponse { Value = new ArenaResultResponseData { ArenaRateBefore = before, ArenaRateAfter = after, ArenaRankBefore = State.ArenaRankOf(before), ArenaRankAfter = State.ArenaRankOf(after) }, Notifications = notifications };
         }
 
         /// <summary>The users rated within the limits above and below the player's place, with the player's own.</summary>

@@ -548,13 +548,15 @@ namespace GameServer
                 player.Level++;
         }
 
-        /// <summary>missiondata.clear_type of the missions a clear of their stage achieves, and of those a clear without losing does</summary>
+        /// <summary>missiondata.clear_type of the missions a clear of their stage achieves, of those a clear without losing does, and of those an arena's win does</summary>
         const int MISSION_CLEAR_TYPE_STAGE = 1;
         const int MISSION_CLEAR_TYPE_WITHOUT_LOSING = 4;
+        const int MISSION_CLEAR_TYPE_ARENA = 5;
 
         /// <summary>
-        /// The missions the clear of the stage achieves (without losing: if none of the player's characters was down)
-        /// are cleared; the stage's norms (their progress is the result's) give their reward at once.
+        /// The missions the clear of the stage achieves (without losing: if none of the player's characters was down),
+        /// or the win at the arena of this id (clear_arena_stage_id), are cleared; the stage's and the arena's norms
+        /// (their progress is the result's) give their reward at once.
         /// </summary>
         void ClearStageMissions(int masterStageId, bool lost, BattleResultResponseData data, Notifications notifications)
         {
@@ -562,7 +564,8 @@ namespace GameServer
             foreach (Dictionary<string, string> mission in State.Rows("missiondata"))
             {
                 int clearType = PlayerState.Number(mission, "clear_type");
-                if (clearType != MISSION_CLEAR_TYPE_STAGE && (clearType != MISSION_CLEAR_TYPE_WITHOUT_LOSING || lost) || PlayerState.Number(mission, "clear_stage_id") != masterStageId)
+                bool arena = clearType == MISSION_CLEAR_TYPE_ARENA && PlayerState.Number(mission, "clear_arena_stage_id") == masterStageId;
+                if (!arena && (clearType != MISSION_CLEAR_TYPE_STAGE && (clearType != MISSION_CLEAR_TYPE_WITHOUT_LOSING || lost) || PlayerState.Number(mission, "clear_stage_id") != masterStageId))
                     continue;
                 int id = PlayerState.Number(mission, "id");
                 int progress;
@@ -572,7 +575,7 @@ namespace GameServer
                     player.MissionProgress[id] = MISSION_TARGET;
                     notifications.ClearedMasterMissionIds.Add(id);
                 }
-                if (PlayerState.Number(mission, "mission_type") != (int)LANRIVEX.Tables.Mission.eTYPE.NORM)
+                if (PlayerState.Number(mission, "mission_type") != (int)(arena ? LANRIVEX.Tables.Mission.eTYPE.ARENA_NORM : LANRIVEX.Tables.Mission.eTYPE.NORM))
                     continue;
                 if (player.MissionsReceived.Add(id))
                 {

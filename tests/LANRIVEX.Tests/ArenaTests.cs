@@ -80,7 +80,7 @@ public class ArenaTests
     }
 
     [Fact]
-    public void Entry_IsMatchedAndFoughtOnTheBattleSocket_ThenTheRateChanges()
+    public void Entry_IsMatchedAndFoughtOnTheBattleSocket_ThenTheRateChangesAndTheNormIsCleared()
     {
         using (GameFixture game = new GameFixture())
         {
@@ -132,6 +132,10 @@ public class ArenaTests
             Assert.True(after > PlayerState.ARENA_START_RATE);
             Assert.Equal(LANRIVEX.Task.eSTAGERESULT.WIN, stage.m_stageResult);
             Assert.Equal(1, game.Server.State.ArenaRecords[1].Win);
+            // The arena's norm (missiondata's clear_arena_stage_id) cleared, its reward given.
+            Dictionary<string, string> norm = game.Server.State.Rows("missiondata").Find(r => PlayerState.Number(r, "clear_arena_stage_id") == lobby.Started.MasterArenaId);
+            Assert.Contains(PlayerState.Number(norm, "id"), game.Player.MissionsReceived);
+            Assert.Equal(PlayerState.Number(norm, "reward_amount"), game.Server.State.Count(PlayerState.Number(norm, "reward_item_id")));
             Until(game, () => Text("Pre_Pnl_arenaResult_Rate/text2") == after.ToString("#,0"));
             G.g_stageTask = null;
         }
