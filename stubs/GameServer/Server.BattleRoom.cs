@@ -774,10 +774,10 @@ namespace GameServer
             SendAll(l => TurnEndOf());
         }
 
-        /// <summary>The commands of the turn, with the one chosen for the client's own lane (its first).</summary>
+        /// <summary>The commands of the turn, with the one chosen for the client's own lane (its first; NORMAL when it chose none, its party down).</summary>
         ProtocolBase CommandDecidedOf(Lane lane)
         {
-            ProtocolPushCommandDecided decided = new ProtocolPushCommandDecided { commands = CommandsOf() };
+            ProtocolPushCommandDecided decided = new ProtocolPushCommandDecided { commands = CommandsOf(), Position = (byte)Damage.eSKILL_POSITION.NORMAL };
             foreach (KeyValuePair<byte, Damage.eSKILL_POSITION> own in lane.Decided)
             {
                 decided.localNpcId = own.Key;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Linq;
 using System.Reflection;
 using GameServer;
 using LANRIVEX.Controller;
@@ -129,6 +131,28 @@ public class QuestTests
             Assert.True((bool)typeof(ZakoTask).GetMethod("JudgeGameEnd", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zako, null));
             GameFixture.Pump(() => room.Boss);
             Assert.Equal(0, zako.m_args.m_encountnum);
+        }
+    }
+
+    /// <summary>
+    /// The lesser fights take the stage's first tier: each turn the standing wolf pups use its skill (the claw).
+    /// </summary>
+    [Fact]
+    public void LesserFight_ThePupsUseTheSkillOfTheStagesFirstTier()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            ZakoTask zako = new ZakoTask(WOLF_DEN, false, new StageChangeArgs(WOLF_DEN, 0));
+            zako.m_stage = StageData.Get(WOLF_DEN);
+            zako.m_enemyGroupList.Add(new MonsterModel(eLANETYPE.CENTER, 11, Npc.LoadFromCsv("Stages/001_0_01/nt001_0_01")[11]));
+            typeof(StageTaskBase).GetField("m_loadState", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(zako, eSTAGELOADSTATE.WAITING_UPDATE_ENEMYDATA);
+            typeof(ZakoTask).GetMethod("LoadStageData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(zako, null);
+            G.g_stageTask = zako;
+            new LANRIVEX.Phase.EnemyCommandInput().Awake();
+            IList skills = (IList)typeof(OfflineBattleController).GetField("m_enemySkills", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(zako.m_offlineBattleController);
+            object claw = Assert.Single(skills.Cast<object>());
+            Assert.Equal((ushort)40961, claw.GetType().GetField("m_skillid").GetValue(claw));
+            G.g_stageTask = null;
         }
     }
 
