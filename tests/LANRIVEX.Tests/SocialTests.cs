@@ -519,11 +519,12 @@ public class SocialTests
             GameFixture.Type(GuildTab + "Grp_create/Inp_guildName", "Lanterns");
             GameFixture.Tap(GuildTab + "Grp_create/Btn_create");
             GameFixture.Pump(() => Find(GuildUser + "/Btn_1") != null);
-            // Cleo leaves her guild and applies too; the owner's status button reads the tab again.
+            // Cleo leaves her guild and applies too, a second before Aria (the newest applicant is listed first);
+            // the owner's status button reads the tab again.
             GuildState guild = game.Server.State.Guilds[G.UserInfo.GuildID];
             string cleo = Other(game, "Cleo").FriendCode;
             game.Server.State.Leave(game.Server.State.GuildOf(cleo), cleo);
-            guild.Requests[cleo] = PlayerState.Now();
+            guild.Requests[cleo] = guild.Requests.Values.Single() - 1;
             GameFixture.Tap(GuildTab + "Grp_master/Btn_status");
             GameFixture.Pump(() => UserNames().Length == 2);
 
