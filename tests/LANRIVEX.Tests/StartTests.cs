@@ -243,7 +243,10 @@ public class StartTests : IDisposable
                 if (town.GetChild(i).GetComponent<LobbyNpcComponent>().FriendCode == m_server.State.Player.FriendCode)
                     Type("tap WorldRoot/Characters/npc[" + i + "]");
             }
-            Type("wait 5");
+            // The profile opens on the server's answer: a second tap before it would close it.
+            Stopwatch answer = Stopwatch.StartNew();
+            while (!Shown("pre_Pnl_LobbyPlayerProfile/list0/button1") && answer.ElapsedMilliseconds < 5000)
+                Type("wait 5");
         }
         Assert.Contains("text1  \"Aria\"", Screen());
         Type("tap pre_Pnl_LobbyPlayerProfile/list0/button1");
