@@ -565,7 +565,8 @@ namespace GameServer
             {
                 int clearType = PlayerState.Number(mission, "clear_type");
                 bool arena = clearType == MISSION_CLEAR_TYPE_ARENA && PlayerState.Number(mission, "clear_arena_stage_id") == masterStageId;
-                if (!arena && (clearType != MISSION_CLEAR_TYPE_STAGE && (clearType != MISSION_CLEAR_TYPE_WITHOUT_LOSING || lost) || PlayerState.Number(mission, "clear_stage_id") != masterStageId))
+                bool stage = (clearType == MISSION_CLEAR_TYPE_STAGE || clearType == MISSION_CLEAR_TYPE_WITHOUT_LOSING && !lost) && PlayerState.Number(mission, "clear_stage_id") == masterStageId;
+                if (!arena && !stage)
                     continue;
                 int id = PlayerState.Number(mission, "id");
                 int progress;

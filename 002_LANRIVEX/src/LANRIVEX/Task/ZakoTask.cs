@@ -71,8 +71,9 @@ namespace LANRIVEX.Task
 					break;
 				case eSTAGELOADSTATE.WAITING_UPDATE_ENEMYDATA:
 					// 雑魚はステージの最初のティアの技を使う (EnemyCommandInput)
+					string stageId = NyIDParser.StageStringFromID(m_stage.boss_stage_id);
 					m_tierTableParamHolder = new ParamHolder<byte>();
-					m_tierTableParamHolder.LoadFromCSV("Data/", "Stages/" + NyIDParser.StageStringFromID(m_stage.boss_stage_id) + "/tt" + NyIDParser.StageStringFromID(m_stage.boss_stage_id), 0);
+					m_tierTableParamHolder.LoadFromCSV("Data/", "Stages/" + stageId + "/tt" + stageId, 0);
 					m_CurrentTurnInfo.m_CurrentTierTable = new Tier(m_tierTableParamHolder, 0);
 					m_offlineBattleController = new OfflineBattleController();
 					FillOfflineBattle();
