@@ -15,6 +15,8 @@ namespace GameServer
         public readonly HashSet<int> MissionsViewed = new HashSet<int>();
         /// <summary>day (its first second, UTC) -> arena battles fought that day</summary>
         public readonly Dictionary<int, int> ArenaPlays = new Dictionary<int, int>();
+        /// <summary>The result of the last arena battle until the lobby has read it.</summary>
+        public UnreadArenaResult UnreadArenaResult;
     }
 }
 

@@ -138,6 +138,13 @@ namespace GameServer
             return new ArenaMatchingStateResponse { Value = new ArenaMatchingStateResponseData { QueueInfo = info } };
         }
 
+        /// <summary>The player's battle going on (locked in, not over), as a start offers it again; else null.</summary>
+        QueueInfo ArenaInProgress()
+        {
+            ArenaQueueState queue = State.ArenaQueue;
+            return queue != null && queue.LockedIn && !queue.Finished ? QueueInfoOf(queue) : null;
+        }
+
         QueueInfo QueueInfoOf(ArenaQueueState queue)
         {
             return new QueueInfo
@@ -292,13 +299,14 @@ namespace GameServer
         /// <summary>
         /// The battle has ended: a play of the day, the arena's record, and but for a mock battle the player's new
         /// rate (within the rate limits) and rank, and a win clears the arena's missions (its norms give their reward).
-        /// The queue is over.
+        /// The queue is over; its result stays unread until the lobby reads it.
         /// </summary>
         internal ArenaResultResponse FinishArena(ArenaQueueState queue, bool win)
         {
             Player player = State.Player;
             Notifications notifications = new Notifications { ClearedMasterMissionIds = new List<int>() };
             queue.Finished = true;
+            player.UnreadArenaResult = new UnreadArenaResult { MasterArenaId = queue.MasterArenaId, Win = win };
             int before = State.ArenaRate(player);
             int after = before;
             if (!queue.Custom)
@@ -381,7 +389,8 @@ namespace GameServer
 
         /// <summary>
         /// An arena message (ids 10 to 39): a join (refused with a room error when the group is not the player's
-        /// battle going on) or a message of the battle the connection plays. False for any other message.
+        /// battle going on, or it ends as the client joins) or a message of the battle the connection plays. False for
+        /// any other message.
         /// </summary>
         bool ArenaMessage(BattleConnection connection, ushort pid, byte[] data)
         {
@@ -392,13 +401,13 @@ namespace GameServer
                 ProtocolArenaRequestJoinRoom join = new ProtocolArenaRequestJoinRoom();
                 join.Unpack(new BinaryUnpacker(data));
                 ArenaQueueState queue = State.ArenaQueue;
-                if (queue == null || queue.Battle == null || queue.Finished || queue.GroupId != join.groupId || join.friendCode != State.Player.FriendCode)
+                if (queue == null || queue.Battle == null || queue.Finished || queue.GroupId != join.groupId || join.friendCode != State.Player.FriendCode
+                    || !queue.Battle.Join(connection, pid == LANRIVEX.Protocol.PID.ArenaRequestRejoinRoom))
                 {
                     connection.Send(new ArenaRoomError());
                     return true;
                 }
                 m_arenaConnections[connection] = queue.Battle;
-                queue.Battle.Join(connection, pid == LANRIVEX.Protocol.PID.ArenaRequestRejoinRoom);
                 return true;
             }
             ArenaBattleRoom room;
@@ -487,7 +496,7 @@ namespace GameServer
         BattleConnection m_connection;
         ushort m_turn = 1;
         ePHASE m_phase = ePHASE.FIRST_READY;
-        DateTime m_deadline = DateTime.MaxValue;
+        DateTime m_deadline = DateTime.UtcNow.AddSeconds(SYNC_SECONDS);
         System.Collections.IDictionary m_lastLog;
 
         public ArenaBattleRoom(Server server, ArenaQueueState queue, Dictionary<string, string> arena)
@@ -617,9 +626,19 @@ namespace GameServer
         //	Joining
         // ================================================================================
 
-        /// <summary>The player's client plays its lane of team A from now on; it gets the battle as it is.</summary>
-        public void Join(BattleConnection connection, bool rejoin)
+        /// <summary>
+        /// The player's client plays its lane of team A from now on; it gets the battle as it is. A client starts as at
+        /// the first turn, and sends its first-ready once its entry has played: a turn played out is ended first, and
+        /// the current turn starts anew at that first-ready (or when the sync time is up). False when the battle has
+        /// ended.
+        /// </summary>
+        public bool Join(BattleConnection connection, bool rejoin)
         {
+            if (m_phase == ePHASE.TURN_END)
+                NextTurn();
+            if (m_phase == ePHASE.END)
+                return false;
+            StartPhase(ePHASE.FIRST_READY, SYNC_SECONDS);
             m_connection = connection;
             ProtocolArenaResponseJoinRoom response = rejoin ? new ProtocolArenaResponseRejoinRoom() : new ProtocolArenaResponseJoinRoom();
             response.turn = m_turn;
@@ -629,6 +648,7 @@ namespace GameServer
             response.commandInfo = CommandInfoOf(PlayerLane);
             response.damageInfo = new ProtocolDamageInfoArena { damageInfo = new Damage.DamageInfo(m_relapseResistance).ToH() };
             connection.Send(response);
+            return true;
         }
 
         public void Leave(BattleConnection connection)
@@ -811,13 +831,20 @@ namespace GameServer
             m_deadline = DateTime.UtcNow.AddSeconds(seconds);
         }
 
-        /// <summary>The server's clock: a phase the player has not finished in time goes on without them.</summary>
+        /// <summary>
+        /// The server's clock: a phase the player has not finished in time goes on without them. With nobody connected
+        /// the battle plays on, its lanes deciding as an undecided lane does: the first-ready, the target and the
+        /// command keep their time, the turn's end and the ready wait for no client.
+        /// </summary>
         void Tick()
         {
-            if (m_phase == ePHASE.END || m_phase == ePHASE.FIRST_READY || DateTime.UtcNow < m_deadline)
+            if (m_phase == ePHASE.END || (DateTime.UtcNow < m_deadline && (m_connection != null || m_phase < ePHASE.TURN_END)))
                 return;
             switch (m_phase)
             {
+                case ePHASE.FIRST_READY:
+                    StartTurn(new ProtocolArenaPushFirstTurnStart());
+                    break;
                 case ePHASE.TARGET:
                     StartCommands();
                     break;

@@ -40,8 +40,8 @@ namespace GameServer
             Add("battle/matching_state", MatchingState);
             Add("battle/start_roulette", StartRoulette);
             Add("battle/match", Match);
-            Add("battle/read_stage_result", request => { State.Player.UnreadStageResult = null; return new BattleReadStageResultResponse { Value = new BattleReadStageResultResponseData() }; });
-            Add("battle_result/unread_list", request => new BattleResultUnreadListResponse { Value = new BattleResultUnreadListResponseData { ResponseCacheNullable = State.Player.UnreadStageResult == null ? null : new ResponseCache { UnreadStageResult = State.Player.UnreadStageResult } } });
+            Add("battle/read_stage_result", request => { State.Player.UnreadStageResult = null; State.Player.UnreadArenaResult = null; return new BattleReadStageResultResponse { Value = new BattleReadStageResultResponseData() }; });
+            Add("battle_result/unread_list", request => new BattleResultUnreadListResponse { Value = new BattleResultUnreadListResponseData { ResponseCacheNullable = State.Player.UnreadStageResult == null && State.Player.UnreadArenaResult == null ? null : new ResponseCache { UnreadStageResult = State.Player.UnreadStageResult, UnreadArenaResult = State.Player.UnreadArenaResult } } });
         }
 
         Dictionary<string, string> StageRow(int masterStageId)

@@ -68,6 +68,10 @@ namespace GameServer
             data.Hashkey = player.Hashkey;
             data.ConfirmationCode = player.ConfirmationCode;
             data.FriendCode = player.FriendCode;
+            // The arena battle going on (offered again) and the arena result the lobby has not read.
+            data.ArenaInProgress = ArenaInProgress();
+            data.ResponseCache = data.ResponseCache ?? new ResponseCache();
+            data.ResponseCache.UnreadArenaResult = player.UnreadArenaResult;
             return new LoginResponse { Value = data };
         }
     }

@@ -298,12 +298,56 @@ public class BattleSocketTests
                     .Last(c => new LANRIVEX.Tables.Skill(join.commandInfo.skills[c.Key][c.Value].masterSkillId).skill_cost <= join.skillCost);
                 client.Pear.Send(new ProtocolArenaSendDecidedCommand { turn = join.turn, localNpcId = chosen.Key, position = (byte)chosen.Value });
                 client.Pear.Send(new ProtocolArenaSendFirstReady());
-                client.Next(PID.ArenaPushFirstTurnStart);
+                Assert.Equal(3, new ProtocolArenaPushFirstTurnStart(client.Next(PID.ArenaPushFirstTurnStart)).teamB.characterInfo.characters.Count);
                 client.Pear.Send(new ProtocolArenaSendDecidedTarget { turn = join.turn });
                 ProtocolArenaPushCommandDecided decided = new ProtocolArenaPushCommandDecided(client.Next(PID.ArenaPushCommandDecided));
                 Assert.Equal(chosen.Key, decided.localNpcId);
                 Assert.Equal((byte)chosen.Value, decided.position);
             }
+        }
+    }
+
+    /// <summary>
+    /// An arena battle left after its first turn is offered again (the area info's, as the login's); a new client's
+    /// rejoin gets the battle's turn and its first-ready that turn's start with both teams. Left again at the turn's
+    /// end, with nobody connected it ends without waiting for a client: its result stays unread, the battle offered no more.
+    /// </summary>
+    [Fact]
+    public void ArenaLeft_IsOfferedAndRejoinedAtItsTurn_ThenEndsWithNobodyConnected()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            QueueInfo queue = LockedInArena(game.Server);
+            // The client's first-ready, then the turn played: the target, the first dealt skill the cost allows.
+            Action<Client, ProtocolArenaResponseJoinRoom> play = (client, join) =>
+            {
+                client.Pear.Send(new ProtocolArenaSendFirstReady());
+                Assert.Equal(3, new ProtocolArenaPushFirstTurnStart(client.Next(PID.ArenaPushFirstTurnStart)).teamB.characterInfo.characters.Count);
+                client.Pear.Send(new ProtocolArenaSendDecidedTarget { turn = join.turn });
+                KeyValuePair<byte, Damage.eSKILL_POSITION> chosen = join.commandInfo.skills.SelectMany(c => c.Value.Select(s => new KeyValuePair<byte, Damage.eSKILL_POSITION>(c.Key, s.Key)))
+                    .First(c => new LANRIVEX.Tables.Skill(join.commandInfo.skills[c.Key][c.Value].masterSkillId).skill_cost <= join.skillCost);
+                client.Pear.Send(new ProtocolArenaSendDecidedCommand { turn = join.turn, localNpcId = chosen.Key, position = (byte)chosen.Value });
+                client.Next(PID.ArenaPushTurnEnd);
+            };
+            using (Client client = new Client(queue.IpAddress, queue.Port))
+            {
+                client.Pear.Send(new ProtocolArenaRequestJoinRoom { friendCode = game.Player.FriendCode, groupId = (uint)queue.GroupId });
+                play(client, new ProtocolArenaResponseJoinRoom(client.Next(PID.ArenaResponseJoinRoom)));
+                client.Pear.Send(new ProtocolArenaSendFinishTurnEnd { turn = 1 });
+                client.Next(PID.ArenaPushNextTurn);
+            }
+            Assert.Equal(queue.GroupId, ((ApiAreaInfo)GameFixture.Call(new ApiAreaInfo())).ApiResponse.Value.ArenaInProgress.GroupId);
+            game.Server.State.ArenaQueue.Battle.SetOpponentObeliskHp(1);
+            using (Client client = new Client(queue.IpAddress, queue.Port))
+            {
+                client.Pear.Send(new ProtocolArenaRequestRejoinRoom { friendCode = game.Player.FriendCode, groupId = (uint)queue.GroupId });
+                ProtocolArenaResponseRejoinRoom rejoin = new ProtocolArenaResponseRejoinRoom(client.Next(PID.ArenaResponseRejoinRoom));
+                Assert.Equal(2, rejoin.turn);
+                play(client, rejoin);
+            }
+            GameFixture.Pump(() => game.Server.State.ArenaQueue.Finished);
+            Assert.True(((ApiBattleResultUnreadList)GameFixture.Call(new ApiBattleResultUnreadList())).ApiResponse.Value.ResponseCacheNullable.UnreadArenaResult.Win);
+            Assert.Null(((ApiAreaInfo)GameFixture.Call(new ApiAreaInfo())).ApiResponse.Value.ArenaInProgress);
         }
     }
 
@@ -324,7 +368,7 @@ public class BattleSocketTests
                 List<byte> casters = join.commandInfo.skills.Keys.Take(2).ToList();
                 Assert.Equal(2, casters.Count);
                 client.Pear.Send(new ProtocolArenaSendFirstReady());
-                client.Next(PID.ArenaPushFirstTurnStart);
+                Assert.Equal(3, new ProtocolArenaPushFirstTurnStart(client.Next(PID.ArenaPushFirstTurnStart)).teamB.characterInfo.characters.Count);
                 client.Pear.Send(new ProtocolArenaSendDecidedTarget { turn = join.turn });
                 foreach (byte caster in casters)
                     client.Pear.Send(new ProtocolArenaSendReservedCommand { turn = join.turn, localNpcId = caster, position = (byte)Damage.eSKILL_POSITION.LEFT });
