@@ -5,8 +5,8 @@ using LANRIVEX.Task;
 
 /// <summary>
 /// Drives the arena result screen as one coroutine on the tap-to-skip panel, one step at a time:
-/// the win or loss, the rate, the rewards, then the friend request to the solo players. IsDone
-/// turns true when the last step has closed.
+/// the win or loss, the rate (not for a result missed, which knows no rate), the rewards, then the
+/// friend request to the solo players. IsDone turns true when the last step has closed.
 /// </summary>
 public class ArenaBattleResultController
 {
@@ -44,7 +44,10 @@ public class ArenaBattleResultController
         tapToSkipComponent.Open();
 
         yield return tapToSkipComponent.StartCoroutine(UpdateProgress(MakeStep<ArenaBattleResultWinLoseComponent>("UI/Battle/Component/Pre_Pnl_arenaResult_WinLose")));
-        yield return tapToSkipComponent.StartCoroutine(UpdateProgress(MakeStep<ArenaBattleResultRateComponent>("UI/Battle/Component/Pre_Pnl_arenaResult_Rate")));
+        if (m_result.ResultData.Result != null)
+        {
+            yield return tapToSkipComponent.StartCoroutine(UpdateProgress(MakeStep<ArenaBattleResultRateComponent>("UI/Battle/Component/Pre_Pnl_arenaResult_Rate")));
+        }
 
         ArenaResultData result = m_result.ResultData;
         if (result.Entry != null || result.Win != null || result.DamageMVP != null || result.KillMVP != null || result.RecoveryMVP != null || result.GuardMVP != null)

@@ -305,6 +305,22 @@ public class ArenaTests
         }
     }
 
+    /// <summary>A result missed (a battle that ended with nobody connected), shown at the next start: its win, and no rate.</summary>
+    [Fact]
+    public void UnreadResult_ShowsTheWin_ThenEndsWithoutARate()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            ArenaResultInfo info = new ArenaResultInfo();
+            info.Set(true);
+            ArenaBattleResultController result = new ArenaBattleResultController(new UIArenaBattleResultData(new ArenaResultData(new UnreadArenaResult { Win = true }, info)));
+            Until(game, () => Find("Pre_Pnl_arenaResult_WinLose/text2") != null);
+            Assert.Equal(LANRIVEX.Tables.String.ConvertString(331694), Text("Pre_Pnl_arenaResult_WinLose/text2"));
+            Until(game, () => result.IsDone);
+            Assert.Null(Find("Pre_Pnl_arenaResult_Rate"));
+        }
+    }
+
     /// <summary>
     /// Before any battle the top shows the player's place in the rate ranking, and the total-power ranking counts the
     /// player's power from what its characters wear.

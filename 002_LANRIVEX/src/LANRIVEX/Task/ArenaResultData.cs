@@ -33,11 +33,13 @@ namespace LANRIVEX.Task
 		}
 
 		/// <summary>
-		/// まだ見ていない結果 (勝敗だけ)
+		/// まだ見ていない結果 (勝敗だけ: 撃破数は数えられず、レートの変化は無い)
 		/// </summary>
 		public ArenaResultData(UnreadArenaResult unread, ArenaResultInfo info)
 		{
 			Info = info;
+			friend = new ProtocolTeamBattleEnd();
+			enemy = new ProtocolTeamBattleEnd();
 		}
 
 		public void SetInfo(ArenaResultInfo info)
