@@ -218,6 +218,7 @@ namespace LANRIVEX.Task
 		private void CreateUI()
 		{
 			LoadCommonUI();
+			BattleHeader.BattleStatus.UpdateBattleStatus(GetPlayersController());
 			CreateUserNamePlate();
 			CommandInput = new CommandInputController();
 			CommandInput.Initialize(m_players[m_myLane], OnPushCommand, OnPushCommandDecided);
@@ -432,6 +433,7 @@ namespace LANRIVEX.Task
 			}
 			FillOfflineBattle();
 			PlayerHpBuffGauge.UpdatePlayerStatus(m_players);
+			BattleHeader.BattleStatus.UpdateBattleStatus(GetPlayersController());
 		}
 
 		/// <summary>
