@@ -169,8 +169,8 @@ public class ArenaTests
     }
 
     /// <summary>
-    /// Arena points held past the item's caution amount: a normal entry first asks (going back stays on the top), a
-    /// mock entry goes straight on to the matching.
+    /// Arena points held within the item's caution amount of their maximum: a normal entry first asks (going back stays
+    /// on the top), a mock entry goes straight on to the matching; with a few points held the normal entry does not ask.
     /// </summary>
     [Fact]
     public void Entry_WarnsOfArenaPointsHeld_TheMockEntryDoesNot()
@@ -178,21 +178,36 @@ public class ArenaTests
         using (GameFixture game = new GameFixture())
         {
             GameFixture.Dialogs dialogs = game.AddDialogs();
-            game.Server.State.Add(game.Server.State.Int("stacked_item.master_id.store_point.pvp"), 100);
-            bool read = false;
-            G.StackedItemInventory.IsUpdate = true;
-            G.StackedItemInventory.UpdateInventory((items, type) => read = true);
-            GameFixture.Pump(() => read);
-            OpenTop(game);
+            int pvp = game.Server.State.Int("stacked_item.master_id.store_point.pvp");
+            Action<int> hold = count =>
+            {
+                game.Server.State.Player.Stacked[pvp] = count;
+                bool read = false;
+                G.StackedItemInventory.IsUpdate = true;
+                G.StackedItemInventory.UpdateInventory((items, type) => read = true);
+                GameFixture.Pump(() => read);
+            };
+            hold(game.Server.State.Int("stacked_item.maximum.store_point") - 10);
+            ArenaSelectController arena = OpenTop(game);
 
             GameFixture.Tap(Top + "button2");
             CommonBackOkWindowData warning = Assert.IsType<CommonBackOkWindowData>(Assert.Single(dialogs.Shown));
-            Assert.Equal(LANRIVEX.Tables.String.ConvertString((uint)Config.CommonText.ARENA_POINT_ENTRY_WARNING_MESSAGE), warning.text);
+            Assert.Equal("Your arena points are near their maximum and points past it are lost. Enter the arena anyway?", warning.text);
             dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.back);
             GameFixture.Frames(10);
             Assert.Null(Find("pre_Pnl_Arena_MatchingTop"));
+            Assert.NotNull(Find(Top + "button2"));
 
             GameFixture.Tap(Top + "button3");
+            GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingTop/button0") != null);
+            Assert.Single(dialogs.Shown);
+
+            // The norm's 50 points: back on the top, the entry goes on without asking.
+            hold(50);
+            arena.PushBack();
+            GameFixture.Pump(() => Find(Top + "button2") != null && Find("pre_Pnl_Arena_MatchingTop") == null);
+            GameFixture.Frames(30);
+            GameFixture.Tap(Top + "button2");
             GameFixture.Pump(() => Find("pre_Pnl_Arena_MatchingTop/button0") != null);
             Assert.Single(dialogs.Shown);
             Assert.Empty(game.Exceptions);
