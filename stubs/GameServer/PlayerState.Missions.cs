@@ -52,9 +52,7 @@ namespace GameServer
         {
             if (message.ItemType == Message.MessageItemType.Item)
                 return Player.Items.Count + message.Quantity > Player.ItemLimitCount;
-            int maximum = message.MasterId == Int("stacked_item.master_id.gold") ? Int("stacked_item.maximum.gold")
-                : message.MasterId == Int("stacked_item.master_id.free_stone") ? Int("stacked_item.maximum.free_stone") : Int("stacked_item.maximum.default");
-            return Count(message.MasterId) + message.Quantity > maximum;
+            return Count(message.MasterId) + message.Quantity > StackMaximum(message.MasterId);
         }
 
         /// <summary>A message to the player's inbox: its item's master id (the stacked item's for free stones and gold too) and quantity.</summary>

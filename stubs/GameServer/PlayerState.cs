@@ -190,9 +190,20 @@ namespace GameServer
         /// <summary>Adds (or with a negative amount takes) stacked items, up to the item's maximum.</summary>
         public void Add(int stackedItemId, int amount)
         {
-            int maximum = stackedItemId == Int("stacked_item.master_id.gold") ? Int("stacked_item.maximum.gold")
-                : stackedItemId == Int("stacked_item.master_id.free_stone") ? Int("stacked_item.maximum.free_stone") : Int("stacked_item.maximum.default");
-            Player.Stacked[stackedItemId] = Math.Max(0, Math.Min(maximum, Count(stackedItemId) + amount));
+            Player.Stacked[stackedItemId] = Math.Max(0, Math.Min(StackMaximum(stackedItemId), Count(stackedItemId) + amount));
+        }
+
+        /// <summary>A stacked item's maximum by its etcitemdata item_type, as the client's ItemLimit.Stack gives it.</summary>
+        public int StackMaximum(int stackedItemId)
+        {
+            int type = Column("etcitemdata", stackedItemId, "item_type");
+            string kind = type == Int("stacked_item.item_type.gold") ? "gold"
+                : type == Int("stacked_item.item_type.free_stone") ? "free_stone"
+                : type == Int("stacked_item.item_type.monolith_normal") || type == Int("stacked_item.item_type.monolith_limited") ? "monolith"
+                : type == Int("stacked_item.item_type.store_point") ? "store_point"
+                : type == Int("stacked_item.item_type.evolution_material") ? "evolution_material"
+                : type == Int("stacked_item.item_type.revenge_point") ? "revenge_point" : "default";
+            return Int("stacked_item.maximum." + kind);
         }
 
         public int Gold
