@@ -2,7 +2,8 @@
 // channel on this server's WebSocket; a client joins with {"id":1,"friend_code","channel_id","hash"}, and each
 // {"id":2,"msg":[message,name,hair,face,friend_code,type,receivers]} is relayed to the channel's members (to the
 // receivers and the sender alone when it names receivers) as {"id":1,"params":[...,time]} and kept as history
-// (a whisper or a feed is not: the game reads the history back as plain lines, never as feeds).
+// (a whisper or a feed is not: the game reads the history back as plain lines, never as feeds); a feed (a room's
+// invitation, a posted room code) is printed on the console, as its addressees here are the server's own users.
 // Joins and leaves send the members {"id":2,"params":[friend codes]} (in a lobby channel with the other users who
 // are online); a joiner gets {"id":4,"params":[history]}.
 using System;
@@ -171,6 +172,8 @@ namespace GameServer
                         if (channel.History.Count > HISTORY_MAX)
                             channel.History.RemoveAt(0);
                     }
+                    if (feed)
+                        Console.WriteLine("GameServer: " + (string)entry[1] + "'s feed to " + (whisper ? string.Join(", ", State.Users.Values.Where(u => receivers.Any(r => (string)r == u.FriendCode)).Select(u => u.Name)) : "the channel") + ": " + (string)entry[0]);
                     foreach (ChatMember to in channel.Members)
                     {
                         if (!whisper || to == member || receivers.Any(r => (string)r == to.FriendCode))
