@@ -31,7 +31,8 @@ namespace LANRIVEX.Task
 		public bool m_win;
 		public bool m_firstPlay;
 		public bool m_firstClear;
-		public NewOpenData m_newOpenData = new NewOpenData();
+		private ushort m_stageId;
+		private NewOpenData m_newOpen;
 		public AfterData m_after = new AfterData();
 		public ushort m_stamina;
 
@@ -60,14 +61,7 @@ namespace LANRIVEX.Task
 			bool known = G.UserInfo.ActiveStages != null && G.UserInfo.ActiveStages.TryGetValue(stageId, out status);
 			m_firstPlay = !known || status == eSTAGE_USERSTATUS.NEW;
 			m_firstClear = win && (!known || status != eSTAGE_USERSTATUS.CLEARED);
-			if (m_firstClear)
-			{
-				StageData next = StageData.GetNextStage(StageData.Get(stageId));
-				if (next != null && StageData.IsNextStageUntrampled(next))
-				{
-					m_newOpenData.m_newOpenStages.Add(next);
-				}
-			}
+			m_stageId = stageId;
 
 			if (response == null)
 			{
@@ -107,6 +101,26 @@ namespace LANRIVEX.Task
 				{
 					m_normRewardItems.Add(reward2.AbstractItem);
 				}
+			}
+		}
+
+		/// <summary>
+		/// クリアで新しく遊べるようになったステージ (結果を見せる時に、ステージの表から探す: ログインで受け取った未読の結果は表を読む前に作られる)
+		/// </summary>
+		public NewOpenData m_newOpenData
+		{
+			get
+			{
+				if (m_newOpen == null)
+				{
+					m_newOpen = new NewOpenData();
+					StageData next = m_firstClear ? StageData.GetNextStage(StageData.Get(m_stageId)) : null;
+					if (next != null && StageData.IsNextStageUntrampled(next))
+					{
+						m_newOpen.m_newOpenStages.Add(next);
+					}
+				}
+				return m_newOpen;
 			}
 		}
 
