@@ -244,6 +244,13 @@ namespace GameServer
             return new BattleInfoResponse { Value = new BattleInfoResponseData { BattleStartBoss = StartBossOf(room) } };
         }
 
+        /// <summary>The boss fight of the player's room, begun and not over (login and area/info offer it again), or null.</summary>
+        BattleStartBoss BattleInProgress()
+        {
+            RoomState room = State.PlayerRoom;
+            return room != null && room.Boss ? StartBossOf(room) : null;
+        }
+
         /// <summary>
         /// The lesser fights are over. The owner of the room starts the boss fight; a member may go on once the
         /// owner has started it.

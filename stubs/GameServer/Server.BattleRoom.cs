@@ -302,6 +302,7 @@ namespace GameServer
             if (lane.Connection != null && lane.Connection != connection)
                 lane.Connection.Room = null;
             lane.Connection = connection;
+            lane.FirstReady = false;
             connection.Room = this;
             connection.Lane = lane.Type;
             if (m_phase == ePHASE.FIRST_READY && !rejoin)
@@ -471,6 +472,12 @@ namespace GameServer
                         SendAll(l => first);
                         StartPhase(ePHASE.TARGET, TARGET_SECONDS);
                     }
+                    else if (m_phase == ePHASE.TARGET || m_phase == ePHASE.COMMAND || m_phase == ePHASE.READY)
+                    {
+                        // A lane that has rejoined: its first-turn start, and the turn's choices begin anew.
+                        lane.Connection.Send(new ProtocolPushFirstTurnStart { center = PartyOf(m_lanes[eLANETYPE.CENTER]), left = PartyOf(m_lanes[eLANETYPE.LEFT]), right = PartyOf(m_lanes[eLANETYPE.RIGHT]) });
+                        StartPhase(ePHASE.TARGET, TARGET_SECONDS);
+                    }
                     break;
                 case PID.SendRecover:
                     // The client is out of step: it gets the turn as the others have it.
@@ -498,7 +505,8 @@ namespace GameServer
                     ProtocolSendCommand command = pid == PID.SendReservedCommand ? (ProtocolSendCommand)new ProtocolSendReservedCommand() : new ProtocolSendDecidedCommand();
                     command.Unpack(unpack);
                     ProtocolSkill skill = SkillOf(lane.Dealt, m_units, command.localNpcId, (Damage.eSKILL_POSITION)command.position);
-                    if (command.turn != m_turn || skill == null || (m_phase != ePHASE.TARGET && m_phase != ePHASE.COMMAND))
+                    // A lane that is not ready for the turn (loading the fight after a rejoin) chooses nothing.
+                    if (command.turn != m_turn || skill == null || !lane.FirstReady || (m_phase != ePHASE.TARGET && m_phase != ePHASE.COMMAND))
                         break;
                     ProtocolCommands commands = new ProtocolCommands();
                     commands.characterSkills.Add(new ProtocolCharacterSkill { localNpcId = command.localNpcId, skill = skill });
@@ -582,13 +590,21 @@ namespace GameServer
             m_deadline = DateTime.UtcNow.AddSeconds(seconds);
         }
 
-        /// <summary>The server's clock: a phase the players have not finished in time goes on without them.</summary>
+        /// <summary>
+        /// The server's clock: a phase the players have not finished in time goes on without them. With nobody
+        /// connected the lanes choose as undecided ones do and the waits for the clients pass at once, so the fight
+        /// plays on to its end; a lane that has rejoined holds the clock until it is ready for the turn.
+        /// </summary>
         void Tick()
         {
-            if (m_phase == ePHASE.END || DateTime.UtcNow < m_deadline || !Players.Any())
+            if (m_phase == ePHASE.END || Players.Any(l => !l.FirstReady)
+                || (DateTime.UtcNow < m_deadline && (Players.Any() || m_phase == ePHASE.TARGET || m_phase == ePHASE.COMMAND)))
                 return;
             switch (m_phase)
             {
+                case ePHASE.FIRST_READY:
+                    StartPhase(ePHASE.TARGET, TARGET_SECONDS);
+                    break;
                 case ePHASE.TARGET:
                     StartCommands();
                     break;
@@ -602,6 +618,8 @@ namespace GameServer
                     StartTurn();
                     break;
             }
+            if (!Players.Any())
+                Tick();
         }
 
         /// <summary>The skills of the lane for this turn: a left and a right one for each living character, drawn from its weapons' skills.</summary>

@@ -39,7 +39,8 @@ namespace GameServer
                 ArenaRate = State.ArenaRate(player),
                 ArenaRankingNullable = State.ArenaRanking().IndexOf(player) + 1,
             };
-            return new AreaInfoResponse { Value = new AreaInfoResponseData { UserInfo = user, LimitedItems = new List<LimitedItem>(), LoginBonusReceipts = State.LoginBonus(), Features = State.UnlockedFeatures().Concat(State.ArenaFeatures()).Select(id => new Feature { Id = id }).ToList() } };
+            return new AreaInfoResponse { Value = new AreaInfoResponseData { UserInfo = user, LimitedItems = new List<LimitedItem>(), LoginBonusReceipts = State.LoginBonus(), Features = State.UnlockedFeatures().Concat(State.ArenaFeatures()).Select(id => new Feature { Id = id }).ToList(),
+                BattleInProgress = BattleInProgress() } };
         }
 
         Stones StonesOf(Player player)

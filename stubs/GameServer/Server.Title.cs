@@ -46,7 +46,8 @@ namespace GameServer
 
         /// <summary>
         /// Without a login code: a new player is registered, and its code and password are handed out. With the
-        /// player's code: a new hash key for this session. With another code: user_not_found (139).
+        /// player's code: a new hash key for this session. With another code: user_not_found (139). A boss fight the
+        /// player has left is offered again, a result the player has missed is given.
         /// </summary>
         ApiResponseBase Login(ApiRequest request)
         {
@@ -68,6 +69,8 @@ namespace GameServer
             data.Hashkey = player.Hashkey;
             data.ConfirmationCode = player.ConfirmationCode;
             data.FriendCode = player.FriendCode;
+            data.BattleInProgress = BattleInProgress();
+            data.ResponseCache = player.UnreadStageResult == null ? null : new ResponseCache { UnreadStageResult = player.UnreadStageResult };
             return new LoginResponse { Value = data };
         }
     }

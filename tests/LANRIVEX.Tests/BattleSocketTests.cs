@@ -267,6 +267,40 @@ public class BattleSocketTests
         }
     }
 
+    /// <summary>
+    /// The game quits after the boss fight's first turn has begun: the next login offers the fight again; the client
+    /// rejoining is answered at the fight's turn and, on its first-ready, gets its first-turn start and plays the turn
+    /// (what it sent before is not taken).
+    /// </summary>
+    [Fact]
+    public void BossFightLeft_IsOfferedAtLogin_ARejoinGetsItsFirstTurnStart()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            BattleStartBoss boss = StartBoss(game.Server, game.Player);
+            byte knight;
+            using (Client client = new Client(boss.IpAddress, boss.Port))
+            {
+                client.Pear.Send(new ProtocolRequestJoinRoom { friendCode = game.Player.FriendCode, roomId = (uint)boss.RoomId });
+                knight = new ProtocolResponseJoinRoom(client.Next(PID.ResponseJoinRoom)).users[eLANETYPE.CENTER].characters.Find(c => c.classCode == game.Server.State.Int("job.knight")).localNpcId;
+                client.Pear.Send(new ProtocolSendFirstReady());
+                client.Next(PID.PushFirstTurnStart);
+            }
+            Assert.Equal(boss.RoomId, ((ApiLogin)GameFixture.Call(new ApiLogin())).ApiResponse.Value.BattleInProgress.RoomId);
+            using (Client client = new Client(boss.IpAddress, boss.Port))
+            {
+                client.Pear.Send(new ProtocolRequestRejoinRoom { friendCode = game.Player.FriendCode, roomId = (uint)boss.RoomId });
+                Assert.Equal(1, new ProtocolResponseRejoinRoom(client.Next(PID.ResponseRejoinRoom)).turn);
+                // A command tapped while the fight loads is not taken: the turn waits for the first-ready.
+                client.Pear.Send(new ProtocolSendDecidedCommand { turn = 1, localNpcId = knight, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                client.Pear.Send(new ProtocolSendFirstReady());
+                client.Next(PID.PushFirstTurnStart);
+                client.Pear.Send(new ProtocolSendDecidedCommand { turn = 1, localNpcId = knight, position = (byte)Damage.eSKILL_POSITION.LEFT });
+                Assert.Equal(4097, new ProtocolPushTurnEnd(client.Next(PID.PushTurnEnd)).SelectedCommands[knight].masterSkillId);
+            }
+        }
+    }
+
     /// <summary>A free arena queue, matched and locked in.</summary>
     static QueueInfo LockedInArena(Server server)
     {

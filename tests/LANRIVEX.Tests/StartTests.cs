@@ -173,7 +173,7 @@ public class StartTests : IDisposable
     /// A new player's way, typed: the title, the terms, the tutorial battle fought turn by turn from the command input
     /// to its win (its experience a level up), the naming (a one-letter name refused), the town with the name in the
     /// header, the guides to the characters and back, and to the basic-training stage's first turn; a second start logs in
-    /// with the stored code into the town, whose board and event banner answer.
+    /// with the stored code, offers that fight again (Back retires it) and goes into the town, whose board and event banner answer.
     /// </summary>
     [Fact]
     public void NewPlayer_TutorialBattleAndNamingToTheTown_ThenASecondStartStraightToTheTown()
@@ -207,6 +207,9 @@ public class StartTests : IDisposable
         Start();
         WaitFor("Pnl_Title/button0");
         Type("tap Pnl_Title/button0");
+        // The training's fight left behind is offered again; Back retires it.
+        WaitFor("pre_Pnl_CommonUI/common_text modal/list1/button0");
+        Type("tap pre_Pnl_CommonUI/common_text modal/list1/button0");
         TapUntil(() => Shown("pre_Pnl_LobbyScreen/list0/button0") && Screen().Contains("Lbl_name  \"Aria\""));
         Assert.Contains("stone  \"" + m_server.State.Count(m_server.State.Int("stacked_item.master_id.free_stone")) + "\"", Screen());
 
