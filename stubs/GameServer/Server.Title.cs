@@ -46,7 +46,8 @@ namespace GameServer
 
         /// <summary>
         /// Without a login code: a new player is registered, and its code and password are handed out. With the
-        /// player's code: a new hash key for this session. With another code: user_not_found (139).
+        /// player's code: a new hash key for this session. With another code: user_not_found (139). A boss fight the
+        /// player has left is offered again, a result the player has missed is given.
         /// </summary>
         ApiResponseBase Login(ApiRequest request)
         {
@@ -68,10 +69,10 @@ namespace GameServer
             data.Hashkey = player.Hashkey;
             data.ConfirmationCode = player.ConfirmationCode;
             data.FriendCode = player.FriendCode;
-            // The arena battle going on (offered again) and the arena result the lobby has not read.
+            // The battles going on (offered again) and the results the lobby has not read.
+            data.BattleInProgress = BattleInProgress();
             data.ArenaInProgress = ArenaInProgress();
-            data.ResponseCache = data.ResponseCache ?? new ResponseCache();
-            data.ResponseCache.UnreadArenaResult = player.UnreadArenaResult;
+            data.ResponseCache = new ResponseCache { UnreadStageResult = player.UnreadStageResult, UnreadArenaResult = player.UnreadArenaResult };
             return new LoginResponse { Value = data };
         }
     }
