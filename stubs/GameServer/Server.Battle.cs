@@ -41,7 +41,7 @@ namespace GameServer
             Add("battle/start_roulette", StartRoulette);
             Add("battle/match", Match);
             Add("battle/read_stage_result", request => { State.Player.UnreadStageResult = null; State.Player.UnreadArenaResult = null; return new BattleReadStageResultResponse { Value = new BattleReadStageResultResponseData() }; });
-            Add("battle_result/unread_list", request => new BattleResultUnreadListResponse { Value = new BattleResultUnreadListResponseData { ResponseCacheNullable = State.Player.UnreadStageResult == null && State.Player.UnreadArenaResult == null ? null : new ResponseCache { UnreadStageResult = State.Player.UnreadStageResult, UnreadArenaResult = State.Player.UnreadArenaResult } } });
+            Add("battle_result/unread_list", request => new BattleResultUnreadListResponse { Value = new BattleResultUnreadListResponseData { ResponseCacheNullable = UnreadResults() } });
         }
 
         Dictionary<string, string> StageRow(int masterStageId)
@@ -242,6 +242,14 @@ namespace GameServer
             if (room == null || !room.Boss)
                 return Error(State.ErrorCode("battle_info_not_found"));
             return new BattleInfoResponse { Value = new BattleInfoResponseData { BattleStartBoss = StartBossOf(room) } };
+        }
+
+        /// <summary>The results the lobby has not read (login and battle_result/unread_list give them), or null.</summary>
+        ResponseCache UnreadResults()
+        {
+            Player player = State.Player;
+            return player.UnreadStageResult == null && player.UnreadArenaResult == null ? null
+                : new ResponseCache { UnreadStageResult = player.UnreadStageResult, UnreadArenaResult = player.UnreadArenaResult };
         }
 
         /// <summary>The boss fight of the player's room, begun and not over (login and area/info offer it again), or null.</summary>

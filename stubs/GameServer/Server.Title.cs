@@ -46,8 +46,8 @@ namespace GameServer
 
         /// <summary>
         /// Without a login code: a new player is registered, and its code and password are handed out. With the
-        /// player's code: a new hash key for this session. With another code: user_not_found (139). A boss fight the
-        /// player has left is offered again, a result the player has missed is given.
+        /// player's code: a new hash key for this session. With another code: user_not_found (139). A battle the
+        /// player has left (a boss fight, an arena battle) is offered again, a result the player has missed is given.
         /// </summary>
         ApiResponseBase Login(ApiRequest request)
         {
@@ -72,7 +72,7 @@ namespace GameServer
             // The battles going on (offered again) and the results the lobby has not read.
             data.BattleInProgress = BattleInProgress();
             data.ArenaInProgress = ArenaInProgress();
-            data.ResponseCache = new ResponseCache { UnreadStageResult = player.UnreadStageResult, UnreadArenaResult = player.UnreadArenaResult };
+            data.ResponseCache = UnreadResults();
             return new LoginResponse { Value = data };
         }
     }
