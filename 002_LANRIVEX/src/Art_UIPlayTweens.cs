@@ -398,10 +398,10 @@ public class Art_UIPlayTweens : MonoBehaviour
                 }
 
                 //ANIMATION
-                if (animationPlay == true)
+                if ((animationPlay == true) && (targetObject.GetComponent<Animation>() != null))
                 {
                     Animation animation = targetObject.GetComponent<Animation>();
-                    // This branch has no null or clip check, unlike the children branch.
+                    // This branch has no clip check before playing, unlike the children branch.
                     if (crossFade == true)
                     {
                         animation.CrossFade(animationString, crossFadeTime);
