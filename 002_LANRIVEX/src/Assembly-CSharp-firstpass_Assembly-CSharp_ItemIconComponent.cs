@@ -189,6 +189,7 @@ public class ItemIconComponent : GameObjectListComponentBase, IItemInfomation
     {
         LANRIVEX.Tables.Item item = info.Master;
 
+        iconTexture.enabled = true;
         SetItemTexture(info);
         // When the rarity is 0, the background uses the SR rarity rather than being left blank.
         SetRarityBG(info.EvolveRarity() != 0 ? info.EvolveRarity() : Constants.ITEM_RARITY_SR);
