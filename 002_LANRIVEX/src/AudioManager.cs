@@ -45,6 +45,7 @@ public class AudioManager : MonoBehaviour {
     private int m_VOICECurrentChannel;
 
     private float m_CrossFadeCounter;
+    private float m_BGMFadeTargetVolume;
 
     /// <summary>
     /// Mixer parameters are in decibels; the slider range for each channel is MIN_VOLUME up to its
@@ -145,6 +146,7 @@ public class AudioManager : MonoBehaviour {
         // The current BGM level is captured first so the fade-in ends at the user's volume rather
         // than at the mixer maximum.
         m_AmgBGM.audioMixer.GetFloat(PARAM_BGM_VOLUME, out maxvolume);
+        m_BGMFadeTargetVolume = maxvolume;
         // Only a playing current channel needs a crossfade; otherwise the next channel just starts
         // at full level.
         if (m_AudioBGM[m_BGMCurrentChannel].isPlaying) {
@@ -230,6 +232,9 @@ public class AudioManager : MonoBehaviour {
 
             float volumeValue = 0f;
             m_AmgBGM.audioMixer.GetFloat(PARAM_BGM_VOLUME, out volumeValue);
+            if (m_CrossFadeCounter > 0f) {
+                volumeValue = m_BGMFadeTargetVolume;
+            }
             m_AmgBGM.audioMixer.SetFloat(PARAM_BGM_VOLUME, volumeValue);
             m_AmgBGMCrossFade.audioMixer.SetFloat(PARAM_BGM_CROSSFADE_VOLUME, volumeValue);
         }
