@@ -135,6 +135,9 @@ public class CachedObjectManager : MonoBehaviour {
         foreach (PlayerModel model in myCharacters) {
             // Models go back under the cache root and are hidden rather than destroyed, so the
             // next MyCharacters read can reuse them.
+            if (model.UnitObject == null) {
+                continue;
+            }
             model.UnitObject.transform.SetParentAndReset(cachedObjectRoot.transform);
             model.UnitObject.SetActive(false);
         }
