@@ -112,9 +112,8 @@ public class CampaignModel
 
     public CampaignInfo GetCampaignInfoByCategoryAndType(eCampaignCategory category, int type)
     {
-        // Takes the first campaign of that type even if it is inactive, so a later active one of
-        // the same type is not found; category is not used.
-        var result = campaignInfoList.FirstOrDefault(item => item.Type == type);
+        // Takes the first campaign of that type that is active today; category is not used.
+        var result = campaignInfoList.FirstOrDefault(item => item.Type == type && item.IsActiveToday());
         if(result != null && result.IsActiveToday())
         {
             return result;
