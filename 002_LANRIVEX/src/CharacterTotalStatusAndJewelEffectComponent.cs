@@ -27,6 +27,7 @@ public class CharacterTotalStatusAndJewelEffectComponent : MonoBehaviour
     /// </summary>
     public void SetData(CharacterInfoForEquipment info)
     {
+        currentCharacter = info;
         var baseStatus = info.GetTotalStatus();
         var diffStatus = info.GetDiffStatus();
 
