@@ -81,7 +81,7 @@ public class CommonWebViewComponent : GameObjectListComponentBase
 
         // The page loads only after the open tween completes, so it is never shown over a moving
         // panel.
-        m_animations[eAnimationType.Open].Play(() => webViewArea.Open(url));
+        m_animations[eAnimationType.Open].Play(() => { if (IsOpen) webViewArea.Open(url); });
 
         // The background collider is turned on at once to block input behind the panel, even
         // during the tween.
