@@ -46,7 +46,7 @@ namespace Damage
                 }
 
                 // 被大ダメージ
-                var issuedDamage = MagicEffectForPoison(target)*SpeciesCorrection(realTarget)*VectorCorrection(realTarget);
+                var issuedDamage = MagicEffectForPoison(realTarget)*SpeciesCorrection(realTarget)*VectorCorrection(realTarget);
                 var issuedDamageToHp = CompatibleMath.Truncate(issuedDamage);
                 byte actionCount = skillParameter.ActionCount;
                 var issuedDamageTotal =
