@@ -218,11 +218,11 @@ public class EnhanceDetailAndConfirmPanelComponent : GameObjectListComponentBase
 		var needGold = ItemTaskUtils.CalcItemEnhancePrice(baseItem, (uint)(materialIds==null?0:materialIds.Count));
 		goldConsumeUI.SetNeedGold(needGold);
 		goldConsumeUI.SetEnhanceAppeal();
-		enhanceButton.enabled = materialIds.Count > 0;
-		enhanceButton.GetComponent<BoxCollider>().enabled = materialIds.Count > 0;
+		enhanceButton.enabled = materialIds != null && materialIds.Count > 0;
+		enhanceButton.GetComponent<BoxCollider>().enabled = materialIds != null && materialIds.Count > 0;
 		// SetState is forced here so the button's look matches its enabled and collider flags set
 		// just above.
-		if (materialIds.Count > 0)
+		if (materialIds != null && materialIds.Count > 0)
 		{
 			enhanceButton.SetState(UIButtonColor.State.Normal, true);
 		}
