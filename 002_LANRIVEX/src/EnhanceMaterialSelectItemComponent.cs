@@ -415,7 +415,7 @@ public class EnhanceMaterialSelectItemComponent : GameObjectListComponentBase, I
         // get no marker.
         for (int i = 0; i < selectedMaterialIds.Count; i++)
         {
-            EnhanceMaterialSelectItemIconComponent item = itemListComponent.IconList.Find((RecyclableItemIconComponent icon) => icon.Icon.currentItemInfo.Id == selectedMaterialIds[i]) as EnhanceMaterialSelectItemIconComponent;
+            EnhanceMaterialSelectItemIconComponent item = itemListComponent.IconList.Find((RecyclableItemIconComponent icon) => icon.Icon.currentItemInfo != null && icon.Icon.currentItemInfo.Id == selectedMaterialIds[i]) as EnhanceMaterialSelectItemIconComponent;
             if (item != null)
             {
                 selectedItemMarks[i].AttachItem(item);
