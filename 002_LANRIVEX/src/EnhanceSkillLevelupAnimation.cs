@@ -65,8 +65,14 @@ public class EnhanceSkillLevelupAnimation : MonoBehaviour
 	{
 		// Jumps the label straight to the final skill level and completes without waiting for the
 		// tween.
+		beforeLevel = afterItemInfo.Skill1Lv;
 		UpdateSkillName(afterItemInfo.Skill1Lv);
-		OnComplete();
+		System.Action complete = OnComplete;
+		OnComplete = null;
+		if (complete != null)
+		{
+			complete();
+		}
 	}
 
 	public void Close()
