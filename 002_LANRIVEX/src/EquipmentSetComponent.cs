@@ -40,7 +40,7 @@ public class EquipmentSetComponent : GameObjectListComponentBase
 		UnregisteredMessage = G.stringsParamHolder.Param<string>(105537, 1);
 	}
 	/// <summary>
-	/// A null set hides the data group; the empty group is always hidden and the name always shows
+	/// A null set hides the data group; the empty group shows only for a null set and the name always shows
 	/// the unregistered message.
 	/// </summary>
 	public void SetData(EquipmentSet setdata)
@@ -50,7 +50,7 @@ public class EquipmentSetComponent : GameObjectListComponentBase
 		// 装備データ
 		grpEquipmentData.gameObject.SetActive(!isEmpty);
 		// 装備されてないとき用
-		grpEmptyData.gameObject.SetActive(false);
+		grpEmptyData.gameObject.SetActive(isEmpty);
 		setNameLabel.text = UnregisteredMessage;
 	}
 }
