@@ -152,8 +152,8 @@ public class FaintBallController {
 	}
 
 	private IEnumerator ClearanceBallAction (Vector3 targetPosition, float leftTiredRatio) {
-		// The check is on the pool size (30), not on how many balls are active.
-		bool isHeavyFaint = this.balls.Count >= HeavyBlowBallCount;
+		// The check is on how many balls are active, not on the pool size (30).
+		bool isHeavyFaint = this.balls.FindAll ((FaintBallComponent item) => item.IsActive).Count >= HeavyBlowBallCount;
 		ClearanceBall (targetPosition);
 
 		bool isActiveClearanceAction = true;
