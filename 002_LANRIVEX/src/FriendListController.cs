@@ -375,6 +375,7 @@ public class FriendListController : ICompanyUIController
             CommonModalWindowData modalData = new CommonModalWindowData();
             modalData.text = G.stringsParamHolder.Param<string>(393918, 1);
             CommonUITask.OpenModalDialog(modalData);
+            return;
         }
 
         // フレンドリストに空きがあるか計算して、フレンドリストに空きぶんの承認を送る。
