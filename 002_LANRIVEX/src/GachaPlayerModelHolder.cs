@@ -45,6 +45,7 @@ public class GachaPlayerModelHolder
         if (makePickupProgress != null)
         {
             G.dataloadManager.StopCoroutine(makePickupProgress);
+            makePickupProgress = null;
         }
 
         if (makingModel != null)
