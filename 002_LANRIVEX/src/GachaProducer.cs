@@ -315,9 +315,14 @@ public class GachaProducer
     {
         onScreenTapAction = new Action(SkipGoddessAction);
         altarAnimation.gameObject.SetActive(false);
-        // This is null for stone draws below R rarity, and the next calls would then fail.
+        // This is null for stone draws below R rarity, and the item reveal then starts at once.
         goodlnessDirection = InstantiateSkyAnimation(consumeType, maxRarity);
         seID = PlayMovieSE(consumeType, maxRarity);
+        if (goodlnessDirection == null)
+        {
+            PopItem();
+            return;
+        }
         // Item count goes to the goddess animation. PopItem runs at the end, or earlier if the
         // player taps.
         goodlnessDirection.PlayGoddessAnimation(receivedItems.Count, PopItem);
@@ -338,7 +343,10 @@ public class GachaProducer
     /// </summary>
     void PopItem()
     {
-        GameObject.Destroy(goodlnessDirection.gameObject);
+        if (goodlnessDirection != null)
+        {
+            GameObject.Destroy(goodlnessDirection.gameObject);
+        }
         goodlnessDirection = null;
         showItemIndex = 0;
 
