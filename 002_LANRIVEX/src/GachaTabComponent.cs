@@ -48,7 +48,7 @@ public class GachaTabComponent : GameObjectListComponentBase
 		get {
 			int activeCount = 0;
 			tabs.ForEach((GachaTabItemConponent tab) => {
-				if (tab != null && tab.IsActiveTab) {
+				if (tab != null && tab.gameObject.activeSelf && tab.IsActiveTab) {
 					activeCount += 1;
 				}
 			});
