@@ -22,14 +22,13 @@ public class HeDelayAnimations_OLD : MonoBehaviour {
   }
 
   /// <summary>
-  /// These fields are static, so every instance shares the timings and scales. Two active instances
-  /// overwrite each other.
+  /// These fields hold this instance's own timings and scales.
   /// </summary>
-  static float time;
-  static float mStartTime;
-  static bool mStartFlag;
-  static float[] oStartTimes;
-  static Vector3[] oScale;
+  float time;
+  float mStartTime;
+  bool mStartFlag;
+  float[] oStartTimes;
+  Vector3[] oScale;
 
   public bool testPlay = false;
 
@@ -47,7 +46,7 @@ public class HeDelayAnimations_OLD : MonoBehaviour {
       } else {
         oStartTimes[i] = delay[i] + mStartTime;
       }
-      debugStr = debugStr + "Object:" + obj[i].name + " / StartTime:" + oStartTimes[i] + "\n";
+      debugStr = debugStr + "Object:" + (obj[i] != null ? obj[i].name : "null") + " / StartTime:" + oStartTimes[i] + "\n";
     }
 
     // Play appends a new entry on every call, so pros grows with each play.
@@ -82,7 +81,7 @@ public class HeDelayAnimations_OLD : MonoBehaviour {
     if (oStartTimes != null) {
       for (int i = 0; i < obj.Length; i++) {
         // A value of -1 marks an object as already started, so each one fires once per Play.
-        if (oStartTimes[i] > -1 && time > oStartTimes[i]) {
+        if (obj[i] != null && oStartTimes[i] > -1 && time > oStartTimes[i]) {
           oStartTimes[i] = -1;
           obj[i].transform.localScale = oScale[i];
           Animation anim = obj[i].GetComponentInChildren<Animation>();
