@@ -367,7 +367,7 @@ public class HeaderViewComponent : GameObjectListComponentBase
     //INFO新着情報アイコンの調整
     public void SetNoticeIcon(bool isActive)
     {
-        NGUITools.SetActive(newIcon.gameObject, false);
+        NGUITools.SetActive(newIcon.gameObject, isActive);
     }
 
     #endregion
