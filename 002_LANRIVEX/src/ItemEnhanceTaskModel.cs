@@ -132,10 +132,10 @@ public class ItemEnhanceTaskModel
 
         var baseItem          = G.ItemInventory.Inventory.GetItemInfoById(baseItemId);
         // Each OrderBy re-sorts the whole sequence, so the stable sort by priority on the next
-        // line decides first, with CreatedAt breaking ties.
+        // line decides first, with rarity and then CreatedAt breaking ties.
         var greatestPriority  = materials.Where(item => baseItem.IsRecommendedMaterial(item))
                                          .OrderBy(item => item.Master.DisplayRarity)
-                                         .OrderBy(item => item.CreatedAt);
+                                         .ThenBy(item => item.CreatedAt);
 
         List<ItemInfo> threshold25 = greatestPriority.OrderBy(item => baseItem.GetRecommendedMaterialPriority(item)).ToList();
 
