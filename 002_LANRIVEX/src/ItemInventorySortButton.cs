@@ -108,7 +108,11 @@ public class ItemInventorySortButton : MonoBehaviour
         {
           // The grid comparator reads currentSortOrder when it runs, so it follows later changes
           // until SortList installs its own comparator. RecommendPriority has no entry in
-          // ItemInventorySortFuncTable, so starting on it throws when the grid sorts.
+          // ItemInventorySortFuncTable, so it uses OnRecommendSortForGrid when set, else compares equal.
+          if (currentSortOrder == eItemSortOrderType.RecommendPriority)
+          {
+            return OnRecommendSortForGrid != null ? SortForGrid(x, y, OnRecommendSortForGrid) : 0;
+          }
           return SortForGrid(x, y, ItemInventorySortFuncTable[currentSortOrder]);
         };
     }
