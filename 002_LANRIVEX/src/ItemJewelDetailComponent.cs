@@ -66,6 +66,7 @@ public class ItemJewelDetailComponent : GameObjectListComponentBase
 		itemSetComponent.changeButton.gameObject.SetActive(uiType != eUIType.ItemSetEffect);
 		itemSetComponent.detailButton.gameObject.SetActive(uiType != eUIType.ItemSetEffect);
 		itemSetComponent.detailIcon.gameObject.SetActive(uiType != eUIType.ItemSetEffect);
+		setEffectComponent.gameObject.SetActive(uiType == eUIType.ItemSetEffect);
 	}
 
 
