@@ -115,7 +115,7 @@ public class JewelSortPopupListButtonComponent : MonoBehaviour {
 		// to Jet, whatever the order of the dictionary literal.
 		foreach (eSortOrderType type in Enum.GetValues(typeof(eSortOrderType)))
 		{
-			if (orderTypeAndSeries.ContainsKey(type))
+			if (orderTypeAndSeries.ContainsKey(type) && activeSeries.Contains(orderTypeAndSeries[type]))
 			{
 				orders.Add(type, filterTextIdTable[type].ConvertString());
 			}
