@@ -100,12 +100,22 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the fields that
-            /// EqualsValue compares.
+            /// The hash comes from the scalar and string fields that EqualsValue compares.
             /// </summary>
             public override int GetHashCode( BattleStartBoss battleStartBoss )
             {
-                return battleStartBoss.GetHashCode();
+                unchecked
+                {
+                    int hash = 17;
+                    hash = hash * 31 + battleStartBoss.RoomId;
+                    hash = hash * 31 + battleStartBoss.MasterStageId;
+                    hash = hash * 31 + battleStartBoss.DropNum1;
+                    hash = hash * 31 + battleStartBoss.DropNum2;
+                    hash = hash * 31 + ( battleStartBoss.IpAddress == null ? 0 : battleStartBoss.IpAddress.GetHashCode() );
+                    hash = hash * 31 + battleStartBoss.Port;
+                    hash = hash * 31 + battleStartBoss.Lane;
+                    return hash;
+                }
             }
         }
     }
