@@ -59,11 +59,20 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared fields.
+            /// The hash comes from the compared fields.
             /// </summary>
             public override int GetHashCode( EventBanner eventBanner )
             {
-                return eventBanner.GetHashCode();
+                unchecked
+                {
+                    int hash = 17;
+                    hash = hash * 31 + ( eventBanner.BannerCode == null ? 0 : eventBanner.BannerCode.GetHashCode() );
+                    hash = hash * 31 + eventBanner.StartAt;
+                    hash = hash * 31 + eventBanner.EndAt;
+                    hash = hash * 31 + eventBanner.ViewLocation;
+                    hash = hash * 31 + ( eventBanner.TransitionUrl == null ? 0 : eventBanner.TransitionUrl.GetHashCode() );
+                    return hash;
+                }
             }
         }
     }
