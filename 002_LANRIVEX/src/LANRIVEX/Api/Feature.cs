@@ -37,11 +37,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared fields.
+            /// The hash comes from the compared fields.
             /// </summary>
             public override int GetHashCode( Feature feature )
             {
-                return feature.GetHashCode();
+                return ( feature.Id * 2 ) ^ ( feature.Viewed ? 1 : 0 );
             }
         }
     }
