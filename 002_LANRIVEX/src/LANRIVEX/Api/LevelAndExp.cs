@@ -62,11 +62,11 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash comes from the object's own GetHashCode and not from Level or Exp. Passing
+            /// The hash comes from Level and Exp, matching the fields compared by Equals. Passing
             /// null throws.
             /// </summary>
             public override int GetHashCode(LevelAndExp levelAndExp) {
-                return levelAndExp.GetHashCode();
+                return unchecked(levelAndExp.Level * 397) ^ levelAndExp.Exp;
             }
         } // LevelAndExpEqualityComparer
     } // LevelAndExp
