@@ -87,11 +87,16 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode, not a combination of Type, Id, Count and
-            /// LimitCount.
+            /// The hash is a combination of Type, Id, Count and LimitCount, matching EqualsValue.
             /// </summary>
             public override int GetHashCode(LimitedItem limitedItem) {
-                return limitedItem.GetHashCode();
+                unchecked {
+                    int hash = limitedItem.Type == null ? 0 : limitedItem.Type.GetHashCode();
+                    hash = hash * 31 + limitedItem.Id;
+                    hash = hash * 31 + limitedItem.Count;
+                    hash = hash * 31 + limitedItem.LimitCount;
+                    return hash;
+                }
             }
         } // LimitedItemEqualityComparer
     } // LimitedItem
