@@ -98,10 +98,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use the compared fields.
+            /// The hash uses the int fields compared by EqualsValue; the schedule is left out.
             /// </summary>
             public override int GetHashCode(LoginBonusReceipt loginBonusReceipt) {
-                return loginBonusReceipt.GetHashCode();
+                return unchecked((loginBonusReceipt.ReceivedTimes * 397 ^ loginBonusReceipt.Day) * 397 ^ loginBonusReceipt.ReceivedAt);
             }
         } // LoginBonusReceiptEqualityComparer
     } // LoginBonusReceipt
