@@ -87,11 +87,17 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and is not derived from the four compared
-            /// fields.
+            /// The hash is derived from the four compared fields.
             /// </summary>
             public override int GetHashCode(LoginBonusReward loginBonusReward) {
-                return loginBonusReward.GetHashCode();
+                unchecked {
+                    int hash = 17;
+                    hash = hash * 31 + loginBonusReward.Day;
+                    hash = hash * 31 + loginBonusReward.MasterId;
+                    hash = hash * 31 + (loginBonusReward.ItemType == null ? 0 : loginBonusReward.ItemType.GetHashCode());
+                    hash = hash * 31 + loginBonusReward.Amount;
+                    return hash;
+                }
             }
         } // LoginBonusRewardEqualityComparer
     } // LoginBonusReward
