@@ -174,10 +174,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use the compared fields.
+            /// The hash uses only Id, which is one of the compared fields.
             /// </summary>
             public override int GetHashCode(LoginBonusSchedule loginBonusSchedule) {
-                return loginBonusSchedule.GetHashCode();
+                return loginBonusSchedule.Id.GetHashCode();
             }
         } // LoginBonusScheduleEqualityComparer
     } // LoginBonusSchedule
