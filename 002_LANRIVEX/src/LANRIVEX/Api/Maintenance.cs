@@ -114,9 +114,8 @@ namespace LANRIVEX.Api {
             // int, so a boxed int would throw. Values outside the int range wrap, because the
             // narrowing cast is unchecked by default.
             ret.StartAt = (int)(long)hash["start_at"];
-            // A null end_at value throws here on the unbox, so this path never produces a null
-            // EndAtNullable.
-            ret.EndAtNullable = (int)(long)hash["end_at"];
+            // A null end_at value is stored as a null EndAtNullable.
+            ret.EndAtNullable = (hash["end_at"] == null) ? (int?)null : (int)(long)hash["end_at"];
             ret.AnnouncementUrl = (string)hash["announcement_url"];
             return ret;
         }
@@ -137,11 +136,18 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and is not derived from the compared
-            /// fields.
+            /// The hash is derived from the fields compared by EqualsValue.
             /// </summary>
             public override int GetHashCode(Maintenance maintenance) {
-                return maintenance.GetHashCode();
+                unchecked {
+                    int hash = 17;
+                    hash = hash * 31 + (maintenance.Title == null ? 0 : maintenance.Title.GetHashCode());
+                    hash = hash * 31 + (maintenance.Description == null ? 0 : maintenance.Description.GetHashCode());
+                    hash = hash * 31 + maintenance.StartAt;
+                    hash = hash * 31 + maintenance.EndAt;
+                    hash = hash * 31 + (maintenance.AnnouncementUrl == null ? 0 : maintenance.AnnouncementUrl.GetHashCode());
+                    return hash;
+                }
             }
         } // MaintenanceEqualityComparer
     } // Maintenance
