@@ -71,10 +71,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use Id or Source.
+            /// The hash uses Id only and does not use Source.
             /// </summary>
             public override int GetHashCode(MasterStackedItemDetail masterStackedItemDetail) {
-                return masterStackedItemDetail.GetHashCode();
+                return masterStackedItemDetail.Id.GetHashCode();
             }
         } // MasterStackedItemDetailEqualityComparer
     } // MasterStackedItemDetail
