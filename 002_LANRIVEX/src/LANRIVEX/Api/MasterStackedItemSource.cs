@@ -60,10 +60,17 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use the list contents.
+            /// The hash is computed from the list contents in order.
             /// </summary>
             public override int GetHashCode(MasterStackedItemSource masterStackedItemSource) {
-                return masterStackedItemSource.GetHashCode();
+                if (masterStackedItemSource.StageIds == null) {
+                    return 0;
+                }
+                int hash = 17;
+                foreach (int stageId in masterStackedItemSource.StageIds) {
+                    hash = unchecked(hash * 31 + stageId);
+                }
+                return hash;
             }
         } // MasterStackedItemSourceEqualityComparer
     } // MasterStackedItemSource
