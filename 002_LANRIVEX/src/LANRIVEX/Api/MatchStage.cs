@@ -47,10 +47,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and is not derived from Type.
+            /// The hash is derived from Type, the only compared field.
             /// </summary>
             public override int GetHashCode(MatchStage matchStage) {
-                return matchStage.GetHashCode();
+                return matchStage.Type.GetHashCode();
             }
         } // MatchStageEqualityComparer
 
