@@ -62,10 +62,11 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use FriendCode.
+            /// The hash is built from FriendCode and LatestLoggedInAt.
             /// </summary>
             public override int GetHashCode(MemberSimpleInformation memberSimpleInformation) {
-                return memberSimpleInformation.GetHashCode();
+                int friendCodeHash = memberSimpleInformation.FriendCode == null ? 0 : memberSimpleInformation.FriendCode.GetHashCode();
+                return friendCodeHash ^ memberSimpleInformation.LatestLoggedInAt.GetHashCode();
             }
         } // MemberSimpleInformationEqualityComparer
     } // MemberSimpleInformation
