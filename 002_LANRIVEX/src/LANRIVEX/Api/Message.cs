@@ -153,11 +153,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and is not derived from Id or the other
-            /// fields.
+            /// The hash is derived from Id, which must match for two messages to be equal.
             /// </summary>
             public override int GetHashCode(Message message) {
-                return message.GetHashCode();
+                return message.Id.GetHashCode();
             }
         } // MessageEqualityComparer
     } // Message
