@@ -93,10 +93,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use the compared fields.
+            /// The hash is taken from Id, which EqualsValue compares.
             /// </summary>
             public override int GetHashCode(MessageReceivedResult messageReceivedResult) {
-                return messageReceivedResult.GetHashCode();
+                return messageReceivedResult.Id.GetHashCode();
             }
         } // MessageReceivedResultEqualityComparer
     } // MessageReceivedResult
