@@ -83,10 +83,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use Current or Target.
+            /// The hash is computed from Current and Target.
             /// </summary>
             public override int GetHashCode(MissionProgress missionProgress) {
-                return missionProgress.GetHashCode();
+                return unchecked((missionProgress.Current * 397) ^ missionProgress.Target);
             }
         } // MissionProgressEqualityComparer
     } // MissionProgress
