@@ -70,10 +70,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use MissionId or the item.
+            /// The hash uses MissionId only, so values that are equal share a hash.
             /// </summary>
             public override int GetHashCode(MissionReward missionReward) {
-                return missionReward.GetHashCode();
+                return missionReward.MissionId.GetHashCode();
             }
         } // MissionRewardEqualityComparer
     } // MissionReward
