@@ -60,10 +60,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use JewelId or Slot.
+            /// The hash is built from JewelId and Slot.
             /// </summary>
             public override int GetHashCode(NormalSocket normalSocket) {
-                return normalSocket.GetHashCode();
+                return normalSocket.JewelId.GetHashCode() * 31 + normalSocket.Slot.GetHashCode();
             }
         } // NormalSocketEqualityComparer
     } // NormalSocket
