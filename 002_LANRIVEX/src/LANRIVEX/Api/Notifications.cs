@@ -60,10 +60,17 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use the list contents.
+            /// The hash is computed from the list contents, in order.
             /// </summary>
             public override int GetHashCode(Notifications notifications) {
-                return notifications.GetHashCode();
+                if (notifications.ClearedMasterMissionIds == null) {
+                    return 0;
+                }
+                int hash = 17;
+                foreach (int id in notifications.ClearedMasterMissionIds) {
+                    hash = unchecked(hash * 31 + id);
+                }
+                return hash;
             }
         } // NotificationsEqualityComparer
     } // Notifications
