@@ -85,10 +85,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use the compared fields.
+            /// The hash combines PickupOrder and Job, which are among the compared fields.
             /// </summary>
             public override int GetHashCode(PickupItem pickupItem) {
-                return pickupItem.GetHashCode();
+                return unchecked(pickupItem.PickupOrder * 31 + pickupItem.Job);
             }
         } // PickupItemEqualityComparer
     } // PickupItem
