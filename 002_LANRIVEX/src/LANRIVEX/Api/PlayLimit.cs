@@ -152,10 +152,16 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use the compared fields.
+            /// The hash is built from the compared int fields and does not use the consumption item.
             /// </summary>
             public override int GetHashCode(PlayLimit playLimit) {
-                return playLimit.GetHashCode();
+                unchecked {
+                    int hash = playLimit.LimitType;
+                    hash = hash * 31 + playLimit.StageClearLimit;
+                    hash = hash * 31 + playLimit.ClearedTimes;
+                    hash = hash * 31 + playLimit.ResetAt;
+                    return hash;
+                }
             }
         } // PlayLimitEqualityComparer
     } // PlayLimit
