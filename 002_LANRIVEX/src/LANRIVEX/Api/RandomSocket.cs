@@ -60,10 +60,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use MasterJewelId or Slot.
+            /// The hash is built from MasterJewelId and Slot.
             /// </summary>
             public override int GetHashCode(RandomSocket randomSocket) {
-                return randomSocket.GetHashCode();
+                return unchecked((randomSocket.MasterJewelId * 397) ^ randomSocket.Slot);
             }
         } // RandomSocketEqualityComparer
     } // RandomSocket
