@@ -61,10 +61,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use Rarity or Weight.
+            /// The hash is computed from Rarity and Weight.
             /// </summary>
             public override int GetHashCode(RarityWeight rarityWeight) {
-                return rarityWeight.GetHashCode();
+                return rarityWeight.Rarity.GetHashCode() ^ (rarityWeight.Weight == 0f ? 0f : rarityWeight.Weight).GetHashCode();
             }
         } // RarityWeightEqualityComparer
     } // RarityWeight
