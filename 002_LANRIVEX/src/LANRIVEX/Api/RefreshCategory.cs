@@ -37,11 +37,11 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode, so equal instances can still hash
-            /// differently.
+            /// The hash is the same constant for every instance, because all instances compare
+            /// as equal.
             /// </summary>
             public override int GetHashCode(RefreshCategory refreshCategory) {
-                return refreshCategory.GetHashCode();
+                return 0;
             }
         } // RefreshCategoryEqualityComparer
 
