@@ -79,10 +79,10 @@ namespace LANRIVEX.Api {
             }
 
             /// <summary>
-            /// The hash is the object's own GetHashCode and does not use either cached result.
+            /// The hash depends only on which cached results are present, so value-equal instances share it.
             /// </summary>
             public override int GetHashCode(ResponseCache responseCache) {
-                return responseCache.GetHashCode();
+                return (responseCache.UnreadStageResult == null ? 0 : 1) | (responseCache.UnreadArenaResult == null ? 0 : 2);
             }
         } // ResponseCacheEqualityComparer
     } // ResponseCache
