@@ -1867,6 +1867,7 @@ namespace LANRIVEX.Controller
 
             void RequestApiArenaMatch(LANRIVEX.Api.MatchStage.MatchStageType stageRange)
             {
+                nowMatchState = stageRange;
                 var request = new LANRIVEX.Api.ArenaMatchRequest();
 
                 request.MatchStage = new MatchStage();
