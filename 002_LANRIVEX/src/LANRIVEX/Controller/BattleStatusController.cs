@@ -418,6 +418,10 @@ namespace LANRIVEX.Controller
             // バフを表示していく
             foreach (var each in monster.Param.Buffs)
             {
+                if (count >= m_Buffs.Count)
+                {
+                    break;
+                }
                 m_Buffs[count].m_icon.gameObject.SetActive(true);
                 byte num = (byte)each.m_effecttype;
 
@@ -434,6 +438,10 @@ namespace LANRIVEX.Controller
             // デバフを表示していく
             foreach (var each in monster.Param.Debuffs)
             {
+                if (count >= m_Buffs.Count)
+                {
+                    break;
+                }
                 m_Buffs[count].m_icon.gameObject.SetActive(true);
                 byte num = (byte)each.m_effecttype;
 
