@@ -234,8 +234,9 @@ public class BossGauge
 
 			foreach (LANRIVEX.Units.Buff b in monster.Param.Buffs)
 			{
-				// Buffs and debuffs share the slot list in that order. A combined count above
-				// m_Buffs.Count overflows the index.
+				// Buffs and debuffs share the slot list in that order. Entries beyond
+				// m_Buffs.Count are not shown.
+				if (index >= m_Buffs.Count) { break; }
 				m_Buffs[index].m_icon.gameObject.SetActive(true);
 
 				byte type = (byte)b.m_effecttype;
@@ -250,6 +251,7 @@ public class BossGauge
 
 			foreach (LANRIVEX.Units.DeBuff d in monster.Param.Debuffs)
 			{
+				if (index >= m_Buffs.Count) { break; }
 				m_Buffs[index].m_icon.gameObject.SetActive(true);
 
 				byte type = (byte)d.m_effecttype;
