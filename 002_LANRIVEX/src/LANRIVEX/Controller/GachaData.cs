@@ -87,9 +87,9 @@ namespace LANRIVEX.Controller
         {
             get
             {
-                // Compares the undiscounted cost with the balance, even while a discount is
-                // active.
-                return this.IsEnable && (this.Master.ConsumptionItem.Count <= this.ConsumeItemAvailability);
+                // Compares the price the API would charge, discount included, with the
+                // balance.
+                return this.IsEnable && (this.DrawingPriceForAPI <= this.ConsumeItemAvailability);
             }
         }
 
