@@ -370,7 +370,7 @@ namespace LANRIVEX.Controller
                     return true;
                 }
 
-                if( this.dataControl.Multiple.IsEnable == false )
+                if( (this.dataControl.Multiple == null) || (this.dataControl.Multiple.IsEnable == false) )
                 {
                     return true;
                 }
