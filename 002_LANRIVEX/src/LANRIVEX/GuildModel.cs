@@ -239,6 +239,7 @@ namespace LANRIVEX
 					MemberFriendCodes = new List<MemberSimpleInformation>();
 					// Guild is already replaced at this point; a null Members list would throw
 					// here, after Guild has changed but before OnComplete.
+					if (Guild != null)
 					foreach (Friend friends in Guild.Members) {
 						MemberSimpleInformation friend = new MemberSimpleInformation ();
 						friend.FriendCode = friends.FriendCode;
