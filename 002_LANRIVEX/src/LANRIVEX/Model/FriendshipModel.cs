@@ -174,11 +174,13 @@ namespace LANRIVEX.Model
 
 		public void RejectFriendRequest(List<string> friendcode, Action onComplete)
 		{
-			// Unlike cancel, no onComplete parameter exists here, so callers learn of completion
-			// only through ApprovalFriends notifying.
+			// Like cancel, onComplete fires after ApprovalFriends has notified.
 			FriendshipApi.ApiRejectFriendshipRequest(friendcode, () => {
 				ApprovalFriends.Value.RemoveAll(item => friendcode.Any(code => code == item.FriendCode));
 				ApprovalFriends.SetValueAndForceNotify(ApprovalFriends.Value);
+
+				if (onComplete != null)
+					onComplete ();
 			});
 		}
 
