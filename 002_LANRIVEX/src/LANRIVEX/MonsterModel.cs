@@ -1417,6 +1417,7 @@ namespace LANRIVEX
 				CheckBuffEffect(eEFFECTTYPE.HP_BARRIER);
 
 				float afterBarrierRatio = Param.HpBarrier.LeftBarrierRatio();
+				G.g_stageTask.m_enemies.UpdateBarrier(LocalNpcID, befBarrierRatio, afterBarrierRatio, false, true);
             }
 		}
 	}
