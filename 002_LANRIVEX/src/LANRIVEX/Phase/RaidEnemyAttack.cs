@@ -235,13 +235,16 @@ namespace LANRIVEX.Phase
 			command = G.g_stageTask.m_DamageInfo.m_bossCommands.Dequeue();
             
 			isAction = false;
-			// Skill id 0 only turns the boss to face the lane, with no action. isAction stays
-			// false, so the next command follows on the next frame.
+			// Skill id 0 only turns the boss to face the lane, with no action, and clears command.
+			// The next command, or the empty-queue handling, follows at once.
 			if(command.m_skillid == 0)
 			{
 				if(G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.skill_target_pattern != eTARGETPATTERN.NOMOVE_ALL) {
 					G.g_stageTask.m_objs[eGOBJID.BOSS_GROUND].transform.eulerAngles = G.g_stageTask.getEnemyAttackAngles((eLANETYPE)command.m_lane);
 				}
+				command = null;
+				isAction = true;
+				LateUpdate();
 				return;
 			}
 			
