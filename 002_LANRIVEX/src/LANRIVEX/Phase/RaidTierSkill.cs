@@ -10,6 +10,7 @@ namespace LANRIVEX.Phase
 	{
 		private float waitTime = 0.0f;		// tier change 中は、通常カメラをしておくため。
 		private bool isSummonEnd;		// 召喚エフェクト中に、ティアスキルが終わることを防ぐ
+		private bool isSkipped;		// Set in Awake when there is neither a tier skill nor a monster to summon
 		
 		public RaidTierSkill()
 		{
@@ -19,8 +20,9 @@ namespace LANRIVEX.Phase
 		public void Awake()
 		{
 			// With neither a tier skill nor monsters to summon, the phase does nothing; IsFinished
-			// checks the same condition and ends at once.
-			if( (G.g_stageTask.m_NextTurnInfo.tierCommands.m_tierSkillInfo.m_skillid == 0 && G.g_stageTask.m_SummonMonster.Count <= 0) )
+			// checks the condition recorded here and ends at once.
+			this.isSkipped = (G.g_stageTask.m_NextTurnInfo.tierCommands.m_tierSkillInfo.m_skillid == 0 && G.g_stageTask.m_SummonMonster.Count <= 0);
+			if( this.isSkipped )
 			{
 				return;
 			}
@@ -54,7 +56,7 @@ namespace LANRIVEX.Phase
 		// 処理終了
 		public bool IsFinished()
 		{
-			if( G.g_stageTask.m_NextTurnInfo.tierCommands.m_tierSkillInfo.m_skillid == 0 && G.g_stageTask.m_SummonMonster.Count <= 0 )
+			if( this.isSkipped )
 			{
 				return true;
 			}
