@@ -3605,8 +3605,8 @@ namespace LANRIVEX.Task
 
 			}
 			List<DeBuff> debuffs= new List<DeBuff>();
-			// Both lists are built from the buffs field.
-			foreach(BuffAndDebuffParameter param in nextObeliskInfo.enemy.buffs)
+			// Each list is built from its own field.
+			foreach(BuffAndDebuffParameter param in nextObeliskInfo.enemy.debuffs)
 			{
 				debuffs.Add(new DeBuff(param));
 
