@@ -626,8 +626,8 @@ namespace LANRIVEX.Task
 		/// </summary>
 		public bool IsDisableChatButton()
 		{
-			// Despite the name, this returns the component's active state as it stands.
-			return m_PnlChatPresetComponent.IsActiveChatButton();
+			// Returns the inverse of the component's active state.
+			return !m_PnlChatPresetComponent.IsActiveChatButton();
 		}
 
 		/// <summary>
