@@ -1636,9 +1636,9 @@ namespace LANRIVEX.Task
 
                 if (!m_units.ContainsKey(target))
                 {
-                    // A target that is not in m_units ends the whole method, so nothing is applied
-                    // for any target. The damage gathered so far is dropped.
-                    return;
+                    // A target that is not in m_units is skipped, and the other targets are still
+                    // applied.
+                    continue;
                 }
 
                 byte debuffIndex = 0;
@@ -3452,9 +3452,8 @@ namespace LANRIVEX.Task
             if (wkobj != null)
             {
                 iTween.Stop(wkobj);
+                wkobj.transform.localPosition = new Vector3(0, 0, 0);
             }
-
-            wkobj.transform.localPosition = new Vector3(0, 0, 0);
 
             TriLogger.Log("camera info:" + cameraData.animationName);
 
