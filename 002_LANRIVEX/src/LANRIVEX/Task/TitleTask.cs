@@ -997,21 +997,23 @@ namespace LANRIVEX.Task
                             this.RequestTutorialStageStart(Tables.ApiErrorConfig.eSCREENID.TUTORIAL_BOSSBATTLE, Constants.TUTORIAL_MASTER_STAGE_ID);
                             break;
 
-                        // These failure branches do not clear isWaiting, so further start messages
-                        // are ignored until something else resets it.
+                        // These failure branches clear isWaiting so the player can tap start again.
                         case LinkLogin.eLoginResult.DUPLICATE:
                             HideLoadingUI();
                             CommonUITask.ShowOkDialog(String.ConvertString(12));
+                            isWaiting = false;
                             break;
 
                         case LinkLogin.eLoginResult.OLDTIME:
                             HideLoadingUI();
                             CommonUITask.ShowOkDialog(String.ConvertString(13));
+                            isWaiting = false;
                             break;
 
                         default:
                             HideLoadingUI();
                             CommonUITask.ShowOkDialog(String.ConvertString(101));
+                            isWaiting = false;
                             break;
                     }
                 }));
@@ -1033,6 +1035,7 @@ namespace LANRIVEX.Task
                 (Api.ApiBase error, Tables.ApiErrorConfig.eACTION reaction) =>
                 {
                     HideLoadingUI();
+                    isWaiting = false;
                 }
             );
             WebRequestManager.WebRequest(api);
