@@ -375,7 +375,7 @@ namespace LANRIVEX.Task
         private void SkipModalClose()
         {
             // The header's close action does nothing unless the skip window is open; IsSkipOpen is
-            // not reset here.
+            // reset here.
             if (!IsSkipOpen)
             {
                 return;
@@ -385,6 +385,8 @@ namespace LANRIVEX.Task
             {
                 m_uiManager.setActive(modal, false);
             });
+
+            IsSkipOpen = false;
         }
 
 
