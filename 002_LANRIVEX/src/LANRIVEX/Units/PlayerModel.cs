@@ -115,9 +115,8 @@ namespace LANRIVEX.Units
             List<uint> weaponIdList = new List<uint>();
             foreach (ulong itemId in record.Equipment.WeaponItemIds)
             {
-                if (itemId == 0) continue;   //0の場合は無装備
-                // Empty slots (0) are skipped, so the array holds only equipped weapons and may be
-                // shorter than the equipment list.
+                if (itemId == 0) { weaponIdList.Add(0); continue; }   //0の場合は無装備
+                // Empty slots stay as 0, so each index matches its slot in the equipment list.
                 weaponIdList.Add(G.ItemInventory.Inventory.Find((i) => { return i.Id == itemId; }).MasterItemId);
             }
             this.EquipWeaponId = weaponIdList.ToArray();
