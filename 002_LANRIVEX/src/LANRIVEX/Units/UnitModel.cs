@@ -198,7 +198,7 @@ namespace LANRIVEX.Units
 		public bool IsAlive()
 		{
 			// 生存している
-			if (UnitObject != null && UnitObject.activeSelf && State == eUNITSTATE.IDLE || State == eUNITSTATE.SPAWN) return true;
+			if (UnitObject != null && UnitObject.activeSelf && (State == eUNITSTATE.IDLE || State == eUNITSTATE.SPAWN)) return true;
 			return false;
 		}
 		
