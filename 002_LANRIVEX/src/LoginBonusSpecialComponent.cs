@@ -69,7 +69,9 @@ public class LoginBonusSpecialComponent : LoginBonusBaseComponent {
 		SetupItems(receipt);
 		DisableButton(false);
 		// Start and end are Unix times cast to uint and shown as "yyyy/MM/dd~yyyy/MM/dd".
-		timeLabel.text = ((uint)receipt.LoginBonusSchedule.StartAt).UnixTimeToDateTime().ToString("yyyy/MM/dd") 
-			+ "~"+((uint)receipt.LoginBonusSchedule.EndAt).UnixTimeToDateTime().ToString("yyyy/MM/dd");
+		if(timeLabel != null){
+			timeLabel.text = ((uint)receipt.LoginBonusSchedule.StartAt).UnixTimeToDateTime().ToString("yyyy/MM/dd") 
+				+ "~"+((uint)receipt.LoginBonusSchedule.EndAt).UnixTimeToDateTime().ToString("yyyy/MM/dd");
+		}
 	}
 }
