@@ -320,7 +320,7 @@ public class PresetChatComponent : GameObjectListComponentBase
 
     /// <summary>
     /// Lays out phrases for one preset kind: text entries go in order onto pages 0–1 and icon
-    /// entries onto pages 2–3; entries beyond the 12 slots of each kind are dropped. For example, 9
+    /// entries onto pages 2–3; entries beyond the 12 text or 8 icon slots are dropped. For example, 9
     /// text entries give 6 on page 0 and 3 on page 1.
     /// </summary>
     public void ChangeSerifButton(ePRESETTYPE type)
@@ -364,6 +364,7 @@ public class PresetChatComponent : GameObjectListComponentBase
                     ++iconPageIndex;
                     iconCount = 0;
                 }
+                if (iconPageIndex > (PRESET_PAGEOBJECT_MAX - 1)) { continue; }
                 if (!messages.ContainsKey(iconPageIndex)) { messages.Add(iconPageIndex, new List<SerifData>()); }
 
                 var spawnPoint = m_ScrollPageObjects[iconPageIndex].FindByName("node" + iconCount);
@@ -384,6 +385,7 @@ public class PresetChatComponent : GameObjectListComponentBase
                     ++textPageIndex;
                     textCount = 0;
                 }
+                if (textPageIndex > (PRESET_TEXTPAGE_MAX - 1)) { continue; }
                 if (!messages.ContainsKey(textPageIndex)) { messages.Add(textPageIndex, new List<SerifData>()); }
 
                 var spawnPoint = m_ScrollPageObjects[textPageIndex].FindByName("node" + textCount);
@@ -396,12 +398,11 @@ public class PresetChatComponent : GameObjectListComponentBase
                 textCount++;
             }
         }
-        // Each of the four pages needs an entry in messages; a page with no phrases throws
-        // KeyNotFoundException here.
+        // A page with no entry in messages is given an empty list.
         int index = 0;
         foreach (var page in m_ScrollPages)
         {
-            page.Initialize(messages[index]);
+            page.Initialize(messages.ContainsKey(index) ? messages[index] : new List<SerifData>());
             ++index;
         }
     }
