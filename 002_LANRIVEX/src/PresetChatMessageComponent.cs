@@ -50,9 +50,13 @@ public class PresetChatMessageComponent : MonoBehaviour
             for (int i = 0; i < 3; i++)
             {
                 var messageIcon = m_GameObjectList.FindByName("button" + i);
-                // Adds a new sender each time this runs, so calling it again on the same object
-                // stacks another click handler.
-                var messageComponent = messageIcon.AddComponent<SendMessageButtonComponent>();
+                // Reuses the existing sender when present, so calling this again on the same object
+                // only updates its message.
+                var messageComponent = messageIcon.GetComponent<SendMessageButtonComponent>();
+                if (messageComponent == null)
+                {
+                    messageComponent = messageIcon.AddComponent<SendMessageButtonComponent>();
+                }
                 messageComponent.Message = string.Format(MessageIconFormat,
                                                          data.m_Icons[i].m_IconType,
                                                          data.m_Icons[i].m_IconID) + data.m_Message;
@@ -66,7 +70,12 @@ public class PresetChatMessageComponent : MonoBehaviour
             var messageLabel = m_GameObjectList.FindByName("text0");
             messageLabel.GetComponent<UILabel>().text = data.m_Message;
 
-            var buttonComponent = m_GameObjectList.FindByName("button0").AddComponent<SendMessageButtonComponent>();
+            var buttonObject = m_GameObjectList.FindByName("button0");
+            var buttonComponent = buttonObject.GetComponent<SendMessageButtonComponent>();
+            if (buttonComponent == null)
+            {
+                buttonComponent = buttonObject.AddComponent<SendMessageButtonComponent>();
+            }
             buttonComponent.Message = data.m_Message;
         }
     }
