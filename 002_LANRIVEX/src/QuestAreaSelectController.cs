@@ -175,9 +175,10 @@ public class QuestAreaSelectController : QuestListController.IStageSelectControl
 
 	void Setup(Dictionary<AreaData.eCATEGORY, List<QuestListController.AreaInfo>> list, eAREALISTTYPE activeCategory, Action onTweenEnd)
 	{
-		// Event and revenge both need a SPECIAL entry in the list; without one the view falls back
-		// to NORMAL.
-		if(activeCategory != eAREALISTTYPE.NORMAL && !list.ContainsKey(AreaData.eCATEGORY.SPECIAL))
+		// Event needs a SPECIAL entry and revenge a REVENGE entry in the list; without it the view
+		// falls back to NORMAL.
+		if((activeCategory == eAREALISTTYPE.EVENT && !list.ContainsKey(AreaData.eCATEGORY.SPECIAL))
+			|| (activeCategory == eAREALISTTYPE.REVENGE && !list.ContainsKey(AreaData.eCATEGORY.REVENGE)))
 		{
 			activeCategory = eAREALISTTYPE.NORMAL;
 		}
