@@ -149,7 +149,7 @@ public class QuestRoomBannerComponent : GameObjectListComponentBase
 			members.Add(objlist.FindByName("node1"));
 			members.Add(objlist.FindByName("node2"));
 
-			// Every slot starts hidden, and Setup only turns slots on, never off.
+			// Every slot starts hidden; Setup shows the first membernum slots and hides the rest.
 			for(int i = 0 ; i < members.Count ; i++)
 			{
 				members[i].SetActive(false);
@@ -157,14 +157,18 @@ public class QuestRoomBannerComponent : GameObjectListComponentBase
 		}
 
 		/// <summary>
-		/// membernum above 3 throws; a reused banner with fewer members than before keeps the extra
-		/// slots from its previous use visible.
+		/// membernum above 3 throws; slots beyond membernum are hidden, so a reused banner shows
+		/// only its current members.
 		/// </summary>
 		public void Setup(int membernum)
 		{
 			for(int i = 0 ; i < membernum ; i++)
 			{
 				members[i].SetActive(true);
+			}
+			for(int i = membernum ; i < members.Count ; i++)
+			{
+				members[i].SetActive(false);
 			}
 		}
 	}
