@@ -95,9 +95,9 @@ public class QuestRoomCodeInputComponent : GameObjectListComponentBase
 
 	private void onSubmit()
 	{
-		// Only inputs shorter than 3 are left-padded to 5 digits with zeros; e.g. "7" becomes
-		// "00007" and empty becomes "00000", while "123" and "1234" pass unchanged.
-		if(codeInput.value.Length < 3)
+		// Inputs shorter than 5 are left-padded to 5 digits with zeros; e.g. "7" becomes
+		// "00007", "123" becomes "00123" and empty becomes "00000".
+		if(codeInput.value.Length < RoomCodeDigitMax)
 		{
 			// 空白防止処理
 			StringBuilder sb = new StringBuilder();

@@ -58,7 +58,7 @@ namespace LANRIVEX.Tests
             return part;
         }
 
-        /// <summary>The room code dialog set up from its named parts: a code shorter than three digits,
+        /// <summary>The room code dialog set up from its named parts: a code shorter than five digits,
         /// typed and submitted or confirmed with OK, is zero-padded to five digits before it is used.</summary>
         [Fact]
         public void RoomCodeInput_PadsShortCodesToFiveDigits()
@@ -86,7 +86,7 @@ namespace LANRIVEX.Tests
             host.Execute("type pre_Pnl_RoomcodeDialog/Inp_code 7");
             Assert.Equal("00007", code.value);
             host.Execute("type pre_Pnl_RoomcodeDialog/Inp_code 123");
-            Assert.Equal("123", code.value);
+            Assert.Equal("00123", code.value);
             host.Execute("type pre_Pnl_RoomcodeDialog/Inp_code 12345");
             Assert.Equal("12345", code.value);
             host.Execute("type pre_Pnl_RoomcodeDialog/Inp_code");
