@@ -135,8 +135,12 @@ public class QuestRoomSelectController : QuestListController.IStageSelectControl
 	{
         PlaySE(1002);
         activeDifficulty = difficulty;
-		// roomDatas is filled only after the first response; switching tabs before then throws
-		// KeyNotFoundException.
+		// roomDatas is filled only after the first response; before then every tab shows an
+		// empty list.
+		if (!roomDatas.ContainsKey(activeDifficulty))
+		{
+			ClearRoomDatas();
+		}
 		roomListComponent.SwitchList(roomDatas[activeDifficulty]);
 	}
 
