@@ -78,6 +78,10 @@ public class QuestSearchedRoomResultController : QuestListController.IStageSelec
 			return;
 		}
 
+		if (!IsActive) {
+			return;
+		}
+
 		// The stage lookup is supplied by the owner. A null result means the room's stage is not
 		// in the client's list, which gets its own message.
 		var stageInfo = FindStageInfo ((ushort)rooms [0].MasterStageId);
