@@ -16,6 +16,7 @@ public class RecyclableItemIconListComponent : GameObjectListComponentBase
     private int DisplayIconMax;
     private Func<RecyclableItemIconComponent> IconGenerateFunction;
     private int onceMakeIconCount = 10;
+    private int shownItemCount;
 
     /// <summary>
     /// The pool size is fixed here; UpdateItemList reads IconList up to this count, so it must not
@@ -67,8 +68,9 @@ public class RecyclableItemIconListComponent : GameObjectListComponentBase
 
     private void UpdateItemListIcons(List<ItemInfo> infos)
     {
-        // Icons past infos.Count are hidden but keep their previous item, which SetActiveIcons can
-        // still read. If infos holds more items than the pool, the extra items are not shown.
+        // Icons past infos.Count are hidden but keep their previous item, which SetActiveIcons
+        // ignores. If infos holds more items than the pool, the extra items are not shown.
+        shownItemCount = infos.Count;
         for (int i = 0; i < DisplayIconMax; i++)
         {
             IconList[i].gameObject.SetActive(i < infos.Count);
@@ -81,8 +83,8 @@ public class RecyclableItemIconListComponent : GameObjectListComponentBase
     {
         for (int i = 0; i < IconList.Count; i++)
         {
-            // Icons with no item are always hidden, whatever the filter would return.
-            if (IconList[i].currentItemInfo != null)
+            // Icons with no item, or past the current list, are always hidden, whatever the filter would return.
+            if (i < shownItemCount && IconList[i].currentItemInfo != null)
                 IconList[i].gameObject.SetActive(isActive(IconList[i].currentItemInfo));
             else
                 IconList[i].gameObject.SetActive(false);
