@@ -14,6 +14,7 @@ public class RecyclableJewelIconListComponent : GameObjectListComponentBase
 
 	Transform iconRoot;
 	int DisplayIconMax;
+	int currentInfoCount;
 	Func<RecyclableJewelIconComponent> IconGenerateFunction;
 	public Action<JewelInfo> OnIconClick;
 
@@ -112,6 +113,7 @@ public class RecyclableJewelIconListComponent : GameObjectListComponentBase
 	{
 		// Only the first DisplayIconMax jewels are shown; calling before MakeItemListIcons
 		// finishes indexes past the end of iconList.
+		currentInfoCount = infos.Count;
 		for ( int n = 0; n < DisplayIconMax; n++ )
 		{
 			// 表示対象がない場合は、non-activeで無視
@@ -160,7 +162,7 @@ public class RecyclableJewelIconListComponent : GameObjectListComponentBase
 	{
 		for ( int a = 0; a < iconList.Count; ++a )
 		{
-			if ( iconList[a].CurrentInfo != null )
+			if ( a < currentInfoCount && iconList[a].CurrentInfo != null )
 			{
 				iconList[a].gameObject.SetActive( isActive( iconList[a].CurrentInfo ) );
 			}
