@@ -113,6 +113,7 @@ public class ScenarioMessageComponent : GameObjectListComponentBase
         // Requests from the previous line are reset so an earlier tap does not skip the new one.
         RequestMessageSkip = false;
         RequestNextMessage = false;
+        IsMessageDone = false;
         nextIcon.SetActive(false);
         IsDone = false;
 
