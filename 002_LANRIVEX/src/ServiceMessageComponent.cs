@@ -174,7 +174,10 @@ public class ServiceMessageComponent : GameObjectListComponentBase
 
 		acceptAllBtnDisable.gameObject.SetActive(!acceptAllBtn.isEnabled);
 
-		// currentPage is kept, so refreshing after a receive redraws the same page.
+		// currentPage is kept, so refreshing after a receive redraws the same page, unless it now lies past the last page.
+		int lastPageIndex = MessageCount != 0 ? (MessageCount - 1) / messagesPerpage : 0;
+		if (currentPage > lastPageIndex)
+			currentPage = lastPageIndex;
 		ShowMessagesOnCurrentPage(messagesPerpage * currentPage, messagesPerpage * (currentPage + 1));
 	}
 
