@@ -108,9 +108,8 @@ public class StorePackageDetailComponent : GameObjectListComponentBase
             {
                 root.DestroyAllChildren();
                 packageRoots.Add(root);
-                // packageRoots[i] is only the root just added while no earlier node is missing.
-                // After a gap, the index points at another root, or past the end of the list.
-                AddPackageItem(packageRoots[i]);
+                // The item is placed under the root just added.
+                AddPackageItem(root);
             }
         }
     }
