@@ -13,6 +13,7 @@ public class UIButtonLongTapComponent : MonoBehaviour {
 	public Action OnShortTap;
 
 	private bool isPressing = false;
+	private bool longTapFired = false;
 	private Collider uiCollider;
 
 	#endregion
@@ -44,6 +45,7 @@ public class UIButtonLongTapComponent : MonoBehaviour {
 			else if (this.firstTapTime + this.intervalAction < Time.realtimeSinceStartup)
 			{
 				this.isPressing = false;
+				this.longTapFired = true;
 				this.LongTap();
 			}
 		}
@@ -52,6 +54,8 @@ public class UIButtonLongTapComponent : MonoBehaviour {
 	void OnPress(bool isPress)
 	{
 		this.isPressing = isPress;
+		if (isPress)
+			this.longTapFired = false;
 		// The press time is reset on release too, but isPressing is false then, so Update ignores
 		// it.
 		this.firstTapTime = Time.realtimeSinceStartup;
@@ -61,6 +65,8 @@ public class UIButtonLongTapComponent : MonoBehaviour {
 	{
 		// A click clears pressing so a long tap cannot also fire after a short one.
 		this.isPressing = false;
+		if (this.longTapFired)
+			return;
 		this.ShortTap();
 	}
 
