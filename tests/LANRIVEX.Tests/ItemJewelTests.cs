@@ -432,6 +432,11 @@ public class ItemJewelTests : IDisposable
         Assert.Equal(30u, ItemTaskUtils.CalcItemEnhancePrice(sword, 3));
         SetCampaigns((Constants.CAMPAIGN_ITEM_ENHANCING_CONSUMPTION_GOLD_DISCOUNT, 15));
         Assert.Equal(26u, ItemTaskUtils.CalcItemEnhancePrice(sword, 3));
+        // One of the same type held on another weekday, listed first, leaves today's in force.
+        int now = (int)DateTimeExtensions.DateTimeToUnixTime(G.gameDateTime.Now);
+        ((List<CampaignInfo>)typeof(CampaignModel).GetField("campaignInfoList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(G.CampaignModel))
+            .Insert(0, new CampaignInfo(new ActiveCampaign { Type = Constants.CAMPAIGN_ITEM_ENHANCING_CONSUMPTION_GOLD_DISCOUNT, StartAt = now - 60, EndAt = now + 3600, DayOfWeeks = new List<int> { ((int)G.gameDateTime.Now.DayOfWeek + 1) % 7 }, EffectRateNullable = 50 }));
+        Assert.Equal(26u, ItemTaskUtils.CalcItemEnhancePrice(sword, 3));
     }
 
     [Fact]
