@@ -478,6 +478,15 @@ public class ItemJewelTests : IDisposable
     }
 
     [Fact]
+    public void ItemIcon_ReusedAfterALockedSlot_ShowsTheItemsImage()
+    {
+        ItemIconComponent icon = UnityEngine.Object.Instantiate(ItemIconComponent.ItemIconPrefab).AddComponent<ItemIconComponent>();
+        icon.Initialize(null, true);
+        icon.Initialize(Owned(BRONZE_SWORD));
+        Assert.True(icon.GetComponent<UITexture>().enabled);
+    }
+
+    [Fact]
     public void AutoPick_TakesRecommendedMaterialsOnly_AndStopsAtTheMaxLevel()
     {
         ItemInfo sword = Owned(BRONZE_SWORD);
