@@ -100,11 +100,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared fields.
+            /// The hash comes from the room id, one of the compared fields.
             /// </summary>
             public override int GetHashCode( BattleStartInfo battleStartInfo )
             {
-                return battleStartInfo.GetHashCode();
+                return battleStartInfo.RoomId;
             }
         }
     }
