@@ -68,11 +68,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the list contents.
+            /// The hash comes from the item count, so equal rewards hash alike.
             /// </summary>
             public override int GetHashCode( BreakingReward breakingReward )
             {
-                return breakingReward.GetHashCode();
+                return breakingReward.Items == null ? 0 : breakingReward.Items.Count;
             }
         }
     }
