@@ -120,11 +120,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared fields.
+            /// The hash comes from the id, one of the compared fields.
             /// </summary>
             public override int GetHashCode( Character character )
             {
-                return character.GetHashCode();
+                return character.Id;
             }
         }
     }
