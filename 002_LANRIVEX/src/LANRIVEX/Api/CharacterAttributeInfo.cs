@@ -67,11 +67,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared parts.
+            /// The hash comes from the character's id, one of the compared parts.
             /// </summary>
             public override int GetHashCode( CharacterAttributeInfo characterAttributeInfo )
             {
-                return characterAttributeInfo.GetHashCode();
+                return characterAttributeInfo.Character == null ? 0 : characterAttributeInfo.Character.Id;
             }
         }
     }
