@@ -129,11 +129,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared fields.
+            /// The hash comes from the local NPC id, one of the compared fields.
             /// </summary>
             public override int GetHashCode( CharacterBattleInfo characterBattleInfo )
             {
-                return characterBattleInfo.GetHashCode();
+                return characterBattleInfo.LocalNpcId;
             }
         }
     }
