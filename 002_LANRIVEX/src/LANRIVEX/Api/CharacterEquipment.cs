@@ -53,11 +53,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared fields.
+            /// The hash comes from the character id, one of the compared fields.
             /// </summary>
             public override int GetHashCode( CharacterEquipment characterEquipment )
             {
-                return characterEquipment.GetHashCode();
+                return characterEquipment.CharacterId;
             }
         }
     }
