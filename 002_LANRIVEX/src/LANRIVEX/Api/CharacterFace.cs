@@ -44,11 +44,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the three codes.
+            /// The hash comes from the three codes.
             /// </summary>
             public override int GetHashCode( CharacterFace characterFace )
             {
-                return characterFace.GetHashCode();
+                return ( characterFace.JobCode * 31 + characterFace.HairCode ) * 31 + characterFace.FaceCode;
             }
         }
     }
