@@ -37,11 +37,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared fields.
+            /// The hash comes from the amount, one of the compared fields.
             /// </summary>
             public override int GetHashCode( ChargedStone chargedStone )
             {
-                return chargedStone.GetHashCode();
+                return chargedStone.Amount;
             }
         }
     }
