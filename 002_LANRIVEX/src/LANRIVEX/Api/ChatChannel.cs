@@ -44,11 +44,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared fields.
+            /// The hash comes from the channel id, one of the compared fields.
             /// </summary>
             public override int GetHashCode( ChatChannel chatChannel )
             {
-                return chatChannel.GetHashCode();
+                return chatChannel.ChannelId;
             }
         }
     }
