@@ -37,11 +37,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the key and value.
+            /// The hash comes from the key.
             /// </summary>
             public override int GetHashCode( ConstantInteger constantInteger )
             {
-                return constantInteger.GetHashCode();
+                return constantInteger.Key == null ? 0 : constantInteger.Key.GetHashCode();
             }
         }
     }
