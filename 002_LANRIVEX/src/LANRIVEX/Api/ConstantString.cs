@@ -38,11 +38,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the key and value.
+            /// The hash comes from the key.
             /// </summary>
             public override int GetHashCode( ConstantString constantString )
             {
-                return constantString.GetHashCode();
+                return constantString.Key == null ? 0 : constantString.Key.GetHashCode();
             }
         }
     }
