@@ -45,11 +45,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared fields.
+            /// The hash comes from the item id, one of the compared fields.
             /// </summary>
             public override int GetHashCode( Equipment equipment )
             {
-                return equipment.GetHashCode();
+                return equipment.ItemId.GetHashCode();
             }
         }
     }
