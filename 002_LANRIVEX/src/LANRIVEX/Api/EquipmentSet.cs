@@ -68,11 +68,11 @@ namespace LANRIVEX.Api
                 return v1.EqualsValue( v2 );
             }
             /// <summary>
-            /// The hash comes from the object's own GetHashCode, not from the compared fields.
+            /// The hash comes from the character id and group number, two of the compared fields.
             /// </summary>
             public override int GetHashCode( EquipmentSet equipmentSet )
             {
-                return equipmentSet.GetHashCode();
+                return equipmentSet.CharacterId * 31 + equipmentSet.GroupNumber;
             }
         }
     }
