@@ -45,7 +45,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode( Jewel jewel )
             {
-                return jewel.GetHashCode();
+                return jewel.Id.GetHashCode();
             }
         }
     }
