@@ -33,7 +33,7 @@ namespace LANRIVEX.Api
 
             public override int GetHashCode( StackedItem stackedItem )
             {
-                return stackedItem.GetHashCode();
+                return stackedItem.MasterStackedItemId;
             }
         }
     }
