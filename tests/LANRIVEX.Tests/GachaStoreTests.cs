@@ -90,6 +90,29 @@ public class GachaStoreTests
         }
     }
 
+    /// <summary>A stone draw of an N item (no sky clip for it): the reveal goes on to the item and the list.</summary>
+    [Fact]
+    public void GachaPull_OfAnItemBelowR_ShowsTheItemAndTheList()
+    {
+        using (GameFixture game = StartGame())
+        {
+            Dictionary<string, string> knight = game.Server.State.Rows("gachas").Find(g => g["id"] == "3");
+            knight["weight_n"] = "100";
+            knight["weight_r"] = knight["weight_sr"] = "0";
+            game.Server.State.Rows("gacha_items").Add(new Dictionary<string, string> { { "gacha_type", "3" }, { "master_item_id", "65792" }, { "pickup_order", "0" }, { "job_code", "0" } });
+            OpenGacha();
+            TapWhenShown("pre_Pnl_GachaTop/node0/pre_Grp_gachaImage(Clone)/button0");
+            TapWhenShown("pre_Pnl_GachaConfirm/node0/pre_Grp_gachaBuyButton(Clone)/button0");
+            TapWhenShown(Dialog + "/list1/button1");
+            TapWhenShown("pre_Pnl_uiMovieStart/button0");
+            TapWhenShown("pre_Pnl_uiMovieStart/button1");
+            GameFixture.Pump(() => Find("pre_Pnl_GachsResult/node0/pre_Btn_ItemIcon_Equip(Clone)") != null);
+            Assert.NotNull(Find("pre_Pnl_GachsResult/node0/pre_Btn_ItemIcon_Equip(Clone)"));
+            Assert.Equal(65792, game.Player.Items.Values.Last().MasterId);
+            Assert.Empty(game.Exceptions.Where(e => !e.Contains("PlayerModel")));
+        }
+    }
+
     /// <summary>A ten-draw's result: a long press on any of its icons (the last here) opens that item's detail.</summary>
     [Fact]
     public void GachaTenDraw_HoldOnAnyResultIconOpensItsDetail()
