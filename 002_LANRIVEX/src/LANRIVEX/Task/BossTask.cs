@@ -1123,6 +1123,7 @@ namespace LANRIVEX.Task
 				return;
 			}
 			CommonUITask.CloseModalDialog();
+			IsSkipOpen = false;
 		}
 		
 		/// <summary>
