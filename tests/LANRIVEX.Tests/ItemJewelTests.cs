@@ -409,6 +409,19 @@ public class ItemJewelTests : IDisposable
         Assert.Null(UnityEngine.GameObject.Find(UIManager.UI_ROOT_NAME).transform.Find("pre_Pnl_ItemSaleList"));
     }
 
+    /// <summary>A long press on an item of the sale list (its detail) does not also choose it.</summary>
+    [Fact]
+    public void Sale_HoldOnAnItem_DoesNotChooseIt()
+    {
+        OpenMenu();
+        GameFixture.AddEventCamera();
+        GameFixture.Tap(MENU + "Grp_menu/Btn_sell");
+        GameFixture.Pump(() => Find("pre_Pnl_ItemSaleList/grid/ItemIcon_000") != null && !LoadTaskManager.IsLoading());
+        GameFixture.Hold("pre_Pnl_ItemSaleList/grid/ItemIcon_000/pre_Btn_ItemIcon_Equip(Clone)");
+        GameFixture.Frames(2);
+        Assert.False(Find("pre_Pnl_ItemSaleList/button2").GetComponent<UIButton>().isEnabled);
+    }
+
     [Fact]
     public void JewelSale_ThroughTheConfirmController_PaysItsRarityPrice()
     {
