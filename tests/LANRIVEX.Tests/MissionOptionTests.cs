@@ -270,4 +270,30 @@ public class MissionOptionTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    /// <summary>Receiving all on the inbox's last page, when fewer pages are left, shows the new last page.</summary>
+    [Fact]
+    public void Inbox_ReceiveAllOnTheLastPage_ShowsTheNewLastPage()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            PlayerState state = game.Server.State;
+            // The welcome gifts, the login bonus and eight tickets: twelve messages, two pages.
+            for (int i = 0; i < 8; i++)
+                state.Send("Ticket", Message.MessageItemType.StackedItem, state.Int("stacked_item.master_id.ticket.mix"), 1);
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            ServiceMessageController inbox = new ServiceMessageController();
+            inbox.MakeUI();
+            inbox.Open();
+            GameFixture.Pump(() => Find("Pre_Pnl_Menu_message/Lbl_all") != null && Find("Pre_Pnl_Menu_message/Lbl_all").GetComponent<UILabel>().text == "2");
+            GameFixture.Tap("Pre_Pnl_Menu_message/Btn_fore");
+            GameFixture.Tap("Pre_Pnl_Menu_message/Btn_acceptAll");
+            GameFixture.Pump(() => dialogs.Shown.Count == 1);
+            dialogs.Tap(CommonModalWindowData.eBUTTONCAPTION.ok);
+            GameFixture.Pump(() => Find("Pre_Pnl_Menu_message/Lbl_all").GetComponent<UILabel>().text == "1");
+            Assert.Equal("1", Find("Pre_Pnl_Menu_message/Lbl_now").GetComponent<UILabel>().text);
+            Assert.Equal(10, Find("Pre_Pnl_Menu_message/scroll_view/grid").GetComponentsInChildren<ServiceMessageListItemComponent>().Length);
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }
