@@ -137,8 +137,8 @@ public class BossGauge
 	            m_GameObjectList.FindByName("list0").SetActive(false);
 	        }
 	    }
-	    // The battle header gets the barrier value through its boss HP update.
-	    G.g_stageTask.BattleHeader.BattleStatus.UpdateBossHp(after);
+	    // The battle header's barrier gauge follows.
+	    G.g_stageTask.BattleHeader.BattleStatus.UpdateBossBarrier(after);
 		
 		}
         
