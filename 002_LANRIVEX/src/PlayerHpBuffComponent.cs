@@ -146,10 +146,10 @@ public class PlayerHpBuffComponent : GameObjectListComponentBase
         // 追加済みのバフステータスの数をカウント.
         int addedStatusCount = 0;
 
-		// There is no bound check, so buffs plus debuffs must not exceed the number of slots
-		// found, or the index throws.
+		// Buffs and then debuffs fill the slots found; those beyond them are not shown.
 		foreach (var buffdata in model.Param.Buffs)
 		{
+			if (addedStatusCount >= this.icons.Count) { break; }
 			this.icons[addedStatusCount].m_icon.gameObject.SetActive(true);
 			byte statusId = (byte)buffdata.m_effecttype;
             // Sprite name is status id padded to three digits plus 0 when cancelable, 1 when not;
@@ -165,6 +165,7 @@ public class PlayerHpBuffComponent : GameObjectListComponentBase
 		}
 		foreach (var debuffdata in model.Param.Debuffs)
 		{
+			if (addedStatusCount >= this.icons.Count) { break; }
 			this.icons[addedStatusCount ].m_icon.gameObject.SetActive(true);
 			byte statusId = (byte)debuffdata.m_effecttype;
             this.icons[addedStatusCount ].m_icon.spriteName =
