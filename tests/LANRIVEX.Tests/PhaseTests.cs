@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Assets.Scripts.Managers.AssetBundleFeature;
 using GameServer;
 using LANRIVEX.Task;
@@ -123,6 +124,56 @@ public class PhaseTests
             PlayUntil(() => stage.m_CurrentTurnInfo.m_CurrentTurn == 2);
             Assert.Equal(bossHp - damage, boss.Param.Hp);
             Assert.Contains(stage.m_players[stage.m_myLane].characters.Values, character => character.Param.Hp < partyHp[character.LocalNpcID]);
+        });
+    }
+
+    /// <summary>The status icons (icon1 to icon8) a gauge shows.</summary>
+    static int StatusIcons(Transform gauge)
+    {
+        int shown = 0;
+        for (int i = 1; i <= 8; i++)
+            shown += gauge.Find("icon" + i).gameObject.activeSelf ? 1 : 0;
+        return shown;
+    }
+
+    /// <summary>
+    /// The tutorial battle's gauges: nine statuses on the boss and on a character, more than the eight icons, show
+    /// the first eight; the boss's barrier halved at the turn's end shows halved over the boss and in the header,
+    /// whose HP gauge stays the boss's HP.
+    /// </summary>
+    [Fact]
+    public void TutorialBattle_GaugesShowEightOfNineStatuses_AndTheBarrierHalvedAtTheTurnEnd()
+    {
+        WithNewPlayer((server, player) =>
+        {
+            AssetBundlePathManager.IsTutorial = true;
+            TutorialBossTask stage = new TutorialBossTask(Constants.TUTORIAL_MASTER_STAGE_ID, false, new StageChangeArgs(Constants.TUTORIAL_MASTER_STAGE_ID, 1));
+            G.g_stageTask = stage;
+            LoadTaskManager.Load(new LoadTask.LoadSetting(G.taskScheduler.GetTask(TaskType.TitleTask), stage, Constants.TUTORIAL_MASTER_STAGE_ID, true, LANRIVEX.Tables.Tips.eSTAGESTATE.TUTORIAL));
+            PlayUntil(() => stage.m_battle != null && stage.m_battle.IsNowPhase(typeof(LANRIVEX.TutorialPhase.Tutorial_3_03_1)));
+            UnitModel boss = stage.m_units[stage.m_mainTarget];
+            Transform root = GameObject.Find(UIManager.UI_ROOT_NAME).transform;
+            Transform over = root.Find("Pnl_NoneLayout/pre_Grp_bossGauge");
+            Transform header = root.Find("pre_Pnl_BattleStatus/node0/pre_Grp_bossGauge");
+
+            // Five buffs (attack to critical up) and four debuffs (attack to evasion down).
+            PlayerModel knight = stage.m_players[stage.m_myLane].characters.Values.First();
+            for (int i = 0; i < 9; i++)
+            {
+                LANRIVEX.Tables.eEFFECTTYPE effect = (LANRIVEX.Tables.eEFFECTTYPE)(i < 5 ? 101 + i : 116 + i);
+                if (i < 5) { boss.AddBuff(effect, 3, false, false); knight.AddBuff(effect, 3, false, false); }
+                else { boss.AddDeBuff(effect, 3, false, false); knight.AddDeBuff(effect, 3, false, false); }
+            }
+            Assert.Equal(8, StatusIcons(over));
+            Assert.Equal(8, StatusIcons(header));
+            Assert.Contains(root.GetComponentsInChildren<PlayerHpBuffComponent>(), gauge => StatusIcons(gauge.transform) == 8);
+
+            boss.CheckBarrier(8, 8);
+            boss.TurnEndBarrier();
+            GameFixture.Wait(700);
+            Assert.Equal(0.5f, over.Find("list0/icon0").GetComponent<UISprite>().fillAmount);
+            Assert.Equal(0.5f, header.Find("list0/icon0").GetComponent<UISprite>().fillAmount);
+            Assert.Equal(boss.Param.LeftHpRatio(), header.Find("node0").GetComponent<UISprite>().fillAmount);
         });
     }
 
