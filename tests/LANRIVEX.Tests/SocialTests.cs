@@ -300,6 +300,21 @@ public class SocialTests
     }
 
     [Fact]
+    public void FriendRequestReceived_IsDeclined_AndTheDeclineIsConfirmed()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GameFixture.Dialogs dialogs = game.AddDialogs();
+            OpenFellows(game);
+            GameFixture.Tap(FriendList + "Btn_requests");
+            GameFixture.Tap(Requests + "Grp_received/" + Banner + "Btn_decline");
+            GameFixture.Pump(() => dialogs.Shown.Any(dialog => dialog.text == G.stringsParamHolder.Param<string>(393919, 1)));
+            Assert.Empty(game.Player.RequestsReceived);
+            Assert.Empty(G.FriendModel.ApprovalFriends.Value);
+        }
+    }
+
+    [Fact]
     public void FriendSearch_EmptyAsksForTheNameOrCode_AndARequestToOneWhoAskedMakesFriends()
     {
         using (GameFixture game = new GameFixture())
