@@ -409,6 +409,19 @@ public class ItemJewelTests : IDisposable
         Assert.Null(UnityEngine.GameObject.Find(UIManager.UI_ROOT_NAME).transform.Find("pre_Pnl_ItemSaleList"));
     }
 
+    /// <summary>A long press on an item of the sale list (its detail) does not also choose it.</summary>
+    [Fact]
+    public void Sale_HoldOnAnItem_DoesNotChooseIt()
+    {
+        OpenMenu();
+        GameFixture.AddEventCamera();
+        GameFixture.Tap(MENU + "Grp_menu/Btn_sell");
+        GameFixture.Pump(() => Find("pre_Pnl_ItemSaleList/grid/ItemIcon_000") != null && !LoadTaskManager.IsLoading());
+        GameFixture.Hold("pre_Pnl_ItemSaleList/grid/ItemIcon_000/pre_Btn_ItemIcon_Equip(Clone)");
+        GameFixture.Frames(2);
+        Assert.False(Find("pre_Pnl_ItemSaleList/button2").GetComponent<UIButton>().isEnabled);
+    }
+
     [Fact]
     public void JewelSale_ThroughTheConfirmController_PaysItsRarityPrice()
     {
@@ -431,6 +444,11 @@ public class ItemJewelTests : IDisposable
         // itemexpdata: rarity 0, level 1 costs 10 a material.
         Assert.Equal(30u, ItemTaskUtils.CalcItemEnhancePrice(sword, 3));
         SetCampaigns((Constants.CAMPAIGN_ITEM_ENHANCING_CONSUMPTION_GOLD_DISCOUNT, 15));
+        Assert.Equal(26u, ItemTaskUtils.CalcItemEnhancePrice(sword, 3));
+        // One of the same type held on another weekday, listed first, leaves today's in force.
+        int now = (int)DateTimeExtensions.DateTimeToUnixTime(G.gameDateTime.Now);
+        ((List<CampaignInfo>)typeof(CampaignModel).GetField("campaignInfoList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(G.CampaignModel))
+            .Insert(0, new CampaignInfo(new ActiveCampaign { Type = Constants.CAMPAIGN_ITEM_ENHANCING_CONSUMPTION_GOLD_DISCOUNT, StartAt = now - 60, EndAt = now + 3600, DayOfWeeks = new List<int> { ((int)G.gameDateTime.Now.DayOfWeek + 1) % 7 }, EffectRateNullable = 50 }));
         Assert.Equal(26u, ItemTaskUtils.CalcItemEnhancePrice(sword, 3));
     }
 
@@ -470,6 +488,15 @@ public class ItemJewelTests : IDisposable
         Assert.Equal(2000u, sword.CalcEvolvePrice());
         SetCampaigns((Constants.CAMPAIGN_ITEM_EVOLVING_CONSUMPTION_GOLD_DISCOUNT, 25));
         Assert.Equal(1500u, sword.CalcEvolvePrice());
+    }
+
+    [Fact]
+    public void ItemIcon_ReusedAfterALockedSlot_ShowsTheItemsImage()
+    {
+        ItemIconComponent icon = UnityEngine.Object.Instantiate(ItemIconComponent.ItemIconPrefab).AddComponent<ItemIconComponent>();
+        icon.Initialize(null, true);
+        icon.Initialize(Owned(BRONZE_SWORD));
+        Assert.True(icon.GetComponent<UITexture>().enabled);
     }
 
     [Fact]
