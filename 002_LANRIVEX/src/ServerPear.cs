@@ -133,7 +133,7 @@ public partial class ServerPear
     }
 
     /// <summary>
-    /// 接続できた・切れたをステージタスクへ知らせる (ServerPear.2.cs)
+    /// 接続できた・切れたをステージタスクへ知らせる (ServerPear.NetworkEvent.cs)
     /// </summary>
     partial void OnNetworkEvent(ushort id);
 

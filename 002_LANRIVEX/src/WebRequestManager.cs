@@ -11,7 +11,7 @@ using UnityEngine;
 /// LateUpdate（メインスレッドのフレーム）で読んで完了かエラーのコールバックを呼ぶ。
 /// エラーは API の画面ID の ApiErrorConfig の行で決まる：文言があれば表示し、閉じたら行のアクションで
 /// エラーコールバックを呼ぶ。GOTO_TITLE は致命的エラーで、タイトルへ戻す。
-/// ゲーム側（URL、エラー表、ダイアログ、タイトル遷移、ミッション通知）は WebRequestManager.2.cs。
+/// ゲーム側（URL、エラー表、ダイアログ、タイトル遷移、ミッション通知）は WebRequestManager.Game.cs。
 /// </summary>
 public static partial class WebRequestManager
 {
