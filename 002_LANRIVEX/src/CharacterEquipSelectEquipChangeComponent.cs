@@ -148,14 +148,14 @@ public class CharacterEquipSelectEquipChangeComponent : GameObjectListComponentB
 	{
 		// Selection is passed on as a system task message carrying the chosen item rather than
 		// handled here.
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterEquipTask, (ushort)10020, item);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterEquipTask, LANRIVEX.Task.CharacterEquipTask.MessageID_EquipChangeConfirm, item);
 	}
 
 	public void OnRemoveEquipmentBanner()
 	{
 		// Removal goes out as a separate message with no payload; the receiver decides what to
 		// unequip.
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterEquipTask, (ushort)10023, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterEquipTask, LANRIVEX.Task.CharacterEquipTask.MessageID_RemoveEquip, null);
 	}
 	#endregion
 

@@ -185,7 +185,7 @@ public class CharacterEquipTopContoller
         }
 
         // Tells other tasks which class is now active.
-        G.taskScheduler.SendMessage(TaskType.CharacterEquipTask, 10022, currentClass);
+        G.taskScheduler.SendMessage(TaskType.CharacterEquipTask, CharacterEquipTask.MessageID_ChangeCurrentClass, currentClass);
     }
 
     public void OnUpdateEquipmentSetList(List<EquipmentSet> equipmentSetList)

@@ -75,6 +75,6 @@ public class CharacterJobInfomationView : GameObjectListComponentBase
     void OnChangeLeader()
     {
         // Only sends the request; the icons change when rpLeaderJobCode fires.
-        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, 10010, this.CurrentClassCode);
+        G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_ChangeLeader, this.CurrentClassCode);
     }
 }

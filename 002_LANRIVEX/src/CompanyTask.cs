@@ -36,9 +36,9 @@ public class CompanyTask : LANRIVEX.Task.TaskBase
 			G.taskScheduler.GotoQuestTask(this, null);
 		}));
 		//下部の選択部分を塗るタブを、
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20010, HeaderFooterTask.FooterButtonType.FellowTop);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButton, HeaderFooterTask.FooterButtonType.FellowTop);
 		// Footer settings are posted after SetTask so they apply to this task's header and footer.
-		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20014, false);
+		G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_SetEnableReturnButton, false);
 	}
 
 	public override void OnInitialize()

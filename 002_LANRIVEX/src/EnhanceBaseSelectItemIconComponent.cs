@@ -43,7 +43,7 @@ public class EnhanceBaseSelectItemIconComponent : RecyclableItemIconComponent
         G.audioManager.PlaySE((ushort)1002, eSOUNDPRIORITY.SYSTEM_SE);
 
         // The item id is sent with message 10030 to the ENHANTE task.
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ItemEnhance, (ushort)10030, info.Id);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, info.Id);
     }
 
     public void AttachOverlayIcon(GameObject prefab)

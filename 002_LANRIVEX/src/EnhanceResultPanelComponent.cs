@@ -220,7 +220,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		{
 			appealinfoLabel.text = campaignInfoByCategoryAndType.GetCampaignText();
 		}
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, 20013, false);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_HideHeaderFooterAll, false);
 	}
 
 	private void SetupNextSpriteName(ItemInfo current)
@@ -229,7 +229,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		string nextText = "txt_normal_ok";
 		System.Action action = delegate
 		{
-			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, 10030, current.Id);
+			G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_SetEnhanceBase, current.Id);
 		};
 		// At max level, evolution wins over awakening when both are possible.
 		if (current.IsLevelMax())
@@ -239,7 +239,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 				nextText = "txt_normal_evolution";
 				action = delegate
 				{
-					G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, 10009, current.Id);
+					G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_GoToEvolution, current.Id);
 				};
 			}
 			else if (current.CanAwakening())
@@ -247,7 +247,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 				nextText = "txt_normal_awakening";
 				action = delegate
 				{
-					G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, 10011, current.Id);
+					G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_GoToAwakening, current.Id);
 				};
 			}
 		}
@@ -399,7 +399,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 
 	private void OnCloseButton()
 	{
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, 10000, (System.Action)null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ShowBaseSelect, (System.Action)null);
 	}
 
 	private void OnNextEnhanceButton()

@@ -198,7 +198,7 @@ public class EvolveMixDetailComponent : GameObjectListComponentBase
 
     private void OnPushEvolve()
     {
-        G.taskScheduler.PostMessage(Task.TaskType.ItemEvolve, 10001, this.selectEvolveItemId);
+        G.taskScheduler.PostMessage(Task.TaskType.ItemEvolve, ItemEvolveTask.MessageID_ExecEvolve, this.selectEvolveItemId);
     }
 
     private void SetActiveButton(bool flag)

@@ -108,7 +108,7 @@ public class InviteFeedMessageComponent : ChatMessageComponent
         }
 
         var data = (FeedMessageData)MessageData;
-        G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)10104, (object)data);
+        G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_JoinInviteFeed, (object)data);
     }
 
     void UpdateMessage()

@@ -218,11 +218,11 @@ public class LobbyPlayerProfileComponent : GameObjectListComponentBase
 
 	private void OnTapDetail()
 	{
-		G.taskScheduler.SendMessage(TaskType.QuestTask, 30000, this.profile);
+		G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_OpenCharacterDetailProfile, this.profile);
 	}
 
 	private void OnTapTotalRanking()
 	{
-		G.taskScheduler.SendMessage(TaskType.QuestTask, 30010, null);
+		G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_OpenTotalPowerRanking, null);
 	}
 }

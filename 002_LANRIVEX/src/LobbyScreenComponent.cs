@@ -451,7 +451,7 @@ public class LobbyScreenComponent : GameObjectListComponentBase
 		else
 		{
 			this.IsOpened = true;
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20010, HeaderFooterTask.FooterButtonType.LobbyTop);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_LockFooterButton, HeaderFooterTask.FooterButtonType.LobbyTop);
 			this.anim[LobbyScreenComponent.eANIMATION.OPEN].Play(delegate
 			{
 				this.SetClickable(true);
@@ -479,7 +479,7 @@ public class LobbyScreenComponent : GameObjectListComponentBase
 		}
 		else
 		{
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, 20012, (Action)null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, (Action)null);
 			this.anim[LobbyScreenComponent.eANIMATION.CLOSE].Play(delegate
 			{
 				this.IsOpened = false;

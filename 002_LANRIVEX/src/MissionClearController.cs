@@ -207,7 +207,7 @@ public class MissionClearController
         clearComponent.EndClose();
         // The mission list is reached through a message to the quest task; callers read
         // IsJumpMissionList after IsOpen goes false.
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, 10103, null);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, LANRIVEX.Task.QuestTask.MessageID_OpenMissionList, null);
         IsOpen = false;
         IsJumpMissionList = true;
     }

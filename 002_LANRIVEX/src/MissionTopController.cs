@@ -370,7 +370,7 @@ public class MissionTopController : MissionTopComponent.IBannerGenerator
         }
 
         G.audioManager.PlaySE(1000, eSOUNDPRIORITY.SYSTEM_SE);
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, 10101, clickItem.Master.link_type);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, QuestTask.MessageID_JumpContentFromMission, clickItem.Master.link_type);
     }
 
     void RequestGetMissionReward(ActiveMasterMission clickItem)
@@ -481,7 +481,7 @@ public class MissionTopController : MissionTopComponent.IBannerGenerator
 
     void RequestRefreshMissionList()
     {
-        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, 10100, null);
+        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, QuestTask.MessageID_RefreshMissionList, null);
     }
 
     class LoadingUIControl

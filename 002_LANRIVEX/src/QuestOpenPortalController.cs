@@ -90,7 +90,7 @@ public class QuestOpenPortalController : QuestListController.IStageSelectControl
         {
             Task.FeedArgument feedArg = new
                 Task.FeedArgument(G.UserInfo.username, Task.eCONNECTION_TYPE.LOBBY, addresseeFriendUuidContHeaderless, inviteParameters);
-            G.taskScheduler.SendMessage(Task.TaskType.ChatTask, 10007, feedArg);
+            G.taskScheduler.SendMessage(Task.TaskType.ChatTask, Task.ChatTask.MessageID_SendFeed, feedArg);
         }
 
         // Guild invites are sent only when the user belongs to a guild.
@@ -101,7 +101,7 @@ public class QuestOpenPortalController : QuestListController.IStageSelectControl
             {
                 Task.FeedArgument feedArg = new
                     Task.FeedArgument(G.UserInfo.username, Task.eCONNECTION_TYPE.GUILD, guildUserUuidHeaderless, inviteParameters);
-                G.taskScheduler.SendMessage(Task.TaskType.ChatTask, 10007, feedArg);
+                G.taskScheduler.SendMessage(Task.TaskType.ChatTask, Task.ChatTask.MessageID_SendFeed, feedArg);
             }
         }
     }

@@ -176,7 +176,7 @@ public class QuestStageDetailComponent : GameObjectListComponentBase {
             // those ranges is truncated without any error.
             LANRIVEX.Task.InviteFeedParameters parameters = new LANRIVEX.Task.InviteFeedParameters((uint)this.battleInfo.RoomId, this.battleInfo.RoomCode, (ushort)this.battleInfo.MasterStageId);
             LANRIVEX.Task.FeedArgument arg = new LANRIVEX.Task.FeedArgument(G.UserInfo.username, (LANRIVEX.Task.FeedParameters)parameters);
-            G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, (ushort)10007, arg);
+            G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.ChatTask.MessageID_SendFeed, arg);
             roomCodeFeedButton.isEnabled = false;
         });
     }

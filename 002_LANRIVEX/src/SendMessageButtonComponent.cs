@@ -16,6 +16,6 @@ public class SendMessageButtonComponent : MonoBehaviour
         G.audioManager.PlaySE((ushort)1000, eSOUNDPRIORITY.SYSTEM_SE);
         // Sent as the current user with type NONE and zero for the two numeric fields.
         var param = new ChatMessageArgument(Message, G.UserInfo.username, 0, 0, eCHAT_MESSAGE_TYPE.NONE);
-        G.taskScheduler.PostMessage( TaskType.ChatTask, (ushort)10011, param );
+        G.taskScheduler.PostMessage( TaskType.ChatTask, ChatTask.MessageID_SendMessageToCurrentTab, param );
     }
 }

@@ -139,7 +139,7 @@ namespace LANRIVEX.Controller
 
 		void OpenShop()
 		{
-				G.taskScheduler.SendMessage(TaskType.StoreTask, 10004, new CommonSpecialStoreData(eSTORE_TYPE.STONE, null));
+				G.taskScheduler.SendMessage(TaskType.StoreTask, StoreTask.MessageID_OpenSpecialStore, new CommonSpecialStoreData(eSTORE_TYPE.STONE, null));
 		}
 
         void OpenConfirmation()

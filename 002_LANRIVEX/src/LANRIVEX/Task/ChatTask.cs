@@ -141,7 +141,7 @@ namespace LANRIVEX.Task
                     this.m_exteriors.Add(pair.Key, pair.Value);
                 }
             }
-            G.taskScheduler.PostMessage(TaskType.QuestTask, (ushort)0x4e20, exteriors);
+            G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_UpdateLobbyPlayerModels, exteriors);
         }
 
         private void UpdateMyExterior(SetExteriorRequestParam param)
@@ -153,7 +153,7 @@ namespace LANRIVEX.Task
             this.m_exterior.bodyMasterItemId = param.BodyMasterItemId;
             this.m_exterior.headMasterItemId = param.HeadMasterItemId;
             this.m_exterior.userName = param.UserName;
-            G.taskScheduler.PostMessage(TaskType.QuestTask, (ushort)0x4E21, this.m_exterior);
+            G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_UpdateMyPlayerModels, this.m_exterior);
         }
 
         
@@ -199,7 +199,7 @@ namespace LANRIVEX.Task
             }
             else
             {
-                G.taskScheduler.PostMessage(TaskType.QuestTask, (ushort)20100, new QuestTask.CodeAndExterior(message.FriendCode, this.m_exteriors[message.FriendCode]));
+                G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_UpdateLobbyPlayerActiveTime, new QuestTask.CodeAndExterior(message.FriendCode, this.m_exteriors[message.FriendCode]));
             }
         }
 
@@ -270,7 +270,7 @@ namespace LANRIVEX.Task
         {
             if (data.m_errorCode == 1000)
             {
-                G.taskScheduler.PostMessage(TaskType.QuestTask, (ushort)0x4E26, (Action)null);
+                G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_ChannelUnconnected, (Action)null);
             }
         }
       
@@ -283,7 +283,7 @@ namespace LANRIVEX.Task
             this.lobbyWebSocketClient.Connect(url, connectionArgument.channelId);
             TriLogger.Log("chat connect " + url);
             this.m_View.SetChannelID(connectionArgument.channelId);
-            G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)0x4E24, null);
+            G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ChannelConnected, null);
         }
 
         void ApiChatJoinChannelComplete(LANRIVEX.Api.ApiBase data)
@@ -302,7 +302,7 @@ namespace LANRIVEX.Task
             this.lobbyWebSocketClient.Connect(url, connectionArgument.channelId);
             TriLogger.Log("chat connect " + url + "," + connectionArgument.channelId);
             this.m_View.SetChannelID(connectionArgument.channelId);
-            G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)0x4E25, null);
+            G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ChannelChange, null);
         }
 
         void ApiChatGuildChannelComplete(LANRIVEX.Api.ApiBase data)
@@ -379,8 +379,8 @@ namespace LANRIVEX.Task
 					var profile = (UserProfile)(message.param);
 					this.whisperTargetFriendCode = profile.FriendCode;
 					this.m_View.SetWhisperTarget(profile.Name);
-					G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)10006, eCHAT_MESSAGE_TYPE.WHISPER);
-					G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)0x753B, null);
+					G.taskScheduler.SendMessage(TaskType.ChatTask, MessageID_ChangeChatTab, eCHAT_MESSAGE_TYPE.WHISPER);
+					G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_CloseTotalPowerRanking, null);
 				    break;
 				}
 				case MessageID_SetLobbyChatMode:
@@ -708,7 +708,7 @@ namespace LANRIVEX.Task
             // websocket.
             if (type == eCHAT_MESSAGE_TYPE.BATTLE && G.g_stageTask != null && G.g_stageTask.IsBoss)
             {
-                G.taskScheduler.SendMessage(TaskType.StageTask, (ushort)0x2712, (object)message);
+                G.taskScheduler.SendMessage(TaskType.StageTask, StageTaskBase.MessageID_SendBattleChat, (object)message);
                 return;
             }
             // A zero hair or face code means not supplied and falls back to the cached own

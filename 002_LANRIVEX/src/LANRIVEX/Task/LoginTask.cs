@@ -69,8 +69,8 @@ namespace LANRIVEX.Task
 		{
 			LoadTaskManager.FadeIn();
 
-			G.taskScheduler.PostMessage(TaskType.StartupBundleTask, 10000);
-			G.taskScheduler.PostMessage(TaskType.StartupBundleTask, 10010);
+			G.taskScheduler.PostMessage(TaskType.StartupBundleTask, StartupBundleTask.MessageID_StartDownload);
+			G.taskScheduler.PostMessage(TaskType.StartupBundleTask, StartupBundleTask.MessageID_ShowTips);
 		}
 
 		/// <summary>

@@ -73,7 +73,7 @@ namespace LANRIVEX.Task
 			G.taskScheduler.PostMessage(TaskType.OptionTask, MessageID_SaveSoundSettings);
 			// Sends the same DispatchTask message as panel creation, with false here where
 			// creation sends true.
-			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 20020, false);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_OnMenuUIOpen, false);
 			base.OnRelease();
 		}
 
@@ -90,7 +90,7 @@ namespace LANRIVEX.Task
 			pnl_optionSound = uiManager.addPanel(pnlSoundPath);
 			soundComponent = uiManager.getTransform(pnl_optionSound).gameObject.AddComponent<OptionSoundComponent>();
 
-			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, 20020, true);
+			G.taskScheduler.SendMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_OnMenuUIOpen, true);
 		}
 
 		private void OnAccountLinkButton()

@@ -176,7 +176,7 @@ namespace LANRIVEX.TutorialPhase
                 // completes.
                 case eSTATE.FADEOUT:
                     {
-                        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, 10004, null);
+                        G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, LANRIVEX.Task.QuestTask.MessageID_PushStageStartForTutorial, null);
                         G.TutorialFlagControl.SetVisited(G.eTUTORIALFLAG.QUEST_TO_TRAINING);
                         uiManager.cleanUp();
                         m_state = eSTATE.END;
@@ -235,22 +235,22 @@ namespace LANRIVEX.TutorialPhase
                     clipComponent.PlayTween(TutorialClipComponent.eAnimationType.CLOSE);
                     // Notices 10000 to 10003 match clips one to four in order; a second tap before
                     // the callback sends the same notice again.
-                    G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, 10000, action);
+                    G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, LANRIVEX.Task.QuestTask.MessageID_PushQuestSelectForTutorial, action);
 
                     break;
                 case eSTATE.MESSAGE3WAIT:
                     clipComponent.PlayTween(TutorialClipComponent.eAnimationType.CLOSE);
-                    G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, 10001, action);
+                    G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, LANRIVEX.Task.QuestTask.MessageID_PushMatchingSelectForTutorial, action);
 
                     break;
                 case eSTATE.MESSAGE4WAIT:
                     clipComponent.PlayTween(TutorialClipComponent.eAnimationType.CLOSE);
-                    G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, 10002, action);
+                    G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, LANRIVEX.Task.QuestTask.MessageID_PushAreaSelectForTutorial, action);
 
                     break;
                 case eSTATE.MESSAGE5WAIT:
                     clipComponent.PlayTween(TutorialClipComponent.eAnimationType.CLOSE);
-                    G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, 10003, action);
+                    G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, LANRIVEX.Task.QuestTask.MessageID_PushStageSelectForTutorial, action);
 
                     break;
                 // The last clip ends the sequence through its own tween callback, with no task
