@@ -67,15 +67,15 @@ public class CharacterMenuController : GameObjectListComponentBase {
 	}
 	
 	private void OnEnhanceSceneButton() {
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_GotoEnhance);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_GotoEnhance);
 	}
 	
 	private void OnEvolveSceneButton() {
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_GotoEvolve);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_GotoEvolve);
 	}
 	
 	private void OnSellSceneButton() {
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_GotoSell);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_GotoSell);
 	}
 
 	/// <summary>

@@ -49,7 +49,7 @@ public class CharacterMenuTask : LANRIVEX.Task.TaskBase
 
 	public override void LoadBackground()
 	{
-		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.BATTLE, (ushort)LANRIVEX.Task.BattleTask.MessageID_LoadMypageBackground, 2);
+		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.BATTLE, LANRIVEX.Task.BattleTask.MessageID_LoadMypageBackground, 2);
 	}
 
 	public override void OnAddTask()

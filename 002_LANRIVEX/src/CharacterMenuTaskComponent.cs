@@ -131,11 +131,11 @@ public class CharacterMenuTaskComponent : GameObjectListComponentBase {
 	}
 
 	private void OnEquipSceneButton() {
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_GotoEquip);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_GotoEquip);
 	}
 	
 	private void OnJewelSceneButton() {
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_GotoJewelInventory);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_GotoJewelInventory);
 	}
 
 	public void PlayAnimation(eAnimationType type)
@@ -159,7 +159,7 @@ public class CharacterMenuTaskComponent : GameObjectListComponentBase {
 
 		jobInfomationView.SetData (type, G.UserInfo.leaderJobCode == type);
 		G.taskScheduler.PostMessage( LANRIVEX.Task.TaskType.CharacterMenuTask,
-									(ushort)CharacterMenuTask.MessageID_ChangeCurrentClass,
+									CharacterMenuTask.MessageID_ChangeCurrentClass,
 									type);
 	}
 
@@ -170,7 +170,7 @@ public class CharacterMenuTaskComponent : GameObjectListComponentBase {
 		dialogData.text = G.stringsParamHolder.Param<string>(393336, 1);
 		// The recommend message is posted only on OK; both paths close the dialog.
 		dialogData.onOk = () => {
-			G.taskScheduler.PostMessage( LANRIVEX.Task.TaskType.CharacterMenuTask, (ushort)CharacterMenuTask.MessageID_RecommendEquip);
+			G.taskScheduler.PostMessage( LANRIVEX.Task.TaskType.CharacterMenuTask, CharacterMenuTask.MessageID_RecommendEquip);
 			CommonUITask.CloseModalDialog();
 		};
 		dialogData.onBack = () => {

@@ -399,7 +399,7 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 
 	private void OnCloseButton()
 	{
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ShowBaseSelect, (System.Action)null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ShowBaseSelect, null);
 	}
 
 	private void OnNextEnhanceButton()

@@ -108,7 +108,7 @@ public class InviteFeedMessageComponent : ChatMessageComponent
         }
 
         var data = (FeedMessageData)MessageData;
-        G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_JoinInviteFeed, (object)data);
+        G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_JoinInviteFeed, data);
     }
 
     void UpdateMessage()

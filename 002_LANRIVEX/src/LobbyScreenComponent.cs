@@ -479,7 +479,7 @@ public class LobbyScreenComponent : GameObjectListComponentBase
 		}
 		else
 		{
-			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, (Action)null);
+			G.taskScheduler.PostMessage(TaskType.HeaderFooterTask, HeaderFooterTask.MessageID_UnlockFooterButtonAll, null);
 			this.anim[LobbyScreenComponent.eANIMATION.CLOSE].Play(delegate
 			{
 				this.IsOpened = false;

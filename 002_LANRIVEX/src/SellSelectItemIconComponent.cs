@@ -29,7 +29,7 @@ public class SellSelectItemIconComponent : RecyclableItemIconComponent
     public void OnItemButton(ItemInfo info)
     {
         if(this.IsEnableItem)
-            G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_TAP, (object)info);
+            G.taskScheduler.PostMessage(TaskType.ItemSell, (ushort)eTaskEventID.ITEM_TAP, info);
     }
 
     public void SetUnSelectableMode(bool isFull)

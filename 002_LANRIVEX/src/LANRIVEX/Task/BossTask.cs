@@ -804,8 +804,8 @@ namespace LANRIVEX.Task
 			// When the chat is still connected, it is stopped and put into raid mode before the
 			// battle joins.
 			if (m_args.m_isTryChatConnect == true) {
-				G.taskScheduler.SendMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.STOP, null);
-				G.taskScheduler.SendMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.ON_CHATRAID, true);
+				G.taskScheduler.SendMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.STOP, null);
+				G.taskScheduler.SendMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.ON_CHATRAID, true);
 			}
 			
 			// On reconnect the server address comes from the stage arguments; otherwise it comes
@@ -818,7 +818,7 @@ namespace LANRIVEX.Task
 				                               m_args.m_lane);
 				
 				var chatRoomArg = new ChatJoinRoomArgument(m_args.m_roomid);
-				G.taskScheduler.SendMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.JOIN_CHATROOM, chatRoomArg);
+				G.taskScheduler.SendMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.JOIN_CHATROOM, chatRoomArg);
 				
 				m_loadState = eSTAGELOADSTATE.WAITING_REQUEST_SERVER_CONNECT;
 			}
@@ -851,10 +851,10 @@ namespace LANRIVEX.Task
 			m_args.m_dropnum1 = (byte)apiBattleInfo.ApiResponse.Value.BattleStartBoss.DropNum1;
 			m_args.m_dropnum2 = (byte)apiBattleInfo.ApiResponse.Value.BattleStartBoss.DropNum2;
 			
-			G.taskScheduler.PostMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.OFF_CHATTING, eCHAT_MESSAGE_TYPE.BATTLE);
+			G.taskScheduler.PostMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.OFF_CHATTING, eCHAT_MESSAGE_TYPE.BATTLE);
 			
 			var chatRoomArg = new ChatJoinRoomArgument(m_args.m_roomid);
-			G.taskScheduler.SendMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.JOIN_CHATROOM, chatRoomArg);
+			G.taskScheduler.SendMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.JOIN_CHATROOM, chatRoomArg);
 			
 			m_loadState = eSTAGELOADSTATE.WAITING_REQUEST_SERVER_CONNECT;
 		}
@@ -914,14 +914,14 @@ namespace LANRIVEX.Task
 
 			if (m_stage.stage_type != eSTAGETYPE.TRAINING)
 			{
-				G.taskScheduler.SendMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.ON_CHATTING, true);
-				G.taskScheduler.SendMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.START, null);
-				G.taskScheduler.PostMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.OFF_CHATTING, eCHAT_MESSAGE_TYPE.BATTLE);
-				G.taskScheduler.SendMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.SET_RAIDCHAT_PRESET, ePRESETTYPE.BATTLE);
+				G.taskScheduler.SendMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.ON_CHATTING, true);
+				G.taskScheduler.SendMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.START, null);
+				G.taskScheduler.PostMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.OFF_CHATTING, eCHAT_MESSAGE_TYPE.BATTLE);
+				G.taskScheduler.SendMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.SET_RAIDCHAT_PRESET, ePRESETTYPE.BATTLE);
 				
 				
 				var chatRoomArg = new ChatJoinRoomArgument(m_args.m_roomid);
-				G.taskScheduler.SendMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.JOIN_CHATROOM, chatRoomArg);
+				G.taskScheduler.SendMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.JOIN_CHATROOM, chatRoomArg);
 			}
 
 			m_loadState = eSTAGELOADSTATE.WAITING_RESPONSE_JOIN_ROOM;
@@ -1290,7 +1290,7 @@ namespace LANRIVEX.Task
 						return;
 					}
 
-					G.taskScheduler.SendMessage((TaskType)TaskType.MissionClearTask, MissionClearTask.MessageID_AddClearedMissionIdsForNotification, responseData.Notifications);
+					G.taskScheduler.SendMessage(TaskType.MissionClearTask, MissionClearTask.MessageID_AddClearedMissionIdsForNotification, responseData.Notifications);
 					m_result = new ResultData( m_stage.boss_stage_id, responseData.Value, turnResult.win);
 					
 					if( turnResult.win == true)
@@ -1467,7 +1467,7 @@ namespace LANRIVEX.Task
 				case LANRIVEX.Protocol.ProTag.eID.PushChat:
 					if( m_stageState == eSTAGESTATE.NONE) break;
 					var chat = new ProtocolPushChat( data);
-					G.taskScheduler.PostMessage( ( TaskType)TaskType.StageTask, ( ushort)GameMessageID2.FORM_COMMENT, new ReceiveChatMessageArgument( chat.lane, chat.message, chat.time));
+					G.taskScheduler.PostMessage( TaskType.StageTask, ( ushort)GameMessageID2.FORM_COMMENT, new ReceiveChatMessageArgument( chat.lane, chat.message, chat.time));
 					//バトルチャット.
 					break;
 				case LANRIVEX.Protocol.ProTag.eID.PushCommandSelectingEnd:
@@ -1607,7 +1607,7 @@ namespace LANRIVEX.Task
 			foreach(var id in notifications.ClearedMasterMissionIds) {
 				clearedMissionIds.Add((ushort)id);
 			}
-			G.taskScheduler.SendMessage((TaskType)TaskType.MissionClearTask, MissionClearTask.MessageID_AddClearedMissionIds, clearedMissionIds);
+			G.taskScheduler.SendMessage(TaskType.MissionClearTask, MissionClearTask.MessageID_AddClearedMissionIds, clearedMissionIds);
 		}
 
 		/// <summary>
@@ -1684,7 +1684,7 @@ namespace LANRIVEX.Task
 		
 		protected override void StartPlaying() {
 			if (m_stage.stage_type != eSTAGETYPE.TRAINING)
-				G.taskScheduler.SendMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.ON_CHATRAID, true);
+				G.taskScheduler.SendMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.ON_CHATRAID, true);
 
 			// A first turn that has not been readied yet plays the full spawn sequence; a rejoin
 			// or a later turn applies the snapshot straight away and skips the spawn.
@@ -2470,7 +2470,7 @@ namespace LANRIVEX.Task
 					outeMessage.message = inmessage.message;
 					outeMessage.time = inmessage.time;
 					
-					G.taskScheduler.PostMessage( ( TaskType)TaskType.ChatTask, ( ushort)ChatMessageID2.RECIEVEIN, outeMessage);
+					G.taskScheduler.PostMessage( TaskType.ChatTask, ( ushort)ChatMessageID2.RECIEVEIN, outeMessage);
 					
 					return null;
 			}
@@ -2692,9 +2692,9 @@ namespace LANRIVEX.Task
 
 		private void GotoUnreadRewardAndLobby(UnreadStageResult unreadResult) {
 			
-			G.taskScheduler.SendMessage((TaskType)TaskType.ChatTask, (ushort)ChatMessageID2.CLOSE, null);
-			G.taskScheduler.SendMessage((TaskType)TaskType.ChatTask, (ushort)ChatMessageID2.ON_CHATRAID, false);
-			G.taskScheduler.SendMessage((TaskType)TaskType.ChatTask, (ushort)ChatMessageID2.ON_CHATTING, false);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)ChatMessageID2.CLOSE, null);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)ChatMessageID2.ON_CHATRAID, false);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, (ushort)ChatMessageID2.ON_CHATTING, false);
 			
 			var responseData = new BattleResultResponseData();
 			responseData.Reward = unreadResult.Reward;

@@ -270,7 +270,7 @@ namespace LANRIVEX.Task
         {
             if (data.m_errorCode == 1000)
             {
-                G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_ChannelUnconnected, (Action)null);
+                G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_ChannelUnconnected, null);
             }
         }
       
@@ -708,7 +708,7 @@ namespace LANRIVEX.Task
             // websocket.
             if (type == eCHAT_MESSAGE_TYPE.BATTLE && G.g_stageTask != null && G.g_stageTask.IsBoss)
             {
-                G.taskScheduler.SendMessage(TaskType.StageTask, StageTaskBase.MessageID_SendBattleChat, (object)message);
+                G.taskScheduler.SendMessage(TaskType.StageTask, StageTaskBase.MessageID_SendBattleChat, message);
                 return;
             }
             // A zero hair or face code means not supplied and falls back to the cached own

@@ -569,7 +569,7 @@ namespace LANRIVEX.Task
 			if(G.taskScheduler.IsTask(TaskType.QuestTask))
 			{
 				CloseMenu();
-				G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_OpenArenaMenu, (Action)null);
+				G.taskScheduler.PostMessage(TaskType.QuestTask, QuestTask.MessageID_OpenArenaMenu, null);
 			}
 			else
 			{
@@ -585,7 +585,7 @@ namespace LANRIVEX.Task
 		{
 			if (G.taskScheduler.IsTask(TaskType.OptionTask))
 			{
-				G.taskScheduler.PostMessage(TaskType.OptionTask, OptionTask.MessageID_CloseTopMenu, (Action)null);
+				G.taskScheduler.PostMessage(TaskType.OptionTask, OptionTask.MessageID_CloseTopMenu, null);
 			}
 		}
 
