@@ -43,8 +43,8 @@ public class ArenaRankingRewardComponent : GameObjectListComponentBase
 		{
 		case "text0":
 		{
-			UILabel component = obj.obj.GetComponent<UILabel>();
-			component.text = LANRIVEX.Tables.String.ConvertString(329084u);
+			UILabel label = obj.obj.GetComponent<UILabel>();
+			label.text = LANRIVEX.Tables.String.ConvertString(329084u);
 			break;
 		}
 		case "scrollview":
@@ -58,8 +58,8 @@ public class ArenaRankingRewardComponent : GameObjectListComponentBase
 			break;
 		case "button0":
 		{
-			UIButton component2 = obj.obj.GetComponent<UIButton>();
-			EventDelegate.Add(component2.onClick, new EventDelegate.Callback(this.PushClose));
+			UIButton button = obj.obj.GetComponent<UIButton>();
+			EventDelegate.Add(button.onClick, new EventDelegate.Callback(this.PushClose));
 			break;
 		}
 		case "tween0":
@@ -114,13 +114,13 @@ public class ArenaRankingRewardComponent : GameObjectListComponentBase
 	{
 		// A rank with no matching row, or an empty table, gives -1, which the next step turns into
 		// an index.
-		int num = G.arenaRankDataHolder.FindIndex((LANRIVEX.Tables.ArenaRankData data) => data.rank_id == G.UserInfo.ArenaRank);
-		if (num == -1)
+		int index = G.arenaRankDataHolder.FindIndex((LANRIVEX.Tables.ArenaRankData data) => data.rank_id == G.UserInfo.ArenaRank);
+		if (index == -1)
 		{
 			// With an empty table this yields -1, so the scroll helper then gets a negative index.
-			num = G.arenaRankDataHolder.Count - 1;
+			index = G.arenaRankDataHolder.Count - 1;
 		}
-		return num;
+		return index;
 	}
 
 	public void Open()

@@ -48,14 +48,14 @@ public class ArenaRecordComponent : GameObjectListComponentBase
         {
             case "text0":
             {
-                UILabel component = obj.obj.GetComponent<UILabel>();
-                component.text = String.ConvertString(331691);
+                UILabel label = obj.obj.GetComponent<UILabel>();
+                label.text = String.ConvertString(331691);
                 break;
             }
             case "text1":
             {
-                UILabel component2 = obj.obj.GetComponent<UILabel>();
-                component2.text = String.ConvertString(331692);
+                UILabel label = obj.obj.GetComponent<UILabel>();
+                label.text = String.ConvertString(331692);
                 break;
             }
             case "list0":
@@ -81,17 +81,17 @@ public class ArenaRecordComponent : GameObjectListComponentBase
                 break;
             case "button0":
             {
-                UIButton component3 = obj.obj.GetComponent<UIButton>();
+                UIButton button = obj.obj.GetComponent<UIButton>();
                 // The back-key component on the close button lets the device back key close the
                 // popup through the same handler.
-                EventDelegate.Add(component3.onClick, new EventDelegate.Callback(this.PushClose));
-                    component3.gameObject.AddComponent<UIBackKeyEventComponent>();
+                EventDelegate.Add(button.onClick, new EventDelegate.Callback(this.PushClose));
+                    button.gameObject.AddComponent<UIBackKeyEventComponent>();
                 break;
             }
             case "button1":
             {
-                UIButton component4 = obj.obj.GetComponent<UIButton>();
-                EventDelegate.Add(component4.onClick, new EventDelegate.Callback(this.PushRankReward));
+                UIButton button = obj.obj.GetComponent<UIButton>();
+                EventDelegate.Add(button.onClick, new EventDelegate.Callback(this.PushRankReward));
                 break;
             }
             case "tween0":
@@ -268,9 +268,9 @@ public class ArenaRecordComponent : GameObjectListComponentBase
         /// </summary>
         public void Setup(LANRIVEX.Api.ArenaHistory history)
         {
-            bool flag = history != null && history.IsAssisted;
-            this.rankIconSprite.gameObject.SetActive(flag);
-            if (flag)
+            bool assisted = history != null && history.IsAssisted;
+            this.rankIconSprite.gameObject.SetActive(assisted);
+            if (assisted)
             {
                 this.rankIconSprite.spriteName = string.Format("ico_arena_rank_{0}", history.Rank.ToString("D2"));
                 this.rankingNode.SetActive(true);

@@ -279,11 +279,11 @@ public class ArenaTopComponent : GameObjectListComponentBase
 
 		public void SetMapImages(ushort modelid)
 		{
-			ushort[] array = NyIDParser.MapElementsFromID(modelid);
+			ushort[] elements = NyIDParser.MapElementsFromID(modelid);
 			// Only the first element parsed from the model ID selects the area image set; a
 			// missing "img1" leaves the background sprite null.
-			Sprite[] array2 = G.dataloadManager.LoadAsAreaImages((byte)array[0]);
-			this.bg1.sprite2D = Array.Find<Sprite>(array2, (Sprite sprite) => sprite.name.Equals("img1"));
+			Sprite[] areaImages = G.dataloadManager.LoadAsAreaImages((byte)elements[0]);
+			this.bg1.sprite2D = Array.Find<Sprite>(areaImages, (Sprite sprite) => sprite.name.Equals("img1"));
 		}
 
 		public void SetNorma(ArenaData data)

@@ -139,20 +139,20 @@ public class EnhanceResultPanelComponent : GameObjectListComponentBase, IItemEnh
 		{
 			// Close, next, the follow-up message and the info text are shown only in Finished.
 			// Skip is shown only before it.
-			bool flag = state == UIStateType.Finished;
-			if (flag)
+			bool finished = state == UIStateType.Finished;
+			if (finished)
 			{
 				// PlayResultAnimation fills the bar from the exp ratio even at max level, so
 				// Finished forces it full there.
 				expMoreObject.SetActive(!afterItemInfo.IsLevelMax());
 				expBarSprite.fillAmount = (afterItemInfo.IsLevelMax() ? 1f : afterItemInfo.GetCurrentExpRatio());
 			}
-			closeButton.gameObject.SetActive(flag);
-			nextButton.gameObject.SetActive(flag);
-			skipButton.gameObject.SetActive(!flag);
-			onemoreMessageFrame.SetActive(flag);
-			informationLabel.gameObject.SetActive(flag);
-			if (flag && isGreatSuccess)
+			closeButton.gameObject.SetActive(finished);
+			nextButton.gameObject.SetActive(finished);
+			skipButton.gameObject.SetActive(!finished);
+			onemoreMessageFrame.SetActive(finished);
+			informationLabel.gameObject.SetActive(finished);
+			if (finished && isGreatSuccess)
 			{
 				animations[AnimationType.StopGreatSuccess].Play();
 			}

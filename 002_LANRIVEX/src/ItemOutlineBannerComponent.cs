@@ -53,13 +53,13 @@ public class ItemOutlineBannerComponent : GameObjectListComponentBase, IItemInfo
 			break;
 		case "item_icon":
 			{
-				GameObject obj2 = NGUITools.AddChild(obj.obj, ItemIconComponent.ItemIconPrefab);
-				itemIcon = obj2.GetComponent<ItemIconComponent>();
+				GameObject icon = NGUITools.AddChild(obj.obj, ItemIconComponent.ItemIconPrefab);
+				itemIcon = icon.GetComponent<ItemIconComponent>();
 				// The icon prefab may or may not already carry the component; add one only when it
 				// is missing.
 				if (itemIcon == null)
 				{
-					itemIcon = obj2.AddComponent<ItemIconComponent>();
+					itemIcon = icon.AddComponent<ItemIconComponent>();
 				}
 			}
 			break;

@@ -95,35 +95,35 @@ public class ItemStatusParamViewComponent : GameObjectListComponentBase
 
 	private void ShowUpDownCompare(Item.eStatus paramType, ItemBattleStatus before, ItemBattleStatus after)
 	{
-		long status = before.GetStatus(paramType);
-		long status2 = after.GetStatus(paramType);
-		long num = status2 - status;
-		paramLabel.text = status2.ToString();
-		upDownLabel.text = Mathf.Abs(num).ToString();
-		// Zero counts as a drop for colour and sprite, but line 99 hides both when the difference
+		long beforeStatus = before.GetStatus(paramType);
+		long afterStatus = after.GetStatus(paramType);
+		long diff = afterStatus - beforeStatus;
+		paramLabel.text = afterStatus.ToString();
+		upDownLabel.text = Mathf.Abs(diff).ToString();
+		// Zero counts as a drop for colour and sprite, but both are hidden when the difference
 		// is zero.
-		string colorName = (num <= 0) ? "STATUS_MINUS" : "STATUS_PLUS";
+		string colorName = (diff <= 0) ? "STATUS_MINUS" : "STATUS_PLUS";
 		// Throws if no colour entry has this name, because FirstOrDefault then returns null.
 		Color color = G.ArtParams.OtherColor.FirstOrDefault((ColorData item) => item.name == colorName).color;
-		diffTypeSprite.spriteName = ((num <= 0) ? "ico_status_down" : "ico_status_up");
-		upDownLabel.gameObject.SetActive(num != 0);
+		diffTypeSprite.spriteName = ((diff <= 0) ? "ico_status_down" : "ico_status_up");
+		upDownLabel.gameObject.SetActive(diff != 0);
 		upDownLabel.color = color;
-		diffTypeSprite.gameObject.SetActive(num != 0);
+		diffTypeSprite.gameObject.SetActive(diff != 0);
 		diffTypeSprite.color = color;
 	}
 
 	private void ShowDiffCompare(Item.eStatus paramType, ItemBattleStatus before, ItemBattleStatus after)
 	{
-		long status = before.GetStatus(paramType);
-		long status2 = after.GetStatus(paramType);
-		long num = status2 - status;
-		paramLabel.text = status2.ToString();
+		long beforeStatus = before.GetStatus(paramType);
+		long afterStatus = after.GetStatus(paramType);
+		long diff = afterStatus - beforeStatus;
+		paramLabel.text = afterStatus.ToString();
 		// Zero gets "-", but the label is hidden when the difference is zero.
-		string text = (num <= 0) ? "-" : "+";
+		string sign = (diff <= 0) ? "-" : "+";
 		if (diffLabel != null)
 		{
-			diffLabel.text = $"({text}{Mathf.Abs(num)})";
-			diffLabel.gameObject.SetActive(num != 0);
+			diffLabel.text = $"({sign}{Mathf.Abs(diff)})";
+			diffLabel.gameObject.SetActive(diff != 0);
 		}
 	}
 

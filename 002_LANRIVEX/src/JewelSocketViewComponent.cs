@@ -242,7 +242,7 @@ public class JewelSocketViewComponent : GameObjectListComponentBase
           
           // Icon order follows dictionary enumeration order, so positions rely on slots being
           // registered in index order.
-          var obj1 = 
+          var icons = 
                (from item in socketIcons
                select item.Value).ToArray();
 
@@ -255,7 +255,7 @@ public class JewelSocketViewComponent : GameObjectListComponentBase
           for(var i = 0; i < old.Length; i++)
           {
                socketNum = i + 1;
-               obj1[i].SetData(socketNum, old[i]);
+               icons[i].SetData(socketNum, old[i]);
           }
 
           // The first master jewel goes with the slot-5 cover and the second with the slot-6
@@ -264,7 +264,7 @@ public class JewelSocketViewComponent : GameObjectListComponentBase
           {
                socketNum += 1;
                JewelInfo jewel = (info == null) ? null : G.JewelInventory.Util.GetRamdomJewelInfo(info.MasterJewelIds[i]);
-               obj1[old.Length + i].SetData(socketNum, jewel);
+               icons[old.Length + i].SetData(socketNum, jewel);
 
                if (i == 0)
                {

@@ -128,14 +128,14 @@ public class LoadingComponent : GameObjectListComponentBase
 	{
 		LANRIVEX.Tables.StageData stageData = LANRIVEX.Tables.StageData.Get(nowStageId);
 		// Progress is shown only when requested and the stage exists in the table.
-		bool flag = isShow && !stageData.IsNull;
+		bool showProgress = isShow && !stageData.IsNull;
 		// The tutorial master stage never shows progress, even when isShow is true.
 		if (nowStageId == Constants.TUTORIAL_MASTER_STAGE_ID)
 		{
-			flag = false;
+			showProgress = false;
 		}
-		stageProgress.gameObject.SetActive(flag);
-		if (flag)
+		stageProgress.gameObject.SetActive(showProgress);
+		if (showProgress)
 		{
 			stageProgress.ShowAndSetup(LANRIVEX.Tables.StageData.GetGroupStages(stageData), stageData);
 		}

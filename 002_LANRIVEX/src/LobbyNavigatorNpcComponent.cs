@@ -20,24 +20,24 @@ public class LobbyNavigatorNpcComponent : MonoBehaviour
 
 	/// <summary>
 	/// Picks a random clip other than the default clip; Range with an int upper bound is exclusive,
-	/// so with 4 clips num is 0 to 2.
+	/// so with 4 clips index is 0 to 2.
 	/// </summary>
 	public void PlayRandomAnimation()
 	{
-		int num = UnityEngine.Random.Range(0, this.anim.GetClipCount() - 1);
+		int index = UnityEngine.Random.Range(0, this.anim.GetClipCount() - 1);
 		foreach (AnimationState animationState in this.anim)
 		{
-			// The default clip is skipped and not counted, so num indexes only the other clips.
+			// The default clip is skipped and not counted, so index counts only the other clips.
 			if (!(this.anim.clip.name == animationState.name))
 			{
-				if (num == 0)
+				if (index == 0)
 				{
 					this.isTouchAnimationPlaying = true;
 					this.touchAnimationTime = animationState.length;
 					this.anim.CrossFade(animationState.name, 0.2f);
 					break;
 				}
-				num--;
+				index--;
 			}
 		}
 	}

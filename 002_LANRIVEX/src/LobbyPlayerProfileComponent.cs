@@ -160,15 +160,15 @@ public class LobbyPlayerProfileComponent : GameObjectListComponentBase
 			// The sprite name comes from the numeric difficulty value, so every difficulty needs a
 			// matching sprite in the atlas.
 			this.difficultyIcon.spriteName = "txt_stageDifficulty_" + ((byte)profile.LastStage.stage_difficulty).ToString();
-			byte[] array = NyIDParser.PcNpcBytesFromID(profile.LastStage.model_npc_id);
+			byte[] idBytes = NyIDParser.PcNpcBytesFromID(profile.LastStage.model_npc_id);
 			// Path is built from the three bytes of the boss model ID, padded to 2, 3 and 3
 			// digits.
-			Texture texture = G.dataloadManager.LoadAsTexture(string.Format("BossIcons/bo_{0:D2}_{1:D3}_{2:D3}", array[0], array[1], array[2]));
+			Texture texture = G.dataloadManager.LoadAsTexture(string.Format("BossIcons/bo_{0:D2}_{1:D3}_{2:D3}", idBytes[0], idBytes[1], idBytes[2]));
 			if (texture == null)
 			{
 				// Falls back to the same icon with the last part set to 000 when the exact one is
 				// missing; if that also fails the texture is null.
-				texture = G.dataloadManager.LoadAsTexture(string.Format("BossIcons/bo_{0:D2}_{1:D3}_{2:D3}", array[0], array[1], 0));
+				texture = G.dataloadManager.LoadAsTexture(string.Format("BossIcons/bo_{0:D2}_{1:D3}_{2:D3}", idBytes[0], idBytes[1], 0));
 			}
 			this.bossIcon.mainTexture = texture;
 		}

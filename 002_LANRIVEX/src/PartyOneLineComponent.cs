@@ -91,16 +91,16 @@ public class PartyOneLineComponent : GameObjectListComponentBase
 
 	public void Setup(RoomMember member, bool isRoomOwner, uint stageSyncTotalPower)
 	{
-		uint num = (uint)member.TotalPower;
+		uint totalPower = (uint)member.TotalPower;
 		// For a synced member, the power shown is capped at the stage's sync power, e.g. 5000
 		// against a cap of 3000 shows 3000.
-		if (member.Sync && stageSyncTotalPower < num)
+		if (member.Sync && stageSyncTotalPower < totalPower)
 		{
-			num = stageSyncTotalPower;
+			totalPower = stageSyncTotalPower;
 		}
 		// isMyself is true when the member's friend code matches the local user's, which hides the
 		// detail icon.
-		Setup(member.Name, member.Ready, isRoomOwner, (uint)member.Leader.HairCode, (uint)member.Leader.FaceCode, num, member.FriendCode == G.UserInfo.FriendCode, member.Sync);
+		Setup(member.Name, member.Ready, isRoomOwner, (uint)member.Leader.HairCode, (uint)member.Leader.FaceCode, totalPower, member.FriendCode == G.UserInfo.FriendCode, member.Sync);
 	}
 
 	public void Setup(string name, bool isReady, bool isOwner, uint hairId, uint faceId, uint totalPower, bool isMyself, bool isSyncTotalPower)

@@ -199,7 +199,7 @@ public class QuestRewardDialogComponent : GameObjectListComponentBase {
         else if (!IsRandomJewel(jewels))
         {
             // One flag per socket 1 to 6, so a socket repeated across drops is listed once.
-            bool[] num = new bool[6];
+            bool[] socketListed = new bool[6];
             this.gemIconSprite.enabled = true;
             this.gemIconSprite.spriteName = string.Format("spr_gem_smallIcon_{0}", jewels[0].Master.series);
 
@@ -219,20 +219,20 @@ public class QuestRewardDialogComponent : GameObjectListComponentBase {
                     continue;
                 }
 
-                if (num[socket])
+                if (socketListed[socket])
                 {
                     continue;
                 }
 
-                num[socket] = true;
+                socketListed[socket] = true;
             }
 
             // Sockets come out in ascending order no matter the input order, with a separator only
             // between entries; e.g. sockets 3, 1, 3 give "1, 3".
             bool commaFlg = false;
-            for (int i = 0; i < num.Length; i++)
+            for (int i = 0; i < socketListed.Length; i++)
             {
-                if (num[i])
+                if (socketListed[i])
                 {
                     if (commaFlg)
                     {

@@ -31,9 +31,9 @@ public class SkillOutlineComponent : GameObjectListComponentBase
 	{
 		// A skill_id of zero hides the whole component, and the previous skill and level stay
 		// stored.
-		bool flag = skill.skill_id != 0;
-		base.gameObject.SetActive(flag);
-		if (flag)
+		bool hasSkill = skill.skill_id != 0;
+		base.gameObject.SetActive(hasSkill);
+		if (hasSkill)
 		{
 			currentSkill = skill;
 			skillLevel = level;

@@ -59,9 +59,9 @@ public class StandardSinglePrefabScrollListView<T> : GameObjectListComponentBase
 		Vector2 viewSize = uiScrollView.panel.GetViewSize();
 		if (!(viewSize.y >= uiScrollView.bounds.size.y))
 		{
-			float num = uiScrollView.panel.GetViewSize().y / uiScrollView.bounds.size.y;
-			num /= 2f;
-			uiScrollView.SetDragAmount(x, y + num, updateScrollbars: true);
+			float offset = uiScrollView.panel.GetViewSize().y / uiScrollView.bounds.size.y;
+			offset /= 2f;
+			uiScrollView.SetDragAmount(x, y + offset, updateScrollbars: true);
 		}
 	}
 

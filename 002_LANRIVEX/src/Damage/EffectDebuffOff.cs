@@ -52,10 +52,10 @@ namespace Damage
                     debuffs.Pop();
                 }
                 IList<uint[]> releasedDebuffs = new List<uint[]>();
-                var enumerator2 = debuffs.GetEnumerator();
-                while (enumerator2.MoveNext())
+                var enumerator = debuffs.GetEnumerator();
+                while (enumerator.MoveNext())
                 {
-                    var debuff = enumerator2.Current;
+                    var debuff = enumerator.Current;
                     target.RemoveDebuff(debuff.EffectType, debuff.ActionCount, debuff.Arg1, debuff.Arg2);
                     releasedDebuffs.Add(new uint[]
                         {

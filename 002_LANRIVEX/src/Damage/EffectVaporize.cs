@@ -70,27 +70,27 @@ namespace Damage
                 IList<uint[]> releasedDebuffs = new List<uint[]>();
                 double totalDebuffDmg = 0;
                 double totalDebuffDmgBoss = 0;
-                var enumerator2 = debuffs.GetEnumerator();
-                while (enumerator2.MoveNext())
+                var enumerator = debuffs.GetEnumerator();
+                while (enumerator.MoveNext())
                 {
                     // Each absorbed debuff deals its remaining per-turn damage all at once, scaled
                     // by Power percent. Arg1 10 with 3 turns left at Power 150 gives 45 before the
                     // weakness correction.
-                    totalDebuffDmg += enumerator2.Current.Arg1*enumerator2.Current.ActionCount
+                    totalDebuffDmg += enumerator.Current.Arg1*enumerator.Current.ActionCount
                         *skillParameter.Power/100.0*WeaknessStatCorrection(target, true);
                     if (boss!=null)
                     {
                         // Arg2 holds per-turn boss body damage and is added to the boss total
                         // separately.
-                        totalDebuffDmgBoss += enumerator2.Current.Arg2*enumerator2.Current.ActionCount*
+                        totalDebuffDmgBoss += enumerator.Current.Arg2*enumerator.Current.ActionCount*
                           skillParameter.Power/100.0*WeaknessStatCorrection(boss, true);
                     }
-                    target.RemoveDebuff(enumerator2.Current.EffectType, enumerator2.Current.ActionCount,
-                                        enumerator2.Current.Arg1, enumerator2.Current.Arg2);
+                    target.RemoveDebuff(enumerator.Current.EffectType, enumerator.Current.ActionCount,
+                                        enumerator.Current.Arg1, enumerator.Current.Arg2);
                     releasedDebuffs.Add(new uint[]
                         {
-                            enumerator2.Current.ActionCount,
-                            (enumerator2.Current.EffectType)
+                            enumerator.Current.ActionCount,
+                            (enumerator.Current.EffectType)
                         });
                 }
                 // Unlike direct damage, this can truncate to 0 and has no upper clamp.

@@ -791,10 +791,10 @@ namespace LANRIVEX.Controller
 
             pnlCharacterVoiceId = uiManager.addPanel(pnlCharacterVoicePrefabName);
 
-            var component2 = uiManager.getTransform(pnlCharacterVoiceId).gameObject.AddComponent<CharacterEditVoiceComponent>();
+            var voiceComponent = uiManager.getTransform(pnlCharacterVoiceId).gameObject.AddComponent<CharacterEditVoiceComponent>();
 
-            component2.OnOk = OnOk;
-            VoiceComponent = component2;
+            voiceComponent.OnOk = OnOk;
+            VoiceComponent = voiceComponent;
         }
 
         public void OnFinalize()

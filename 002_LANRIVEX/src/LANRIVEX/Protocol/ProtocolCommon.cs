@@ -103,8 +103,8 @@ namespace LANRIVEX.Protocol
 			{
 				byte localNpcId = unpack.GetU8();
 				Dictionary<eSKILL_POSITION, ProtocolSkill> positions = new Dictionary<eSKILL_POSITION, ProtocolSkill>();
-				ushort num = unpack.GetVVal();
-				for (int j = 0; j < num; j++)
+				ushort positionCount = unpack.GetVVal();
+				for (int j = 0; j < positionCount; j++)
 				{
 					eSKILL_POSITION position = (eSKILL_POSITION)unpack.GetU8();
 					ProtocolSkill skill = new ProtocolSkill();
@@ -467,8 +467,8 @@ namespace LANRIVEX.Protocol
 			{
 				eLANETYPE from = (eLANETYPE)unpack.GetU8();
 				List<eLANETYPE> lanes = new List<eLANETYPE>();
-				ushort num = unpack.GetVVal();
-				for (int j = 0; j < num; j++)
+				ushort laneCount = unpack.GetVVal();
+				for (int j = 0; j < laneCount; j++)
 				{
 					lanes.Add((eLANETYPE)unpack.GetU8());
 				}
