@@ -38,8 +38,7 @@ public class ArenaRankingRewardComponent : GameObjectListComponentBase
 	protected override void SetupByGameObjectData(GameObjectData obj)
 	{
 		base.SetupByGameObjectData(obj);
-		string name;
-		switch (name = obj.name)
+		switch (obj.name)
 		{
 		case "text0":
 		{

@@ -367,8 +367,7 @@ public class ArenaTopComponent : GameObjectListComponentBase
 	protected override void SetupByGameObjectData(GameObjectData obj)
 	{
 		base.SetupByGameObjectData(obj);
-		string name;
-		switch (name = obj.name)
+		switch (obj.name)
 		{
 		case "button0":
 			this.rankingButton = obj.obj.GetComponent<UIButton>();

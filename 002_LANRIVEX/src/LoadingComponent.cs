@@ -62,9 +62,8 @@ public class LoadingComponent : GameObjectListComponentBase
 				{
 					// Existing children under node2 are destroyed first so the progress component
 					// built here is the only content of that node.
-					GameObject obj2 = obj.obj;
-					obj2.DestroyAllChildren();
-					stageProgress = StageProgressComponent.MakeProgressComponent(obj2.transform);
+					obj.obj.DestroyAllChildren();
+					stageProgress = StageProgressComponent.MakeProgressComponent(obj.obj.transform);
 				}
 				else if (name == "collision")
 				{

@@ -46,8 +46,7 @@ public class SkillOutlineComponent : GameObjectListComponentBase
 			}
 			else if (level > 1)
 			{
-				UILabel uILabel = nameLabel;
-				uILabel.text = uILabel.text + "+" + (level - 1);
+				nameLabel.text += "+" + (level - 1);
 			}
 			// Without a separate element icon, a combined small icon keyed by element and mark is
 			// used instead.
