@@ -250,7 +250,7 @@ public class BattleTests : IDisposable
     }
 
     /// <summary>A healed unit leaves its tired idle (a looping motion) for the plain one: it is not left
-    /// "acting" for ever, which held the boss fight's heal phase (issue 30).</summary>
+    /// "acting" for ever, which held the boss fight's heal phase.</summary>
     [Fact]
     public void SetIdleMotion_LeavesTheLoopingIdleItReplaces()
     {
