@@ -62,9 +62,8 @@ public class LoadingComponent : GameObjectListComponentBase
 				{
 					// Existing children under node2 are destroyed first so the progress component
 					// built here is the only content of that node.
-					GameObject obj2 = obj.obj;
-					obj2.DestroyAllChildren();
-					stageProgress = StageProgressComponent.MakeProgressComponent(obj2.transform);
+					obj.obj.DestroyAllChildren();
+					stageProgress = StageProgressComponent.MakeProgressComponent(obj.obj.transform);
 				}
 				else if (name == "collision")
 				{
@@ -128,14 +127,14 @@ public class LoadingComponent : GameObjectListComponentBase
 	{
 		LANRIVEX.Tables.StageData stageData = LANRIVEX.Tables.StageData.Get(nowStageId);
 		// Progress is shown only when requested and the stage exists in the table.
-		bool flag = isShow && !stageData.IsNull;
+		bool showProgress = isShow && !stageData.IsNull;
 		// The tutorial master stage never shows progress, even when isShow is true.
 		if (nowStageId == Constants.TUTORIAL_MASTER_STAGE_ID)
 		{
-			flag = false;
+			showProgress = false;
 		}
-		stageProgress.gameObject.SetActive(flag);
-		if (flag)
+		stageProgress.gameObject.SetActive(showProgress);
+		if (showProgress)
 		{
 			stageProgress.ShowAndSetup(LANRIVEX.Tables.StageData.GetGroupStages(stageData), stageData);
 		}

@@ -31,9 +31,9 @@ public class SkillOutlineComponent : GameObjectListComponentBase
 	{
 		// A skill_id of zero hides the whole component, and the previous skill and level stay
 		// stored.
-		bool flag = skill.skill_id != 0;
-		base.gameObject.SetActive(flag);
-		if (flag)
+		bool hasSkill = skill.skill_id != 0;
+		base.gameObject.SetActive(hasSkill);
+		if (hasSkill)
 		{
 			currentSkill = skill;
 			skillLevel = level;
@@ -46,8 +46,7 @@ public class SkillOutlineComponent : GameObjectListComponentBase
 			}
 			else if (level > 1)
 			{
-				UILabel uILabel = nameLabel;
-				uILabel.text = uILabel.text + "+" + (level - 1);
+				nameLabel.text += "+" + (level - 1);
 			}
 			// Without a separate element icon, a combined small icon keyed by element and mark is
 			// used instead.
