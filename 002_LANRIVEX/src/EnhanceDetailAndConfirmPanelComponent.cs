@@ -103,7 +103,7 @@ public class EnhanceDetailAndConfirmPanelComponent : GameObjectListComponentBase
 					// Tapping any slot posts the same message whatever item it holds. Only a long
 					// tap looks at the item, and only when the slot is filled.
 					icon_.OnTapItemButton = (ItemInfo item) => {
-						G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, (ushort)10001, null);
+						G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_OpenSelectMaterialPanel, null);
 					};
 					icon_.OnLongTapItemButton = (ItemInfo item) => {
 						if (item != null)
@@ -341,12 +341,12 @@ public class EnhanceDetailAndConfirmPanelComponent : GameObjectListComponentBase
 
 	void OnEnhance()
 	{
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, (ushort)10003, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ConfirmAndExecEnhance, null);
 	}
 
 	void OnBaseSelect(ItemInfo currentBaseItem)
 	{
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, (ushort)10000, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.ItemEnhance, ItemEnhanceTask.MessageID_ShowBaseSelect, null);
 	}
 
 	struct AppealObject

@@ -201,12 +201,12 @@ public class HeaderViewComponent : GameObjectListComponentBase
         {
             // 演出同期がとれていないのでここで演出開始
             G.audioManager.PlaySE(1001);
-            G.taskScheduler.PostMessage(TaskType.OptionTask, 10020, null);
+            G.taskScheduler.PostMessage(TaskType.OptionTask, OptionTask.MessageID_CloseTopMenu, null);
         }
         else
         {
             // メニューを展開
-            G.taskScheduler.SendMessage(TaskType.ChatTask, 20003, true);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_IsMenuOpened, true);
             G.audioManager.PlaySE(1000);
             // The same optionTask instance is reused, which is why ResetOptionMenuSettings can
             // release it by reference.
@@ -226,7 +226,7 @@ public class HeaderViewComponent : GameObjectListComponentBase
             G.taskScheduler.ReleaseTask(optionTask);
         }
 
-        G.taskScheduler.SendMessage(TaskType.ChatTask, 20003, false);
+        G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_IsMenuOpened, false);
     }
 
     /// <summary>

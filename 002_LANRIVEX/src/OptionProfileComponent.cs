@@ -255,8 +255,8 @@ public class OptionProfileComponent : GameObjectListComponentBase {
 		G.UserInfo.username = newName;
 		this.oldUserName = newName;
 		// Profile gets the new name queued while Option is notified at once.
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, (ushort)20002, newName);
-		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (ushort)20002, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_SetUserName, newName);
+		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, LANRIVEX.Task.QuestTask.MessageID_UpdateMyUserName, null);
 	}
 
 	private void OnApiUserNameError(LANRIVEX.Api.ApiBase api, LANRIVEX.Tables.ApiErrorConfig.eACTION reaction)
@@ -329,7 +329,7 @@ public class OptionProfileComponent : GameObjectListComponentBase {
 		// stored instead.
 		G.UserInfo.usercomment = this.commentInput.value;
 		this.oldUserComment = G.UserInfo.usercomment;
-		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, (ushort)20003, null);
+		G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.QuestTask, LANRIVEX.Task.QuestTask.MessageID_UpdateMyUserComment, null);
 	}
 
 	private void OnApiUserCommentError(LANRIVEX.Api.ApiBase api, LANRIVEX.Tables.ApiErrorConfig.eACTION reaction)
@@ -368,7 +368,7 @@ public class OptionProfileComponent : GameObjectListComponentBase {
 	private void OnClickCloseButton()
 	{
 		G.audioManager.PlaySE((ushort)SE.PAGE_CLOSE, eSOUNDPRIORITY.SYSTEM_SE);
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)10021, null);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, LANRIVEX.Task.OptionTask.MessageID_CloseProfile, null);
 	}
 
 	public void Close()

@@ -170,7 +170,7 @@ public class ServiceMessageComponent : GameObjectListComponentBase
 
 		// With no messages the button is disabled and the disabled sprite is shown in its place.
 		acceptAllBtn.isEnabled = MessageCount != 0;
-		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, 20017, MessageCount != 0);
+		G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.HeaderFooterTask, LANRIVEX.Task.HeaderFooterTask.MessageID_SetNoticeIcon, MessageCount != 0);
 
 		acceptAllBtnDisable.gameObject.SetActive(!acceptAllBtn.isEnabled);
 

@@ -376,7 +376,7 @@ namespace LANRIVEX
 					// OnComplete runs, so both already see the player as guildless.
 					G.UserInfo.GuildID = 0;
 					CleanUp();
-					G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, (ushort)20005, null);
+					G.taskScheduler.SendMessage(LANRIVEX.Task.TaskType.ChatTask, LANRIVEX.Task.ChatTask.MessageID_GuildChatDisconnect, null);
 
 					if (OnComplete != null) {
 						OnComplete ();

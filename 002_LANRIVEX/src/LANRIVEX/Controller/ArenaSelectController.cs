@@ -837,7 +837,7 @@ namespace LANRIVEX.Controller
 
         void ApiArenaQueueError(ApiBase data, ApiErrorConfig.eACTION selecedAction)
         {
-            G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)40101, null);
+            G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ShowLobbyTop, null);
         }
 
         void RequestApiArenaDequeue()

@@ -1243,12 +1243,12 @@ namespace LANRIVEX.Task
 			m_raidBattleChat.Initialize();
 
             
-            if(m_args.m_isTryChatConnect)G.taskScheduler.SendMessage(TaskType.ChatTask, 10000);
+            if(m_args.m_isTryChatConnect)G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChatConnect);
 
-			G.taskScheduler.SendMessage(TaskType.ChatTask, 10005);
-			G.taskScheduler.PostMessage(TaskType.ChatTask, 10006, eCHAT_MESSAGE_TYPE.BATTLE);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetBattleChatMode);
+			G.taskScheduler.PostMessage(TaskType.ChatTask, ChatTask.MessageID_ChangeChatTab, eCHAT_MESSAGE_TYPE.BATTLE);
 
-			G.taskScheduler.SendMessage(TaskType.ChatTask, 20100, ePRESETTYPE.PVP);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_ChangePresetChatMode, ePRESETTYPE.PVP);
 			m_loadState = eSTAGELOADSTATE.LOAD_COMPLETE;
 		}
 
@@ -1683,7 +1683,7 @@ namespace LANRIVEX.Task
 				teams.Add(eTEAM.A,gprotocol.teamA);
 				teams.Add(eTEAM.B,gprotocol.teamB);
 
-                G.taskScheduler.SendMessage(TaskType.MissionClearTask, 10002, response.Notifications);
+                G.taskScheduler.SendMessage(TaskType.MissionClearTask, MissionClearTask.MessageID_AddClearedMissionIdsForNotification, response.Notifications);
 
 				arenaResult = new ArenaResultData(response.Value,teams[myTeam],teams[enemyTeam]);
 
@@ -1733,7 +1733,7 @@ namespace LANRIVEX.Task
 
  				ProtocolArenaPushChat chat = new ProtocolArenaPushChat(data);
 
-                G.taskScheduler.PostMessage(TaskType.StageTask, 10003, new ReceiveChatMessageArgument(chat.lane, chat.message, chat.time));
+                G.taskScheduler.PostMessage(TaskType.StageTask, MessageID_ReceiveBattleChat, new ReceiveChatMessageArgument(chat.lane, chat.message, chat.time));
 
 				break;
 			
@@ -3250,7 +3250,7 @@ namespace LANRIVEX.Task
 				break;
 			case eSTAGESTATE.WAITING_FOR_RELEASE_ARENA:
 
-				G.taskScheduler.SendMessage(TaskType.ChatTask, 10004);
+				G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetLobbyChatMode);
 
 				LoadTaskManager.Load(
 					new LoadTask.LoadSetting(
@@ -3329,7 +3329,7 @@ namespace LANRIVEX.Task
 			if(m_loadState != eSTAGELOADSTATE.LOAD_COMPLETE) return null;
 			switch(message.ID)
 			{
-				case 10002:
+				case MessageID_SendBattleChat:
 				{
 
 					ProtocolArenaSendChat request = new ProtocolArenaSendChat();
@@ -3340,7 +3340,7 @@ namespace LANRIVEX.Task
 					return true;
 				}
 
-                case 10003:
+                case MessageID_ReceiveBattleChat:
 
                     ReceiveChatMessageArgument argument = (ReceiveChatMessageArgument)message.param;
 
@@ -3362,7 +3362,7 @@ namespace LANRIVEX.Task
                     chatMessageArgument.time = argument.time;
 
                     G.taskScheduler.PostMessage(TaskType.ChatTask, 
-					                            10012,
+					                            ChatTask.MessageID_AddBattleMessage,
                                                 chatMessageArgument);
 
 
@@ -3394,10 +3394,10 @@ namespace LANRIVEX.Task
 
         private void GotoUnreadRewardAndLobby(UnreadArenaResult unreadResult)
         {
-			G.taskScheduler.SendMessage(TaskType.ChatTask, 10004);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetLobbyChatMode);
 
-			G.taskScheduler.SendMessage(TaskType.ChatTask, 20000, false);
-			G.taskScheduler.SendMessage(TaskType.ChatTask, 20001, false);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChat, false);
+			G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChatLog, false);
 
 			ArenaResultInfo info = new ArenaResultInfo();
 			info.Set(unreadResult.Win);
@@ -4164,7 +4164,7 @@ namespace LANRIVEX.Task
 
 		protected override void StartPlaying()
 		{
-            G.taskScheduler.SendMessage(TaskType.ChatTask, 20000, true);
+            G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_SetActiveChat, true);
 
 			if(m_CurrentTurnInfo.m_IsFirstTurn && !m_CurrentTurnInfo.m_IsSendFirstReady)
 			{
