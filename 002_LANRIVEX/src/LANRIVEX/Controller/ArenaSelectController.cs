@@ -337,7 +337,7 @@ namespace LANRIVEX.Controller
 
             SetLobbyItemLock(true);
 
-            var flag = LoadingUITask.Show();
+            var loadingFlag = LoadingUITask.Show();
             scheduleControl.UpdateArenaList(() =>
             {
                 UpdateArenaHistory(() =>
@@ -345,7 +345,7 @@ namespace LANRIVEX.Controller
                     // The record is built after the history request, whether it succeeded or not,
                     // because the error handler substitutes an empty list.
                     arenaRecordData = new ArenaRecord(scheduleControl.ActiveArenaInfo.ActiveOrderNumber, arenaHistory);
-                    LoadingUITask.Hide(flag);
+                    LoadingUITask.Hide(loadingFlag);
 
                     OpenArenaTop(onTweenEnd);
                 });

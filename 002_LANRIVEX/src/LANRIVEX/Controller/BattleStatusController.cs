@@ -423,10 +423,10 @@ namespace LANRIVEX.Controller
                     break;
                 }
                 m_Buffs[count].m_icon.gameObject.SetActive(true);
-                byte num = (byte)each.m_effecttype;
+                byte effectType = (byte)each.m_effecttype;
 
                 // バフ種別に応じて切り替える
-                m_Buffs[count].m_icon.spriteName = "ico_status_" + num.ToString("D3") + "_" + ((each.m_cancelable) ? 0 : 1).ToString("D1");
+                m_Buffs[count].m_icon.spriteName = "ico_status_" + effectType.ToString("D3") + "_" + ((each.m_cancelable) ? 0 : 1).ToString("D1");
 
                 // ターン数の表示も行う。
                 m_Buffs[count].m_turn.gameObject.SetActive(true);
@@ -443,10 +443,10 @@ namespace LANRIVEX.Controller
                     break;
                 }
                 m_Buffs[count].m_icon.gameObject.SetActive(true);
-                byte num = (byte)each.m_effecttype;
+                byte effectType = (byte)each.m_effecttype;
 
                 // バフ種別に応じて切り替える
-                m_Buffs[count].m_icon.spriteName = "ico_status_" + num.ToString("D3") + "_" + ((each.m_cancelable) ? 0 : 1).ToString("D1");
+                m_Buffs[count].m_icon.spriteName = "ico_status_" + effectType.ToString("D3") + "_" + ((each.m_cancelable) ? 0 : 1).ToString("D1");
 
                 // ターン数の表示も行う。
                 m_Buffs[count].m_turn.gameObject.SetActive(true);

@@ -4512,14 +4512,14 @@ namespace LANRIVEX.Task
 			m_dbNpcTable = Tables.Npc.LoadFromCsv("Arena/" + stageStringFromID + "/nt" + stageStringFromID);
             foreach(LANRIVEX.Tables.Npc npcdb in m_dbNpcTable.Values)
             {
-                string str0 = "np_" + NyIDParser.NpcStringFromID(npcdb.modelid);
+                string bundleName = "np_" + NyIDParser.NpcStringFromID(npcdb.modelid);
                 // Removes a trailing _ddd_dd variant suffix so variants of one model share a
                 // bundle.
-                str0 = Regex.Replace(str0, "_[0-9][0-9][0-9]_[0-9][0-9]$", string.Empty);
+                bundleName = Regex.Replace(bundleName, "_[0-9][0-9][0-9]_[0-9][0-9]$", string.Empty);
 
-                if (bundles.Contains(str0 + ".unity3d") == false)
+                if (bundles.Contains(bundleName + ".unity3d") == false)
                 {
-                    bundles.Add(str0 + ".unity3d");
+                    bundles.Add(bundleName + ".unity3d");
                 }
             }
             ushort mapID = data.boss_model_id;

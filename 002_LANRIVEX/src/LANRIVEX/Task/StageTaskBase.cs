@@ -3882,12 +3882,12 @@ namespace LANRIVEX.Task
             stackData.Add("first", false);
             stackData.Add("exp", 0);
 
-            Dictionary<string, byte> bbb = new Dictionary<string, byte>();
-            bbb.Add("level", 99);
-            bbb.Add("exp", 0);
+            Dictionary<string, byte> levelAndExp = new Dictionary<string, byte>();
+            levelAndExp.Add("level", 99);
+            levelAndExp.Add("exp", 0);
 
-            stackData.Add("before", bbb);
-            stackData.Add("after", bbb);
+            stackData.Add("before", levelAndExp);
+            stackData.Add("after", levelAndExp);
 
             List<object> items = new List<object>();
 
