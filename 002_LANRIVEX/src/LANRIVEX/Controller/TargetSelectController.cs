@@ -199,7 +199,7 @@ namespace LANRIVEX.Controller
             }
 
             // 気絶ok
-            if (G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.region_break_faint_pattern == (byte)eRegionBpykrkPtn.KAUTO_BREAK || G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.region_break_faint_pattern == (byte)eRegionBpykrkPtn.KAUTO_FAINT)
+            if (G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.region_break_faint_pattern == (byte)eRegionBreakFaintPattern.KAUTO_BREAK || G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.region_break_faint_pattern == (byte)eRegionBreakFaintPattern.KAUTO_FAINT)
             {
                 if (G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.region_break_faint_id1 == model.LocalNpcID ||
                     G.g_stageTask.m_CurrentTurnInfo.m_CurrentTierTable.region_break_faint_id2 == model.LocalNpcID ||

@@ -203,7 +203,7 @@ namespace LANRIVEX.Units
 	/// <summary>
 	/// 部位の破壊時の動作
 	/// </summary>
-	public enum eRegionBpykrkPtn : byte
+	public enum eRegionBreakFaintPattern : byte
 	{
 		NONE = 0,
 		KAUTO_BREAK,		// 自動破壊
