@@ -1815,7 +1815,7 @@ public class QuestListController
                 if (!data.IsBossStage)
                     continue;
 
-                // RB-2587 : 未インストールクエスト非表示対応
+                // 未インストールクエスト非表示対応
                 // 存在チェック
                 if (!G.UserInfo.ActiveStages.ContainsKey(data.boss_stage_id))
                     continue;

@@ -303,7 +303,7 @@ namespace LANRIVEX.Phase
 			
 			if (m_directionWaitTime > 0f) return false;
 
-			// U2D-3120 Tritag:一部ユーザー応援ガイドハーフフレーム落ち.
+			// Tritag:一部ユーザー応援ガイドハーフフレーム落ち.
 			G.g_stageTask.PlayerHpBuffGauge.SetActive(G.g_stageTask.GetMyPlayerController().characters.Keys.ToList(), true);
 
 			G.g_stageTask.SendDebugString(G.g_stageTask.m_CurrentTurnInfo.m_NowPhase + ":Finished");

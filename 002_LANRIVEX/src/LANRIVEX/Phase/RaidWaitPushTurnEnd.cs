@@ -30,7 +30,7 @@ namespace LANRIVEX.Phase
 				return false;
 			}
 
-			// U2D-3120 Tritag:一部ユーザー応援ガイドハーフフレーム落ち.
+			// Tritag:一部ユーザー応援ガイドハーフフレーム落ち.
 			G.g_stageTask.PlayerHpBuffGauge.SetActive(G.g_stageTask.GetMyPlayerController().characters.Keys.ToList(), true);
 
 			// The gauges are shown again and the cut-in ended only once, when the notice arrives.

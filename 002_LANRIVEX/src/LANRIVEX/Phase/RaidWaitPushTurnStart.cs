@@ -23,7 +23,7 @@ namespace LANRIVEX.Phase
             }
             else
             {
-                // U2D-2343 リスナーのiOS 11.3端末で、マルチ演習に入ると長い間処理が止ます、再度出撃すると、バナーが表示されないとの対応。
+                // リスナーのiOS 11.3端末で、マルチ演習に入ると長い間処理が止ます、再度出撃すると、バナーが表示されないとの対応。
                 if (G.g_stageTask.m_stageid == Constants.BASIC_TRAINING_MASTER_STAGE_ID)
                 {
                     G.g_stageTask.SkipModalClose();
