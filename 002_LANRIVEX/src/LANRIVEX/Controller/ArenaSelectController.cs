@@ -337,7 +337,7 @@ namespace LANRIVEX.Controller
 
             SetLobbyItemLock(true);
 
-            var flag = LoadingUITask.Show();
+            var loadingFlag = LoadingUITask.Show();
             scheduleControl.UpdateArenaList(() =>
             {
                 UpdateArenaHistory(() =>
@@ -345,7 +345,7 @@ namespace LANRIVEX.Controller
                     // The record is built after the history request, whether it succeeded or not,
                     // because the error handler substitutes an empty list.
                     arenaRecordData = new ArenaRecord(scheduleControl.ActiveArenaInfo.ActiveOrderNumber, arenaHistory);
-                    LoadingUITask.Hide(flag);
+                    LoadingUITask.Hide(loadingFlag);
 
                     OpenArenaTop(onTweenEnd);
                 });
@@ -837,7 +837,7 @@ namespace LANRIVEX.Controller
 
         void ApiArenaQueueError(ApiBase data, ApiErrorConfig.eACTION selecedAction)
         {
-            G.taskScheduler.SendMessage(TaskType.QuestTask, (ushort)40101, null);
+            G.taskScheduler.SendMessage(TaskType.QuestTask, QuestTask.MessageID_ShowLobbyTop, null);
         }
 
         void RequestApiArenaDequeue()
