@@ -88,6 +88,17 @@ public class PhaseTests
         return damage;
     }
 
+    /// <summary>The tutorial stage as the title starts it for a new player, played to its first command input.</summary>
+    static TutorialBossTask StartTutorialBattle()
+    {
+        AssetBundlePathManager.IsTutorial = true;
+        TutorialBossTask stage = new TutorialBossTask(Constants.TUTORIAL_MASTER_STAGE_ID, false, new StageChangeArgs(Constants.TUTORIAL_MASTER_STAGE_ID, 1));
+        G.g_stageTask = stage;
+        LoadTaskManager.Load(new LoadTask.LoadSetting(G.taskScheduler.GetTask(TaskType.TitleTask), stage, Constants.TUTORIAL_MASTER_STAGE_ID, true, LANRIVEX.Tables.Tips.eSTAGESTATE.TUTORIAL));
+        PlayUntil(() => stage.m_battle != null && stage.m_battle.IsNowPhase(typeof(LANRIVEX.TutorialPhase.Tutorial_3_03_1)));
+        return stage;
+    }
+
     /// <summary>
     /// The tutorial stage as the title starts it for a new player; its first turn from the command input:
     /// the knight's skill is reserved and decided, the turn is computed on this device, the knight's
@@ -99,12 +110,7 @@ public class PhaseTests
     {
         WithNewPlayer((server, player) =>
         {
-            AssetBundlePathManager.IsTutorial = true;
-            TutorialBossTask stage = new TutorialBossTask(Constants.TUTORIAL_MASTER_STAGE_ID, false, new StageChangeArgs(Constants.TUTORIAL_MASTER_STAGE_ID, 1));
-            G.g_stageTask = stage;
-            LoadTaskManager.Load(new LoadTask.LoadSetting(G.taskScheduler.GetTask(TaskType.TitleTask), stage, Constants.TUTORIAL_MASTER_STAGE_ID, true, LANRIVEX.Tables.Tips.eSTAGESTATE.TUTORIAL));
-
-            PlayUntil(() => stage.m_battle != null && stage.m_battle.IsNowPhase(typeof(LANRIVEX.TutorialPhase.Tutorial_3_03_1)));
+            TutorialBossTask stage = StartTutorialBattle();
             Assert.Equal(1, stage.m_CurrentTurnInfo.m_CurrentTurn);
             UnitModel boss = stage.m_units[stage.m_mainTarget];
             uint bossHp = boss.Param.Hp;
@@ -146,11 +152,7 @@ public class PhaseTests
     {
         WithNewPlayer((server, player) =>
         {
-            AssetBundlePathManager.IsTutorial = true;
-            TutorialBossTask stage = new TutorialBossTask(Constants.TUTORIAL_MASTER_STAGE_ID, false, new StageChangeArgs(Constants.TUTORIAL_MASTER_STAGE_ID, 1));
-            G.g_stageTask = stage;
-            LoadTaskManager.Load(new LoadTask.LoadSetting(G.taskScheduler.GetTask(TaskType.TitleTask), stage, Constants.TUTORIAL_MASTER_STAGE_ID, true, LANRIVEX.Tables.Tips.eSTAGESTATE.TUTORIAL));
-            PlayUntil(() => stage.m_battle != null && stage.m_battle.IsNowPhase(typeof(LANRIVEX.TutorialPhase.Tutorial_3_03_1)));
+            TutorialBossTask stage = StartTutorialBattle();
             UnitModel boss = stage.m_units[stage.m_mainTarget];
             Transform root = GameObject.Find(UIManager.UI_ROOT_NAME).transform;
             Transform over = root.Find("Pnl_NoneLayout/pre_Grp_bossGauge");
