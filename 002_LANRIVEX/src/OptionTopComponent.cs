@@ -197,7 +197,7 @@ public class OptionTopComponent : GameObjectListComponentBase
 
     /// <summary>
     /// Sends the close message that matches the open sub-menu before closing the top menu;
-    /// PresetChat, AccountRelation and EventSchedule send none here. Ignored while animating.
+    /// PresetChat and AccountRelation send none here. Ignored while animating.
     /// </summary>
     void CloseAll()
     {
@@ -211,11 +211,12 @@ public class OptionTopComponent : GameObjectListComponentBase
             case eCurrentMenuState.Sound:
                 G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenu_moveHome);
                 break;
-            // All three web-page menus share one message to close the web view.
+            // The web-page menus close the web view they opened.
             case eCurrentMenuState.Infomation:
             case eCurrentMenuState.Inquiry:
             case eCurrentMenuState.Help:
-                G.taskScheduler.PostMessage(LANRIVEX.Task.TaskType.OptionTask, (ushort)UI_ref.eEvent_Controller.optionMenuInformation_open);
+            case eCurrentMenuState.EventSchedule:
+                LANRIVEX.Task.CommonUITask.CloseWebViewDialog();
                 break;
         }
 

@@ -196,7 +196,7 @@ public class MissionOptionTests
 
     /// <summary>
     /// The sound panel's sliders, moved by a finger, set the volumes; closing the menu releases the option task, which saves them under their
-    /// keys, and the header's menu opens the menu anew.
+    /// keys, and the header's menu opens the menu anew; its close-all closes the news page it opened with the menu.
     /// </summary>
     [Fact]
     public void Options_VolumesAreSavedWhenTheMenuCloses()
@@ -207,6 +207,7 @@ public class MissionOptionTests
             bool read = false;
             new RequestAreaInfo(ApiErrorConfig.eSCREENID.UNSUPPORTED, () => read = true);
             GameFixture.Pump(() => read);
+            G.taskScheduler.AddTask(new CommonUITask(), 50);
             G.taskScheduler.AddTask(new HeaderFooterTask(), 50);
             GameFixture.Frames(30);
             GameFixture.Tap("Pnl_HeaderFooter/Grp_header/menu_btn");
@@ -230,6 +231,14 @@ public class MissionOptionTests
             GameFixture.Frames(15);
             Assert.True(G.taskScheduler.IsTask(TaskType.OptionTask));
             Assert.NotNull(Find("Pre_Pnl_Menu_top/button1"));
+            G.WebUrls[G.eWebPath.INFORMATION] = "news";
+            GameFixture.Tap("Pre_Pnl_Menu_top/button4");
+            GameFixture.Frames(15);
+            Assert.NotNull(Find("pre_Pnl_CommonUI/webviewNormal modal/button0"));
+            GameFixture.Tap("Pre_Pnl_Menu_top/button8");
+            GameFixture.Pump(() => !G.taskScheduler.IsTask(TaskType.OptionTask));
+            GameFixture.Frames(15);
+            Assert.Null(Find("pre_Pnl_CommonUI/webviewNormal modal"));
             Assert.Empty(game.Exceptions);
         }
     }
