@@ -24,12 +24,11 @@ public class GuildRankingComponent : GameObjectListComponentBase
         /// <param name="objList">Object list.</param>
         public UICampaignBalloon (Art_GameObjectList objList)
         {
-            // The balloon's root is the "node0" child of the panel, while its label is "text1".
+            // The balloon's root is the "node0" child of the panel; its caption is "text2" and its multiplier "text1".
             root = objList.FindByName ("node0");
 
-            // The static text is written first, but paramLabel points at the same "text1" label,
-            // so Setup replaces it with the formatted multiplier.
-            UILabel label = objList.FindByName ("text1").GetComponent<UILabel> ();
+            // The static caption is written once here; Setup writes only the multiplier label.
+            UILabel label = objList.FindByName ("text2").GetComponent<UILabel> ();
             var format = LANRIVEX.Tables.String.ConvertString (394625);
             label.text = format;
             this.paramLabel = objList.FindByName ("text1").GetComponent<UILabel> ();

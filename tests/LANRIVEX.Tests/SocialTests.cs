@@ -560,10 +560,13 @@ public class SocialTests
         using (GameFixture game = new GameFixture())
         {
             OpenGuildTab(game);
+            game.Server.State.Join(game.Server.State.GuildOf(Other(game, "Dorn").FriendCode), game.Player.FriendCode);
             GameFixture.Tap(GuildTab + "Btn_ranking");
             const string Banners = "pre_Pnl_Guild_Ranking/scrollview/scrollview_grid/";
             GameFixture.Pump(() => Find(Banners + "banner_000/button/text2") != null && Text(Banners + "banner_000/button/text2") != string.Empty);
-            // Hero points: Bram (15) and Cleo (20) make Starfall 3,500, Dorn (25) Ironhold 2,500.
+            // The player's guild shows the boost balloon: its caption and its multiplier, each in its own label.
+            Assert.Equal(new[] { "Hero points", "0 pt" }, new[] { Text("pre_Pnl_Guild_Ranking/node0/text2"), Text("pre_Pnl_Guild_Ranking/node0/text1") });
+            // Hero points: Bram (15) and Cleo (20) make Starfall 3,500, Dorn (25) and the player (500) Ironhold 3,000.
             Assert.Equal(new[] { "Starfall", "Ironhold" }, new[] { Text(Banners + "banner_000/button/text2"), Text(Banners + "banner_001/button/text2") });
             Assert.Equal("3,500", Text(Banners + "banner_000/button/list1/text0"));
             Assert.Null(Find(Banners + "banner_002"));
