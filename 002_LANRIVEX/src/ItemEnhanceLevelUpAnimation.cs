@@ -88,9 +88,9 @@ public class ItemEnhanceLevelUpAnimation : ObservableMonoBehaviour
     public void Skip(Action onComplete)
     {
         UpdateUI(afterItem);
-        if (onComplete != null)
-            onComplete();
         if (animationDisposable != null)
             animationDisposable.Dispose();
+        if (onComplete != null)
+            onComplete();
     }
 }

@@ -368,6 +368,14 @@ public class ItemJewelTests : IDisposable
         int level = m_game.Player.Items[task.baseItemId.Value].Level;
         Assert.True(level > 1);
         GameFixture.Pump(() => Find("pre_Pnl_PowerUpMix_Result/list0/text3").GetComponent<UILabel>().text == level.ToString());
+
+        // A level-up run whose completion plays the next one: that one runs to its end too.
+        ItemEnhanceLevelUpAnimation levelUp = Find("pre_Pnl_PowerUpMix_Result").GetComponent<ItemEnhanceLevelUpAnimation>();
+        ItemInfo after = G.ItemInventory.Inventory.GetItemInfoById(task.baseItemId.Value);
+        ItemInfo before = new ItemInfo(after) { Level = (byte)(level - 1), Exp = 0 };
+        int completed = 0;
+        levelUp.Play(new ItemInfo(before), after, () => { if (++completed == 1) levelUp.Play(new ItemInfo(before), after, () => completed++); });
+        GameFixture.Pump(() => completed == 2);
     }
 
     [Fact]
