@@ -22,13 +22,13 @@ public class RequestEquipmentSet
     static void ApiEquipmentSetListComplete(ApiBase data, Action<List<LANRIVEX.Api.EquipmentSet>> onComplete)
     {
         var api = data as ApiEquipmentSetList;
-        // The caller gets the list before the global item id list is rebuilt.
+        // The global item id list is rebuilt before the caller gets the list.
+        UpdateEquipmentSetIds(api.ApiResponse.Value.EquipmentSets);
+
         if (onComplete != null)
         {
             onComplete.Invoke(api.ApiResponse.Value.EquipmentSets);
         }
-
-        UpdateEquipmentSetIds(api.ApiResponse.Value.EquipmentSets);
     }
 
     /// <summary>

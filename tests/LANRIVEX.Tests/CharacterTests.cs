@@ -155,6 +155,11 @@ public class CharacterTests
         using (GameFixture game = new GameFixture())
         {
             GivePlayerASet(game, 2, "Old");
+            // A completion of the set list already finds the sets' items among the set items.
+            G.charactersEquipmentSetItemIds.Clear();
+            bool inSet = false;
+            RequestEquipmentSet.Request(ApiErrorConfig.eSCREENID.EQUIP_TOP, sets => inSet = G.charactersEquipmentSetItemIds.Contains(ItemNamed(game, "Leather Helm")), null);
+            GameFixture.Pump(() => inSet);
             OpenEquipment(game);
             OpenSets();
             Player player = game.Server.State.Player;
