@@ -419,7 +419,7 @@ public class ItemEnhanceTask : TaskBase
         G.UserInfo.gold = (uint)itemEnhanceApi.ApiResponse.Value.Gold;
 		EnhancedUpdate();
         isExcellentLastEnhance  = itemEnhanceApi.ApiResponse.Value.Excellent;
-        // Entering EnhanceAnimation sends OpenSelectMaterialPanel through the state subscription.
+        // Entering EnhanceAnimation tells the background task through the state subscription.
         CurrentUIState.Value    = (int) UIStateType.EnhanceAnimation;
         taskView.animationPanel.Open(item, materials);
     }
