@@ -266,6 +266,25 @@ public class SocialTests
     }
 
     [Fact]
+    public void GuildChat_IsJoinedByAMember_AndLeftWhenTheChatTaskIsReleased()
+    {
+        using (GameFixture game = new GameFixture())
+        {
+            GuildState guild = game.Server.State.Guilds.Values.First();
+            game.Server.State.Join(guild, game.Player.FriendCode);
+            G.UserInfo.GuildID = guild.Id;
+            using (OtherMember owner = new OtherMember(game, guild.OwnerFriendCode, guild.Id))
+            {
+                ChatTask chat = StartLobbyChat(game);
+                G.taskScheduler.SendMessage(TaskType.ChatTask, ChatTask.MessageID_GuildChatConnect);
+                GameFixture.Pump(() => owner.SawMember(game.Player.FriendCode));
+                G.taskScheduler.ReleaseTask(chat);
+                GameFixture.Pump(() => !owner.Received.Last(p => (int)p["id"] == 2)["params"].AsArray().Any(code => (string)code == game.Player.FriendCode));
+            }
+        }
+    }
+
+    [Fact]
     public void FriendRequest_FromANameSearch_AndTheApprovalOfOneReceived()
     {
         using (GameFixture game = new GameFixture())

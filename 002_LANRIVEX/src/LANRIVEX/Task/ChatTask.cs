@@ -207,6 +207,7 @@ namespace LANRIVEX.Task
         {
             m_View.Release();
             this.lobbyWebSocketClient.Disconnect();
+            this.guildWebSocketClient.Disconnect();
             this.visibleMessageControl.OnRelease();
             base.OnRelease();
         }
