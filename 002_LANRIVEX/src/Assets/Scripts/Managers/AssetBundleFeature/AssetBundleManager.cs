@@ -127,7 +127,7 @@ namespace Assets.Scripts.Managers.AssetBundleFeature
 		}
 
 		/// <summary>
-		/// Each visit adds one reference to the bundle, so every LoadAssetBundle call needs one
+		/// Each bundle reached adds one reference per request, so every LoadAssetBundle call needs one
 		/// matching UnloadAssetBundle call.
 		/// </summary>
 		IEnumerator LoadAssetBundleInternal(string bundleRelativePath, List<string> foundAssetBundles)
@@ -155,11 +155,11 @@ namespace Assets.Scripts.Managers.AssetBundleFeature
 					{
                         TriLogger.Log("=============== WaitLoadAssetBundle.Done : " + bundleRelativePath);
                         
-                        findAssetBundle.AddRef();
-                        // Dependencies are followed only the first time this path is seen in the
-                        // current request.
+                        // The reference is added and the dependencies are followed only the first
+                        // time this path is seen in the current request.
                         if(!foundAssetBundles.Exists(path => path == bundleRelativePath))
                         {
+                            findAssetBundle.AddRef();
                             foundAssetBundles.Add(bundleRelativePath);
 
                             yield return StartCoroutine(LoadAssetBundles(findAssetBundle.Dependencies, foundAssetBundles));
