@@ -12,7 +12,8 @@ public class CompanyApi
     /// </summary>
     /// <param name="friend"></param>
     /// <param name="onComplete"></param>
-    public void GetUserProfile(Friend friend, System.Action<UserProfile> onComplete)
+    /// <param name="onError">リクエストが失敗したとき</param>
+    public void GetUserProfile(Friend friend, System.Action<UserProfile> onComplete, System.Action onError)
     {
         UserProfileRequest request = new UserProfileRequest();
         request.FriendCode = friend.FriendCode;
@@ -22,13 +23,13 @@ public class CompanyApi
         _api.Initialize(
             (ApiErrorConfig.eSCREENID)ScreenID.S0807,
             /* OnCompleteCallback */(data) => { OnCompleteApiUserProfile((ApiUserProfile)data, friend, onComplete); },
-            /* OnErrorCallback */(errorapi, reaction) => { });
+            /* OnErrorCallback */(errorapi, reaction) => { if (onError != null) onError(); });
 
         WebRequestManager.WebRequest(_api);
     }
 
     /// <summary>
-    /// Errors never reach here, so onComplete is skipped when the request fails.
+    /// Errors never reach here: a failed request calls onError instead of onComplete.
     /// </summary>
     private void OnCompleteApiUserProfile(ApiUserProfile api,Friend friend, System.Action<UserProfile> onComplete)
     {

@@ -70,8 +70,8 @@ public class CompanyTask : LANRIVEX.Task.TaskBase
 		{ 
 			//他のタスクからcompanyの友達一覧が更新されたタイミングで送られてくる
 			case MessageId_OpenFriendProfileUI:
-				// Ignores the request while one is pending. The flag is cleared only on success,
-				// so a failed request blocks later opens for the life of the task.
+				// Ignores the request while one is pending. The flag is cleared when the request
+				// succeeds or fails.
 				if (isRequestedtherProfile == true)
 					break;
 				
@@ -86,7 +86,8 @@ public class CompanyTask : LANRIVEX.Task.TaskBase
 						{
 							isRequestedtherProfile = false;
 							this.taskView.OpenOtherProfile(profile);
-						});
+						},
+						() => isRequestedtherProfile = false);
 				break;
 		}
 		return null;
